@@ -1,0 +1,5 @@
+namespace Assets.game {
+	public interface ISerialize {
+		object Serialize();
+	}
+}

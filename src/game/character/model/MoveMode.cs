@@ -1,0 +1,6 @@
+namespace Assets.game.character.model {
+	public enum MoveMode {
+		Walk,
+		Fly
+	}
+}

@@ -1,0 +1,9 @@
+namespace Assets.game.common.ui.settings {
+	public enum Options {
+		Main,
+		Video,
+		Audio,
+		Control,
+		Gameplay
+	} ;
+}

@@ -1,0 +1,668 @@
+using System;
+using System.Collections.Generic;
+using Assets.game.character.model;
+using Assets.game.common.locale;
+using Assets.game.description;
+using Assets.game.description.character;
+using Assets.game.description.spawn;
+using Assets.game.description.generation.item;
+using Assets.game.description.generation.map;
+using Assets.game.map.layer;
+using Assets.game.util;
+using UnityEngine;
+
+namespace Assets.game.map.generator
+{
+    public class Generator
+    {
+        private readonly GenerationMapData data;
+
+        private int hardRooms;
+        private int mediumRooms;
+
+        private int tmpHardRooms;
+        private int tmpMediumRooms;
+
+        private readonly string spawnPointlDifficulty;
+        private readonly List<RoomContainer> items = new List<RoomContainer>();
+        private readonly Dictionary<GenerationItemData, int> useAmount = new Dictionary<GenerationItemData, int>();
+        private readonly List<string> generatedChests = new List<string>();
+        private readonly List<string> generatedPedestals = new List<string>();
+
+        public Generator(GenerationMapData data, string spawnPointlDifficulty)
+        {
+            // The seed is drawn from the current Unity random state and then re-applied, so every
+            // later UnityEngine.Random call in this generator follows from this one value in
+            // 1..499999.
+            var rndSeed = UnityEngine.Random.Range(1, 500000);
+            UnityEngine.Random.InitState(rndSeed);
+            this.spawnPointlDifficulty = spawnPointlDifficulty;
+            this.data = data;
+        }
+
+        /// <summary>
+        /// Records one more use of the room for the maxCount limit in CanUse, then builds a
+        /// container whose result is discarded; only the count is kept.
+        /// </summary>
+        private void UseRoom(GenerationItemData room)
+        {
+            if (useAmount.ContainsKey(room))
+            {
+                var tmp = useAmount;
+                var amounts = tmp;
+                var key = room;
+                tmp[room] = amounts[key] + 1;
+            }
+            else
+            {
+                useAmount[room] = 1;
+            }
+            CreateRoom(room);
+        }
+
+        private RoomContainer CreateRoom(GenerationItemData room)
+        {
+            return CreateRoom(room.id);
+        }
+
+        /// <summary>
+        /// In tutorial maps the room id is suffixed with "_" and the current language code, so each
+        /// language needs its own room entry in roomCollection.
+        /// </summary>
+        private RoomContainer CreateRoom(string id)
+        {
+            if (data.tutorial)
+            {
+                var code = Locale.currentLanguageCode;
+                id = id+"_"+code;
+            }
+
+            RoomContainer tmp;
+            var result = new RoomContainer
+            {
+                room = new Room(DataRepo.roomCollection[id])
+            };
+            tmp = result;
+
+            // freeDoorDirections is filled in east, west, north, south order; Generate reads index
+            // 0 of this list, so this order decides which door of a corridor is used first.
+            if (tmp.room.DoorExist("east")) tmp.freeDoorDirections.Add("east");
+            if (tmp.room.DoorExist("west")) tmp.freeDoorDirections.Add("west");
+            if (tmp.room.DoorExist("north")) tmp.freeDoorDirections.Add("north");
+            if (tmp.room.DoorExist("south")) tmp.freeDoorDirections.Add("south");
+            return tmp;
+        }
+
+        private bool CanUse(GenerationItemData item)
+        {
+            var used = 0;
+            if (useAmount.ContainsKey(item)) used = useAmount[item];
+
+            return used < item.maxCount;
+        }
+
+        /// <summary>
+        /// With a null direction this returns every placed container that still has any free door;
+        /// otherwise only those whose free list holds that direction. The order follows items.
+        /// </summary>
+        private List<RoomContainer> GetRoomsWithFreeDoors(string doorDirection = null)
+        {
+            var result = new List<RoomContainer>();
+            foreach (var current in items)
+                if (doorDirection == null)
+                {
+                    if (current.freeDoorDirections.Count > 0) result.Add(current);
+                }
+                else
+                {
+                    if (current.freeDoorDirections.Contains(doorDirection)) result.Add(current);
+                }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Fisher-Yates shuffle in place using Unity's random state; lists of 0 or 1 elements are
+        /// left as they are.
+        /// </summary>
+        public void Shuffle<T>(List<T> array)
+        {
+            var n = array.Count;
+            while (n > 1)
+            {
+                // Range with ints excludes the upper bound, so k falls in 0..n-1 before n is
+                // decremented, and k may equal the new n, meaning an element can stay put.
+                var k = UnityEngine.Random.Range(0, n--);
+                var temp = array[n];
+                array[n] = array[k];
+                array[k] = temp;
+            }
+        }
+
+        /// <summary>
+        /// Weighted pick by proportion. With weights 2, 3 and 5, count is 10 and a roll of 4 lands
+        /// in the second item's band 2..4. When check is true, items at their maxCount are dropped
+        /// first.
+        /// </summary>
+        private GenerationItemData SelectRandomItem(List<GenerationItemData> list, bool check)
+        {
+            var resultList = new List<GenerationItemData>();
+            var count = 0;
+            foreach (var val in list)
+                if (check)
+                {
+                    if (CanUse(val))
+                    {
+                        resultList.Add(val);
+                        count += val.proportion;
+                    }
+                }
+                else
+                {
+                    resultList.Add(val);
+                    count += val.proportion;
+                }
+
+            // If every candidate is filtered out (or the list is empty), the default room is
+            // returned without checking its own maxCount.
+            if (resultList.Count == 0) return data.items[data.defaultRoom];
+            var num2 = UnityEngine.Random.Range(0, count);
+            var num4 = 0;
+            using (var enumerator = resultList.GetEnumerator())
+            {
+                while (enumerator.MoveNext())
+                {
+                    var current2 = enumerator.Current;
+                    if (num2 >= num4 && num2 < num4 + current2.proportion) return current2;
+                    num4 += current2.proportion;
+                }
+            }
+
+            // Reached only when no band holds the roll, for example when all proportions sum to 0,
+            // since Range(0, 0) returns 0 and no band of width 0 contains it.
+            throw new Exception(" SelectRandomItem: Nothing selected");
+        }
+
+        private bool CheckIntersection(RoomContainer roomContainer)
+        {
+            // Rects use the grid position and room size in tiles; Rect.Overlaps excludes shared
+            // edges, so rooms may touch but not overlap.
+            var rect = new Rect(roomContainer.x, roomContainer.y, roomContainer.room.width, roomContainer.room.height);
+            foreach (var current in items)
+            {
+                var rect2 = new Rect(current.x, current.y, current.room.width, current.room.height);
+                if (rect2.Overlaps(rect)) return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Unknown directions, including null, throw; callers rely on this to reject malformed door
+        /// names.
+        /// </summary>
+        private string InvertDirection(string direction)
+        {
+            if (direction != null)
+                if (direction == "west") return "east";
+            if (direction == "east") return "west";
+            if (direction == "south") return "north";
+            if (direction == "north") return "south";
+            throw new Exception("Unknow direction:" + direction);
+        }
+
+        /// <summary>
+        /// Shifts a container one tile past the connecting door, so two rooms joined at a door do
+        /// not share that door tile. South is +y and north is -y.
+        /// </summary>
+        private void ModifyPositionByDirection(RoomContainer roomContainer, string direction)
+        {
+            if (direction != null)
+                if (direction == "west")
+                {
+                    roomContainer.x--;
+                }
+                else if (direction == "east")
+                {
+                    roomContainer.x++;
+                }
+                else if (direction == "south")
+                {
+                    roomContainer.y++;
+                }
+                else
+                {
+                    if (direction != "north") return;
+                    roomContainer.y--;
+                }
+        }
+
+        /// <summary>
+        /// Positions target so that its door on the opposite side lies on the same tile as to's
+        /// door in direction. With to at (10,4), its east door at local (7,2) and target's west
+        /// door at local (0,2), target ends at (17,4).
+        /// </summary>
+        private void Connect(RoomContainer target, RoomContainer to, string direction)
+        {
+            var direction2 = InvertDirection(direction);
+            var doorXY = to.room.GetLocalDoorXY(direction);
+            doorXY = new Vector2(doorXY.x + to.x, doorXY.y + to.y);
+            var doorXY2 = target.room.GetLocalDoorXY(direction2);
+            target.x = (int) (doorXY.x - doorXY2.x);
+            target.y = (int) (doorXY.y - doorXY2.y);
+        }
+
+        /// <summary>
+        /// An entry room draws only the layer named by entryType; the other two of Wall, Wide and
+        /// Narrow are ignored. Any other type throws.
+        /// </summary>
+        private string[] GetIgnoredLayers(string layer)
+        {
+            if (layer == "Wall") return new[] {"Wide", "Narrow"};
+            if (layer == "Wide") return new[] {"Wall", "Narrow"};
+            if (layer == "Narrow") return new[] {"Wide", "Wall"};
+            throw new Exception("GetIgnoredLayers layer: " + layer);
+        }
+
+        private List<string> GetFreeDoorDirection(RoomContainer roomContainer)
+        {
+            var list = new List<string>(roomContainer.freeDoorDirections);
+            foreach (var current in roomContainer.blockedDoorDirections) list.Remove(current);
+            return list;
+        }
+
+        /// <summary>
+        /// Blocking every free door leaves only those later unblocked open for growth;
+        /// GetFreeDoorDirection subtracts this list.
+        /// </summary>
+        private void BlockAllDoorDirection(RoomContainer roomContainer)
+        {
+            roomContainer.blockedDoorDirections.AddRange(roomContainer.freeDoorDirections);
+        }
+
+        public Map Generate()
+        {
+            var num = RandomUtil.Range(data.roomsCount, true);
+            if (Player.hub.currentElixir.elixirData.modifyRoomCount > 0 && !data.hasBoss)
+                num += Player.hub.currentElixir.elixirData.modifyRoomCount;
+
+            hardRooms = RandomUtil.Range(data.roomsHardCount, true);
+            mediumRooms = RandomUtil.Range(data.roomsMediumCount, true);
+            var roomContainer = CreateRoom(data.center[UnityEngine.Random.Range(0, data.center.Count)]);
+            // The center room keeps exactly one random door open, so the level grows from a single
+            // exit unless it has no doors at all.
+            BlockAllDoorDirection(roomContainer);
+            if (roomContainer.blockedDoorDirections.Count > 0)
+                roomContainer.blockedDoorDirections.RemoveAt(
+                    UnityEngine.Random.Range(0, roomContainer.blockedDoorDirections.Count));
+
+            items.Add(roomContainer);
+            roomContainer.room.main = true;
+            // Each pass tries to attach one corridor and one room; a pass that finds no fit adds
+            // nothing, so the level can have fewer rooms than num.
+            for (var i = 0; i < num; i++)
+            {
+                var roomsWithFreeDoors = GetRoomsWithFreeDoors();
+                var flag = false;
+                while (!flag && roomsWithFreeDoors.Count > 0)
+                {
+                    var roomContainer2 = roomsWithFreeDoors[0];
+                    // Every room other than the center that gets a new neighbor takes the map's
+                    // lockRooms setting.
+                    if (roomContainer2 != roomContainer) roomContainer2.room.lockedAfterEnter = data.lockRooms;
+                    roomsWithFreeDoors.Remove(roomContainer2);
+                    var freeDoorDirection = GetFreeDoorDirection(roomContainer2);
+                    Shuffle(freeDoorDirection);
+                    using (var enumerator = freeDoorDirection.GetEnumerator())
+                    {
+                        while (enumerator.MoveNext())
+                        {
+                            var text = enumerator.Current;
+                            var list = new List<GenerationItemData>();
+                            foreach (var current in data.corridors[text].items
+                            ) list.Add(current.Value);
+                            
+                            // Up to three corridor picks are tried per door before moving to the
+                            // next door.
+                            for (var j = 0; j < 3; j++)
+                            {
+                                var generationItemData = SelectRandomItem(list, false);
+                                var roomContainer3 = CreateRoom(generationItemData);
+                                Debug.Log(roomContainer3.room.roomData.id);
+                                Connect(roomContainer3, roomContainer2, text);
+                                // The position is computed from the door match, then moved one
+                                // tile outward so the corridor does not overlap its parent.
+                                ModifyPositionByDirection(roomContainer3, text);
+                                if (!CheckIntersection(roomContainer3))
+                                {
+                                    // Removing the door that faces the parent leaves the
+                                    // corridor's far door at index 0; a corridor with a single
+                                    // door would make that index fail.
+                                    roomContainer3.freeDoorDirections.Remove(InvertDirection(text));
+                                    var list2 = new List<GenerationItemData>();
+                                    var text2 = roomContainer3.freeDoorDirections[0];
+                                    var text3 = InvertDirection(text2);
+                                    // Builds a container for every map item only to read its
+                                    // doors; this keeps the rooms that have a door facing the
+                                    // corridor's far end.
+                                    foreach (var current2 in data.items)
+                                        if (CreateRoom(current2.Value).freeDoorDirections.Contains(text3))
+                                            list2.Add(current2.Value);
+                                    
+                                    var generationItemData2 = SelectRandomItem(list2, true);
+                                    var roomContainer4 = CreateRoom(generationItemData2);
+                                    roomContainer4.room.lockedAfterEnter = data.lockRooms;
+                                    Connect(roomContainer4, roomContainer3, text2);
+                                    ModifyPositionByDirection(roomContainer4, text2);
+                                    // The corridor is added before the room test so
+                                    // CheckIntersection also rejects a room that overlaps its own
+                                    // corridor; it is removed again when the room does not fit.
+                                    items.Add(roomContainer3);
+                                    if (!CheckIntersection(roomContainer4))
+                                    {
+                                        // Entry pieces are found by the corridor's entry prefix
+                                        // plus a direction, one at each end, and drawn with the
+                                        // layer of its entryType.
+                                        var room = new Room(DataRepo.roomCollection[
+                                            generationItemData.entry + text]);
+                                        room.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData.entryType));
+                                        var room2 =
+                                            new Room(DataRepo.roomCollection[
+                                                generationItemData.entry + text3]);
+                                        room2.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData.entryType));
+                                        
+                                        var tmp = new RoomContainer()
+                                        {
+                                            room = room
+                                        };
+                                        var roomContainer5 = tmp;
+                                        
+                                        tmp = new RoomContainer()
+                                        {
+                                            room = room2
+                                        };
+                                        var roomContainer6 = tmp;
+                                        
+                                        Connect(roomContainer5, roomContainer2, text);
+                                        Connect(roomContainer6, roomContainer4, text3);
+                                        roomContainer4.freeDoorDirections.Remove(text3);
+                                        roomContainer2.freeDoorDirections.Remove(text);
+                                        // After a room is attached its parent's doors are all
+                                        // blocked; past the fourth pass there is a 20% chance one
+                                        // is reopened, making a branch.
+                                        BlockAllDoorDirection(roomContainer2);
+                                        if (RandomUtil.Check(0.2f) && roomContainer2.blockedDoorDirections.Count > 0 && i>3 && roomContainer2.blockedDoorDirections.Count > 0)
+                                            roomContainer2.blockedDoorDirections.RemoveAt(
+                                                UnityEngine.Random.Range(0, roomContainer2.blockedDoorDirections.Count));
+
+                                        // The corridor's doors are now used at both ends, so it
+                                        // must get no dead ends later.
+                                        roomContainer3.freeDoorDirections.Clear();
+                                        items.Add(roomContainer4);
+                                        roomContainer4.room.main = true;
+                                        UseRoom(generationItemData2);
+                                        items.Add(roomContainer5);
+                                        items.Add(roomContainer6);
+                                        roomContainer5.room.entry = true;
+                                        roomContainer6.room.entry = true;
+                                        roomContainer5.room.disableForMiniMap = true;
+                                        roomContainer6.room.disableForMiniMap = true;
+                                        roomContainer2.room.attachedRooms.Add(roomContainer5.room);
+                                        roomContainer4.room.attachedRooms.Add(roomContainer6.room);
+                                        flag = true;
+                                        break;
+                                    }
+
+                                    items.Remove(roomContainer3);
+                                }
+                            }
+
+                            if (flag) break;
+                        }
+                    }
+                }
+            }
+
+            var obj = new Map(data)
+            {
+                spawnPointlDifficulty = spawnPointlDifficulty
+            };
+
+            // Every door still in freeDoorDirections after growth, blocked or not, is capped with
+            // a dead end piece joined straight to its door.
+            foreach (var current3 in items)
+            {
+                current3.room.x = current3.x;
+                current3.room.y = current3.y;
+                var list3 = new List<RoomContainer>();
+                foreach (var text4 in current3.freeDoorDirections)
+                {
+                    var list4 = new List<GenerationItemData>();
+                    foreach (var current4 in data.deadlocks[text4].items
+                    ) list4.Add(current4.Value);
+                    
+                    var generationItemData3 = SelectRandomItem(list4, false);
+                    var level = new Room(DataRepo.roomCollection[generationItemData3.id]);
+                    level.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData3.entryType));
+                    var tmp2 = new RoomContainer()
+                    {
+                        room = level
+                    };
+                    var roomContainer7 = tmp2;
+                    Connect(roomContainer7, current3, text4);
+                    list3.Add(roomContainer7);
+                }
+
+                obj.AddRoom(current3.room);
+                foreach (var current5 in list3)
+                {
+                    current5.room.x = current5.x;
+                    current5.room.y = current5.y;
+                    current5.room.entry = true;
+                    current3.room.attachedRooms.Add(current5.room);
+                    obj.AddRoom(current5.room);
+                }
+            }
+
+            SpawnChests();
+            SpawnPedestals();
+            SpawnMonsters(obj);
+            SpawnTraps(obj);
+
+            return obj;
+        }
+
+        /// <summary>
+        /// Hands out hard rooms first, then medium, then "0". Both counters are reset before each
+        /// spawn pass so traps and monsters follow the same sequence.
+        /// </summary>
+        private string GetDifficulty()
+        {
+            if (tmpHardRooms > 0)
+            {
+                tmpHardRooms = --tmpHardRooms;
+                return "2";
+            }
+
+            if (tmpMediumRooms <= 0) return "0";
+            tmpMediumRooms = --tmpMediumRooms;
+            return "1";
+        }
+
+        private void SpawnChests()
+        {
+            if (data.chestsGenerationData.Count <= 0) return;
+            // One chest is always rolled, with a second one by chance; chests beyond the count of
+            // chest layers are dropped.
+            generatedChests.Add(RandomUtil.Proportion(data.chestsGenerationData));
+            var rndChest = RandomUtil.Check(data.additionChestProbability + Player.additionChestProbability);
+            if (rndChest) generatedChests.Add(RandomUtil.Proportion(data.chestsGenerationData));
+            var list = new List<ChestLayer>();
+            foreach (var current in items)
+            {
+                var list2 = current.room.FindLayers<ChestLayer>();
+                // Each room may hold at most one chest layer; more throws and aborts generation.
+                if (list2.Count > 1) throw new Exception("more than one chest layer");
+                if (list2.Count > 0) list.Add(list2[0]);
+            }
+
+            foreach (var current2 in generatedChests)
+            {
+                if (list.Count == 0) break;
+                var index = UnityEngine.Random.Range(0, list.Count);
+                var currentLayer = list[index];
+                list.RemoveAt(index);
+                currentLayer.chestId = current2;
+            }
+        }
+
+        private void SpawnWheels()
+        {
+            var list = new List<WheelLayer>();
+            foreach (var current in items)
+            {
+                var list2 = current.room.FindLayers<WheelLayer>();
+                if (list2.Count > 1) throw new Exception("more than one wheel layer");
+                if (list2.Count == 1 && !list2[0].notUsed) list.Add(list2[0]);
+            }
+
+            if (list.Count == 0) return;
+            var source = new List<KeyValuePair<string, int>>(data.wheelGenerationData);
+            var id = RandomUtil.Proportion(source);
+            list[UnityEngine.Random.Range(0, list.Count)].wheelId = id;
+        }
+
+        private void SpawnPedestals()
+        {
+            if (data.pedestalsGenerationData.Count <= 0) return;
+            var list = new List<KeyValuePair<string, int>>(data.pedestalsGenerationData);
+            // Pedestals whose character the player already has as a sub-character are left out of
+            // the first pick. The optional second pick uses the full list, so it can repeat one.
+            foreach (var subCharacter in Player.character.subCharacters.collection)
+            for (var i = 0; i < list.Count; i++)
+            {
+                var keyValuePair = list[i];
+                if (subCharacter.characterData.id == DataRepo.pedestalCollection[keyValuePair.Key].character)
+                {
+                    list.RemoveAt(i);
+                    i--;
+                }
+            }
+
+            // If every pedestal was filtered out, this pick draws from an empty list.
+            generatedPedestals.Add(RandomUtil.Proportion(list));
+            var rndPedestal = RandomUtil.Check(data.additionPedestalProbability + Player.additionPedestalProbability);
+            if (rndPedestal) generatedPedestals.Add(RandomUtil.Proportion(data.pedestalsGenerationData));
+            var list2 = new List<PedestalLayer>();
+            foreach (var current in items)
+            {
+                var list3 = current.room.FindLayers<PedestalLayer>();
+                if (list3.Count > 1) throw new Exception("more than one pedeastal layer");
+                if (list3.Count > 0) list2.Add(list3[0]);
+            }
+
+            // Elixir overrides are applied after the rolls and replace every pick; onlyMask runs
+            // last, so it wins over noDropMasks.
+            if (Player.hub.currentElixir.elixirData.noDropMasks)
+                for (var j = 0; j < generatedPedestals.Count; j++)
+                    generatedPedestals[j] = "girl_mask";
+
+            if (!string.IsNullOrEmpty(Player.hub.currentElixir.elixirData.onlyMask))
+                for (var k = 0; k < generatedPedestals.Count; k++)
+                    generatedPedestals[k] = Player.hub.currentElixir.elixirData.onlyMask;
+
+            foreach (var current2 in generatedPedestals)
+            {
+                if (list2.Count == 0) break;
+                var index = UnityEngine.Random.Range(0, list2.Count);
+                var currentLayer = list2[index];
+                list2.RemoveAt(index);
+                currentLayer.pedestalId = current2;
+            }
+        }
+
+        private void SpawnTraps(Map map)
+        {
+            tmpMediumRooms = mediumRooms;
+            tmpHardRooms = hardRooms;
+            foreach (var current in map.rooms)
+            {
+                // The center room gets no traps unless it is the only placed room.
+                if (data.center.Contains(current.roomData.id) && items.Count > 1) continue;
+                // Main rooms only take the trap layer matching their rolled difficulty; other
+                // rooms take every trap layer.
+                if (current.main)
+                {
+                    var difficulty = GetDifficulty();
+                    foreach (var current2 in current.FindLayers<TrapLayer>())
+                    {
+                        if (current2.difficulty != difficulty) continue;
+                        foreach (var current3 in current2.traps)
+                            current.traps.Add(
+                                new KeyValuePair<Vector2, TrapProperties>(current3.value1, current3.value2));
+                    }
+                }
+                else
+                {
+                    foreach (var current4 in current.FindLayers<TrapLayer>())
+                    foreach (var current5 in current4.traps)
+                        current.traps.Add(
+                            new KeyValuePair<Vector2, TrapProperties>(current5.value1, current5.value2));
+                }
+            }
+        }
+
+        private void SpawnMonsters(Map map)
+        {
+            tmpMediumRooms = mediumRooms;
+            tmpHardRooms = hardRooms;
+            foreach (var current in map.rooms)
+            {
+                // Only main rooms spawn monsters, and the center room spawns them only when it is
+                // the only room placed. Rooms reached first in map order take the hard difficulty.
+                if (!current.main || data.center.Contains(current.roomData.id) && items.Count > 1) continue;
+                var difficulty = GetDifficulty();
+                foreach (var current2 in current.FindLayers<SpawnPointLayer>())
+                {
+                    if (current2.difficulty != difficulty) continue;
+                    foreach (var current3 in current2.GetSpawnAreas())
+                    {
+                        var spawnMonsters = DataRepo.spawnPointCollection[current3.id]
+                            .difficulty[spawnPointlDifficulty].spawnMonsters;
+
+                        var list = new List<KeyValuePair<SpawnMonsterData, int>>();
+                        foreach (var current4 in spawnMonsters
+                        ) list.Add(
+                            new KeyValuePair<SpawnMonsterData, int>(current4.Value, current4.Value.proportion));
+
+                        if (list.Count == 0)
+                            throw new Exception("room error: " + current.roomData.id + " ,area id: " +
+                                                current3.id + ", difficulty: " + difficulty +
+                                                ", spawnPointDifficulty: " + spawnPointlDifficulty);
+                        var random = RandomUtil.Proportion(list);
+                        // One map entry per monster of the picked amount; the spawn point within
+                        // the area is chosen elsewhere.
+                        for (var j = 0; j < random.amount; j++)
+                        {
+                            if (current3.points.Count == 0)
+                                throw new Exception("area.points.Count == 0, room: " + current.roomData.id);
+                            current.monsters.Add(
+                                new KeyValuePair<SpawnPointLayer.SpawnPointArea, CharacterData>(current3,
+                                    random.monster));
+                        }
+                    }
+                }
+            }
+        }
+
+        internal class RoomContainer
+        {
+            public List<string> blockedDoorDirections = new List<string>();
+            public List<string> freeDoorDirections = new List<string>();
+            public Room room;
+            public int x;
+
+            public int y;
+        }
+    }
+}
