@@ -6,13 +6,21 @@ namespace Assets.game.util {
         /// <summary>
         /// Sorting layer IDs are looked up by name once, when the class is first used.
         /// </summary>
-        public static int LAYER_TILE = SortingLayer.NameToID("TILE");
-        public static int LAYER_OBJECT = SortingLayer.NameToID("OBJECT");
-        public static int LAYER_FX = SortingLayer.NameToID("FX");
-        public static int LAYER_HIGH_TILE = SortingLayer.NameToID("HIGH_TILE");
-        public static int LAYER_HIGH_OBJECT = SortingLayer.NameToID("HIGH_OBJECT");
-        public static int LAYER_TEXT = SortingLayer.NameToID("TEXT");
-        public static int LAYER_HIGH_FX = SortingLayer.NameToID("HIGH_FX");
+        public static int LAYER_TILE = UnityEngine.SortingLayer.NameToID("TILE");
+        public static int LAYER_OBJECT = UnityEngine.SortingLayer.NameToID("OBJECT");
+        public static int LAYER_FX = UnityEngine.SortingLayer.NameToID("FX");
+        public static int LAYER_HIGH_TILE = UnityEngine.SortingLayer.NameToID("HIGH_TILE");
+        public static int LAYER_HIGH_OBJECT = UnityEngine.SortingLayer.NameToID("HIGH_OBJECT");
+        public static int LAYER_TEXT = UnityEngine.SortingLayer.NameToID("TEXT");
+        public static int LAYER_HIGH_FX = UnityEngine.SortingLayer.NameToID("HIGH_FX");
+
+        /// <summary>
+        /// Additions to a character's sorting order; the player's character sorts over others at
+        /// the same height.
+        /// </summary>
+        public enum SortingLayer {
+            Player = 1
+        }
 
         public static float GetPPU() {
             return PixelPerfectCamera.instance.pixelsPerUnit;

@@ -18,7 +18,6 @@ using TalteRel.unityEngine.loop;
 using TalteRel.unityEngine.transit;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
-using CharacterState = Assets.game.character.controller.animator.CharacterState;
 
 namespace Assets.game.shooting.ammo
 {

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Assets.game.component.destroy
+{
+    /// <summary>
+    /// Removes the object once its particles, children included, have all died out.
+    /// </summary>
+    class DestroyAfterParticleEnd : DestroyScriptBase
+    {
+        private ParticleSystem particles;
+
+        void Start()
+        {
+            particles = GetComponentInChildren<ParticleSystem>();
+        }
+
+        void Update()
+        {
+            if (particles == null || !particles.IsAlive(true))
+            {
+                CallDestroy();
+                if (!pooled) Destroy(gameObject);
+            }
+        }
+    }
+}
