@@ -11,7 +11,7 @@ namespace Assets.game.factory {
         /// <summary>
         /// finalDamage is passed in already computed and is not changed here.
         /// </summary>
-        public static ExplosionBase Build(Vector2 position, ExplosionData explosionData, CommonCharacterData commonCharacterData, int finalDamage) {
+        public static ExplosionBase Build(Vector2 position, ExplosionData explosionData, CommonCharacterData commonCharacterData, int finalDamage = 0) {
             ExplosionBase explosionBase = null;
             // Only "radial" and "summon" are handled; any other value leaves the local null.
             switch(explosionData.type) {

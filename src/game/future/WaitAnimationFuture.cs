@@ -12,7 +12,7 @@ namespace Assets.game.future {
         private readonly int count;
 
 
-        public WaitAnimationFuture(SubCharacterBaseView character, int count) {
+        public WaitAnimationFuture(SubCharacterBaseView character, int count = 1) {
             this.count = count;
             this.character = character;
         }

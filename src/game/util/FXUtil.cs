@@ -8,12 +8,12 @@ namespace Assets.game.util {
         /// Instantiates a cached effect prefab that destroys itself after lifeTime seconds. Sorting
         /// is applied to the object and all its descendants.
         /// </summary>
-        public static GameObject Create(string fxPath, float lifeTime, Vector2 position, int sprLayer, int sprOrder, GameObject parent = null) {
+        public static GameObject Create(string fxPath, float lifeTime, Vector2 position, int sprLayer, int sortingOrder = 0, GameObject parent = null) {
             GameObject origFx = ResCache.fx.Load(fxPath);
             GameObject go = GameObject.Instantiate(origFx);
             go.AddComponent<DestroyAfterTime>().time = lifeTime;
             go.transform.position = position;
-            SpriteUtil.SetLayerAndOrder(go, sprLayer, sprOrder, true);
+            SpriteUtil.SetLayerAndOrder(go, sprLayer, sortingOrder, true);
             if (parent != null) {
                 // worldPositionStays is false, so with a parent, `position` becomes an offset from
                 // that parent.

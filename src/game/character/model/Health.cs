@@ -28,7 +28,7 @@ namespace Assets.game.character.model {
         /// Clamps only the top, so a negative amount is stored as is; the event fires even when the
         /// value is unchanged.
         /// </summary>
-        public void SetHealth(int amount, string damageType, bool isCritical) {
+        public void SetHealth(int amount, string damageType, bool isCritical = false) {
             if (died) {
                 return;
             }
@@ -105,7 +105,7 @@ namespace Assets.game.character.model {
         /// Death fires with the damage left after resistance, and only on the hit that takes health
         /// to zero or below.
         /// </summary>
-        public void Injure(int amount, string damageType, bool isCritical) {
+        public void Injure(int amount, string damageType, bool isCritical = false) {
             if (died) {
                 return;
             }

@@ -31,7 +31,7 @@ namespace Assets.game.map.chest {
         private readonly FutureScenario
             scenario = new FutureScenario();
 
-        public ChestObj(ChestData chestData, float x, float y, int orderY, string prefab, GameObject parent) {
+        public ChestObj(ChestData chestData, float x, float y, int orderY, string prefab, GameObject parent = null) {
             this.chestData = chestData;
             var pre = Resources.Load<GameObject>(prefab);
             go = Object.Instantiate(pre);

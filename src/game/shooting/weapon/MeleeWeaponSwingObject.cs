@@ -2,6 +2,7 @@ using Assets.game.common;
 using Assets.game.future;
 using Assets.game.util;
 using TalteRel.common;
+using TalteRel.common.future;
 using TalteRel.unityEngine;
 using TalteRel.unityEngine._base;
 using TalteRel.unityEngine.transit;

@@ -22,10 +22,10 @@ namespace Assets.game.skills.beholder
         public override void OnUse()
         {
             var view = manager.CharacterManager.GetView(character.parent);
-            EffectUtil.Apply(character.parent, data: new CommonCharacterData(character), effect: skillData.effectDatas[0]);
-            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(view.GetPosition(), 1.6f, enemies: new[] { 21 } ))
+            EffectUtil.Apply(character.parent, caster: new CommonCharacterData(character), effectData: skillData.effectDatas[0]);
+            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(view.GetPosition(), 1.6f, layers: new[] { 21 } ))
             {
-                EffectUtil.Apply(other.character, data: new CommonCharacterData(character), effect: skillData.effectDatas[1]);
+                EffectUtil.Apply(other.character, caster: new CommonCharacterData(character), effectData: skillData.effectDatas[1]);
             }
         }
 

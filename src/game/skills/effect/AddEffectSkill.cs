@@ -21,7 +21,7 @@ namespace Assets.game.skills.effect
         {
             foreach (var effect in skillData.effectDatas)
             {
-                EffectUtil.Apply(character.parent, data: new CommonCharacterData(character), effect: effect);
+                EffectUtil.Apply(character.parent, caster: new CommonCharacterData(character), effectData: effect);
             }
         }
 

@@ -86,7 +86,7 @@ namespace Assets.game.character.controller._base
         /// cause is added, and OnEnableControl only when the last one is removed. A time of -1 is
         /// passed through to the helper unchanged.
         /// </summary>
-        public void Control(bool enable, string cause, float time = -1)
+        public void Control(bool enable = true, string cause = "any", float time = -1)
         {
             // The same cause is never added twice, so a repeat call cannot fire OnLooseControl
             // again or reset its timer.

@@ -59,7 +59,7 @@ namespace Assets.game.character.controller.ai
         /// Queues a move to a random point at a random distance from the target. An action that is
         /// already done is not queued, and the return value says whether anything was queued.
         /// </summary>
-        public static bool Move(AIWorkObjectDescription description, AIWorkObject data, Vector2 startLocation, AIPhaseBase phase, bool interrupt, bool see)
+        public static bool Move(AIWorkObjectDescription description, AIWorkObject data, Vector2 startLocation, AIPhaseBase phase, bool interrupt = true, bool see = true)
         {
             float distanceFromPlayer = RandomUtil.Range(description.distanceFromPlayerRange);
 
@@ -85,7 +85,7 @@ namespace Assets.game.character.controller.ai
         /// <summary>
         /// Same as Move, but picks the sampled point around the target that is closest to self.
         /// </summary>
-        public static bool NearestMove(AIWorkObjectDescription description, AIWorkObject data, Vector2 startLocation, AIPhaseBase phase, bool interrupt, bool see)
+        public static bool NearestMove(AIWorkObjectDescription description, AIWorkObject data, Vector2 startLocation, AIPhaseBase phase, bool interrupt = true, bool see = true)
         {
             float distanceFromPlayer = RandomUtil.Range(description.distanceFromPlayerRange);
 
@@ -310,7 +310,7 @@ namespace Assets.game.character.controller.ai
         /// <summary>
         /// Ignores distance and invisibility and filters only by layer and living state.
         /// </summary>
-        public static IEnumerable<CharacterView> GetAllWithHealth(int[] layers)
+        public static IEnumerable<CharacterView> GetAllWithHealth(params int[] layers)
         {
             foreach (CharacterView character in CharacterManager.collection)
             {

@@ -7,6 +7,7 @@ using TalteRel.unityEngine.utils;
 using UnityEngine;
 using Assets.game.character.subCharacter.character;
 using Assets.game.skills;
+using Assets.game.character.controller.ai;
 using Assets.game.util;
 using Assets.game.manager.inputManager;
 

@@ -11,6 +11,7 @@ using TalteRel.unityEngine._base;
 using TalteRel.unityEngine.transit;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
+using Color = UnityEngine.Color;
 using UnityEngine.Rendering;
 using Assets.game.component.pointer;
 using Assets.game.common;

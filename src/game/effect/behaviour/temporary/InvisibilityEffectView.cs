@@ -1,4 +1,5 @@
 using UnityEngine;
+using Color = UnityEngine.Color;
 using Assets.game.character;
 using Assets.game.character.controller.ai;
 using Assets.game.character.model;

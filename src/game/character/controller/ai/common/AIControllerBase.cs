@@ -16,7 +16,7 @@ namespace Assets.game.character.controller.ai.common
         /// <summary>
         /// Each call adds another onUnEquipItem handler on the owner, and Drop removes one.
         /// </summary>
-        public void SetOwner(CharacterView owner, bool killOnFormChange)
+        public void SetOwner(CharacterView owner, bool killOnFormChange = false)
         {
             data.owner = owner;
             data.killOnFormChange = killOnFormChange;

@@ -15,7 +15,7 @@ namespace Assets.game.character.controller.ai.common.actions
         private float findTickCounter;
 
         public AISearchTargetAction(AIWorkObject data,
-            float findRange, float searchTick)
+            float findRange, float searchTick = 0.3f)
         {
             this.findRange = findRange;
             this.searchTick = searchTick;

@@ -25,7 +25,7 @@ namespace Assets.game.character.controller.ai.common.actions
         /// </summary>
         private bool lockSound;
 
-        public AISummonAction(AIWorkObject data, int summonCyclesCount, bool summonEachCycle)
+        public AISummonAction(AIWorkObject data, int summonCyclesCount, bool summonEachCycle = false)
         {
             this.data = data;
             this.summonCyclesCount = summonCyclesCount;

@@ -15,7 +15,7 @@ namespace Assets.game.character.controller.ai.common.actions
         private int lastCycle;
         private readonly bool brekable;
 
-        public AIWaitAnimationAction(AIWorkObject data, int count, bool brekable)
+        public AIWaitAnimationAction(AIWorkObject data, int count, bool brekable = false)
         {
             this.brekable = brekable;
             this.count = count;
