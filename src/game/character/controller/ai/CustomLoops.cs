@@ -1,10 +1,8 @@
-using TalteRel.unityEngine.loop;
-
 namespace Assets.game.character.controller.ai {
     /// <summary>
-    /// The loop controllers think on.
+    /// Loop types of the game's own: the AI thinks on AI_UPDATE, run each frame after UPDATE.
     /// </summary>
     public static class CustomLoops {
-        public static readonly int AI_UPDATE = Loops.UPDATE;
+        public const int AI_UPDATE = 3;
     }
 }

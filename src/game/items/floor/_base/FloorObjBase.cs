@@ -29,7 +29,7 @@ namespace Assets.game.items.floor._base {
         }
 
         public ItemData itemData { get; private set; }
-        public Vector2 source { get; private set; }
+        private readonly Vector2 source;
         public Vector2 destination { get; private set; }
 
         /// <summary>
