@@ -1,6 +1,5 @@
 using TalteRel.common.future;
 using TalteRel.common.future.utils;
-using TalteRel.common.util;
 
 namespace Assets.game.future
 {

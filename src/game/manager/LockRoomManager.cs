@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.game.audio;
 using Assets.game.character;
 using Assets.game.character.controller.ai;
-using Assets.game.character.controller.skill;
 using Assets.game.character.model;
 using Assets.game.common.audio;
 using Assets.game.description.character;

@@ -4,7 +4,6 @@ using Assets.game.common.locale;
 using Assets.game.component.text;
 using Assets.game.description.skills;
 using Assets.game.manager;
-using Assets.scripts.game.manager;
 using TalteRel.unityEngine;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Threading;
 using Assets.game.character.inventory;
 using Assets.game.character.subCharacter;
-using Assets.game.core.util.ID;
 using Assets.game.description;
 using Assets.game.description.effect;
 using Assets.game.description.perks;
@@ -12,7 +11,6 @@ using Assets.game.description.shooting.weapon;
 using Assets.game.effect;
 using Assets.game.factory;
 using Assets.game.shooting.model;
-using Assets.game.shooting.ui;
 using TalteRel.unityEngine._base;
 
 namespace Assets.game.character.model

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.game.skills;
-using TalteRel.common.utility.singleton;
 
 namespace Assets.game.character.model {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.game.description.character;
 using Assets.game.factory;
-using TalteRel.common.singleton;
 
 namespace Assets.game.character.model
 {

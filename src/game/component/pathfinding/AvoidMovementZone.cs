@@ -1,4 +1,3 @@
-using Assets.game.map.view;
 using Pathfinding;
 using UnityEngine;
 

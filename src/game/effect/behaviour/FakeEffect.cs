@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
-using game.localization;
 using Assets.scripts.reactive.core;
 
 namespace Assets.game.effect.behaviour {

@@ -1,5 +1,4 @@
 using Assets.game.character;
-using Assets.game.description.storage.weapon;
 using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.shooting.ammo._base;

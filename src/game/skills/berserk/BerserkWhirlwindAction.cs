@@ -3,7 +3,6 @@ using Assets.game.character.model;
 using Assets.game.common.audio;
 using Assets.game.component.pointer;
 using Assets.game.description;
-using Assets.game.description.engine;
 using Assets.game.description.shooting.weapon;
 using Assets.game.factory;
 using Assets.game.manager;

@@ -1,4 +1,3 @@
-using Assets.game.component.models.objects;
 using Assets.game.description.skills;
 using TalteRel.unityEngine;
 

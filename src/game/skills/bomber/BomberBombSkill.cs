@@ -1,6 +1,5 @@
 using Assets.game.character;
 using Assets.game.character.subCharacter;
-using Assets.game.component.models.objects;
 using Assets.game.description.skills;
 using Assets.game.manager;
 using TalteRel.unityEngine;

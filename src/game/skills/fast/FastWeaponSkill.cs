@@ -1,7 +1,6 @@
 using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.description.skills;
-using Assets.game.description.skills.fast;
 using Assets.game.skills.weapon;
 using Assets.game.util;
 using UnityEngine;

@@ -2,11 +2,9 @@ using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.common;
-using Assets.game.component.sound;
 using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.util;
-using Assets.scripts.game.manager;
 using UnityEngine;
 
 namespace Assets.game.skills.fat {

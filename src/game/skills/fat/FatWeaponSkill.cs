@@ -2,7 +2,6 @@ using System;
 using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.description.skills;
-using Assets.game.description.skills.fat;
 using Assets.game.skills.weapon;
 using Assets.game.util;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.game.character.subCharacter;
-using Assets.game.character.subCharacter.health;
 using Assets.game.description.effect;
 using Assets.game.effect;
 using Assets.game.util;

@@ -3,8 +3,6 @@ using Assets.game.character;
 using Assets.game.character.subCharacter;
 using Assets.game.common.locale;
 using Assets.game.component.text;
-using Assets.game.description.skills.spiderGirl;
-using Assets.game.manager.objects;
 using Assets.game.util;
 using TalteRel.common.future;
 using TalteRel.unityEngine.utils;

@@ -5,13 +5,10 @@ using Assets.game.character.controller.ai;
 using Assets.game.character.controller.ai.common;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
-using Assets.game.character.subCharacter.health;
 using Assets.game.description;
-using Assets.game.description.skills.summon;
 using Assets.game.shooting.model;
 using Assets.game.util;
 using TalteRel.common.future;
-using TalteRel.common.utils;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.util;
 using TalteRel.common.future;
-using TalteRel.common.utils;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Assets.game.character;
 using Assets.game.character.model;
 using Assets.scripts.reactive.core;
 using UnityEngine;
-using game.localization;
 using Assets.game.description;
 using Assets.game.character.subCharacter;
 

@@ -4,18 +4,14 @@ using Assets.game.character.model;
 using Assets.scripts.reactive.core;
 using UnityEngine;
 using System;
-using game.localization;
 using Assets.game.description;
 using Assets.game.character.subCharacter;
 using Assets.game.character.controller.ai;
 using Assets.game.character.controller.ai.common;
 using Assets.game.component.animation;
-using Assets.game.component.display;
 using Assets.game.manager;
 using Assets.game.common;
-using Assets.game.character.bodyPart;
 using Assets.game.character.controller;
-using Assets.game.component.behaviour;
 using Assets.game.shooting.weapon._base;
 using Assets.game.util;
 

@@ -4,7 +4,6 @@ using Assets.game.character.model;
 using Assets.scripts.reactive.core;
 using UnityEngine;
 using System;
-using game.localization;
 using Assets.game.character.subCharacter;
 
 namespace Assets.game.effect.behaviour.dot {

@@ -5,7 +5,6 @@ using UnityEngine;
 using Assets.game.component;
 using Assets.game.common;
 using Assets.game.util;
-using Assets.game.effect._base;
 
 namespace Assets.game.effect.behaviour.dot {
 	/// <summary>

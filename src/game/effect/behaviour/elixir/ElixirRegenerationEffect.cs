@@ -3,7 +3,6 @@ using Assets.game.character;
 using Assets.game.character.model;
 using Assets.scripts.reactive.core;
 using UnityEngine;
-using game.localization;
 using Assets.game.character.subCharacter;
 
 namespace Assets.game.effect.behaviour.elixir {

@@ -3,8 +3,6 @@ using Assets.game.character;
 using Assets.game.character.model;
 using Assets.scripts.reactive.core;
 using UnityEngine;
-using game.localization;
-using Assets.game.component.behaviour;
 using Assets.game.character.subCharacter;
 
 namespace Assets.game.effect.behaviour.instant {

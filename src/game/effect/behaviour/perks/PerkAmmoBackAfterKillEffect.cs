@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
-using Assets.game.damage;
-using Assets.game.damage.behaviour.perks;
 using Assets.game.manager;
 using Assets.game.util;
 using TalteRel.unityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
-using Assets.game.damage;
-using Assets.game.damage.behaviour.perks;
 
 namespace Assets.game.effect.behaviour.perks
 {

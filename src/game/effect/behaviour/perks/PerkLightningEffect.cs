@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.game.character;
 using Assets.game.character.controller.ai;
-using Assets.game.character.controller.common.movement;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.common;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.game.component.destroy;
 using Assets.game.description.character;
 using Assets.game.description.effect;
-using Assets.game.followers.track;
 using Assets.game.util;
 using UnityEngine;
 using TalteRel.common.future.utils;

@@ -1,11 +1,9 @@
-using Assets.game.character._base;
 using Assets.game.character.controller.ai;
 using Assets.game.character.model;
 using Assets.game.description.character;
 using Assets.game.description.skills;
 using Assets.game.manager;
 using TalteRel.common.future;
-using TalteRel.common.utility.singleton;
 using TalteRel.unityEngine;
 using TalteRel.unityEngine._base;
 using TalteRel.unityEngine.transit;

@@ -5,7 +5,6 @@ using Assets.scripts.reactive.core;
 using UnityEngine;
 using Assets.game.component.animation;
 using Assets.game.effect;
-using Assets.game.effect._base;
 using Assets.game.character.subCharacter;
 using Assets.game.shooting.ammo;
 using Assets.game.component.pointer;

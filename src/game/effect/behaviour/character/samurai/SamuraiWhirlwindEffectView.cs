@@ -7,7 +7,6 @@ using UnityEngine;
 using Assets.game.common;
 using Assets.game.component.animation;
 using Assets.game.effect;
-using Assets.game.effect._base;
 using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
 using Assets.game.shooting.ammo;

@@ -1,6 +1,5 @@
 using System;
 using Assets.game.character.controller.ai.common.aiData;
-using Assets.game.shooting.weapon.baseWeaponLogic;
 using Assets.game.util;
 using TalteRel.unityEngine.utils;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Assets.game.character.subCharacter;
 using Assets.game.common.locale;
 using Assets.game.component.text;
 using Assets.game.manager;
-using Assets.game.model;
 using Assets.game.util;
 using TalteRel.unityEngine;
 using TalteRel.unityEngine.utils;

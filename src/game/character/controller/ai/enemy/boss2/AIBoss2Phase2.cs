@@ -5,7 +5,6 @@ using Assets.game.character.subCharacter;
 using Assets.game.effect.behaviour.character.fast;
 using Assets.game.future;
 using Assets.game.manager;
-using Assets.game.model;
 using Assets.game.util;
 using TalteRel.common.future;
 using TalteRel.unityEngine;

@@ -4,7 +4,6 @@ using Assets.game.character.controller.ai.common.aiData;
 using Assets.game.character.subCharacter;
 using Assets.game.common.locale;
 using Assets.game.component.text;
-using Assets.game.model;
 using Assets.game.util;
 using TalteRel.unityEngine;
 using TalteRel.unityEngine.utils;

@@ -2,7 +2,6 @@ using Assets.game.character.controller.ai.common;
 using Assets.game.character.controller.ai.common.actions;
 using Assets.game.character.controller.ai.common.aiData;
 using Assets.game.manager;
-using Assets.game.model;
 using Assets.game.util;
 using TalteRel.unityEngine;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Assets.game.character.controller.ai.common.aiData;
 using Assets.game.character.subCharacter;
 using Assets.game.description;
 using Assets.game.manager;
-using Assets.game.model;
 using Assets.game.util;
 using TalteRel.common.future;
 using TalteRel.unityEngine;

@@ -6,7 +6,6 @@ using Assets.game.character.subCharacter;
 using Assets.game.common.audio;
 using Assets.game.description;
 using Assets.game.manager;
-using Assets.game.model;
 using Assets.game.shooting.magic;
 using Assets.game.util;
 using TalteRel.unityEngine;
