@@ -56,7 +56,7 @@ namespace Assets.game.util {
         /// Non-recursive touches only this object's sprite and particle renderers. Recursive also
         /// covers every descendant.
         /// </summary>
-        public static void SetLayerAndOrder(GameObject go, int layer, int order, bool recursive = false) {
+        public static void SetLayerAndOrder(this GameObject go, int layer, int order = 0, bool recursive = false) {
             if (!recursive) {
                 SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
                 if (renderer != null) {
@@ -83,7 +83,7 @@ namespace Assets.game.util {
         /// Recursive mode works on the renderer's whole GameObject, so particle renderers are
         /// updated too.
         /// </summary>
-        public static void SetLayerAndOrder(SpriteRenderer renderer, int layer, int order, bool recursive = false) {
+        public static void SetLayerAndOrder(this SpriteRenderer renderer, int layer, int order, bool recursive = false) {
             if (!recursive) {
                 renderer.sortingLayerID = layer;
                 renderer.sortingOrder = order;
