@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.game;
+using Assets.game.character.model;
+using Assets.game.description;
+using Assets.game.description.chest;
+using Assets.game.description.drop;
+using Assets.game.description.effect;
+using Assets.game.description.pedestal;
+using Assets.game.description.progress;
+using Assets.game.description.character;
+using Assets.game.description.elixir;
+using Assets.game.description.gamble;
+using Assets.game.description.generation;
+using Assets.game.description.items;
+using Assets.game.description.map.tileSet;
+using Assets.game.description.map;
+using Assets.game.description.music;
+using Assets.game.description.shooting.ammo;
+using Assets.game.description.shooting.explosion;
+using Assets.game.description.shooting.weapon;
+using Assets.game.description.skills;
+using Assets.game.description.speech;
+using Assets.game.description.spawn;
+using Assets.game.description.surface;
+using Assets.game.description.wheel;
+using Assets.game.description.perks;
+using Assets.game.manager;
+using Assets.preloader.future;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    public class GameplayTests {
+        private static string RepoRoot() {
+            var dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "_data"))) {
+                dir = Path.GetDirectoryName(dir);
+            }
+            return dir;
+        }
+
+        /// <summary>
+        /// Fresh engine, empty player prefs, and the game's data loaded as the start-up does.
+        /// </summary>
+        private static void Boot() {
+            EngineHost.Reset();
+            var root = RepoRoot();
+            EngineHost.SetDataPath(Path.Combine(root, "Assets"));
+            EngineHost.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N")));
+            PlayerPrefs.DeleteAll();
+
+            var load = new LoadRepoPromise();
+            load.Run();
+            GameGlobal.data = load.data;
+            DataRepo.spawnPointCollection = new SpawnPointDataCollection(GameGlobal.data["spawnpoints"]);
+            DataRepo.characterCollection = new CharacterDataCollection(GameGlobal.data["characters"]);
+            DataRepo.fullMapCollection = new RoomDataCollection(GameGlobal.data["maps"]);
+            DataRepo.roomCollection = new RoomDataCollection(GameGlobal.data["rooms"]);
+            DataRepo.tileSetCollection = new TileSetDataCollection(GameGlobal.data["tile_sets"]);
+            DataRepo.weaponCollection = new WeaponDataCollection(GameGlobal.data["weapons"]);
+            DataRepo.ammoCollection = new AmmoDataCollection(GameGlobal.data["ammo"]);
+            DataRepo.explosionCollection = new ExplosionDataCollection(GameGlobal.data["explosion"]);
+            DataRepo.generationCollection = new GenerationDataCollection(GameGlobal.data["generation"]);
+            DataRepo.effectCollection = new EffectDataCollection(GameGlobal.data["effects"]);
+            DataRepo.skillCollection = new SkillDataCollection(GameGlobal.data["skills"]);
+            DataRepo.surfaceCollection = new SurfaceDataCollection(GameGlobal.data["surfaces"]);
+            DataRepo.itemCollection = new ItemDataCollection(GameGlobal.data["items"]);
+            DataRepo.dropCollection = new DropCategoryDataCollection(GameGlobal.data["drop"]);
+            DataRepo.progress = new ProgressDataCollection(GameGlobal.data["progress"]);
+            DataRepo.chestCollection = new ChestDataCollection(GameGlobal.data["chest"]);
+            DataRepo.pedestalCollection = new PedestalDataCollection(GameGlobal.data["pedestal"]);
+            DataRepo.perkDataCollection = new PerkDataCollection(GameGlobal.data["perks"]);
+            DataRepo.musicLevelCollection = new MusicLevelDataCollection(GameGlobal.data["music"]);
+            DataRepo.speechDataCollection = new SpeechDataCollection(GameGlobal.data["speech"]);
+            DataRepo.elixirDataCollection = new ElixirDataCollection(GameGlobal.data["elixir"]);
+            DataRepo.gambleDataCollection = new GambleDataCollection(GameGlobal.data["gamble"]);
+            DataRepo.wheelDataCollection = new WheelDataCollection(GameGlobal.data["wheel"]);
+        }
+
+        [Theory]
+        [InlineData(0, "girl", 6)]
+        [InlineData(1, "girl1", 3)]
+        [InlineData(2, "girl2", 1)]
+        public void NewGameGivesTheDifficultysGirlManaEffectHubAndSaves(int difficulty, string girl, int saves) {
+            Boot();
+            Player.CreateNewGame(difficulty);
+
+            Assert.Equal(difficulty, Player.gameDifficulty);
+            Assert.Equal(girl, Player.character.subCharacter.characterData.id);
+            Assert.True(Player.character.main);
+            Assert.Single(Player.character.effects.FindEffectsByType("mana_boss_service"));
+            Assert.NotNull(Player.hub);
+            Assert.Equal(saves, SaveManager.maxSavesCount);
+            Assert.Equal(0, SaveManager.usedSavesCount);
+        }
+
+        [Fact]
+        public void SaveThenLoadRestoresTheRunAndAFreeSaveUsesNoSave() {
+            Boot();
+            Player.CreateNewGame(1);
+            Player.progress = 2;
+            Player.character.mana = 30;
+            Player.character.subCharacter.health.Injure(3, "physical");
+            Player.character.weapons.current.SetAmmo(50);
+            Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
+            int health = Player.character.subCharacter.health.healthAmount;
+
+            Player.Save(false);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Player.Save(true);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+
+            Player.character.mana = 0;
+            Assert.True(Player.Load());
+
+            Assert.Equal(1, Player.gameDifficulty);
+            Assert.Equal(3, SaveManager.maxSavesCount);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Assert.Equal(2, Player.progress);
+            Assert.Equal("girl1", Player.character.subCharacter.characterData.id);
+            Assert.Equal(health, Player.character.subCharacter.health.healthAmount);
+            Assert.Equal("pistol", Player.character.weapons.current.weaponData.id);
+            Assert.Equal(50, Player.character.weapons.current.ammoAmount);
+            Assert.Equal(30, Player.character.mana);
+            Assert.Contains("perk_regeneration", Player.character.perks);
+            Assert.Single(Player.character.effects.FindEffectsByType("mana_boss_service"));
+        }
+
+        [Fact]
+        public void WeaponDamageHitsTheOtherSideAndKillsAtZeroHealth() {
+            Boot();
+            Player.CreateNewGame(0);
+            var weapon = Player.character.weapons.current;
+            int damage = weapon.GetDamage();
+            Assert.False(weapon.wasCritical);
+            Assert.Equal(Player.character.GetBaseDamage() * 2, damage);
+
+            var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 0);
+            var health = zombie.subCharacter.health;
+            string deathType = null;
+            zombie.onDeath += (s, type) => deathType = type;
+            int max = health.GetMaxHealth();
+            health.Injure(damage, weapon.weaponData.damageType, weapon.wasCritical);
+            Assert.Equal(max - damage, health.healthAmount);
+            Assert.False(health.died);
+
+            health.Injure(max, "physical");
+            Assert.True(health.died);
+            Assert.Equal("physical", deathType);
+        }
+
+        [Fact]
+        public void TemporaryResistStopsDamageUntilItExpires() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var health = character.subCharacter.health;
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.Apply(character, caster, DataRepo.effectCollection["resist_any_girl"]);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+
+            int before = health.healthAmount;
+            health.Injure(3, "physical");
+            Assert.Equal(before, health.healthAmount);
+
+            character.effects.Tick(0.6f);
+            Assert.Null(character.effects.FindEffectsByType("resist"));
+            health.Injure(3, "physical");
+            Assert.Equal(before - 3, health.healthAmount);
+        }
+
+        [Fact]
+        public void FloorItemsArePickedUpOnlyWhenUseful() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var health = character.subCharacter.health;
+            var at = Vector2.zero;
+
+            var potion = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["health_potion1"], at, at);
+            Assert.False(potion.Pickup(character));
+            health.Injure(2, "physical");
+            Assert.True(potion.Pickup(character));
+            Assert.Equal(health.GetMaxHealth(), health.healthAmount);
+
+            var weapon = character.weapons.current;
+            var box = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["bullet_box1"], at, at);
+            Assert.False(box.Pickup(character));
+            weapon.SetAmmo(0);
+            Assert.True(box.Pickup(character));
+            Assert.Equal(36, weapon.ammoAmount);
+
+            var pistol = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["pistol"], at, at);
+            Assert.False(pistol.CanDrop(character));
+
+            var stones = new Assets.game.items.floor.SoulStoneObj(DataRepo.itemCollection["soul_stone"], at, at, 4);
+            int souls = Player.hub.soulStones;
+            Assert.True(stones.Pickup(character));
+            Assert.Equal(souls + 4, Player.hub.soulStones);
+        }
+    }
+}
