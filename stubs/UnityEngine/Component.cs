@@ -1,0 +1,82 @@
+// Stand-in for the Unity engine (UnityEngine): Component and Behaviour, the parts attached to a GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Component : Object {
+		internal GameObject owner;
+
+		public GameObject gameObject => owner;
+
+		// Called when the component is put on a GameObject (added or cloned).
+		internal virtual void Attached() {
+		}
+
+		public Transform transform => owner.transform;
+
+		public string tag {
+			get { return owner.tag; }
+			set { owner.tag = value; }
+		}
+
+		public override string name {
+			get { return owner != null ? owner.name : base.name; }
+			set { if (owner != null) owner.name = value; else base.name = value; }
+		}
+
+		public bool CompareTag(string tag) => owner.CompareTag(tag);
+
+		public T GetComponent<T>() => owner.GetComponent<T>();
+
+		public Component GetComponent(Type type) => owner.GetComponent(type);
+
+		public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
+
+		public T[] GetComponents<T>() => owner.GetComponents<T>();
+
+		public void GetComponents<T>(List<T> results) => owner.GetComponents(results);
+
+		public Component[] GetComponents(Type type) => owner.GetComponents(type);
+
+		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
+
+		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
+
+		public Component GetComponentInChildren(Type t) => owner.GetComponentInChildren(t);
+
+		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
+
+		public void GetComponentsInChildren<T>(List<T> results) => owner.GetComponentsInChildren(results);
+
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => owner.GetComponentsInChildren(includeInactive, result);
+
+		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+
+		public Component GetComponentInParent(Type t) => owner.GetComponentInParent(t);
+
+		public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
+
+		public T[] GetComponentsInParent<T>(bool includeInactive) => owner.GetComponentsInParent<T>(includeInactive);
+
+		public void SendMessage(string methodName) => owner.SendMessage(methodName);
+
+		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
+	}
+
+	public class Behaviour : Component {
+		private bool isEnabled = true;
+
+		public bool enabled {
+			get { return isEnabled; }
+			set {
+				if (isEnabled == value) return;
+				isEnabled = value;
+				if (owner != null) Engine.RefreshState(this);
+			}
+		}
+
+		public bool isActiveAndEnabled => isEnabled && owner != null && owner.activeInHierarchy;
+	}
+}

@@ -1,0 +1,506 @@
+// Stand-in for the Unity engine (UnityEngine): the player loop. Keeps the scene's objects, runs the MonoBehaviour
+// messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy), destroys objects
+// at the end of the frame, loads the scenes the host registered and advances the clock by a fixed step.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine {
+	internal static class Engine {
+		internal static readonly List<GameObject> objects = new List<GameObject>();
+		internal static bool creatingAsset;
+		internal static bool inFrame;
+		internal static bool quitRequested;
+		internal static bool suspendLifecycle;
+		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
+		private static readonly List<Object> destroyQueue = new List<Object>();
+		private static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		internal static string pendingScene;
+		internal static string activeScene = "";
+		internal static readonly List<Exception> exceptions = new List<Exception>();
+
+		internal static void Register(GameObject go) => objects.Add(go);
+
+		internal static IEnumerable<GameObject> AllActive() {
+			foreach (GameObject go in objects.ToArray()) {
+				if (!go.destroyed && go.activeInHierarchy) yield return go;
+			}
+		}
+
+		internal static List<Object> FindObjects(Type type) {
+			List<Object> result = new List<Object>();
+			foreach (GameObject go in AllActive()) {
+				if (type.IsInstanceOfType(go)) result.Add(go);
+				foreach (Component c in go.components) {
+					if (type.IsInstanceOfType(c) && !c.destroyed) result.Add(c);
+				}
+			}
+			return result;
+		}
+
+		internal static GameObject FindByPath(string path) {
+			bool fromRoot = path.StartsWith("/");
+			string[] parts = path.Trim('/').Split('/');
+			string rest = string.Join("/", parts, 1, parts.Length - 1);
+			foreach (GameObject go in AllActive()) {
+				if (go.name != parts[0]) continue;
+				if (fromRoot && go.transform.parentTransform != null) continue;
+				if (rest.Length == 0) return go;
+				Transform t = go.transform.Find(rest);
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+			}
+			return null;
+		}
+
+		// ---- lifecycle ----
+
+		internal static void ComponentAdded(Component c) {
+			if (c is MonoBehaviour mb) RefreshState(mb);
+		}
+
+		internal static void RefreshHierarchy(GameObject root) {
+			if (suspendLifecycle) return;
+			foreach (GameObject go in root.Walk(true)) {
+				foreach (Component c in go.components.ToArray()) {
+					if (c is MonoBehaviour mb) RefreshState(mb);
+				}
+			}
+		}
+
+		internal static void ParentChanged(Transform t) => RefreshHierarchy(t.owner);
+
+		internal static void RefreshState(Behaviour b) {
+			MonoBehaviour mb = b as MonoBehaviour;
+			if (mb == null || suspendLifecycle || mb.destroyed || mb.owner == null || mb.owner.destroyed) return;
+			bool activeH = mb.owner.activeInHierarchy;
+			if (activeH && !mb.awoken) {
+				mb.awoken = true;
+				Messages.Call(mb, "Awake");
+				if (mb.destroyed || !mb.owner.activeInHierarchy) return;
+			}
+			bool want = activeH && mb.enabled && mb.awoken;
+			if (want && !mb.onEnableCalled) {
+				mb.onEnableCalled = true;
+				Messages.Call(mb, "OnEnable");
+				if (!mb.started && !mb.startQueued) {
+					mb.startQueued = true;
+					startQueue.Add(mb);
+				}
+			} else if (!want && mb.onEnableCalled) {
+				mb.onEnableCalled = false;
+				Messages.Call(mb, "OnDisable");
+			}
+			if (!activeH) Coroutines.StopAll(mb);
+		}
+
+		internal static Component ReplaceWithRectTransform(GameObject go) {
+			Transform old = go.transformComponent;
+			RectTransform rt = new RectTransform();
+			rt.CopyLocalFrom(old);
+			rt.owner = go;
+			rt.parentTransform = old.parentTransform;
+			rt.children = old.children;
+			if (old.parentTransform != null) {
+				List<Transform> siblings = old.parentTransform.children;
+				siblings[siblings.IndexOf(old)] = rt;
+			}
+			foreach (Transform child in rt.children) child.parentTransform = rt;
+			go.components[go.components.IndexOf(old)] = rt;
+			go.transformComponent = rt;
+			old.destroyed = true;
+			return rt;
+		}
+
+		// ---- destroying ----
+
+		internal static void ScheduleDestroy(Object obj, float t) {
+			if (t > 0f) delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
+			else if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
+		}
+
+		internal static void DestroyNow(Object obj) {
+			if (obj.destroyed) return;
+			if (obj is GameObject go) {
+				List<GameObject> all = new List<GameObject>(go.Walk(true));
+				foreach (GameObject g in all) {
+					foreach (Component c in g.components.ToArray()) {
+						if (c is MonoBehaviour mb && mb.onEnableCalled) {
+							mb.onEnableCalled = false;
+							Messages.Call(mb, "OnDisable");
+						}
+					}
+				}
+				foreach (GameObject g in all) {
+					foreach (Component c in g.components.ToArray()) {
+						if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Messages.Call(mb, "OnDestroy");
+					}
+				}
+				foreach (GameObject g in all) {
+					foreach (Component c in g.components) {
+						if (c is MonoBehaviour mb) ForgetBehaviour(mb);
+						c.destroyed = true;
+					}
+					g.destroyed = true;
+					objects.Remove(g);
+				}
+				Transform t = go.transform;
+				if (t.parentTransform != null) t.parentTransform.children.Remove(t);
+			} else if (obj is Transform) {
+				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+			} else if (obj is Component c) {
+				if (c is MonoBehaviour mb) {
+					if (mb.onEnableCalled) {
+						mb.onEnableCalled = false;
+						Messages.Call(mb, "OnDisable");
+					}
+					if (mb.awoken) Messages.Call(mb, "OnDestroy");
+					ForgetBehaviour(mb);
+				}
+				c.destroyed = true;
+				if (c.owner != null) c.owner.components.Remove(c);
+			} else {
+				obj.destroyed = true;
+			}
+		}
+
+		private static void ForgetBehaviour(MonoBehaviour mb) {
+			Coroutines.StopAll(mb);
+			Invoker.Cancel(mb, null);
+			startQueue.Remove(mb);
+		}
+
+		private static void ProcessDestroys() {
+			for (int i = delayedDestroys.Count - 1; i >= 0; i--) {
+				if (delayedDestroys[i].Key <= Time.time) {
+					if (!destroyQueue.Contains(delayedDestroys[i].Value)) destroyQueue.Add(delayedDestroys[i].Value);
+					delayedDestroys.RemoveAt(i);
+				}
+			}
+			while (destroyQueue.Count > 0) {
+				Object[] batch = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object o in batch) DestroyNow(o);
+			}
+		}
+
+		// ---- scenes ----
+
+		internal static void LoadPendingScene() {
+			while (pendingScene != null) {
+				string sceneName = pendingScene;
+				pendingScene = null;
+				foreach (GameObject go in objects.ToArray()) {
+					if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroyOnLoad) DestroyNow(go);
+				}
+				activeScene = sceneName;
+				Time.levelLoadTime = Time.time;
+				if (scenes.TryGetValue(sceneName, out Action build)) {
+					try {
+						build();
+					} catch (Exception e) {
+						Debug.LogException(e);
+					}
+				} else {
+					Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+				}
+			}
+		}
+
+		// ---- the frame loop ----
+
+		private static void RunPendingStarts() {
+			while (startQueue.Count > 0) {
+				MonoBehaviour[] batch = startQueue.ToArray();
+				startQueue.Clear();
+				foreach (MonoBehaviour mb in batch) {
+					mb.startQueued = false;
+					if (mb.destroyed || mb.started || !mb.isActiveAndEnabled) continue;
+					mb.started = true;
+					Messages.Call(mb, "Start");
+				}
+			}
+		}
+
+		private static List<MonoBehaviour> LiveBehaviours() {
+			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			foreach (GameObject go in AllActive()) {
+				foreach (Component c in go.components) {
+					if (c is MonoBehaviour mb) list.Add(mb);
+				}
+			}
+			return list;
+		}
+
+		private static void Broadcast(string message) {
+			foreach (MonoBehaviour mb in LiveBehaviours()) {
+				if (!mb.destroyed && mb.started && mb.onEnableCalled && mb.enabled && mb.owner.activeInHierarchy) Messages.Call(mb, message);
+			}
+		}
+
+		internal static void RunFrame() {
+			inFrame = true;
+			try {
+				Time.BeginFrame();
+				Input.BeginFrame();
+				LoadPendingScene();
+				RunPendingStarts();
+				while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1E-5f) {
+					Time.fixedTime += Time.fixedDeltaTime;
+					Time.inFixedStep = true;
+					try {
+						Broadcast("FixedUpdate");
+						if (Physics2D.autoSimulation) Physics2D.Step(Time.fixedDeltaTime);
+						Coroutines.Run(Coroutines.Phase.Fixed);
+					} finally {
+						Time.inFixedStep = false;
+					}
+					RunPendingStarts();
+				}
+				RunPendingStarts();
+				Broadcast("Update");
+				Invoker.Run();
+				Coroutines.Run(Coroutines.Phase.Update);
+				RunPendingStarts();
+				Broadcast("LateUpdate");
+				Broadcast("OnGUI");
+				Coroutines.Run(Coroutines.Phase.EndOfFrame);
+				ProcessDestroys();
+				if (quitRequested) {
+					foreach (MonoBehaviour mb in LiveBehaviours()) {
+						if (!mb.destroyed) Messages.Call(mb, "OnApplicationQuit");
+					}
+				}
+			} finally {
+				inFrame = false;
+			}
+		}
+
+		internal static void Reset() {
+			foreach (GameObject go in objects.ToArray()) {
+				if (!go.destroyed && go.transform.parentTransform == null) DestroyNow(go);
+			}
+			objects.Clear();
+			startQueue.Clear();
+			destroyQueue.Clear();
+			delayedDestroys.Clear();
+			Coroutines.Clear();
+			Invoker.Clear();
+			pendingScene = null;
+			activeScene = "";
+			quitRequested = false;
+			exceptions.Clear();
+			Time.Reset();
+			Input.Clear();
+			Resources.Clear();
+			PlayerPrefs.Forget();
+			Physics2D.Reset();
+		}
+	}
+
+	// Finds and calls message methods (private or public, no arguments) by reflection.
+	internal static class Messages {
+		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+
+		internal static MethodInfo Find(Type type, string name) {
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+			if (cache.TryGetValue(key, out MethodInfo found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition) {
+						found = m;
+						break;
+					}
+				}
+				if (found != null) break;
+			}
+			cache[key] = found;
+			return found;
+		}
+
+		internal static void Call(MonoBehaviour mb, string name) {
+			MethodInfo m = Find(mb.GetType(), name);
+			if (m == null) return;
+			try {
+				object result = m.Invoke(mb, null);
+				if (result is IEnumerator routine && !mb.destroyed) Coroutines.Start(mb, routine, name);
+			} catch (TargetInvocationException e) {
+				Debug.LogException(e.InnerException ?? e, mb);
+			}
+		}
+
+		internal static object InvokeWithArg(MonoBehaviour mb, string name, object value) {
+			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length > 1 || (ps.Length == 0 && value != null)) continue;
+					try {
+						return m.Invoke(mb, ps.Length == 0 ? null : new[] { value });
+					} catch (TargetInvocationException e) {
+						Debug.LogException(e.InnerException ?? e, mb);
+						return null;
+					}
+				}
+			}
+			return null;
+		}
+	}
+
+	// Runs coroutines in the phases of the frame loop.
+	internal static class Coroutines {
+		internal enum Phase {
+			Update,
+			Fixed,
+			EndOfFrame
+		}
+
+		private static readonly List<Coroutine> running = new List<Coroutine>();
+
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName) {
+			if (!owner.owner.activeInHierarchy) {
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			co.stack.Push(routine);
+			running.Add(co);
+			Step(co);
+			return co;
+		}
+
+		internal static void Stop(MonoBehaviour owner, IEnumerator routine) {
+			foreach (Coroutine co in running.ToArray()) {
+				if (co.owner == owner && co.routine == routine) Finish(co);
+			}
+		}
+
+		internal static void Stop(MonoBehaviour owner, Coroutine routine) {
+			if (routine != null && routine.owner == owner) Finish(routine);
+		}
+
+		internal static void StopByName(MonoBehaviour owner, string methodName) {
+			foreach (Coroutine co in running.ToArray()) {
+				if (co.owner == owner && co.methodName == methodName) Finish(co);
+			}
+		}
+
+		internal static void StopAll(MonoBehaviour owner) {
+			foreach (Coroutine co in running.ToArray()) {
+				if ((object)co.owner == owner) Finish(co);
+			}
+		}
+
+		internal static void Clear() => running.Clear();
+
+		private static void Finish(Coroutine co) {
+			co.finished = true;
+			co.stack.Clear();
+			running.Remove(co);
+		}
+
+		private static bool Ready(Coroutine co) {
+			if (Time.frameCount < co.readyFrame) return false;
+			object w = co.waitingOn;
+			if (w is WaitForSeconds) return Time.time >= co.waitUntil;
+			if (w is Coroutine other) return other.finished;
+			if (w is AsyncOperation op) return op.isDone;
+			return true;
+		}
+
+		internal static void Run(Phase phase) {
+			foreach (Coroutine co in running.ToArray()) {
+				if (co.finished || co.phase != phase) continue;
+				if (co.owner.destroyed || !co.owner.owner.activeInHierarchy) {
+					Finish(co);
+					continue;
+				}
+				if (Ready(co)) Step(co);
+			}
+		}
+
+		private static void Step(Coroutine co) {
+			while (!co.finished) {
+				IEnumerator top = co.stack.Peek();
+				bool moved;
+				try {
+					moved = top.MoveNext();
+				} catch (Exception e) {
+					Debug.LogException(e, co.owner);
+					Finish(co);
+					return;
+				}
+				if (co.finished) return;
+				if (!moved) {
+					co.stack.Pop();
+					if (co.stack.Count == 0) {
+						Finish(co);
+						return;
+					}
+					continue;
+				}
+				object y = top.Current;
+				co.waitingOn = y;
+				co.phase = Phase.Update;
+				co.readyFrame = Time.frameCount + 1;
+				if (y is IEnumerator nested) {
+					co.stack.Push(nested);
+					continue;
+				}
+				if (y is WaitForSeconds w) {
+					co.waitUntil = Time.time + w.m_Seconds;
+				} else if (y is WaitForEndOfFrame) {
+					co.phase = Phase.EndOfFrame;
+					co.readyFrame = Engine.inFrame ? Time.frameCount : Time.frameCount + 1;
+				} else if (y is WaitForFixedUpdate) {
+					co.phase = Phase.Fixed;
+					co.readyFrame = Time.frameCount;
+				}
+				return;
+			}
+		}
+	}
+
+	// Invoke / InvokeRepeating in scaled time.
+	internal static class Invoker {
+		private class Entry {
+			public MonoBehaviour target;
+			public string method;
+			public float due;
+			public float repeat;
+			public int frame;
+		}
+
+		private static readonly List<Entry> entries = new List<Entry>();
+
+		internal static void Add(MonoBehaviour target, string method, float time, float repeat) {
+			entries.Add(new Entry { target = target, method = method, due = Time.time + time, repeat = repeat, frame = Time.frameCount });
+		}
+
+		internal static void Cancel(MonoBehaviour target, string method) {
+			entries.RemoveAll(e => (object)e.target == target && (method == null || e.method == method));
+		}
+
+		internal static bool IsInvoking(MonoBehaviour target, string method) {
+			return entries.Exists(e => (object)e.target == target && (method == null || e.method == method));
+		}
+
+		internal static void Clear() => entries.Clear();
+
+		internal static void Run() {
+			foreach (Entry e in entries.ToArray()) {
+				if (!entries.Contains(e)) continue;
+				if (e.target.destroyed) {
+					entries.Remove(e);
+					continue;
+				}
+				if (e.due > Time.time || e.frame >= Time.frameCount) continue;
+				if (e.repeat > 0f) e.due += e.repeat;
+				else entries.Remove(e);
+				Messages.Call(e.target, e.method);
+			}
+		}
+	}
+}

@@ -1,0 +1,55 @@
+// Stand-in for Unity's player loop: the host's entry (the one member the game code does not call). The host
+// registers what each scene holds, loads a scene and runs frames; tests reset the engine between runs and set input.
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine {
+	public static class EngineHost {
+		// Length of one frame on the stand-in's clock, in seconds.
+		public static float frameStep {
+			get { return Time.step; }
+			set { Time.step = value; }
+		}
+
+		// Exceptions thrown by scripts and logged (as Unity logs them and goes on) since the last Reset.
+		public static IReadOnlyList<Exception> exceptions => Engine.exceptions;
+
+		public static bool quitRequested => Engine.quitRequested;
+
+		public static void RegisterScene(string name, Action build) => Engine.scenes[name] = build;
+
+		public static void RegisterLayer(string name, int index) => LayerMask.Register(name, index);
+
+		public static void RunFrames(int count) {
+			for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.RunFrame();
+		}
+
+		// Runs frames until Application.Quit was called (true) or maxFrames have run (false).
+		public static bool RunUntilQuit(int maxFrames) {
+			for (int i = 0; i < maxFrames && !Engine.quitRequested; i++) Engine.RunFrame();
+			return Engine.quitRequested;
+		}
+
+		public static void Reset() => Engine.Reset();
+
+		public static void SetDataPath(string path) => Application.dataPathOverride = path;
+
+		public static void SetPersistentDataPath(string path) {
+			Application.persistentPathOverride = path;
+			PlayerPrefs.Forget();
+		}
+
+		public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
+
+		public static void SetButton(string name, bool down) => Input.SetButton(name, down);
+
+		public static void SetAxis(string name, float value) => Input.axes[name] = value;
+
+		public static void SetMouseButton(int button, bool down) => Input.SetKey(KeyCode.Mouse0 + button, down);
+
+		public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
+
+		public static void SetInputString(string text) => Input.SetInputString(text);
+	}
+}

@@ -1,0 +1,269 @@
+// Stand-in for the Unity engine (UnityEngine): GameObject, a named node holding a Transform and components,
+// with active state, tag and layer.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine {
+	public sealed class GameObject : Object {
+		internal readonly List<Component> components = new List<Component>();
+		internal Transform transformComponent;
+		internal bool active = true;
+		internal bool inScene = true;
+		internal bool dontDestroyOnLoad;
+		private int layerIndex;
+		private string tagName = "Untagged";
+
+		public GameObject() : this("New Game Object") {
+		}
+
+		public GameObject(string name) : this(name, new Type[0]) {
+		}
+
+		public GameObject(string name, params Type[] components) {
+			Type[] types = components ?? new Type[0];
+			this.name = name;
+			inScene = !Engine.creatingAsset;
+			bool rect = Array.IndexOf(types, typeof(RectTransform)) >= 0;
+			transformComponent = rect ? new RectTransform() : new Transform();
+			transformComponent.owner = this;
+			this.components.Add(transformComponent);
+			if (inScene) Engine.Register(this);
+			foreach (Type t in types) {
+				if (t == typeof(RectTransform) || t == typeof(Transform)) continue;
+				AddComponent(t);
+			}
+		}
+
+		// Used by Instantiate: a bare object that gets its Transform from the original.
+		internal GameObject(string name, Transform transform, bool inScene) {
+			this.name = name;
+			this.inScene = inScene;
+			transformComponent = transform;
+			transformComponent.owner = this;
+			components.Add(transformComponent);
+			if (inScene) Engine.Register(this);
+		}
+
+		public Transform transform => transformComponent;
+
+		public GameObject gameObject => this;
+
+		public Scene scene => SceneManager.GetActiveScene();
+
+		public int layer {
+			get { return layerIndex; }
+			set {
+				if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+				layerIndex = value;
+			}
+		}
+
+		public string tag {
+			get { return tagName; }
+			set { tagName = value ?? "Untagged"; }
+		}
+
+		public bool CompareTag(string tag) => tagName == tag;
+
+		public bool activeSelf => active;
+
+		public bool activeInHierarchy {
+			get {
+				if (!inScene || destroyed) return false;
+				for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+					if (!t.owner.active) return false;
+				}
+				return true;
+			}
+		}
+
+		public void SetActive(bool value) {
+			if (active == value) return;
+			active = value;
+			Engine.RefreshHierarchy(this);
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+		public Component AddComponent(Type componentType) {
+			if (componentType == typeof(Transform)) return null;
+			if (componentType == typeof(RectTransform)) {
+				if (transformComponent is RectTransform) return null;
+				return Engine.ReplaceWithRectTransform(this);
+			}
+			if (componentType.IsAbstract) throw new ArgumentException("Cannot add component of abstract type " + componentType.Name);
+			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
+				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
+					if (t != null && GetComponent(t) == null) AddComponent(t);
+				}
+			}
+			Component c = (Component)Activator.CreateInstance(componentType, true);
+			c.owner = this;
+			components.Add(c);
+			c.Attached();
+			Engine.ComponentAdded(c);
+			return c;
+		}
+
+		internal void AttachWithoutLifecycle(Component c) {
+			c.owner = this;
+			components.Add(c);
+			c.Attached();
+		}
+
+		public T GetComponent<T>() {
+			foreach (Component c in components) {
+				if (c is T t && !c.destroyed) return t;
+			}
+			return default(T);
+		}
+
+		public Component GetComponent(Type type) {
+			foreach (Component c in components) {
+				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			}
+			return null;
+		}
+
+		public Component GetComponent(string type) {
+			foreach (Component c in components) {
+				if (c.GetType().Name == type && !c.destroyed) return c;
+			}
+			return null;
+		}
+
+		public bool TryGetComponent<T>(out T component) {
+			component = GetComponent<T>();
+			return component != null;
+		}
+
+		public T[] GetComponents<T>() {
+			List<T> result = new List<T>();
+			GetComponents(result);
+			return result.ToArray();
+		}
+
+		public void GetComponents<T>(List<T> results) {
+			results.Clear();
+			foreach (Component c in components) {
+				if (c is T t && !c.destroyed) results.Add(t);
+			}
+		}
+
+		public Component[] GetComponents(Type type) {
+			List<Component> result = new List<Component>();
+			foreach (Component c in components) {
+				if (type.IsInstanceOfType(c) && !c.destroyed) result.Add(c);
+			}
+			return result.ToArray();
+		}
+
+		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+		public T GetComponentInChildren<T>(bool includeInactive) {
+			foreach (GameObject go in Walk(includeInactive)) {
+				T t = go.GetComponent<T>();
+				if (t != null) return t;
+			}
+			return default(T);
+		}
+
+		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+		public Component GetComponentInChildren(Type type, bool includeInactive) {
+			foreach (GameObject go in Walk(includeInactive)) {
+				Component c = go.GetComponent(type);
+				if (c != null) return c;
+			}
+			return null;
+		}
+
+		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive) {
+			List<T> result = new List<T>();
+			GetComponentsInChildren(includeInactive, result);
+			return result.ToArray();
+		}
+
+		public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) {
+			results.Clear();
+			foreach (GameObject go in Walk(includeInactive)) {
+				foreach (Component c in go.components) {
+					if (c is T t && !c.destroyed) results.Add(t);
+				}
+			}
+		}
+
+		public T GetComponentInParent<T>() {
+			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (!t.owner.activeInHierarchy && inScene) continue;
+				T found = t.owner.GetComponent<T>();
+				if (found != null) return found;
+			}
+			return default(T);
+		}
+
+		public Component GetComponentInParent(Type type) {
+			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (!t.owner.activeInHierarchy && inScene) continue;
+				Component found = t.owner.GetComponent(type);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
+
+		public T[] GetComponentsInParent<T>(bool includeInactive) {
+			List<T> result = new List<T>();
+			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (!includeInactive && inScene && !t.owner.activeInHierarchy) continue;
+				foreach (Component c in t.owner.components) {
+					if (c is T found && !c.destroyed) result.Add(found);
+				}
+			}
+			return result.ToArray();
+		}
+
+		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
+		internal IEnumerable<GameObject> Walk(bool includeInactive) {
+			if (!includeInactive && inScene && !activeInHierarchy) yield break;
+			yield return this;
+			for (int i = 0; i < transformComponent.children.Count; i++) {
+				foreach (GameObject go in transformComponent.children[i].owner.Walk(includeInactive)) yield return go;
+			}
+		}
+
+		public void SendMessage(string methodName) => SendMessage(methodName, null);
+
+		public void SendMessage(string methodName, object value) {
+			foreach (Component c in components.ToArray()) {
+				if (c is MonoBehaviour mb && !c.destroyed) Messages.InvokeWithArg(mb, methodName, value);
+			}
+		}
+
+		public static GameObject Find(string name) => Engine.FindByPath(name);
+
+		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+		public static GameObject FindGameObjectWithTag(string tag) {
+			foreach (GameObject go in Engine.AllActive()) {
+				if (go.tagName == tag) return go;
+			}
+			return null;
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string tag) {
+			List<GameObject> result = new List<GameObject>();
+			foreach (GameObject go in Engine.AllActive()) {
+				if (go.tagName == tag) result.Add(go);
+			}
+			return result.ToArray();
+		}
+	}
+}

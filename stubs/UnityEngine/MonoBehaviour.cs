@@ -1,0 +1,52 @@
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour, the base of scripts; its messages (Awake, Start,
+// Update, ...) are called by the stand-in's frame loop (Engine), coroutines and Invoke run there too.
+using System;
+using System.Collections;
+
+namespace UnityEngine {
+	public class MonoBehaviour : Behaviour {
+		// Lifecycle state kept by the frame loop.
+		internal bool awoken;
+		internal bool onEnableCalled;
+		internal bool started;
+		internal bool startQueued;
+
+		public bool useGUILayout { get; set; } = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) {
+			if (routine == null) throw new NullReferenceException("routine is null");
+			return Coroutines.Start(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+
+		public Coroutine StartCoroutine(string methodName, object value) {
+			object result = Messages.InvokeWithArg(this, methodName, value);
+			IEnumerator routine = result as IEnumerator;
+			if (routine == null) return null;
+			return Coroutines.Start(this, routine, methodName);
+		}
+
+		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
+
+		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
+
+		public void StopCoroutine(string methodName) => Coroutines.StopByName(this, methodName);
+
+		public void StopAllCoroutines() => Coroutines.StopAll(this);
+
+		public void Invoke(string methodName, float time) => Invoker.Add(this, methodName, time, -1f);
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
+
+		public void CancelInvoke() => Invoker.Cancel(this, null);
+
+		public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
+
+		public bool IsInvoking() => Invoker.IsInvoking(this, null);
+
+		public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
+
+		public static void print(object message) => Debug.Log(message);
+	}
+}

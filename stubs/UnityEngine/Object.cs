@@ -1,0 +1,141 @@
+// Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object, with Unity's
+// "fake null" (a destroyed object compares equal to null), Destroy, Instantiate and object search.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Object {
+		private static int nextInstanceId = 1;
+		private int instanceId = nextInstanceId++;
+		private string objectName = "";
+		internal bool destroyed;
+
+		public virtual string name {
+			get { return objectName; }
+			set { objectName = value; }
+		}
+
+		public HideFlags hideFlags { get; set; }
+
+		public int GetInstanceID() => instanceId;
+
+		internal Object ShallowCopy() {
+			Object copy = (Object)MemberwiseClone();
+			copy.instanceId = nextInstanceId++;
+			copy.destroyed = false;
+			return copy;
+		}
+
+		internal static bool IsAlive(Object o) => (object)o != null && !o.destroyed;
+
+		public static implicit operator bool(Object exists) => IsAlive(exists);
+
+		public static bool operator ==(Object x, Object y) {
+			bool xNull = !IsAlive(x), yNull = !IsAlive(y);
+			if (xNull && yNull) return true;
+			if (xNull || yNull) return false;
+			return ReferenceEquals(x, y);
+		}
+
+		public static bool operator !=(Object x, Object y) => !(x == y);
+
+		public override bool Equals(object other) {
+			Object o = other as Object;
+			if (o == null && other != null && !(other is Object)) return false;
+			return this == o;
+		}
+
+		public override int GetHashCode() => instanceId;
+
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public static void Destroy(Object obj) => Destroy(obj, 0f);
+
+		public static void Destroy(Object obj, float t) {
+			if (!IsAlive(obj)) return;
+			Engine.ScheduleDestroy(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) {
+			if (!IsAlive(obj)) return;
+			Engine.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target) {
+			GameObject go = target as GameObject;
+			if ((object)go == null && target is Component c) go = c.gameObject;
+			if (IsAlive(go)) go.transform.root.gameObject.dontDestroyOnLoad = true;
+		}
+
+		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
+
+		public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
+
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
+			return Cloner.Clone(original, parent, instantiateInWorldSpace, null);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
+			return Cloner.Clone(original, null, true, new ClonePose(position, rotation));
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
+			return Cloner.Clone(original, parent, true, new ClonePose(position, rotation));
+		}
+
+		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
+
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
+			return (T)Instantiate((Object)original, parent, worldPositionStays);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
+			return (T)Instantiate((Object)original, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
+			return (T)Instantiate((Object)original, position, rotation, parent);
+		}
+
+		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+
+		public static Object FindObjectOfType(Type type) {
+			foreach (Object o in Engine.FindObjects(type)) return o;
+			return null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			List<T> result = new List<T>();
+			foreach (Object o in Engine.FindObjects(typeof(T))) result.Add((T)o);
+			return result.ToArray();
+		}
+
+		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type).ToArray();
+	}
+
+	public enum HideFlags {
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+
+	internal struct ClonePose {
+		public Vector3 position;
+		public Quaternion rotation;
+
+		public ClonePose(Vector3 position, Quaternion rotation) {
+			this.position = position;
+			this.rotation = rotation;
+		}
+	}
+}

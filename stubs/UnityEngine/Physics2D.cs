@@ -1,0 +1,315 @@
+// Stand-in for the Unity engine (UnityEngine): 2D physics. The layer collision matrix is kept for real; queries
+// (Raycast, Linecast, Overlap*) test the bounds of active, enabled colliders on the masked layers; a step (Simulate,
+// or each fixed update when autoSimulation is on) moves simulated bodies by their velocity. No contacts are made:
+// collision and trigger messages come only from callers.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Physics2D {
+		public const int IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+
+		private static readonly int[] collisionMasks = NewMatrix();
+		private static readonly HashSet<long> ignoredPairs = new HashSet<long>();
+		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+		internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+
+		public static bool autoSimulation { get; set; } = true;
+
+		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		public static bool queriesStartInColliders { get; set; } = true;
+
+		private static int[] NewMatrix() {
+			int[] m = new int[32];
+			for (int i = 0; i < 32; i++) m[i] = -1;
+			return m;
+		}
+
+		internal static void Reset() {
+			for (int i = 0; i < 32; i++) collisionMasks[i] = -1;
+			ignoredPairs.Clear();
+			colliders.Clear();
+			bodies.Clear();
+			autoSimulation = true;
+		}
+
+		// ---- layer collision matrix ----
+
+		public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
+			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) throw new ArgumentOutOfRangeException("layer", "layer numbers must be between 0 and 31");
+			if (ignore) {
+				collisionMasks[layer1] &= ~(1 << layer2);
+				collisionMasks[layer2] &= ~(1 << layer1);
+			} else {
+				collisionMasks[layer1] |= 1 << layer2;
+				collisionMasks[layer2] |= 1 << layer1;
+			}
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (collisionMasks[layer1] & (1 << layer2)) == 0;
+
+		public static void SetLayerCollisionMask(int layer, int layerMask) {
+			for (int other = 0; other < 32; other++) IgnoreLayerCollision(layer, other, (layerMask & (1 << other)) == 0);
+		}
+
+		public static int GetLayerCollisionMask(int layer) => collisionMasks[layer];
+
+		private static long PairKey(Collider2D a, Collider2D b) {
+			long x = a.GetInstanceID(), y = b.GetInstanceID();
+			return x < y ? (x << 32) ^ (uint)y : (y << 32) ^ (uint)x;
+		}
+
+		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => IgnoreCollision(collider1, collider2, true);
+
+		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) {
+			if (collider1 == null || collider2 == null) return;
+			if (ignore) ignoredPairs.Add(PairKey(collider1, collider2));
+			else ignoredPairs.Remove(PairKey(collider1, collider2));
+		}
+
+		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) {
+			if (collider1 == null || collider2 == null) return false;
+			return ignoredPairs.Contains(PairKey(collider1, collider2));
+		}
+
+		// ---- simulation ----
+
+		public static bool Simulate(float step) {
+			Step(step);
+			return true;
+		}
+
+		internal static void Step(float dt) {
+			foreach (Rigidbody2D body in bodies.ToArray()) {
+				if (body.destroyed) {
+					bodies.Remove(body);
+					continue;
+				}
+				if (body.owner == null || !body.simulated || body.bodyType == RigidbodyType2D.Static || !body.gameObject.activeInHierarchy) continue;
+				Vector2 v = body.velocity;
+				if (v.x != 0f || v.y != 0f) body.transform.position += (Vector3)(v * dt);
+				if (body.bodyType == RigidbodyType2D.Dynamic && body.drag > 0f) body.velocity = v * (1f / (1f + dt * body.drag));
+				if (body.angularVelocity != 0f && !body.freezeRotation) body.transform.Rotate(0f, 0f, body.angularVelocity * dt);
+			}
+		}
+
+		// ---- queries ----
+
+		private static IEnumerable<Collider2D> Candidates(int layerMask) {
+			foreach (Collider2D c in colliders.ToArray()) {
+				if (c.destroyed) {
+					colliders.Remove(c);
+					continue;
+				}
+				if (c.owner == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (c.isTrigger && !queriesHitTriggers) continue;
+				yield return c;
+			}
+		}
+
+		private static bool OverlapsCircle(Bounds b, Vector2 point, float radius) {
+			Vector3 closest = b.ClosestPoint(new Vector3(point.x, point.y, b.center.z));
+			float dx = closest.x - point.x, dy = closest.y - point.y;
+			return dx * dx + dy * dy <= radius * radius;
+		}
+
+		private static bool OverlapsRect(Bounds b, Vector2 min, Vector2 max) {
+			Vector3 bmin = b.min, bmax = b.max;
+			return bmin.x <= max.x && bmax.x >= min.x && bmin.y <= max.y && bmax.y >= min.y;
+		}
+
+		public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
+
+		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) {
+			foreach (Collider2D c in Candidates(layerMask)) {
+				if (OverlapsCircle(c.bounds, point, radius)) return c;
+			}
+			return null;
+		}
+
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
+
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) {
+			List<Collider2D> result = new List<Collider2D>();
+			foreach (Collider2D c in Candidates(layerMask)) {
+				if (OverlapsCircle(c.bounds, point, radius)) result.Add(c);
+			}
+			return result.ToArray();
+		}
+
+		private static void BoxExtent(Vector2 size, float angle, out Vector2 half) {
+			float rad = angle * Mathf.Deg2Rad;
+			float cos = Math.Abs((float)Math.Cos(rad)), sin = Math.Abs((float)Math.Sin(rad));
+			half = new Vector2((size.x * cos + size.y * sin) * 0.5f, (size.x * sin + size.y * cos) * 0.5f);
+		}
+
+		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) => OverlapBox(point, size, angle, DefaultRaycastLayers);
+
+		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask) {
+			BoxExtent(size, angle, out Vector2 half);
+			return OverlapArea(point - half, point + half, layerMask);
+		}
+
+		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle) => OverlapBoxAll(point, size, angle, DefaultRaycastLayers);
+
+		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask) {
+			BoxExtent(size, angle, out Vector2 half);
+			return OverlapAreaAll(point - half, point + half, layerMask);
+		}
+
+		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB) => OverlapArea(pointA, pointB, DefaultRaycastLayers);
+
+		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask) {
+			Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
+			foreach (Collider2D c in Candidates(layerMask)) {
+				if (OverlapsRect(c.bounds, min, max)) return c;
+			}
+			return null;
+		}
+
+		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) => OverlapAreaAll(pointA, pointB, DefaultRaycastLayers);
+
+		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask) {
+			Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
+			List<Collider2D> result = new List<Collider2D>();
+			foreach (Collider2D c in Candidates(layerMask)) {
+				if (OverlapsRect(c.bounds, min, max)) result.Add(c);
+			}
+			return result.ToArray();
+		}
+
+		public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
+
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask) => OverlapArea(point, point, layerMask);
+
+		public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, DefaultRaycastLayers);
+
+		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) => OverlapAreaAll(point, point, layerMask);
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+			RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
+			return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
+		}
+
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
+
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
+
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) {
+			Vector2 dir = direction.normalized;
+			List<RaycastHit2D> hits = new List<RaycastHit2D>();
+			foreach (Collider2D c in Candidates(layerMask)) {
+				if (Cast(c, origin, dir, distance, out RaycastHit2D hit)) hits.Add(hit);
+			}
+			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+			return hits.ToArray();
+		}
+
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
+
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
+			return Raycast(start, end - start, Vector2.Distance(start, end), layerMask);
+		}
+
+		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) => LinecastAll(start, end, DefaultRaycastLayers);
+
+		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask) {
+			return RaycastAll(start, end - start, Vector2.Distance(start, end), layerMask);
+		}
+
+		// Ray against the collider's bounds (slab test).
+		private static bool Cast(Collider2D c, Vector2 origin, Vector2 dir, float distance, out RaycastHit2D hit) {
+			hit = default(RaycastHit2D);
+			Bounds b = c.bounds;
+			Vector2 min = b.min, max = b.max;
+			float tMin = 0f, tMax = distance;
+			Vector2 normal = Vector2.zero;
+			for (int axis = 0; axis < 2; axis++) {
+				float o = origin[axis], d = dir[axis];
+				if (Math.Abs(d) < 1E-9f) {
+					if (o < min[axis] || o > max[axis]) return false;
+					continue;
+				}
+				float t1 = (min[axis] - o) / d, t2 = (max[axis] - o) / d;
+				Vector2 n = Vector2.zero;
+				n[axis] = -Math.Sign(d);
+				if (t1 > t2) {
+					float tmp = t1;
+					t1 = t2;
+					t2 = tmp;
+				}
+				if (t1 > tMin) {
+					tMin = t1;
+					normal = n;
+				}
+				if (t2 < tMax) tMax = t2;
+				if (tMin > tMax) return false;
+			}
+			bool inside = origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y;
+			if (inside && !queriesStartInColliders) return false;
+			Vector2 point = origin + dir * tMin;
+			hit = new RaycastHit2D(c, point, inside ? -dir : normal, tMin, float.IsInfinity(distance) ? 0f : tMin / Math.Max(distance, 1E-9f));
+			return true;
+		}
+	}
+
+	public struct RaycastHit2D {
+		private readonly Collider2D m_Collider;
+
+		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction) {
+			m_Collider = collider;
+			this.point = point;
+			this.normal = normal;
+			this.distance = distance;
+			this.fraction = fraction;
+		}
+
+		public Vector2 point { get; set; }
+		public Vector2 normal { get; set; }
+		public float distance { get; set; }
+		public float fraction { get; set; }
+		public Vector2 centroid => point;
+		public Collider2D collider => m_Collider;
+		public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
+		public Transform transform => m_Collider != null ? m_Collider.transform : null;
+
+		public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
+	}
+
+	public struct ContactPoint2D {
+		public Vector2 point { get; set; }
+		public Vector2 normal { get; set; }
+		public float separation { get; set; }
+		public Collider2D collider { get; set; }
+		public Collider2D otherCollider { get; set; }
+		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
+	}
+
+	public class Collision2D {
+		public Collider2D collider { get; set; }
+		public Collider2D otherCollider { get; set; }
+		public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
+		public Vector2 relativeVelocity { get; set; }
+		public bool enabled { get; set; } = true;
+		public int contactCount => contacts.Length;
+		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
+		public Transform transform => collider != null ? collider.transform : null;
+		public GameObject gameObject => collider != null ? collider.gameObject : null;
+
+		public ContactPoint2D GetContact(int index) => contacts[index];
+	}
+}

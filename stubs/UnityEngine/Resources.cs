@@ -1,0 +1,97 @@
+// Stand-in for the Unity engine (UnityEngine): Resources. Assets are art, so Load returns a blank placeholder of the
+// asked type, cached per path: a prefab is a GameObject outside any scene holding only its transform, named after the
+// path's last part (Instantiate makes a live object of it). Async loads are done at once.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public static class Resources {
+		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+		internal static void Clear() => cache.Clear();
+
+		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+
+		public static Object Load(string path) => Load(path, typeof(Object));
+
+		public static Object Load(string path, Type systemTypeInstance) {
+			if (path == null) return null;
+			Type type = systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance;
+			string key = type.FullName + ":" + path;
+			if (cache.TryGetValue(key, out Object found) && Object.IsAlive(found)) return found;
+			Object asset = Placeholder(type, path);
+			if (asset != null) cache[key] = asset;
+			return asset;
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+
+		public static Object[] LoadAll(string path) => new Object[0];
+
+		public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+
+		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+
+		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
+
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+
+		public static void UnloadAsset(Object assetToUnload) {
+		}
+
+		private static Object Placeholder(Type type, string path) {
+			string name = path;
+			int slash = name.LastIndexOf('/');
+			if (slash >= 0) name = name.Substring(slash + 1);
+			if (type == typeof(GameObject)) {
+				Engine.creatingAsset = true;
+				try {
+					return new GameObject(name, typeof(RectTransform));
+				} finally {
+					Engine.creatingAsset = false;
+				}
+			}
+			if (type == typeof(Sprite)) return Sprite.Blank(name);
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
+			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (typeof(Component).IsAssignableFrom(type)) return null;
+			if (type.IsAbstract) return null;
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+	}
+
+	public class AsyncOperation : YieldInstruction {
+		private Action<AsyncOperation> completedHandlers;
+
+		public bool isDone => true;
+
+		public float progress => 1f;
+
+		public int priority { get; set; }
+
+		public bool allowSceneActivation { get; set; } = true;
+
+		// The operation is done at once, so a handler added runs at once (as Unity does for a finished operation).
+		public event Action<AsyncOperation> completed {
+			add {
+				completedHandlers += value;
+				if (value != null) value(this);
+			}
+			remove { completedHandlers -= value; }
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation {
+		private readonly Object loaded;
+
+		internal ResourceRequest(Object asset) {
+			loaded = asset;
+		}
+
+		public Object asset => loaded;
+	}
+}

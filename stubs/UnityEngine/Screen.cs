@@ -1,0 +1,128 @@
+// Stand-in for the Unity engine (UnityEngine): screen, display, cursor, quality and render settings. They hold the
+// values they are given (the screen is 1920x1080 until SetResolution changes it); nothing is shown.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public struct Resolution {
+		public int width { get; set; }
+		public int height { get; set; }
+		public int refreshRate { get; set; }
+
+		public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+	}
+
+	public sealed class Screen {
+		private static int screenWidth = 1920;
+		private static int screenHeight = 1080;
+
+		public static int width => screenWidth;
+
+		public static int height => screenHeight;
+
+		public static float dpi => 96f;
+
+		public static bool fullScreen { get; set; } = true;
+
+		public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+
+		public static Resolution currentResolution => new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 };
+
+		public static Resolution[] resolutions => new[] {
+			new Resolution { width = 1280, height = 720, refreshRate = 60 },
+			new Resolution { width = 1366, height = 768, refreshRate = 60 },
+			new Resolution { width = 1600, height = 900, refreshRate = 60 },
+			new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+		};
+
+		public static void SetResolution(int width, int height, bool fullscreen) {
+			screenWidth = width;
+			screenHeight = height;
+			fullScreen = fullscreen;
+		}
+
+		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
+	}
+
+	public enum FullScreenMode {
+		ExclusiveFullScreen = 0,
+		FullScreenWindow = 1,
+		MaximizedWindow = 2,
+		Windowed = 3
+	}
+
+	public class Display {
+		public static Display main { get; } = new Display();
+
+		public static Display[] displays => new[] { main };
+
+		public int systemWidth => 1920;
+
+		public int systemHeight => 1080;
+
+		public int renderingWidth => Screen.width;
+
+		public int renderingHeight => Screen.height;
+	}
+
+	public class Cursor {
+		public static bool visible { get; set; } = true;
+
+		public static CursorLockMode lockState { get; set; } = CursorLockMode.None;
+
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) {
+		}
+	}
+
+	public enum CursorLockMode {
+		None = 0,
+		Locked = 1,
+		Confined = 2
+	}
+
+	public enum CursorMode {
+		Auto = 0,
+		ForceSoftware = 1
+	}
+
+	public sealed class QualitySettings {
+		private static int level = 3;
+
+		public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+
+		public static int vSyncCount { get; set; } = 1;
+
+		public static int antiAliasing { get; set; }
+
+		public static int GetQualityLevel() => level;
+
+		public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
+
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) {
+			level = Mathf.Clamp(index, 0, names.Length - 1);
+		}
+	}
+
+	public sealed class RenderSettings {
+		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+	}
+
+	public struct SortingLayer {
+		private static readonly Dictionary<string, int> ids = new Dictionary<string, int> { { "Default", 0 } };
+
+		// Sorting layers are project settings; each name gets its own id on first use.
+		public static int NameToID(string name) {
+			if (!ids.TryGetValue(name, out int id)) {
+				id = ids.Count;
+				ids[name] = id;
+			}
+			return id;
+		}
+
+		public static string IDToName(int id) {
+			foreach (KeyValuePair<string, int> pair in ids) {
+				if (pair.Value == id) return pair.Key;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine (UnityEngine): Time. The frame loop advances the clock by a fixed step
+// (EngineHost.frameStep); timeScale scales time and deltaTime, the unscaled and realtime values ignore it.
+namespace UnityEngine {
+	public class Time {
+		internal static float step = 1f / 60f;
+		private static float scale = 1f;
+		private static float scaledTime;
+		private static float unscaledClock;
+		private static float lastDelta;
+		private static float lastUnscaledDelta;
+		private static int frames;
+		internal static bool inFixedStep;
+		internal static float levelLoadTime;
+
+		public static float time => inFixedStep ? fixedTime : scaledTime;
+
+		public static float deltaTime => inFixedStep ? fixedDeltaTime : lastDelta;
+
+		public static float unscaledTime => unscaledClock;
+
+		public static float unscaledDeltaTime => lastUnscaledDelta;
+
+		public static float smoothDeltaTime => lastDelta;
+
+		public static float realtimeSinceStartup => unscaledClock;
+
+		public static float timeSinceLevelLoad => scaledTime - levelLoadTime;
+
+		public static int frameCount => frames;
+
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+
+		public static float fixedTime { get; internal set; }
+
+		public static float fixedUnscaledTime => fixedTime;
+
+		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+
+		public static float timeScale {
+			get { return scale; }
+			set {
+				if (value < 0f) {
+					Debug.LogError("Time.timeScale is out of range. The value must be greater than or equal to 0.");
+					return;
+				}
+				scale = value;
+			}
+		}
+
+		internal static void BeginFrame() {
+			frames++;
+			lastUnscaledDelta = step;
+			lastDelta = step * scale;
+			unscaledClock += step;
+			scaledTime += lastDelta;
+		}
+
+		internal static void Reset() {
+			scale = 1f;
+			scaledTime = 0f;
+			unscaledClock = 0f;
+			lastDelta = 0f;
+			lastUnscaledDelta = 0f;
+			frames = 0;
+			fixedTime = 0f;
+			fixedDeltaTime = 0.02f;
+			inFixedStep = false;
+			levelLoadTime = 0f;
+		}
+	}
+}
