@@ -5,12 +5,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Animator : Behaviour {
-		private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-		private readonly Dictionary<int, int> ints = new Dictionary<int, int>();
-		private readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+		private Dictionary<int, float> floats = new Dictionary<int, float>();
+		private Dictionary<int, int> ints = new Dictionary<int, int>();
+		private Dictionary<int, bool> bools = new Dictionary<int, bool>();
 		private int stateHash;
 		private float stateStartTime;
 		private float stateStartNormalized;
+
+		internal override void OnCloned() {
+			floats = new Dictionary<int, float>(floats);
+			ints = new Dictionary<int, int>(ints);
+			bools = new Dictionary<int, bool>(bools);
+		}
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 

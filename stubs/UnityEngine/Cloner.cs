@@ -78,6 +78,7 @@ namespace UnityEngine {
 					mb.started = false;
 					mb.startQueued = false;
 				}
+				copy.OnCloned();
 				go.AttachWithoutLifecycle(copy);
 				map[c] = copy;
 				cloned.Add(copy);

@@ -74,9 +74,11 @@ namespace UnityEngine {
 	}
 
 	public sealed class PolygonCollider2D : Collider2D {
-		private readonly List<Vector2[]> paths = new List<Vector2[]> {
+		private List<Vector2[]> paths = new List<Vector2[]> {
 			new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) }
 		};
+
+		internal override void OnCloned() => paths = new List<Vector2[]>(paths);
 
 		public int pathCount {
 			get { return paths.Count; }

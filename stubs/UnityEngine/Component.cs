@@ -12,6 +12,10 @@ namespace UnityEngine {
 		internal virtual void Attached() {
 		}
 
+		// Called on a copy made by Instantiate: a component gives the copy its own containers.
+		internal virtual void OnCloned() {
+		}
+
 		public Transform transform => owner.transform;
 
 		public string tag {

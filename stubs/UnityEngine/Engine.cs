@@ -13,6 +13,7 @@ namespace UnityEngine {
 		internal static bool creatingAsset;
 		internal static bool inFrame;
 		internal static bool quitRequested;
+		private static bool quitMessageSent;
 		internal static bool suspendLifecycle;
 		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
@@ -268,13 +269,18 @@ namespace UnityEngine {
 				Broadcast("OnGUI");
 				Coroutines.Run(Coroutines.Phase.EndOfFrame);
 				ProcessDestroys();
-				if (quitRequested) {
-					foreach (MonoBehaviour mb in LiveBehaviours()) {
-						if (!mb.destroyed) Messages.Call(mb, "OnApplicationQuit");
-					}
-				}
+				SendQuitIfRequested();
 			} finally {
 				inFrame = false;
+			}
+		}
+
+		// After Application.Quit: OnApplicationQuit once to every live behaviour.
+		internal static void SendQuitIfRequested() {
+			if (!quitRequested || quitMessageSent) return;
+			quitMessageSent = true;
+			foreach (MonoBehaviour mb in LiveBehaviours()) {
+				if (!mb.destroyed) Messages.Call(mb, "OnApplicationQuit");
 			}
 		}
 
@@ -291,6 +297,7 @@ namespace UnityEngine {
 			pendingScene = null;
 			activeScene = "";
 			quitRequested = false;
+			quitMessageSent = false;
 			exceptions.Clear();
 			Time.Reset();
 			Input.Clear();

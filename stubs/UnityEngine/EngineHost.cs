@@ -23,11 +23,13 @@ namespace UnityEngine {
 
 		public static void RunFrames(int count) {
 			for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.RunFrame();
+			Engine.SendQuitIfRequested();
 		}
 
 		// Runs frames until Application.Quit was called (true) or maxFrames have run (false).
 		public static bool RunUntilQuit(int maxFrames) {
 			for (int i = 0; i < maxFrames && !Engine.quitRequested; i++) Engine.RunFrame();
+			Engine.SendQuitIfRequested();
 			return Engine.quitRequested;
 		}
 

@@ -103,12 +103,10 @@ namespace UnityEngine {
 		// ---- queries ----
 
 		private static IEnumerable<Collider2D> Candidates(int layerMask) {
-			foreach (Collider2D c in colliders.ToArray()) {
-				if (c.destroyed) {
-					colliders.Remove(c);
-					continue;
-				}
-				if (c.owner == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
+			colliders.RemoveAll(dead => dead.destroyed);
+			for (int i = 0; i < colliders.Count; i++) {
+				Collider2D c = colliders[i];
+				if (c.destroyed || c.owner == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				if (c.isTrigger && !queriesHitTriggers) continue;
 				yield return c;

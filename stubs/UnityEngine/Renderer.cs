@@ -61,6 +61,8 @@ namespace UnityEngine {
 	public sealed class LineRenderer : Renderer {
 		private Vector3[] positions = new Vector3[2];
 
+		internal override void OnCloned() => positions = (Vector3[])positions.Clone();
+
 		public int positionCount {
 			get { return positions.Length; }
 			set { Array.Resize(ref positions, Math.Max(0, value)); }
@@ -151,7 +153,7 @@ namespace UnityEngine {
 	public sealed class ParticleSystem : Component {
 		private bool playing;
 		private float playTime;
-		private readonly MainSettings settings = new MainSettings();
+		private MainSettings settings = new MainSettings();
 
 		internal class MainSettings {
 			public bool playOnAwake = true;
@@ -159,6 +161,8 @@ namespace UnityEngine {
 			public float duration = 5f;
 			public float simulationSpeed = 1f;
 			public int maxParticles = 1000;
+
+			public object MemberwiseCopy() => MemberwiseClone();
 		}
 
 		public struct MainModule {
@@ -193,6 +197,8 @@ namespace UnityEngine {
 				set { system.settings.maxParticles = value; }
 			}
 		}
+
+		internal override void OnCloned() => settings = (MainSettings)settings.MemberwiseCopy();
 
 		internal override void Attached() {
 			if (settings.playOnAwake) Play();
