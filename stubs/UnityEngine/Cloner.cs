@@ -30,7 +30,7 @@ namespace UnityEngine {
 			try {
 				root = CloneNode(sourceGo, null, map, cloned);
 				root.name = sourceGo.name + "(Clone)";
-				foreach (Component c in cloned) Remap(c, map);
+				foreach (Component c in cloned) CopyFields(c, (Component)map[c], map);
 				Transform rt = root.transform;
 				Transform st = sourceGo.transform;
 				if (parent != null) {
@@ -71,20 +71,37 @@ namespace UnityEngine {
 			}
 			foreach (Component c in src.components.ToArray()) {
 				if (c == srcT || c.destroyed) continue;
-				Component copy = (Component)c.ShallowCopy();
-				if (copy is MonoBehaviour mb) {
-					mb.awoken = false;
-					mb.onEnableCalled = false;
-					mb.started = false;
-					mb.startQueued = false;
+				Component copy = IsScript(c.GetType()) ? NewScript(c) : null;
+				if (copy == null) {
+					copy = (Component)c.ShallowCopy();
+					if (copy is MonoBehaviour mb) {
+						mb.awoken = false;
+						mb.onEnableCalled = false;
+						mb.started = false;
+						mb.startQueued = false;
+					}
+					copy.OnCloned();
 				}
-				copy.OnCloned();
 				go.AttachWithoutLifecycle(copy);
 				map[c] = copy;
-				cloned.Add(copy);
+				cloned.Add(c);
 			}
 			foreach (Transform child in srcT.children.ToArray()) CloneNode(child.owner, newT, map, cloned);
 			return go;
+		}
+
+		private static bool IsScript(Type type) => type.Assembly != typeof(Object).Assembly;
+
+		// A script is made anew, as Unity does, so its fields start from their initial values.
+		private static Component NewScript(Component original) {
+			Component copy;
+			try {
+				copy = (Component)Activator.CreateInstance(original.GetType(), true);
+			} catch (MissingMethodException) {
+				return null;
+			}
+			if (original is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
+			return copy;
 		}
 
 		private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -100,36 +117,35 @@ namespace UnityEngine {
 			return fields;
 		}
 
+		// Unity's rule for a script's fields: public or [SerializeField], not readonly or [NonSerialized], of a type
+		// Unity can store.
 		private static bool IsSerialized(FieldInfo f) {
 			if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) return false;
-			if (f.IsPublic) return true;
-			return f.IsDefined(typeof(SerializeField), true);
+			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
+			return StorableType(f.FieldType);
 		}
 
-		private static void Remap(Component c, Dictionary<Object, Object> map) {
-			Type type = c.GetType();
-			bool script = type.Assembly != typeof(Object).Assembly;
-			Component fresh = null;
-			foreach (FieldInfo f in Fields(type)) {
-				bool ownField = f.DeclaringType.Assembly == typeof(Object).Assembly;
-				object value = f.GetValue(c);
-				if (script && !ownField && !IsSerialized(f)) {
-					if (fresh == null) {
-						try {
-							fresh = (Component)Activator.CreateInstance(type, true);
-						} catch (Exception) {
-							fresh = c;
-						}
-					}
-					f.SetValue(c, f.GetValue(fresh));
-					continue;
-				}
-				if (value is UnityEventBase ev) {
-					f.SetValue(c, ev.CloneEmpty());
-					continue;
-				}
-				object mapped = MapValue(value, map);
-				if (!ReferenceEquals(mapped, value)) f.SetValue(c, mapped);
+		private static bool StorableType(Type t) {
+			if (t.IsArray) return t.GetArrayRank() == 1 && StorableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return StorableType(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.Assembly == typeof(Object).Assembly) return true;
+			return !t.IsGenericType && !t.IsInterface && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false);
+		}
+
+		private static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		// Gives the copy the original's fields: every field of the stand-in's own components, the stored fields of a
+		// script (the others keep the values the script started with). Events get no listeners.
+		private static void CopyFields(Component original, Component copy, Dictionary<Object, Object> map) {
+			bool script = IsScript(original.GetType());
+			foreach (FieldInfo f in Fields(original.GetType())) {
+				bool ownField = !IsScript(f.DeclaringType);
+				if (script && !ownField && !IsSerialized(f)) continue;
+				// A stand-in component's copy already holds its values (and its own containers); a script's copy does not.
+				object value = f.GetValue(script ? original : copy);
+				object mapped = value is UnityEventBase ev ? ev.CloneEmpty() : MapValue(value, map);
+				if (script || !ReferenceEquals(mapped, value)) f.SetValue(copy, mapped);
 			}
 		}
 
@@ -147,6 +163,7 @@ namespace UnityEngine {
 				foreach (object item in (IList)value) list.Add(MapValue(item, map));
 				return list;
 			}
+			if (!t.IsValueType && IsScript(t) && t.IsDefined(typeof(SerializableAttribute), false)) return memberwiseClone.Invoke(value, null);
 			return value;
 		}
 	}
