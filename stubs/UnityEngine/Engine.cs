@@ -15,6 +15,7 @@ namespace UnityEngine {
 		internal static bool quitRequested;
 		private static bool quitMessageSent;
 		internal static bool suspendLifecycle;
+		private static bool objectsDirty;
 		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
 		private static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
@@ -145,8 +146,8 @@ namespace UnityEngine {
 						c.destroyed = true;
 					}
 					g.destroyed = true;
-					objects.Remove(g);
 				}
+				objectsDirty = true;
 				Transform t = go.transform;
 				if (t.parentTransform != null) t.parentTransform.children.Remove(t);
 			} else if (obj is Transform) {
@@ -184,6 +185,10 @@ namespace UnityEngine {
 				Object[] batch = destroyQueue.ToArray();
 				destroyQueue.Clear();
 				foreach (Object o in batch) DestroyNow(o);
+			}
+			if (objectsDirty) {
+				objects.RemoveAll(g => g.destroyed);
+				objectsDirty = false;
 			}
 		}
 

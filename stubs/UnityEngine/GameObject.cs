@@ -55,7 +55,10 @@ namespace UnityEngine {
 		public int layer {
 			get { return layerIndex; }
 			set {
-				if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+				if (value < 0 || value > 31) {
+					Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+					return;
+				}
 				layerIndex = value;
 			}
 		}
