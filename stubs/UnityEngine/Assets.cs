@@ -150,6 +150,7 @@ namespace UnityEngine {
 	public class Material : Object {
 		private readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
 		private readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+		private readonly System.Collections.Generic.Dictionary<string, Texture> textures = new System.Collections.Generic.Dictionary<string, Texture>();
 
 		public Material(Shader shader) {
 			this.shader = shader;
@@ -162,6 +163,7 @@ namespace UnityEngine {
 			name = source.name;
 			floats = new System.Collections.Generic.Dictionary<string, float>(source.floats);
 			colors = new System.Collections.Generic.Dictionary<string, Color>(source.colors);
+			textures = new System.Collections.Generic.Dictionary<string, Texture>(source.textures);
 		}
 
 		internal Material() {
@@ -170,6 +172,11 @@ namespace UnityEngine {
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
+
+		public void SetTexture(string name, Texture value) {
+			if (name == "_MainTex") mainTexture = value;
+			else textures[name] = value;
+		}
 
 		public void SetFloat(string name, float value) => floats[name] = value;
 
