@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.game.common.audio.future;
-using Assets.game.component.ui;
 using TalteRel.common;
 using TalteRel.common.future;
 using UnityEngine;
@@ -50,10 +49,6 @@ namespace Assets.game.common.audio {
         public static void SetVolume(int layer, float volume) {
             volumes[layer] = volume;
             ApplyVolume(layer);
-        }
-
-        public static void SetVolume(EAudioLibrary library, float volume) {
-            SetVolume((int) library, volume);
         }
 
         public static void Mute(int layer, bool mute) {
