@@ -26,6 +26,7 @@ using Assets.game.description.spawn;
 using Assets.game.description.surface;
 using Assets.game.description.wheel;
 using Assets.game.description.perks;
+using Assets.game.component.animation;
 using Assets.game.manager;
 using Assets.preloader.future;
 using UnityEngine;
@@ -77,6 +78,63 @@ namespace Game.Tests {
             DataRepo.elixirDataCollection = new ElixirDataCollection(GameGlobal.data["elixir"]);
             DataRepo.gambleDataCollection = new GambleDataCollection(GameGlobal.data["gamble"]);
             DataRepo.wheelDataCollection = new WheelDataCollection(GameGlobal.data["wheel"]);
+        }
+
+        private static int Frames(float seconds) {
+            return (int) Math.Ceiling(seconds / EngineHost.frameStep);
+        }
+
+        // Prefabs are blank placeholders on the stand-in; a test gives the cached prefab the parts
+        // the views look for, as the game's prefabs have them.
+        private static GameObject Prefab(string path) {
+            return Resources.Load<GameObject>(path);
+        }
+
+        private static GameObject Child(GameObject root, string path) {
+            var t = root.transform;
+            foreach (var name in path.Split('/')) {
+                var c = t.Find(name);
+                if (c == null) {
+                    var go = new GameObject(name);
+                    go.transform.SetParent(t, false);
+                    c = go.transform;
+                }
+                t = c;
+            }
+            return t.gameObject;
+        }
+
+        private static void CharacterPrefab(string path) {
+            var p = Prefab(path);
+            p.AddComponent<CapsuleCollider2D>();
+            p.AddComponent<Rigidbody2D>();
+            var body = Child(p, "View/Body");
+            body.AddComponent<SpriteRenderer>();
+            body.AddComponent<Animator>();
+            body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+            Child(p, "View/Weapon");
+            Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
+            Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+        }
+
+        private static void WeaponPrefab(string path) {
+            var p = Prefab(path);
+            Child(p, "Image").AddComponent<SpriteRenderer>();
+            Child(p, "Image/Hand0");
+            Child(p, "Image/Hand1");
+            Child(p, "Image/Fire");
+        }
+
+        /// <summary>
+        /// Boot, the prefabs of the data's characters and weapons, and the audio ids.
+        /// </summary>
+        private static void BootWorld() {
+            Boot();
+            if (!GameGlobal.data.ContainsKey("audio")) {
+                GameGlobal.data["audio"] = new TalteRel.common.RawNode(new Dictionary<string, object>());
+            }
+            foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
+            foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
         }
 
         [Theory]
@@ -199,6 +257,60 @@ namespace Game.Tests {
             int souls = Player.hub.soulStones;
             Assert.True(stones.Pickup(character));
             Assert.Equal(souls + 4, Player.hub.soulStones);
+        }
+
+        [Fact]
+        public void DashSkillPutsItsEffectOnTheUserAndCoolsDown() {
+            BootWorld();
+            Player.CreateNewGame(0);
+            var view = CharacterManager.Add(Player.character);
+            view.controller = new Assets.game.character.controller.player.PlayerController(view);
+            var skill = Player.character.subCharacter.skills.Get(0);
+            Assert.IsType<Assets.game.skills.fast.FastDashSkill>(skill);
+
+            Assert.True(skill.CanUse());
+            Assert.True(skill.Use());
+            Assert.Single(Player.character.effects.FindEffectsByType("fast_dash"));
+            Assert.False(skill.Use());
+
+            EngineHost.RunFrames(Frames(0.5f));
+            Assert.Null(Player.character.effects.FindEffectsByType("fast_dash"));
+        }
+
+        [Fact]
+        public void PerkAppliesItsEffect() {
+            Boot();
+            Player.CreateNewGame(0);
+            Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
+            Assert.Single(Player.character.effects.FindEffectsByType("perk_regeneration"));
+        }
+
+        [Fact]
+        public void HubBuysForSoulStonesGamblesAndTakesBackTheWeapon() {
+            Boot();
+            Player.CreateNewGame(0);
+            var hub = Player.hub;
+            hub.ModifySoulsCount(30);
+
+            Assert.Null(hub.PlayGamble(1000));
+            Assert.Equal(30, hub.soulStones);
+
+            hub.GenerateWeapons();
+            Assert.Contains(DataRepo.weaponCollection["pistol"], hub.weapons);
+            hub.BuyItem("weapon", "pistol", 10);
+            Assert.Equal(20, hub.soulStones);
+            Assert.Contains("pistol", hub.openWeapons);
+            hub.GenerateWeapons();
+            Assert.Empty(hub.weapons);
+
+            var character = Player.character;
+            character.weapons.additionCapacity++;
+            character.weapons.AddItem(new Assets.game.shooting.model.Weapon(DataRepo.weaponCollection["zombie_hands"]));
+            character.weapons.Equip(character.weapons.collection[0]);
+            hub.SellCurrentWeapon();
+            Assert.Equal(1, character.weapons.count);
+            Assert.Equal("zombie_hands", character.weapons.current.weaponData.id);
+            Assert.Equal(25, hub.soulStones);
         }
     }
 }
