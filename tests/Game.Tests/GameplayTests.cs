@@ -27,7 +27,16 @@ using Assets.game.description.surface;
 using Assets.game.description.wheel;
 using Assets.game.description.perks;
 using Assets.game.component.animation;
+using Assets.game.character;
+using Assets.game.character.controller.player;
+using Assets.game.component.pointer;
+using Assets.game.items.floor;
+using Assets.game.items.floor._base;
 using Assets.game.manager;
+using Assets.game.util;
+using Pathfinding;
+using Path = System.IO.Path;
+using Object = UnityEngine.Object;
 using Assets.preloader.future;
 using UnityEngine;
 using Xunit;
@@ -108,10 +117,14 @@ namespace Game.Tests {
             var p = Prefab(path);
             p.AddComponent<CapsuleCollider2D>();
             p.AddComponent<Rigidbody2D>();
+            p.AddComponent<Seeker>();
             var body = Child(p, "View/Body");
             body.AddComponent<SpriteRenderer>();
             body.AddComponent<Animator>();
+            // Set up while inactive, so the animator wakes with its (empty) clip table.
+            body.SetActive(false);
             body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+            body.SetActive(true);
             Child(p, "View/Weapon");
             Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
             Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
@@ -135,6 +148,37 @@ namespace Game.Tests {
             }
             foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
             foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
+        }
+
+        /// <summary>
+        /// The A* object a level makes, its grid scanned over an open floor around the origin.
+        /// </summary>
+        private static void OpenFloorGrid() {
+            var astar = new GameObject("AStar").AddComponent<AstarPath>();
+            var graph = (GridGraph) astar.graphs[0];
+            graph.SetDimensions(80, 80, 0.08f);
+            graph.center = Vector3.zero;
+            AstarPath.active.Scan();
+        }
+
+        private static CharacterView PlayerView() {
+            // The gamepad bindings load once per run, as at start-up (a second Load throws).
+            try {
+                Assets.game.manager.inputManager.InputManager.Load();
+            } catch (ArgumentException) {
+            }
+            // As the gameplay section starts a level: shared sounds, the player's view and control.
+            Assets.game.audio.GlobalAudioPlayer.Create();
+            var view = CharacterManager.Add(Player.character);
+            view.controller = new PlayerController(view);
+            // The level's camera, from its prefab, follows the player.
+            var camera = Prefab("camera/level");
+            if (camera.GetComponent<Camera>() == null) {
+                camera.tag = "MainCamera";
+                camera.AddComponent<Camera>();
+            }
+            new Assets.game.component.text.CameraController("camera/level").SetCharacter(view);
+            return view;
         }
 
         [Theory]
@@ -263,8 +307,7 @@ namespace Game.Tests {
         public void DashSkillPutsItsEffectOnTheUserAndCoolsDown() {
             BootWorld();
             Player.CreateNewGame(0);
-            var view = CharacterManager.Add(Player.character);
-            view.controller = new Assets.game.character.controller.player.PlayerController(view);
+            PlayerView();
             var skill = Player.character.subCharacter.skills.Get(0);
             Assert.IsType<Assets.game.skills.fast.FastDashSkill>(skill);
 
@@ -275,6 +318,7 @@ namespace Game.Tests {
 
             EngineHost.RunFrames(Frames(0.5f));
             Assert.Null(Player.character.effects.FindEffectsByType("fast_dash"));
+            Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
@@ -311,6 +355,58 @@ namespace Game.Tests {
             Assert.Equal(1, character.weapons.count);
             Assert.Equal("zombie_hands", character.weapons.current.weaponData.id);
             Assert.Equal(25, hub.soulStones);
+        }
+
+        [Fact]
+        public void EnemyDeathGivesManaAndSoulsThatThePlayerPicksUp() {
+            BootWorld();
+            foreach (var item in DataRepo.itemCollection) {
+                Prefab(item.Value.floorPrefab).AddComponent<CircleCollider2D>().isTrigger = true;
+            }
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            var view = PlayerView();
+            DropManager.Init(Player.character);
+            FloorObjBase drop = null;
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => drop = (FloorObjBase) o);
+
+            // Luck far below zero fails the item roll, so the zombie leaves its souls.
+            Player.luck = -10;
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
+            int mana = Player.character.mana;
+            zombie.character.subCharacter.health.Injure(1000, "physical");
+            Assert.Equal(mana + 5, Player.character.mana);
+            var stone = Assert.IsType<SoulStoneObj>(drop);
+            Assert.Equal(1, stone.amount);
+
+            EngineHost.RunFrames(Frames(1f));
+            var stoneCollider = Object.FindObjectOfType<FloorObjectPointer>().GetComponent<Collider2D>();
+            var dropCollider = view.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
+            int souls = Player.hub.soulStones;
+            dropCollider.SendMessage("OnTriggerEnter2D", stoneCollider);
+            Assert.Equal(souls + 1, Player.hub.soulStones);
+            Assert.True(stone.dropped);
+            Assert.Empty(EngineHost.exceptions);
+            DropManager.Clear();
+        }
+
+        [Fact]
+        public void EnemyAIFindsThePlayerWalksToItAndHits() {
+            BootWorld();
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            var view = PlayerView();
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1.5f, 0));
+            Assert.NotNull(zombie.controller);
+
+            int health = Player.character.subCharacter.health.healthAmount;
+            EngineHost.RunFrames(Frames(2f));
+            Assert.Empty(EngineHost.exceptions);
+            // distance_from_player of the zombie's AI data is 0 to 0.3.
+            Assert.True(Vector2.Distance(zombie.GetPosition(), view.GetPosition()) < 0.4f);
+
+            EngineHost.RunFrames(Frames(4f));
+            Assert.True(Player.character.subCharacter.health.healthAmount < health);
         }
     }
 }
