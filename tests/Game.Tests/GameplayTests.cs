@@ -13,6 +13,7 @@ using Assets.game.description.character;
 using Assets.game.description.elixir;
 using Assets.game.description.gamble;
 using Assets.game.description.generation;
+using Assets.game.description.generation.map;
 using Assets.game.description.items;
 using Assets.game.description.map.tileSet;
 using Assets.game.description.map;
@@ -55,6 +56,8 @@ namespace Game.Tests {
         /// Fresh engine, empty player prefs, and the game's data loaded as the start-up does.
         /// </summary>
         private static void Boot() {
+            // What leaving the gameplay section clears, then a fresh engine.
+            CharacterManager.Clear();
             EngineHost.Reset();
             var root = RepoRoot();
             EngineHost.SetDataPath(Path.Combine(root, "Assets"));
@@ -161,6 +164,25 @@ namespace Game.Tests {
             AstarPath.active.Scan();
         }
 
+        private static GenerationMapData FirstLevel(out LevelProgressData level) {
+            level = DataRepo.progress["0"].levels["0"];
+            return DataRepo.generationCollection[level.generator].maps[level.map];
+        }
+
+        /// <summary>
+        /// The level's camera from its prefab (a main camera keeping tiles pixel-perfect).
+        /// </summary>
+        private static Assets.game.component.text.CameraController LevelCamera() {
+            var prefab = FirstLevel(out _).camera;
+            var camera = Prefab(prefab);
+            if (camera.GetComponent<Camera>() == null) {
+                camera.tag = "MainCamera";
+                camera.AddComponent<Camera>();
+                camera.AddComponent<Assets.game.component.camera.PixelPerfectCamera>().pixelsPerUnit = 200;
+            }
+            return new Assets.game.component.text.CameraController(prefab);
+        }
+
         private static CharacterView PlayerView() {
             // The gamepad bindings load once per run, as at start-up (a second Load throws).
             try {
@@ -171,13 +193,7 @@ namespace Game.Tests {
             Assets.game.audio.GlobalAudioPlayer.Create();
             var view = CharacterManager.Add(Player.character);
             view.controller = new PlayerController(view);
-            // The level's camera, from its prefab, follows the player.
-            var camera = Prefab("camera/level");
-            if (camera.GetComponent<Camera>() == null) {
-                camera.tag = "MainCamera";
-                camera.AddComponent<Camera>();
-            }
-            new Assets.game.component.text.CameraController("camera/level").SetCharacter(view);
+            LevelCamera().SetCharacter(view);
             return view;
         }
 
@@ -407,6 +423,30 @@ namespace Game.Tests {
 
             EngineHost.RunFrames(Frames(4f));
             Assert.True(Player.character.subCharacter.health.healthAmount < health);
+        }
+
+        [Fact]
+        public void GeneratedLevelIsDrawnWithItsGridAndMonsters() {
+            BootWorld();
+            Prefab("prefab/service/AStar").AddComponent<AstarPath>();
+            Player.CreateNewGame(0);
+            var mapData = FirstLevel(out var level);
+            LevelCamera();
+
+            var map = new Assets.game.map.generator.Generator(mapData, level.difficulty).Generate();
+            Assert.NotEmpty(map.rooms);
+
+            var draw = TalteRel.unityEngine.utils.FutureUtils.Coroutine(map.Draw).Run();
+            EngineHost.RunFrames(Frames(1f));
+            Assert.Empty(EngineHost.exceptions);
+            Assert.True(draw.isDone);
+            // The room's walls block the scanned grid; its floor stays walkable.
+            var nodes = ((GridGraph) AstarPath.active.graphs[0]).nodes;
+            Assert.Contains(nodes, n => n.Walkable);
+            Assert.Contains(nodes, n => !n.Walkable);
+            // Each spawn point of the start room puts its monsters: two zombies at difficulty 0.
+            Assert.True(CharacterManager.GetCountWithId("zombie") >= 2);
+            Assert.Equal(0, CharacterManager.GetCountWithId("zombie") % 2);
         }
     }
 }
