@@ -8,15 +8,15 @@ namespace TalteRel.unityEngine.utils {
 		/// <summary>
 		/// Keeps x and y and replaces z, e.g. (1,2,3) with 5 gives (1,2,5).
 		/// </summary>
-		public static Vector3 ToV3(Vector3 origin, float newZ) {
+		public static Vector3 ToV3(this Vector3 origin, float newZ = 0) {
 			return new Vector3(origin.x, origin.y, newZ);
 		}
 
-		public static Vector3 ToV3(Vector2 origin, float newZ) {
+		public static Vector3 ToV3(this Vector2 origin, float newZ = 0) {
 			return new Vector3(origin.x, origin.y, newZ);
 		}
 
-		public static Vector2 ToV2(Vector3 origin) {
+		public static Vector2 ToV2(this Vector3 origin) {
 			return new Vector2(origin.x, origin.y);
 		}
 	}
