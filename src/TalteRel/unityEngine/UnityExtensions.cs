@@ -8,9 +8,5 @@ namespace TalteRel.unityEngine {
 		public static RectTransform RectTransform(this GameObject go) {
 			return go.GetComponent<RectTransform>();
 		}
-
-		public static T GetRandom<T>(this T[] array) {
-			return array[Random.Range(0, array.Length)];
-		}
 	}
 }

@@ -1,17 +1,16 @@
 using System.Collections.Generic;
 using Assets.game;
+using Assets.game.common.locale;
 using UnityEngine;
 
 namespace TalteRel.unityEngine.behaviour {
 	/// <summary>
 	/// A screen element: either an existing GameObject, or built by Create from a template or from
 	/// the prefab at prefabPath (a Resources path) under parent. Named children are looked up after
-	/// CreateElementsMap. OnChangeLocale is called whenever EVENT_CHANGE_LOCALE is raised until the
-	/// element is dropped; Drop destroys its GameObject.
+	/// CreateElementsMap. OnChangeLocale is called whenever Locale.EVENT_CHANGE_LOCALE is raised
+	/// until the element is dropped; Drop destroys its GameObject.
 	/// </summary>
 	public abstract class GUIBehaviour : ControlLoopBehaviour {
-		public static readonly string EVENT_CHANGE_LOCALE = GEvent.GetUniqueCategory();
-
 		private readonly Dictionary<string, GameObject> elements = new Dictionary<string, GameObject>();
 		private readonly GameObject template;
 
@@ -26,18 +25,18 @@ namespace TalteRel.unityEngine.behaviour {
 		protected GUIBehaviour(string prefabPath, RectTransform parent) {
 			this.prefabPath = prefabPath;
 			this.parent = parent;
-			GEvent.Attach(EVENT_CHANGE_LOCALE, ChangeLocale, this);
+			GEvent.Attach(Locale.EVENT_CHANGE_LOCALE, ChangeLocale, this);
 		}
 
 		protected GUIBehaviour(GameObject template, RectTransform parent) {
 			this.template = template;
 			this.parent = parent;
-			GEvent.Attach(EVENT_CHANGE_LOCALE, ChangeLocale, this);
+			GEvent.Attach(Locale.EVENT_CHANGE_LOCALE, ChangeLocale, this);
 		}
 
 		protected GUIBehaviour(GameObject gameObject) {
 			SetGameObject(gameObject);
-			GEvent.Attach(EVENT_CHANGE_LOCALE, ChangeLocale, this);
+			GEvent.Attach(Locale.EVENT_CHANGE_LOCALE, ChangeLocale, this);
 		}
 
 		/// <summary>
