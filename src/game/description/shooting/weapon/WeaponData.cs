@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Assets.game.description._base;
 using Assets.game.description.effect;
-using Assets.game.description.ui;
 using Assets.game.description.shooting.ammo;
-using Assets.game.description.shooting.spread;
 
 using TalteRel.common;
 
