@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.game.common.locale;
+using Assets.game.description;
+using Assets.game.description.character;
+using Assets.game.description.chest;
+using Assets.game.description.drop;
+using Assets.game.description.effect;
+using Assets.game.description.elixir;
+using Assets.game.description.gamble;
+using Assets.game.description.generation;
+using Assets.game.description.items;
+using Assets.game.description.map;
+using Assets.game.description.map.tileSet;
+using Assets.game.description.music;
+using Assets.game.description.pedestal;
+using Assets.game.description.perks;
+using Assets.game.description.progress;
+using Assets.game.description.shooting.ammo;
+using Assets.game.description.shooting.explosion;
+using Assets.game.description.shooting.weapon;
+using Assets.game.description.skills;
+using Assets.game.description.spawn;
+using Assets.game.description.speech;
+using Assets.game.description.surface;
+using Assets.game.description.wheel;
+using Assets.preloader.future;
+using TalteRel.common;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    public class DataTests {
+        private static string RepoRoot() {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "_data"))) {
+                dir = dir.Parent;
+            }
+            return dir.FullName;
+        }
+
+        private static Dictionary<string, RawNode> Load(string root) {
+            EngineHost.SetDataPath(Path.Combine(root, "Assets"));
+            try {
+                var promise = new LoadRepoPromise();
+                promise.Run();
+                Assert.True(promise.isDone);
+                return promise.data;
+            } finally {
+                EngineHost.SetDataPath(null);
+            }
+        }
+
+        /// <summary>
+        /// The same collections, in the same order, as AppStart builds them.
+        /// </summary>
+        private static void BuildCollections(Dictionary<string, RawNode> data) {
+            DataRepo.spawnPointCollection = new SpawnPointDataCollection(data["spawnpoints"]);
+            DataRepo.characterCollection = new CharacterDataCollection(data["characters"]);
+            DataRepo.fullMapCollection = new RoomDataCollection(data["maps"]);
+            DataRepo.roomCollection = new RoomDataCollection(data["rooms"]);
+            DataRepo.tileSetCollection = new TileSetDataCollection(data["tile_sets"]);
+            DataRepo.weaponCollection = new WeaponDataCollection(data["weapons"]);
+            DataRepo.ammoCollection = new AmmoDataCollection(data["ammo"]);
+            DataRepo.explosionCollection = new ExplosionDataCollection(data["explosion"]);
+            DataRepo.generationCollection = new GenerationDataCollection(data["generation"]);
+            DataRepo.effectCollection = new EffectDataCollection(data["effects"]);
+            DataRepo.skillCollection = new SkillDataCollection(data["skills"]);
+            DataRepo.surfaceCollection = new SurfaceDataCollection(data["surfaces"]);
+            DataRepo.itemCollection = new ItemDataCollection(data["items"]);
+            DataRepo.dropCollection = new DropCategoryDataCollection(data["drop"]);
+            DataRepo.progress = new ProgressDataCollection(data["progress"]);
+            DataRepo.chestCollection = new ChestDataCollection(data["chest"]);
+            DataRepo.pedestalCollection = new PedestalDataCollection(data["pedestal"]);
+            DataRepo.perkDataCollection = new PerkDataCollection(data["perks"]);
+            DataRepo.musicLevelCollection = new MusicLevelDataCollection(data["music"]);
+            DataRepo.speechDataCollection = new SpeechDataCollection(data["speech"]);
+            DataRepo.elixirDataCollection = new ElixirDataCollection(data["elixir"]);
+            DataRepo.gambleDataCollection = new GambleDataCollection(data["gamble"]);
+            DataRepo.wheelDataCollection = new WheelDataCollection(data["wheel"]);
+        }
+
+        [Fact]
+        public void ShippedDataLoadsAndEveryReferenceResolves() {
+            BuildCollections(Load(RepoRoot()));
+
+            foreach (var character in DataRepo.characterCollection) {
+                Assert.Equal(character.Key, character.Value.id);
+                foreach (var weapon in new[] { character.Value.defaultWeapon, character.Value.specialWeapon }) {
+                    if (weapon != null) {
+                        Assert.True(DataRepo.weaponCollection.Exist(weapon.id), weapon.id);
+                    }
+                }
+                foreach (var skill in character.Value.skills) {
+                    Assert.True(DataRepo.skillCollection.Exist(skill.id), skill.id);
+                    foreach (var effect in skill.effectDatas) {
+                        Assert.True(effect.init, effect.id);
+                    }
+                }
+                foreach (var effect in character.Value.passiveEffects) {
+                    Assert.True(effect.init, effect.id);
+                }
+            }
+
+            foreach (var weapon in DataRepo.weaponCollection) {
+                Assert.True(DataRepo.ammoCollection.Exist(weapon.Value.ammo.id), weapon.Key);
+                foreach (var effect in weapon.Value.hitEffects) {
+                    Assert.True(effect.init, effect.id);
+                }
+            }
+
+            var girl = DataRepo.characterCollection["girl"];
+            Assert.Equal("pistol", girl.defaultWeapon.id);
+            Assert.Equal("pistol_bullet", girl.defaultWeapon.ammo.id);
+            Assert.Equal("girl_dash", girl.skills[0].id);
+            Assert.Equal("fast_dash", girl.skills[0].effectDatas[0].type);
+            Assert.True(DataRepo.characterCollection["girl1"].canApplyEffects);
+            Assert.True(DataRepo.characterCollection["girl2"].states.Count > 0);
+            Assert.Equal("mana_boss_service", DataRepo.effectCollection["mana_boss_service"].type);
+            Assert.Equal("radial", DataRepo.explosionCollection["radial_bomber"].type);
+
+            // Every difficulty has a level that names its map, its rooms and their tile sets, and
+            // spawn points with monsters for that difficulty.
+            for (int difficulty = 0; difficulty < 3; difficulty++) {
+                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
+                var map = DataRepo.generationCollection[level.generator].maps[level.map];
+                Assert.NotEmpty(map.center);
+                foreach (var roomId in map.center) {
+                    var room = DataRepo.roomCollection[roomId];
+                    Assert.True(DataRepo.roomCollection.Exist(roomId), roomId);
+                    Assert.NotEmpty(room.layers);
+                    foreach (var tileSet in room.tileSetStructs) {
+                        Assert.True(tileSet.tileSet.tileCount > 0);
+                    }
+                }
+                var monsters = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters;
+                foreach (var monster in monsters) {
+                    Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id));
+                    Assert.True(monster.Value.amount > 0);
+                }
+            }
+
+            foreach (var category in DataRepo.dropCollection) {
+                foreach (var item in category.Value.itemDataCollection) {
+                    Assert.True(item.Value.itemData != null || item.Value.chestData != null, item.Key);
+                }
+            }
+            Assert.Equal("girl", DataRepo.pedestalCollection["girl_mask"].character);
+            Assert.NotNull(DataRepo.elixirDataCollection["0"]);
+        }
+
+        [Fact]
+        public void BadJsonStopsLoadingWithTheFileNamedInTheLog() {
+            var root = Path.Combine(Path.GetTempPath(), "data-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "_data"));
+            File.WriteAllText(Path.Combine(root, "_data", "files.json"), "{\"good\": {\"file\": \"good.json\"}, \"broken\": {\"file\": \"broken.json\"}}");
+            File.WriteAllText(Path.Combine(root, "_data", "good.json"), "{\"a\": 1}");
+            File.WriteAllText(Path.Combine(root, "_data", "broken.json"), "{\"a\": ");
+
+            var log = new StringWriter();
+            var output = Console.Out;
+            Console.SetOut(log);
+            try {
+                Assert.ThrowsAny<Exception>(() => Load(root));
+            } finally {
+                Console.SetOut(output);
+                Directory.Delete(root, true);
+            }
+            Assert.Contains("Error parsing: broken", log.ToString());
+        }
+
+        [Fact]
+        public void LocaleSwitchesLanguage() {
+            var data = Load(RepoRoot());
+            Locale.Init(data["languages"]);
+            foreach (var child in data["languages_list"].GetUnsortedCollection()) {
+                Locale.AddLanguage(child.Key, child.Value.GetInt("idx", 0), child.Value.GetString("name", string.Empty), child.Value.GetString("icon", string.Empty));
+            }
+
+            Locale.SetLocale("en");
+            Assert.Equal("Game over", Locale.GetString("game_over"));
+
+            Locale.SetLocale("ru");
+            Assert.Equal("ru", Locale.currentLanguageCode);
+            Assert.Equal("Русский", Locale.currentLanguage.name);
+            Assert.Equal("Игра окончена", Locale.GetString("game_over"));
+
+            Locale.SetLocale("de");
+            Assert.Equal("Spiel vorbei", Locale.GetString("game_over"));
+
+            // An unknown key comes back as itself.
+            Assert.Equal("no_such_text", Locale.GetString("no_such_text"));
+            Assert.Equal(new[] { "en", "ru", "de" }, new List<string>(Locale.languages.Keys));
+        }
+    }
+}
