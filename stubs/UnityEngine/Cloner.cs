@@ -16,9 +16,8 @@ namespace UnityEngine {
 			Component sourceComponent = original as Component;
 			if (sourceComponent != null) sourceGo = sourceComponent.gameObject;
 			if (sourceGo == null) {
-				Object copy = original.ShallowCopy();
+				Object copy = original.CopyAsset();
 				copy.name = original.name + "(Clone)";
-				if (copy is Texture2D tex) tex.CopyPixelsFrom((Texture2D)original);
 				return copy;
 			}
 

@@ -34,39 +34,17 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) => owner.GetComponent(type);
 
-		public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
-
-		public void GetComponents<T>(List<T> results) => owner.GetComponents(results);
-
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
 
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 
 		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
 
-		public Component GetComponentInChildren(Type t) => owner.GetComponentInChildren(t);
-
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 
-		public void GetComponentsInChildren<T>(List<T> results) => owner.GetComponentsInChildren(results);
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => owner.GetComponentsInChildren(includeInactive, result);
-
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-
-		public Component GetComponentInParent(Type t) => owner.GetComponentInParent(t);
-
-		public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
-
-		public T[] GetComponentsInParent<T>(bool includeInactive) => owner.GetComponentsInParent<T>(includeInactive);
-
-		public void SendMessage(string methodName) => owner.SendMessage(methodName);
-
-		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component {

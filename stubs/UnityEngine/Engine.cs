@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	internal static class Engine {
@@ -21,10 +20,12 @@ namespace UnityEngine {
 		private static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static string pendingScene;
-		internal static string activeScene = "";
 		internal static readonly List<Exception> exceptions = new List<Exception>();
 
 		internal static void Register(GameObject go) => objects.Add(go);
+
+		// The number of the frame running now, or of the next one between frames.
+		internal static int CurrentOrNextFrame => inFrame ? Time.frameCount : Time.frameCount + 1;
 
 		internal static IEnumerable<GameObject> AllActive() {
 			foreach (GameObject go in objects.ToArray()) {
@@ -201,8 +202,6 @@ namespace UnityEngine {
 				foreach (GameObject go in objects.ToArray()) {
 					if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroyOnLoad) DestroyNow(go);
 				}
-				activeScene = sceneName;
-				Time.levelLoadTime = Time.time;
 				if (scenes.TryGetValue(sceneName, out Action build)) {
 					try {
 						build();
@@ -300,7 +299,6 @@ namespace UnityEngine {
 			Coroutines.Clear();
 			Invoker.Clear();
 			pendingScene = null;
-			activeScene = "";
 			quitRequested = false;
 			quitMessageSent = false;
 			exceptions.Clear();
@@ -337,27 +335,10 @@ namespace UnityEngine {
 			if (m == null) return;
 			try {
 				object result = m.Invoke(mb, null);
-				if (result is IEnumerator routine && !mb.destroyed) Coroutines.Start(mb, routine, name);
+				if (result is IEnumerator routine && !mb.destroyed) Coroutines.Start(mb, routine);
 			} catch (TargetInvocationException e) {
-				Debug.LogException(e.InnerException ?? e, mb);
+				Debug.LogException(e.InnerException ?? e);
 			}
-		}
-
-		internal static object InvokeWithArg(MonoBehaviour mb, string name, object value) {
-			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name != name || m.IsGenericMethodDefinition) continue;
-					ParameterInfo[] ps = m.GetParameters();
-					if (ps.Length > 1 || (ps.Length == 0 && value != null)) continue;
-					try {
-						return m.Invoke(mb, ps.Length == 0 ? null : new[] { value });
-					} catch (TargetInvocationException e) {
-						Debug.LogException(e.InnerException ?? e, mb);
-						return null;
-					}
-				}
-			}
-			return null;
 		}
 	}
 
@@ -371,12 +352,12 @@ namespace UnityEngine {
 
 		private static readonly List<Coroutine> running = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName) {
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine) {
 			if (!owner.owner.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			co.stack.Push(routine);
 			running.Add(co);
 			Step(co);
@@ -391,12 +372,6 @@ namespace UnityEngine {
 
 		internal static void Stop(MonoBehaviour owner, Coroutine routine) {
 			if (routine != null && routine.owner == owner) Finish(routine);
-		}
-
-		internal static void StopByName(MonoBehaviour owner, string methodName) {
-			foreach (Coroutine co in running.ToArray()) {
-				if (co.owner == owner && co.methodName == methodName) Finish(co);
-			}
 		}
 
 		internal static void StopAll(MonoBehaviour owner) {
@@ -440,7 +415,7 @@ namespace UnityEngine {
 				try {
 					moved = top.MoveNext();
 				} catch (Exception e) {
-					Debug.LogException(e, co.owner);
+					Debug.LogException(e);
 					Finish(co);
 					return;
 				}
@@ -465,7 +440,7 @@ namespace UnityEngine {
 					co.waitUntil = Time.time + w.m_Seconds;
 				} else if (y is WaitForEndOfFrame) {
 					co.phase = Phase.EndOfFrame;
-					co.readyFrame = Engine.inFrame ? Time.frameCount : Time.frameCount + 1;
+					co.readyFrame = Engine.CurrentOrNextFrame;
 				} else if (y is WaitForFixedUpdate) {
 					co.phase = Phase.Fixed;
 					co.readyFrame = Time.frameCount;

@@ -2,7 +2,6 @@
 // registers what each scene holds, loads a scene and runs frames; tests reset the engine between runs and set input.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public static class EngineHost {

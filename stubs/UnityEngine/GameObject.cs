@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -49,8 +48,6 @@ namespace UnityEngine {
 		public Transform transform => transformComponent;
 
 		public GameObject gameObject => this;
-
-		public Scene scene => SceneManager.GetActiveScene();
 
 		public int layer {
 			get { return layerIndex; }
@@ -130,35 +127,10 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public Component GetComponent(string type) {
-			foreach (Component c in components) {
-				if (c.GetType().Name == type && !c.destroyed) return c;
-			}
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component) {
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>() {
 			List<T> result = new List<T>();
-			GetComponents(result);
-			return result.ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results) {
-			results.Clear();
 			foreach (Component c in components) {
-				if (c is T t && !c.destroyed) results.Add(t);
-			}
-		}
-
-		public Component[] GetComponents(Type type) {
-			List<Component> result = new List<Component>();
-			foreach (Component c in components) {
-				if (type.IsInstanceOfType(c) && !c.destroyed) result.Add(c);
+				if (c is T t && !c.destroyed) result.Add(t);
 			}
 			return result.ToArray();
 		}
@@ -173,33 +145,16 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-		public Component GetComponentInChildren(Type type, bool includeInactive) {
-			foreach (GameObject go in Walk(includeInactive)) {
-				Component c = go.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			List<T> result = new List<T>();
-			GetComponentsInChildren(includeInactive, result);
-			return result.ToArray();
-		}
-
-		public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) {
-			results.Clear();
 			foreach (GameObject go in Walk(includeInactive)) {
 				foreach (Component c in go.components) {
-					if (c is T t && !c.destroyed) results.Add(t);
+					if (c is T t && !c.destroyed) result.Add(t);
 				}
 			}
+			return result.ToArray();
 		}
 
 		public T GetComponentInParent<T>() {
@@ -211,28 +166,6 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public Component GetComponentInParent(Type type) {
-			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!t.owner.activeInHierarchy && inScene) continue;
-				Component found = t.owner.GetComponent(type);
-				if (found != null) return found;
-			}
-			return null;
-		}
-
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-		public T[] GetComponentsInParent<T>(bool includeInactive) {
-			List<T> result = new List<T>();
-			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!includeInactive && inScene && !t.owner.activeInHierarchy) continue;
-				foreach (Component c in t.owner.components) {
-					if (c is T found && !c.destroyed) result.Add(found);
-				}
-			}
-			return result.ToArray();
-		}
-
 		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
 			if (!includeInactive && inScene && !activeInHierarchy) yield break;
@@ -242,31 +175,13 @@ namespace UnityEngine {
 			}
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
-
-		public void SendMessage(string methodName, object value) {
-			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour mb && !c.destroyed) Messages.InvokeWithArg(mb, methodName, value);
-			}
-		}
-
 		public static GameObject Find(string name) => Engine.FindByPath(name);
 
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-		public static GameObject FindGameObjectWithTag(string tag) {
+		public static GameObject FindWithTag(string tag) {
 			foreach (GameObject go in Engine.AllActive()) {
 				if (go.tagName == tag) return go;
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in Engine.AllActive()) {
-				if (go.tagName == tag) result.Add(go);
-			}
-			return result.ToArray();
 		}
 	}
 }

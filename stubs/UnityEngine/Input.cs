@@ -17,8 +17,6 @@ namespace UnityEngine {
 
 		public static Vector3 mousePosition { get; internal set; }
 
-		public static Vector2 mouseScrollDelta { get; internal set; }
-
 		public static string inputString => currentInputString;
 
 		public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
@@ -34,8 +32,6 @@ namespace UnityEngine {
 				return false;
 			}
 		}
-
-		public static bool mousePresent => true;
 
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 
@@ -53,8 +49,6 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
-		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-
 		public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
 
 		public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !previousButtons.Contains(buttonName);
@@ -63,20 +57,7 @@ namespace UnityEngine {
 
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
 
-		public static float GetAxisRaw(string axisName) {
-			float v = GetAxis(axisName);
-			return v > 0f ? 1f : v < 0f ? -1f : 0f;
-		}
-
 		public static string[] GetJoystickNames() => new string[0];
-
-		public static void ResetInputAxes() {
-			axes.Clear();
-			pendingKeys.Clear();
-			pendingButtons.Clear();
-			keys.Clear();
-			buttons.Clear();
-		}
 
 		// Unity's names of keys as used by GetKey(string): "a", "1", "space", "left ctrl", "mouse 0", "joystick button 3", ...
 		private static KeyCode KeyFromName(string name) {
@@ -161,7 +142,6 @@ namespace UnityEngine {
 			pendingInputString = "";
 			currentInputString = "";
 			mousePosition = Vector3.zero;
-			mouseScrollDelta = Vector2.zero;
 		}
 	}
 }

@@ -11,27 +11,14 @@ namespace UnityEngine {
 		internal bool started;
 		internal bool startQueued;
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (routine == null) throw new NullReferenceException("routine is null");
-			return Coroutines.Start(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-		public Coroutine StartCoroutine(string methodName, object value) {
-			object result = Messages.InvokeWithArg(this, methodName, value);
-			IEnumerator routine = result as IEnumerator;
-			if (routine == null) return null;
-			return Coroutines.Start(this, routine, methodName);
+			return Coroutines.Start(this, routine);
 		}
 
 		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 
 		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-
-		public void StopCoroutine(string methodName) => Coroutines.StopByName(this, methodName);
 
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
 
@@ -46,7 +33,5 @@ namespace UnityEngine {
 		public bool IsInvoking() => Invoker.IsInvoking(this, null);
 
 		public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine {
 			set { objectName = value; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID() => instanceId;
 
 		internal Object ShallowCopy() {
@@ -25,6 +23,9 @@ namespace UnityEngine {
 			copy.destroyed = false;
 			return copy;
 		}
+
+		// The copy Instantiate makes of an object that is not a GameObject or a Component.
+		internal virtual Object CopyAsset() => ShallowCopy();
 
 		internal static bool IsAlive(Object o) => (object)o != null && !o.destroyed;
 
@@ -56,9 +57,7 @@ namespace UnityEngine {
 			Engine.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) {
+		public static void DestroyImmediate(Object obj) {
 			if (!IsAlive(obj)) return;
 			Engine.DestroyNow(obj);
 		}
@@ -101,10 +100,8 @@ namespace UnityEngine {
 			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-		public static Object FindObjectOfType(Type type) {
-			foreach (Object o in Engine.FindObjects(type)) return o;
+		public static T FindObjectOfType<T>() where T : Object {
+			foreach (Object o in Engine.FindObjects(typeof(T))) return (T)o;
 			return null;
 		}
 
@@ -113,20 +110,6 @@ namespace UnityEngine {
 			foreach (Object o in Engine.FindObjects(typeof(T))) result.Add((T)o);
 			return result.ToArray();
 		}
-
-		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type).ToArray();
-	}
-
-	public enum HideFlags {
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 
 	internal struct ClonePose {

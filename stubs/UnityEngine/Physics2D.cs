@@ -20,10 +20,6 @@ namespace UnityEngine {
 
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
-		public static bool queriesHitTriggers { get; set; } = true;
-
-		public static bool queriesStartInColliders { get; set; } = true;
-
 		private static int[] NewMatrix() {
 			int[] m = new int[32];
 			for (int i = 0; i < 32; i++) m[i] = -1;
@@ -55,12 +51,6 @@ namespace UnityEngine {
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (collisionMasks[layer1] & (1 << layer2)) == 0;
 
-		public static void SetLayerCollisionMask(int layer, int layerMask) {
-			for (int other = 0; other < 32; other++) IgnoreLayerCollision(layer, other, (layerMask & (1 << other)) == 0);
-		}
-
-		public static int GetLayerCollisionMask(int layer) => collisionMasks[layer];
-
 		private static long PairKey(Collider2D a, Collider2D b) {
 			long x = a.GetInstanceID(), y = b.GetInstanceID();
 			return x < y ? (x << 32) ^ (uint)y : (y << 32) ^ (uint)x;
@@ -72,11 +62,6 @@ namespace UnityEngine {
 			if (collider1 == null || collider2 == null) return;
 			if (ignore) ignoredPairs.Add(PairKey(collider1, collider2));
 			else ignoredPairs.Remove(PairKey(collider1, collider2));
-		}
-
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) {
-			if (collider1 == null || collider2 == null) return false;
-			return ignoredPairs.Contains(PairKey(collider1, collider2));
 		}
 
 		// ---- simulation ----
@@ -92,11 +77,9 @@ namespace UnityEngine {
 					bodies.Remove(body);
 					continue;
 				}
-				if (body.owner == null || !body.simulated || body.bodyType == RigidbodyType2D.Static || !body.gameObject.activeInHierarchy) continue;
+				if (body.owner == null || !body.gameObject.activeInHierarchy) continue;
 				Vector2 v = body.velocity;
 				if (v.x != 0f || v.y != 0f) body.transform.position += (Vector3)(v * dt);
-				if (body.bodyType == RigidbodyType2D.Dynamic && body.drag > 0f) body.velocity = v * (1f / (1f + dt * body.drag));
-				if (body.angularVelocity != 0f && !body.freezeRotation) body.transform.Rotate(0f, 0f, body.angularVelocity * dt);
 			}
 		}
 
@@ -108,7 +91,6 @@ namespace UnityEngine {
 				Collider2D c = colliders[i];
 				if (c.destroyed || c.owner == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				if (c.isTrigger && !queriesHitTriggers) continue;
 				yield return c;
 			}
 		}
@@ -221,12 +203,6 @@ namespace UnityEngine {
 			return Raycast(start, end - start, Vector2.Distance(start, end), layerMask);
 		}
 
-		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end) => LinecastAll(start, end, DefaultRaycastLayers);
-
-		public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask) {
-			return RaycastAll(start, end - start, Vector2.Distance(start, end), layerMask);
-		}
-
 		// Ray against the collider's bounds (slab test).
 		private static bool Cast(Collider2D c, Vector2 origin, Vector2 dir, float distance, out RaycastHit2D hit) {
 			hit = default(RaycastHit2D);
@@ -256,9 +232,8 @@ namespace UnityEngine {
 				if (tMin > tMax) return false;
 			}
 			bool inside = origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y;
-			if (inside && !queriesStartInColliders) return false;
 			Vector2 point = origin + dir * tMin;
-			hit = new RaycastHit2D(c, point, inside ? -dir : normal, tMin, float.IsInfinity(distance) ? 0f : tMin / Math.Max(distance, 1E-9f));
+			hit = new RaycastHit2D(c, point, inside ? -dir : normal, tMin);
 			return true;
 		}
 	}
@@ -266,48 +241,31 @@ namespace UnityEngine {
 	public struct RaycastHit2D {
 		private readonly Collider2D m_Collider;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction) {
+		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance) {
 			m_Collider = collider;
 			this.point = point;
 			this.normal = normal;
 			this.distance = distance;
-			this.fraction = fraction;
 		}
 
 		public Vector2 point { get; set; }
 		public Vector2 normal { get; set; }
 		public float distance { get; set; }
-		public float fraction { get; set; }
-		public Vector2 centroid => point;
 		public Collider2D collider => m_Collider;
-		public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
 		public Transform transform => m_Collider != null ? m_Collider.transform : null;
 
 		public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
 	}
 
+	// The stand-in makes no contacts; a caller that raises a collision fills these in.
 	public struct ContactPoint2D {
 		public Vector2 point { get; set; }
 		public Vector2 normal { get; set; }
-		public float separation { get; set; }
-		public Collider2D collider { get; set; }
-		public Collider2D otherCollider { get; set; }
-		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
 	}
 
 	public class Collision2D {
 		public Collider2D collider { get; set; }
-		public Collider2D otherCollider { get; set; }
 		public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
-		public Vector2 relativeVelocity { get; set; }
-		public bool enabled { get; set; } = true;
-		public int contactCount => contacts.Length;
-		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
-		public Transform transform => collider != null ? collider.transform : null;
 		public GameObject gameObject => collider != null ? collider.gameObject : null;
-
-		public ContactPoint2D GetContact(int index) => contacts[index];
 	}
 }

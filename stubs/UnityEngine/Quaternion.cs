@@ -19,8 +19,6 @@ namespace UnityEngine {
 			set { this = Euler(value); }
 		}
 
-		public Quaternion normalized => Normalize(this);
-
 		public static Quaternion Euler(float x, float y, float z) {
 			float hx = x * Mathf.Deg2Rad * 0.5f, hy = y * Mathf.Deg2Rad * 0.5f, hz = z * Mathf.Deg2Rad * 0.5f;
 			Quaternion qx = new Quaternion((float)Math.Sin(hx), 0f, 0f, (float)Math.Cos(hx));
@@ -126,8 +124,6 @@ namespace UnityEngine {
 			if (m < Mathf.Epsilon) return identity;
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
-
-		public void Normalize() { this = Normalize(this); }
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 

@@ -17,13 +17,5 @@ namespace UnityEngine {
 			if (maxExclusive < minInclusive) return minInclusive - (int)(generator.NextDouble() * ((long)minInclusive - maxExclusive));
 			return minInclusive;
 		}
-
-		public static Vector2 insideUnitCircle {
-			get {
-				double angle = generator.NextDouble() * System.Math.PI * 2.0;
-				double r = System.Math.Sqrt(generator.NextDouble());
-				return new Vector2((float)(r * System.Math.Cos(angle)), (float)(r * System.Math.Sin(angle)));
-			}
-		}
 	}
 }

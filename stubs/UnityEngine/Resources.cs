@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Resources. Assets are art, so Load returns a blank placeholder of the
-// asked type, cached per path: a prefab is a GameObject outside any scene holding only its transform, named after the
-// path's last part (Instantiate makes a live object of it). Async loads are done at once.
+// asked type, cached per path: a prefab is a GameObject outside any scene holding only its transform (a RectTransform,
+// as UI prefabs have), named after the path's last part; Instantiate makes a live object of it. Async loads are done
+// at once.
 using System;
 using System.Collections.Generic;
 
@@ -26,20 +27,11 @@ namespace UnityEngine {
 
 		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
 
-		public static Object[] LoadAll(string path) => new Object[0];
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
-
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-
-		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
 
 		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));
 
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-
-		public static void UnloadAsset(Object assetToUnload) {
-		}
 
 		private static Object Placeholder(Type type, string path) {
 			string name = path;
@@ -53,8 +45,12 @@ namespace UnityEngine {
 					Engine.creatingAsset = false;
 				}
 			}
-			if (type == typeof(Sprite)) return Sprite.Blank(name);
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
+			if (type == typeof(Sprite)) {
+				Sprite sprite = Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+				sprite.name = name;
+				return sprite;
+			}
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 			if (typeof(Component).IsAssignableFrom(type)) return null;
 			if (type.IsAbstract) return null;
@@ -70,10 +66,6 @@ namespace UnityEngine {
 		public bool isDone => true;
 
 		public float progress => 1f;
-
-		public int priority { get; set; }
-
-		public bool allowSceneActivation { get; set; } = true;
 
 		// The operation is done at once, so a handler added runs at once (as Unity does for a finished operation).
 		public event Action<AsyncOperation> completed {

@@ -6,9 +6,6 @@ namespace UnityEngine {
 	public struct Resolution {
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
-
-		public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
 	}
 
 	public sealed class Screen {
@@ -19,19 +16,13 @@ namespace UnityEngine {
 
 		public static int height => screenHeight;
 
-		public static float dpi => 96f;
-
 		public static bool fullScreen { get; set; } = true;
 
-		public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-
-		public static Resolution currentResolution => new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 };
-
 		public static Resolution[] resolutions => new[] {
-			new Resolution { width = 1280, height = 720, refreshRate = 60 },
-			new Resolution { width = 1366, height = 768, refreshRate = 60 },
-			new Resolution { width = 1600, height = 900, refreshRate = 60 },
-			new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+			new Resolution { width = 1280, height = 720 },
+			new Resolution { width = 1366, height = 768 },
+			new Resolution { width = 1600, height = 900 },
+			new Resolution { width = 1920, height = 1080 }
 		};
 
 		public static void SetResolution(int width, int height, bool fullscreen) {
@@ -39,29 +30,14 @@ namespace UnityEngine {
 			screenHeight = height;
 			fullScreen = fullscreen;
 		}
-
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
-	}
-
-	public enum FullScreenMode {
-		ExclusiveFullScreen = 0,
-		FullScreenWindow = 1,
-		MaximizedWindow = 2,
-		Windowed = 3
 	}
 
 	public class Display {
 		public static Display main { get; } = new Display();
 
-		public static Display[] displays => new[] { main };
-
 		public int systemWidth => 1920;
 
 		public int systemHeight => 1080;
-
-		public int renderingWidth => Screen.width;
-
-		public int renderingHeight => Screen.height;
 	}
 
 	public class Cursor {
@@ -91,11 +67,7 @@ namespace UnityEngine {
 
 		public static int vSyncCount { get; set; } = 1;
 
-		public static int antiAliasing { get; set; }
-
 		public static int GetQualityLevel() => level;
-
-		public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
 
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) {
 			level = Mathf.Clamp(index, 0, names.Length - 1);
@@ -116,13 +88,6 @@ namespace UnityEngine {
 				ids[name] = id;
 			}
 			return id;
-		}
-
-		public static string IDToName(int id) {
-			foreach (KeyValuePair<string, int> pair in ids) {
-				if (pair.Value == id) return pair.Key;
-			}
-			return null;
 		}
 	}
 }

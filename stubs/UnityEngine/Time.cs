@@ -10,7 +10,6 @@ namespace UnityEngine {
 		private static float lastUnscaledDelta;
 		private static int frames;
 		internal static bool inFixedStep;
-		internal static float levelLoadTime;
 
 		public static float time => inFixedStep ? fixedTime : scaledTime;
 
@@ -20,21 +19,13 @@ namespace UnityEngine {
 
 		public static float unscaledDeltaTime => lastUnscaledDelta;
 
-		public static float smoothDeltaTime => lastDelta;
-
 		public static float realtimeSinceStartup => unscaledClock;
-
-		public static float timeSinceLevelLoad => scaledTime - levelLoadTime;
 
 		public static int frameCount => frames;
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
-		public static float fixedTime { get; internal set; }
-
-		public static float fixedUnscaledTime => fixedTime;
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+		internal static float fixedTime;
 
 		public static float timeScale {
 			get { return scale; }
@@ -65,7 +56,6 @@ namespace UnityEngine {
 			fixedTime = 0f;
 			fixedDeltaTime = 0.02f;
 			inFixedStep = false;
-			levelLoadTime = 0f;
 		}
 	}
 }

@@ -63,20 +63,11 @@ namespace UnityEngine {
 
 		public Vector3 lossyScale => parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale);
 
-		public Vector3 right {
-			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		}
+		public Vector3 right => rotation * Vector3.right;
 
-		public Vector3 up {
-			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		}
+		public Vector3 up => rotation * Vector3.up;
 
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
+		public Vector3 forward => rotation * Vector3.forward;
 
 		public Transform parent {
 			get { return parentTransform; }
@@ -139,13 +130,6 @@ namespace UnityEngine {
 			return current;
 		}
 
-		public bool IsChildOf(Transform parent) {
-			for (Transform t = this; t != null; t = t.parentTransform) {
-				if (t == parent) return true;
-			}
-			return false;
-		}
-
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		public void SetAsLastSibling() {
@@ -166,36 +150,6 @@ namespace UnityEngine {
 			foreach (Transform c in children.ToArray()) c.SetParent(null, true);
 		}
 
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-		public void Translate(Vector3 translation, Space relativeTo) {
-			if (relativeTo == Space.World) position += translation;
-			else position += TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-
-		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-
-		public void Rotate(Vector3 eulers, Space relativeTo) {
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-
-		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-
-		public void LookAt(Transform target) => LookAt(target.position);
-
 		public Vector3 TransformPoint(Vector3 position) {
 			Vector3 p = Vector3.Scale(m_LocalScale, position);
 			p = m_LocalRotation * p + m_LocalPosition;
@@ -208,20 +162,7 @@ namespace UnityEngine {
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-		public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-		public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
-
-		public Vector3 InverseTransformVector(Vector3 vector) => InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-	}
-
-	public enum Space {
-		World = 0,
-		Self = 1
 	}
 
 	public class UnityException : SystemException {

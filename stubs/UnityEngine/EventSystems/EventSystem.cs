@@ -28,29 +28,10 @@ namespace UnityEngine.EventSystems {
 		private GameObject selected;
 		private bool selecting;
 
-		public static EventSystem current {
-			get {
-				for (int i = systems.Count - 1; i >= 0; i--) {
-					if (systems[i] != null) return systems[i];
-				}
-				return null;
-			}
-			set {
-				if (value == null) return;
-				systems.Remove(value);
-				systems.Add(value);
-			}
-		}
+		// The last enabled event system.
+		public static EventSystem current => systems.Count > 0 ? systems[systems.Count - 1] : null;
 
 		public GameObject currentSelectedGameObject => selected;
-
-		public GameObject firstSelectedGameObject { get; set; }
-
-		public bool sendNavigationEvents { get; set; } = true;
-
-		public int pixelDragThreshold { get; set; } = 10;
-
-		public bool alreadySelecting => selecting;
 
 		protected override void OnEnable() {
 			base.OnEnable();
@@ -63,13 +44,8 @@ namespace UnityEngine.EventSystems {
 			base.OnDisable();
 		}
 
-		public bool IsPointerOverGameObject() => false;
-
-		public bool IsPointerOverGameObject(int pointerId) => false;
-
-		public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
-
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) {
+		public void SetSelectedGameObject(GameObject selected) {
+			BaseEventData pointer = new BaseEventData(this);
 			if (selecting) {
 				Debug.LogError("Attempting to select " + selected + "while already selecting an object.");
 				return;
@@ -91,26 +67,8 @@ namespace UnityEngine.EventSystems {
 		}
 	}
 
-	public abstract class AbstractEventData {
-		protected bool m_Used;
-
-		public virtual bool used => m_Used;
-
-		public virtual void Use() => m_Used = true;
-
-		public virtual void Reset() => m_Used = false;
-	}
-
-	public class BaseEventData : AbstractEventData {
-		private readonly EventSystem m_EventSystem;
-
+	public class BaseEventData {
 		public BaseEventData(EventSystem eventSystem) {
-			m_EventSystem = eventSystem;
-		}
-
-		public GameObject selectedObject {
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
 		}
 	}
 
@@ -121,29 +79,11 @@ namespace UnityEngine.EventSystems {
 			Middle = 2
 		}
 
-		public enum FramePressState {
-			Pressed = 0,
-			Released = 1,
-			PressedAndReleased = 2,
-			NotChanged = 3
-		}
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {
 		}
 
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public Vector2 scrollDelta { get; set; }
 		public InputButton button { get; set; }
-		public int pointerId { get; set; }
-		public int clickCount { get; set; }
-		public float clickTime { get; set; }
-		public bool dragging { get; set; }
-		public bool eligibleForClick { get; set; }
-		public GameObject pointerEnter { get; set; }
-		public GameObject pointerPress { get; set; }
-		public GameObject pointerDrag { get; set; }
 	}
 
 	public interface IEventSystemHandler {
@@ -187,9 +127,5 @@ namespace UnityEngine.EventSystems {
 
 	public interface IDeselectHandler : IEventSystemHandler {
 		void OnDeselect(BaseEventData eventData);
-	}
-
-	public interface ISubmitHandler : IEventSystemHandler {
-		void OnSubmit(BaseEventData eventData);
 	}
 }

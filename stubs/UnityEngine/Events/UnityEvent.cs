@@ -6,15 +6,11 @@ using System.Collections.Generic;
 namespace UnityEngine.Events {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	public abstract class UnityEventBase {
 		internal readonly List<Delegate> listeners = new List<Delegate>();
 
 		public void RemoveAllListeners() => listeners.Clear();
-
-		public int GetPersistentEventCount() => 0;
 
 		internal UnityEventBase CloneEmpty() => (UnityEventBase)Activator.CreateInstance(GetType(), true);
 
@@ -40,17 +36,6 @@ namespace UnityEngine.Events {
 
 		public void Invoke(T0 arg0) {
 			foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase {
-		public void AddListener(UnityAction<T0, T1> call) => listeners.Add(call);
-
-		public void RemoveListener(UnityAction<T0, T1> call) => listeners.Remove(call);
-
-		public void Invoke(T0 arg0, T1 arg1) {
-			foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);
 		}
 	}
 }

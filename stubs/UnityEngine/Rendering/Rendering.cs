@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Rendering): the code imports this namespace but uses none of its
-// types; it is declared so the import resolves.
+// types; one is declared so the import resolves.
 namespace UnityEngine.Rendering {
 	public enum ShadowCastingMode {
 		Off = 0,
-		On = 1,
-		TwoSided = 2,
-		ShadowsOnly = 3
+		On = 1
 	}
 }

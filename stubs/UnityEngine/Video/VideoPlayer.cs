@@ -2,31 +2,15 @@
 // its playing ends at once (isPlaying is true only in the frame Play was called).
 namespace UnityEngine.Video {
 	public sealed class VideoPlayer : Behaviour {
-		private bool playing;
-		private int playFrame;
+		private int playFrame = -1;
 
 		public bool isPrepared => true;
 
-		public bool isPlaying => playing && Time.frameCount <= playFrame;
-
-		public bool playOnAwake { get; set; } = true;
-
-		public bool isLooping { get; set; }
-
-		public string url { get; set; }
-
-		public double time { get; set; }
+		public bool isPlaying => Time.frameCount <= playFrame;
 
 		public void Prepare() {
 		}
 
-		public void Play() {
-			playing = true;
-			playFrame = Engine.inFrame ? Time.frameCount : Time.frameCount + 1;
-		}
-
-		public void Pause() => playing = false;
-
-		public void Stop() => playing = false;
+		public void Play() => playFrame = Engine.CurrentOrNextFrame;
 	}
 }
