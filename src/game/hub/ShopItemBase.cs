@@ -23,7 +23,7 @@ namespace Assets.game.hub
         public string descriptionTextId { get; protected set; }
 
         ///gadd select mark.
-        protected void AddSelectMark(string path)
+        protected void AddSelectMark(string path = null)
         {
             s = Object.Instantiate(ResCache.objects.Load("prefab/map/consumables/elixir/Selected"));
             // The highlight is parented to a named child, or to the root when the path is empty;

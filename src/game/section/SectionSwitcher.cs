@@ -27,7 +27,7 @@ namespace Assets.game.section {
 		}
 		private static bool loadScene;
 
-		public static void Switch(Section section, bool load, object obj = null) {
+		public static void Switch(Section section, bool load = false, object obj = null) {
 			// Must be set before SetState, because the enter handler reads this static flag.
 			loadScene = load;
 			stateMachine.SetState(section, obj);

@@ -85,7 +85,7 @@ namespace Assets.game.manager.inputManager
         /// sUP, and any other value is handled as sUP. Throws KeyNotFoundException if name is
         /// absent from the loaded gamepad config.
         /// </summary>
-        public static bool CheckJoystickControl(string name, int state, float highTriggerValue = 0.8f, float lowTriggerLevel = 0.2f, float limitValue = 0.2f)
+        public static bool CheckJoystickControl(string name, int state = sDOWN, float highTriggerValue = 0.8f, float lowTriggerLevel = 0.2f, float limitValue = 0.2f)
         {
             InputManagerJoystickData control = joystickControls[name];
             if (control.axis)

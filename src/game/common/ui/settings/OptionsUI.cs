@@ -1,6 +1,5 @@
 using Assets.game.common.audio;
 using Assets.game.common.locale;
-using Assets.game.component.application;
 using Assets.game.component.ui;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
@@ -59,7 +58,7 @@ namespace Assets.game.common.ui.settings
         /// </summary>
         readonly StateMachine<Options> stateMachine = new StateMachine<Options>(Options.Main);
        
-        public OptionsUI(RectTransform parent, bool showExit) : base("prefab/ui/options/OptionsRoot", parent)
+        public OptionsUI(RectTransform parent, bool showExit = true) : base("prefab/ui/options/OptionsRoot", parent)
         {
             stateMachine.Add(Options.Main, OnEnterMain, OnLeaveMain);
             stateMachine.Add(Options.Control, OnEnterControl, OnLeaveControl);

@@ -1,7 +1,6 @@
 using Assets.game.character;
 using Assets.game.common;
 using Assets.game.common.ui;
-using Assets.game.common.ui.map;
 using Assets.game.common.ui.progressBar;
 using Assets.game.common.ui.settings;
 using Assets.game.manager;

@@ -1,5 +1,4 @@
 using Assets.game.common.locale;
-using Assets.game.component.service;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
 using Assets.game.util;
@@ -94,7 +93,7 @@ internal class SaveDialogUI: GUIBehaviour {
 
 	private void OnYes() {
 		// Saves before dropping, so the save is finished before onDrop switches to gameplay.
-		Player.Save();
+		Player.Save(false);
 		Drop();
 	}
 

@@ -93,7 +93,7 @@ namespace Assets.game.section.start.ui
         private void OnResumeGame()
         {
             Player.Load();
-            SectionSwitcher.Switch(Section.GamePlay);
+            SectionSwitcher.Switch(Section.GamePlay, true);
         }
 
         private void OnOption()

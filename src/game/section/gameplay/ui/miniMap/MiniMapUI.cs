@@ -4,7 +4,6 @@ using Assets.game.character;
 using Assets.game.common.sprite;
 using Assets.game.component;
 using Assets.game.component.input;
-using Assets.game.components;
 using Assets.game.items.floor._base;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
