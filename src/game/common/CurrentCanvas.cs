@@ -2,15 +2,16 @@ using UnityEngine;
 
 namespace Assets.game.common {
     /// <summary>
-    /// The UI canvas of the open scene: its object named "Canvas". The object is kept once found,
-    /// so it is still reached while hidden (Find skips inactive objects); after a scene change the
-    /// old one reads as null and the new scene's canvas is looked up.
+    /// The UI canvas of the open scene: its object named "Canvas", made when the scene has none.
+    /// The object is kept once found, so it is still reached while hidden (Find skips inactive
+    /// objects); after a scene change the old one reads as null and the new scene's is looked up.
     /// </summary>
     public static class CurrentCanvas {
         private static GameObject canvas;
 
         public static GameObject Canvas() {
             if (canvas == null) canvas = GameObject.Find("Canvas");
+            if (canvas == null) canvas = new GameObject("Canvas", typeof(RectTransform), typeof(UnityEngine.Canvas));
             return canvas;
         }
 

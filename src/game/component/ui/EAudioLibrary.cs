@@ -1,9 +1,10 @@
 namespace Assets.game.component.ui {
     /// <summary>
-    /// Audio volume groups; the values are the layers of GameSettings.SFX_LAYER and MUSIC_LAYER.
+    /// Audio volume groups for AudioPlayer.SetVolume: the layers of GameSettings.SFX_LAYER and
+    /// MUSIC_LAYER.
     /// </summary>
-    public enum EAudioLibrary {
-        SOUND = 0,
-        MUSIC = 1
+    public static class EAudioLibrary {
+        public const int SOUND = GameSettings.SFX_LAYER;
+        public const int MUSIC = GameSettings.MUSIC_LAYER;
     }
 }

@@ -28,6 +28,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
+using Color = UnityEngine.Color;
 using Debug = UnityEngine.Debug;
 
 namespace Assets.game.section.gameplay
