@@ -8,7 +8,6 @@ namespace Assets.platform._base {
     /// </summary>
     public interface IStorageService {
         ExistFileFuture FileExist(string file);
-        IFuture GetQuote();
         WriteFileFuture WriteFile(string file, byte[] message);
         ReadFileFuture ReadFile(string file, int size);
         DeleteFileFuture DeleteFile(string file);
