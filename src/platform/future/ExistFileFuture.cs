@@ -15,12 +15,9 @@ namespace Assets.platform.future {
 			this.file = file;
 		}
 
-		/// <summary>
-		/// Complete is never called here, so callers should read exist right after Run rather than
-		/// wait on the future.
-		/// </summary>
 		protected override void OnRun() {
 			exist = SteamRemoteStorage.FileExists(file);
+			this.Complete();
 		}
 
 		protected override void OnComplete() { }
