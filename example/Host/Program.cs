@@ -24,7 +24,7 @@ namespace Host {
 			EngineHost.RegisterScene("EndGame", () => new GameObject("EndGameSection").AddComponent<EndGameSection>());
 
 			SceneManager.LoadScene("Start");
-			EngineHost.RunUntilQuit();
+			EngineHost.RunUntilQuit(int.MaxValue);
 		}
 	}
 }
