@@ -14,19 +14,15 @@ namespace UnityEngine {
 		// Exceptions thrown by scripts and logged (as Unity logs them and goes on) since the last Reset.
 		public static IReadOnlyList<Exception> exceptions => Engine.exceptions;
 
-		public static bool quitRequested => Engine.quitRequested;
-
 		public static void RegisterScene(string name, Action build) => Engine.scenes[name] = build;
 
 		public static void RegisterLayer(string name, int index) => LayerMask.Register(name, index);
 
-		public static void RunFrames(int count) {
-			for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.RunFrame();
-			Engine.SendQuitIfRequested();
-		}
+		// Runs count frames (fewer when Application.Quit is called).
+		public static void RunFrames(int count) => RunUntilQuit(count);
 
 		// Runs frames until Application.Quit was called (true) or maxFrames have run (false).
-		public static bool RunUntilQuit(int maxFrames) {
+		public static bool RunUntilQuit(int maxFrames = int.MaxValue) {
 			for (int i = 0; i < maxFrames && !Engine.quitRequested; i++) Engine.RunFrame();
 			Engine.SendQuitIfRequested();
 			return Engine.quitRequested;
