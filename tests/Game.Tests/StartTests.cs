@@ -1,0 +1,258 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text;
+using Assets.game.manager;
+using Assets.platform;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine, Steam and the game keep process-wide state: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests {
+    /// <summary>
+    /// The boot, saves and achievements on the stand-ins. Each launch is one run of the game: a
+    /// fresh copy of the game assembly (its statics as at launch) whose "Start" scene holds the
+    /// start component, as the host registers it; the copy is marked owned by the test's own call.
+    /// </summary>
+    public class StartTests {
+        private sealed class Run {
+            public readonly Assembly game;
+
+            public Run(Assembly game) {
+                this.game = game;
+            }
+
+            public object Get(string type, string member) {
+                Type t = game.GetType(type, true);
+                const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+                PropertyInfo property = t.GetProperty(member, flags);
+                return property != null ? property.GetValue(null) : t.GetField(member, flags).GetValue(null);
+            }
+
+            public object Call(string type, string method, params object[] args) {
+                return game.GetType(type, true).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            }
+
+            public bool isInit => (bool) Get("Assets.preloader.AppStart", "isInit");
+
+            public IEnumerable achievements => (IEnumerable) Get("Assets.game.manager.AchievementManager", "achievements");
+
+            public object Achievement(string id) {
+                foreach (object a in achievements) {
+                    if ((string) a.GetType().GetProperty("achievementId").GetValue(a) == id) return a;
+                }
+                return null;
+            }
+        }
+
+        private static string RepoRoot() {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "_data"))) dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        private static string NewDir() {
+            return Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>
+        /// A fresh engine with the local (PlayerPrefs) and cloud folders under dir; the copy is
+        /// marked owned.
+        /// </summary>
+        private static void Machine(string dir) {
+            EngineHost.Reset();
+            EngineHost.SetDataPath(Path.Combine(RepoRoot(), "Assets"));
+            EngineHost.SetPersistentDataPath(Path.Combine(dir, "local"));
+            SteamStandIn.RemoteStorageFolder = Path.Combine(dir, "cloud");
+            SteamStandIn.SetOwned(true);
+        }
+
+        /// <summary>
+        /// The yes/no window's prefab holds these named elements in the game's assets.
+        /// </summary>
+        private static void ModalWindowArt() {
+            GameObject prefab = Resources.Load<GameObject>("prefab/window/modal/ModalWindow");
+            foreach (string name in new[] {"_Text", "_TextYes", "_TextNo"}) new GameObject(name, typeof(Text)).transform.SetParent(prefab.transform);
+            foreach (string name in new[] {"_Yes", "_No"}) new GameObject(name, typeof(Button)).transform.SetParent(prefab.transform);
+            foreach (string name in new[] {"_JoystickYes", "_JoystickNo"}) new GameObject(name).transform.SetParent(prefab.transform);
+        }
+
+        /// <summary>
+        /// Loads "Start" holding the start component of a fresh copy of the game and runs frames
+        /// until the boot is done.
+        /// </summary>
+        private static Run Launch(string dir) {
+            Machine(dir);
+            ModalWindowArt();
+            var run = new Run(new AssemblyLoadContext(null, true).LoadFromAssemblyPath(typeof(SaveManager).Assembly.Location));
+            Type preloader = run.game.GetType("Assets.preloader.Preloader", true);
+            EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent(preloader));
+            SceneManager.LoadScene("Start");
+            for (int i = 0; i < 100 && !run.isInit; i++) EngineHost.RunFrames(1);
+            Assert.Empty(EngineHost.exceptions);
+            Assert.True(run.isInit);
+            return run;
+        }
+
+        private static void WriteCloud(string file, byte[] data) {
+            Assert.True(SteamRemoteStorage.FileWrite(file, data, data.Length));
+        }
+
+        private static byte[] ReadCloud(string file) {
+            return File.ReadAllBytes(Path.Combine(SteamStandIn.RemoteStorageFolder, file));
+        }
+
+        private static void CloudSave(string json) {
+            byte[] bytes = Encoding.UTF8.GetBytes(json);
+            WriteCloud("SAVE_SIZE", BitConverter.GetBytes(bytes.Length));
+            WriteCloud("SAVE_0", bytes);
+        }
+
+        private static void LocalSave(string json) {
+            PlayerPrefs.SetString("SAVE", json);
+        }
+
+        [Fact]
+        public void BootBehindTheCheckInitialisesTheGame() {
+            string dir = NewDir();
+            Machine(dir);
+            SteamUserStats.SetAchievement(AchievementID.KILL_BOSS2);
+            PlayerPrefs.SetInt("MAX_DIFFICULTY", 1);
+            WriteCloud("SAVE_MAX_DIFFICULTY", BitConverter.GetBytes(3));
+            PlayerPrefs.SetString("LOCALE", "ru");
+            PlayerPrefs.SetInt("SHOW_DAMAGE", 0);
+
+            Run run = Launch(dir);
+
+            // Achievement states come from Steam.
+            Assert.True((bool) run.Achievement(AchievementID.KILL_BOSS2).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS2)));
+            Assert.False((bool) run.Achievement(AchievementID.KILL_BOSS3).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS3)));
+            // The higher difficulty wins on both sides.
+            Assert.Equal(3, PlayerPrefs.GetInt("MAX_DIFFICULTY"));
+            Assert.Equal(3, BitConverter.ToInt32(ReadCloud("SAVE_MAX_DIFFICULTY"), 0));
+            // Data loaded.
+            Assert.NotNull(run.Get("Assets.game.description.DataRepo", "characterCollection"));
+            Assert.NotNull(run.Get("Assets.game.GameGlobal", "data"));
+            // Languages registered and the saved one set.
+            Assert.Equal("ru", run.Get("Assets.game.common.locale.Locale", "currentLanguageCode"));
+            // Physics layer pairs as AppStart sets them.
+            Assert.False(Physics2D.GetIgnoreLayerCollision(29, 21)); // ALLY_BULLET, ENEMY_COLLIDER
+            Assert.False(Physics2D.GetIgnoreLayerCollision(24, 23)); // WALL_WALKER, WALL_COLLIDER
+            Assert.True(Physics2D.GetIgnoreLayerCollision(29, 20)); // ALLY_BULLET, ALLY_COLLIDER
+            Assert.True(Physics2D.GetIgnoreLayerCollision(28, 28)); // BULLET, BULLET
+            // Settings and input bindings loaded.
+            Assert.False((bool) run.Get("Assets.game.GameSettings", "showDamage"));
+            object use = run.Call("Assets.game.manager.inputManager.InputManager", "GetKeySettings", "use");
+            Assert.Equal(KeyCode.E, (KeyCode) use.GetType().GetProperty("keyCode").GetValue(use));
+            // Nothing to resolve between saves.
+            Assert.Equal(0, (int) run.Get("Assets.game.manager.ModalWindowsManager", "winCount"));
+        }
+
+        [Fact]
+        public void SaveWritesTheLocalSaveAndTheCloudFiles() {
+            Machine(NewDir());
+            CurrentPlatform.Create("steam");
+            CurrentPlatform.platform.Init();
+
+            const string json = "{\"ts\":5,\"name\":\"é\"}";
+            SaveManager.Save(json);
+
+            Assert.Equal(json, PlayerPrefs.GetString("SAVE"));
+            byte[] data = ReadCloud("SAVE_0");
+            Assert.Equal(json, Encoding.UTF8.GetString(data));
+            Assert.Equal(data.Length, BitConverter.ToInt32(ReadCloud("SAVE_SIZE"), 0));
+            CurrentPlatform.platform.UnInit();
+        }
+
+        private static Button WindowButton(string name) {
+            foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>()) {
+                if (button.name == name && button.gameObject.activeInHierarchy) return button;
+            }
+            return null;
+        }
+
+        [Theory]
+        [InlineData("_Yes")]
+        [InlineData("_No")]
+        public void SavesOfDifferentTimeAskWhichOneWins(string answer) {
+            string dir = NewDir();
+            Machine(dir);
+            const string local = "{\"ts\":1,\"side\":\"local\"}";
+            const string cloud = "{\"ts\":2,\"side\":\"cloud\"}";
+            LocalSave(local);
+            CloudSave(cloud);
+
+            Run run = Launch(dir);
+
+            Assert.Equal(1, (int) run.Get("Assets.game.manager.ModalWindowsManager", "winCount"));
+            // The window shows after 0.2 s.
+            EngineHost.RunFrames((int) Math.Ceiling(0.3f / EngineHost.frameStep));
+            WindowButton(answer).onClick.Invoke();
+
+            string winner = answer == "_Yes" ? cloud : local;
+            Assert.Equal(winner, PlayerPrefs.GetString("SAVE"));
+            Assert.Equal(winner, Encoding.UTF8.GetString(ReadCloud("SAVE_0")));
+        }
+
+        [Fact]
+        public void OnlyACloudSaveIsCopiedToLocal() {
+            string dir = NewDir();
+            Machine(dir);
+            const string cloud = "{\"ts\":7}";
+            CloudSave(cloud);
+
+            Run run = Launch(dir);
+
+            Assert.Equal(0, (int) run.Get("Assets.game.manager.ModalWindowsManager", "winCount"));
+            Assert.Equal(cloud, PlayerPrefs.GetString("SAVE"));
+        }
+
+        [Fact]
+        public void AMetAchievementCompletesOnceIsReportedAndKeptAcrossRuns() {
+            string dir = NewDir();
+            Run run = Launch(dir);
+            int completions = 0;
+            string complete = (string) run.Get("Assets.game.GEventCaterories", "COMPLETE_ACHIEVEMENT");
+            run.Call("Assets.game.GEvent", "Attach", complete, (Action<object>) (o => completions++), null);
+            int stored = 0;
+            Callback<UserAchievementStored_t> onStored = Callback<UserAchievementStored_t>.Create(p => {
+                if (p.m_rgchAchievementName == AchievementID.ROBOT_EAT_PISTOL) stored++;
+            });
+
+            // The robot eats the pistol twice.
+            run.Call("Assets.game.GEvent", "Call", AchievementID.ROBOT_EAT_PISTOL, "colt1911");
+            run.Call("Assets.game.GEvent", "Call", AchievementID.ROBOT_EAT_PISTOL, "colt1911");
+            // Decor destroyed three times: progress only.
+            string decor = (string) run.Get("Assets.game.GEventCaterories", "DESTROY_DECOR");
+            for (int i = 0; i < 3; i++) run.Call("Assets.game.GEvent", "Call", decor, null);
+            // Progress is written to settings on a worker thread, then on the next frame.
+            for (int i = 0; i < 100 && !PlayerPrefs.GetString("ACHIEVEMENT_" + AchievementID.DESTROY_DECOR, "").Contains("3"); i++) {
+                System.Threading.Thread.Sleep(10);
+                EngineHost.RunFrames(1);
+            }
+            onStored.Unregister();
+
+            Assert.Equal(1, completions);
+            Assert.Equal(1, stored);
+            bool achieved;
+            SteamUserStats.GetAchievement(AchievementID.ROBOT_EAT_PISTOL, out achieved);
+            Assert.True(achieved);
+            Assert.Null(run.Achievement(AchievementID.ROBOT_EAT_PISTOL));
+            Assert.Contains("true", PlayerPrefs.GetString("ACHIEVEMENT_" + AchievementID.ROBOT_EAT_PISTOL));
+
+            // Next run: the progress is read back from settings.
+            Run next = Launch(dir);
+            object destroyDecor = next.Achievement(AchievementID.DESTROY_DECOR);
+            var state = (IDictionary) destroyDecor.GetType().GetMethod("Serialize").Invoke(destroyDecor, null);
+            Assert.Equal(3, state["counter"]);
+        }
+    }
+}
