@@ -16,6 +16,9 @@ namespace UnityEngine {
 
 		public static void RegisterScene(string name, Action build) => Engine.scenes[name] = build;
 
+		// Gives the prefab at a Resources path what the project's asset holds (components, children).
+		public static void RegisterPrefab(string path, Action<GameObject> build) => Resources.prefabs[path] = build;
+
 		public static void RegisterLayer(string name, int index) => LayerMask.Register(name, index);
 
 		// Runs count frames (fewer when Application.Quit is called).

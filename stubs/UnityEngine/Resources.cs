@@ -9,6 +9,9 @@ namespace UnityEngine {
 	public static class Resources {
 		private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
+		// What the host says a prefab holds beside its transform (scripts, colliders), by path.
+		internal static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+
 		internal static void Clear() => cache.Clear();
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
@@ -40,7 +43,9 @@ namespace UnityEngine {
 			if (type == typeof(GameObject)) {
 				Engine.creatingAsset = true;
 				try {
-					return new GameObject(name, typeof(RectTransform));
+					GameObject prefab = new GameObject(name, typeof(RectTransform));
+					if (prefabs.TryGetValue(path, out Action<GameObject> build)) build(prefab);
+					return prefab;
 				} finally {
 					Engine.creatingAsset = false;
 				}

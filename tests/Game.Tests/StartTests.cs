@@ -13,9 +13,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// The engine, Steam and the game keep process-wide state: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Game.Tests {
     /// <summary>
     /// The boot, saves and achievements on the stand-ins. Each launch is one run of the game: a
