@@ -96,12 +96,8 @@ namespace Game.Tests {
             return (int) Math.Ceiling(seconds / EngineHost.frameStep);
         }
 
-        // Prefabs are blank placeholders on the stand-in; a test gives the cached prefab the parts
-        // the views look for, as the game's prefabs have them.
-        private static GameObject Prefab(string path) {
-            return Resources.Load<GameObject>(path);
-        }
-
+        // Prefabs are blank on the stand-in; a test says what each holds, as the game's prefabs
+        // have it (the parts the views look up).
         private static GameObject Child(GameObject root, string path) {
             var t = root.transform;
             foreach (var name in path.Split('/')) {
@@ -117,28 +113,27 @@ namespace Game.Tests {
         }
 
         private static void CharacterPrefab(string path) {
-            var p = Prefab(path);
-            p.AddComponent<CapsuleCollider2D>();
-            p.AddComponent<Rigidbody2D>();
-            p.AddComponent<Seeker>();
-            var body = Child(p, "View/Body");
-            body.AddComponent<SpriteRenderer>();
-            body.AddComponent<Animator>();
-            // Set up while inactive, so the animator wakes with its (empty) clip table.
-            body.SetActive(false);
-            body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
-            body.SetActive(true);
-            Child(p, "View/Weapon");
-            Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
-            Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            EngineHost.RegisterPrefab(path, p => {
+                p.AddComponent<CapsuleCollider2D>();
+                p.AddComponent<Rigidbody2D>();
+                p.AddComponent<Seeker>();
+                var body = Child(p, "View/Body");
+                body.AddComponent<SpriteRenderer>();
+                body.AddComponent<Animator>();
+                body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+                Child(p, "View/Weapon");
+                Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
+                Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            });
         }
 
         private static void WeaponPrefab(string path) {
-            var p = Prefab(path);
-            Child(p, "Image").AddComponent<SpriteRenderer>();
-            Child(p, "Image/Hand0");
-            Child(p, "Image/Hand1");
-            Child(p, "Image/Fire");
+            EngineHost.RegisterPrefab(path, p => {
+                Child(p, "Image").AddComponent<SpriteRenderer>();
+                Child(p, "Image/Hand0");
+                Child(p, "Image/Hand1");
+                Child(p, "Image/Fire");
+            });
         }
 
         /// <summary>
@@ -174,12 +169,11 @@ namespace Game.Tests {
         /// </summary>
         private static Assets.game.component.text.CameraController LevelCamera() {
             var prefab = FirstLevel(out _).camera;
-            var camera = Prefab(prefab);
-            if (camera.GetComponent<Camera>() == null) {
+            EngineHost.RegisterPrefab(prefab, camera => {
                 camera.tag = "MainCamera";
                 camera.AddComponent<Camera>();
                 camera.AddComponent<Assets.game.component.camera.PixelPerfectCamera>().pixelsPerUnit = 200;
-            }
+            });
             return new Assets.game.component.text.CameraController(prefab);
         }
 
@@ -377,7 +371,7 @@ namespace Game.Tests {
         public void EnemyDeathGivesManaAndSoulsThatThePlayerPicksUp() {
             BootWorld();
             foreach (var item in DataRepo.itemCollection) {
-                Prefab(item.Value.floorPrefab).AddComponent<CircleCollider2D>().isTrigger = true;
+                EngineHost.RegisterPrefab(item.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
             }
             OpenFloorGrid();
             Player.CreateNewGame(0);
@@ -399,7 +393,8 @@ namespace Game.Tests {
             var stoneCollider = Object.FindObjectOfType<FloorObjectPointer>().GetComponent<Collider2D>();
             var dropCollider = view.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
             int souls = Player.hub.soulStones;
-            dropCollider.SendMessage("OnTriggerEnter2D", stoneCollider);
+            // What the physics reports when the player's pick-up trigger touches the stone.
+            dropCollider.GetComponent<TalteRel.unityEngine.transit.CollisionTransit>().onTriggerEnter2D(dropCollider, stoneCollider);
             Assert.Equal(souls + 1, Player.hub.soulStones);
             Assert.True(stone.dropped);
             Assert.Empty(EngineHost.exceptions);
@@ -428,7 +423,7 @@ namespace Game.Tests {
         [Fact]
         public void GeneratedLevelIsDrawnWithItsGridAndMonsters() {
             BootWorld();
-            Prefab("prefab/service/AStar").AddComponent<AstarPath>();
+            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
             Player.CreateNewGame(0);
             var mapData = FirstLevel(out var level);
             LevelCamera();
