@@ -133,6 +133,7 @@ namespace Game.Tests {
                 Child(p, "Image/Hand0");
                 Child(p, "Image/Hand1");
                 Child(p, "Image/Fire");
+                Child(p, "Image/Shot");
             });
         }
 
@@ -442,6 +443,38 @@ namespace Game.Tests {
             // Each spawn point of the start room puts its monsters: two zombies at difficulty 0.
             Assert.True(CharacterManager.GetCountWithId("zombie") >= 2);
             Assert.Equal(0, CharacterManager.GetCountWithId("zombie") % 2);
+        }
+
+        [Fact]
+        public void PlayersPistolFiresABulletThatHurtsAnEnemy() {
+            BootWorld();
+            foreach (var ammo in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(ammo.Value.prefab, p => {
+                    p.AddComponent<SpriteRenderer>();
+                    p.AddComponent<CircleCollider2D>().isTrigger = true;
+                });
+            }
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            var view = PlayerView();
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1.5f, 0));
+            var health = zombie.character.subCharacter.health;
+            int max = health.GetMaxHealth();
+
+            AmmoManager.Clear();
+            view.subCharacterView.WeaponKeyDown(zombie.GetPosition());
+            EngineHost.RunFrames(1);
+            view.subCharacterView.WeaponKeyUp();
+            var bullet = Object.FindObjectOfType<AmmoPointer>();
+            Assert.NotNull(bullet);
+            Assert.Equal(Layers.ALLY_BULLET, bullet.gameObject.layer);
+
+            // What the physics reports when the bullet enters the zombie's trigger.
+            var zombieObj = zombie.subCharacterView.mainObj;
+            zombieObj.GetComponent<TalteRel.unityEngine.transit.CollisionTransit>().onTriggerEnter2D(zombieObj, bullet.GetComponent<Collider2D>());
+            // The pistol deals twice the base damage.
+            Assert.Equal(max - Player.character.GetBaseDamage() * 2, health.healthAmount);
+            Assert.True(bullet.pointer.dropped);
         }
     }
 }
