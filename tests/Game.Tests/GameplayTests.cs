@@ -476,5 +476,40 @@ namespace Game.Tests {
             Assert.Equal(max - Player.character.GetBaseDamage() * 2, health.healthAmount);
             Assert.True(bullet.pointer.dropped);
         }
+
+        private static SkillData Skill(string id, string json) {
+            var data = new SkillData(new TalteRel.common.RawNode(fastJSON.JSON.Instance.Parse(json)));
+            data.id = id;
+            return data;
+        }
+
+        [Fact]
+        public void WeaponSkillFiresItsOwnWeaponAndShieldSkillPutsAShieldForItsDuration() {
+            BootWorld();
+            foreach (var ammo in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(ammo.Value.prefab, p => p.AddComponent<SpriteRenderer>());
+            }
+            for (int i = 0; i < 8; i++) {
+                EngineHost.RegisterPrefab("prefab/characterSkill/Shield" + i, p => Child(p, "S").AddComponent<SpriteRenderer>());
+            }
+            EngineHost.RegisterPrefab("prefab/ui/ChargePB", p => Child(p, "_ProgressBar").AddComponent<UnityEngine.UI.Image>());
+            Player.CreateNewGame(0);
+            PlayerView();
+            var girl = Player.character.subCharacter;
+
+            var weaponSkill = Assets.game.factory.SkillFactory.Build(girl, Skill("swat_weapon", "{\"weapon\": \"pistol\", \"cooldown\": 1}"));
+            Assert.IsType<Assets.game.skills.weapon.WeaponSkill>(weaponSkill);
+            AmmoManager.Clear();
+            Assert.True(weaponSkill.Use());
+            EngineHost.RunFrames(1);
+            Assert.NotEmpty(AmmoManager.collection);
+
+            var shieldSkill = Assets.game.factory.SkillFactory.Build(girl, Skill("swat_shield", "{\"duration\": 1, \"cooldown\": 3}"));
+            Assert.IsType<Assets.game.skills.swat.SwatShieldSkill>(shieldSkill);
+            Assert.True(shieldSkill.Use());
+            Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+            EngineHost.RunFrames(Frames(1.5f));
+            Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+        }
     }
 }
