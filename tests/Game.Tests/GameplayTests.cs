@@ -379,7 +379,8 @@ namespace Game.Tests {
             var view = PlayerView();
             DropManager.Init(Player.character);
             FloorObjBase drop = null;
-            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => drop = (FloorObjBase) o);
+            Action<object> onDrop = o => drop = (FloorObjBase) o;
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
 
             // Luck far below zero fails the item roll, so the zombie leaves its souls.
             Player.luck = -10;
@@ -399,6 +400,7 @@ namespace Game.Tests {
             Assert.Equal(souls + 1, Player.hub.soulStones);
             Assert.True(stone.dropped);
             Assert.Empty(EngineHost.exceptions);
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
             DropManager.Clear();
         }
 
