@@ -432,7 +432,10 @@ namespace Game.Tests {
             LevelCamera();
 
             var map = new Assets.game.map.generator.Generator(mapData, level.difficulty).Generate();
-            Assert.NotEmpty(map.rooms);
+            // The level's data asks for its centre room and no other rooms.
+            var room = Assert.Single(map.rooms);
+            Assert.Equal("room_0", room.roomData.id);
+            Assert.True(room.main);
 
             var draw = TalteRel.unityEngine.utils.FutureUtils.Coroutine(map.Draw).Run();
             EngineHost.RunFrames(Frames(1f));
@@ -512,6 +515,23 @@ namespace Game.Tests {
             Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
             EngineHost.RunFrames(Frames(1.5f));
             Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+        }
+
+        [Fact]
+        public void TheSameTemporaryEffectAgainRestartsItsTicksInsteadOfAddingASecond() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.ApplyTemporary(character, caster, "resist", "test", 2, 0.5f, "resist_type", "any", "power", 1f);
+            character.effects.Tick(0.6f);
+            Assets.game.effect.EffectUtil.ApplyTemporary(character, caster, "resist", "test", 2, 0.5f, "resist_type", "any", "power", 1f);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+
+            character.effects.Tick(0.6f);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+            character.effects.Tick(0.5f);
+            Assert.Null(character.effects.FindEffectsByType("resist"));
         }
     }
 }
