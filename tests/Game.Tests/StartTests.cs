@@ -76,10 +76,11 @@ namespace Game.Tests {
         /// The yes/no window's prefab holds these named elements in the game's assets.
         /// </summary>
         private static void ModalWindowArt() {
-            GameObject prefab = Resources.Load<GameObject>("prefab/window/modal/ModalWindow");
-            foreach (string name in new[] {"_Text", "_TextYes", "_TextNo"}) new GameObject(name, typeof(Text)).transform.SetParent(prefab.transform);
-            foreach (string name in new[] {"_Yes", "_No"}) new GameObject(name, typeof(Button)).transform.SetParent(prefab.transform);
-            foreach (string name in new[] {"_JoystickYes", "_JoystickNo"}) new GameObject(name).transform.SetParent(prefab.transform);
+            EngineHost.RegisterPrefab("prefab/window/modal/ModalWindow", prefab => {
+                foreach (string name in new[] {"_Text", "_TextYes", "_TextNo"}) new GameObject(name, typeof(Text)).transform.SetParent(prefab.transform);
+                foreach (string name in new[] {"_Yes", "_No"}) new GameObject(name, typeof(Button)).transform.SetParent(prefab.transform);
+                foreach (string name in new[] {"_JoystickYes", "_JoystickNo"}) new GameObject(name).transform.SetParent(prefab.transform);
+            });
         }
 
         /// <summary>
