@@ -97,6 +97,7 @@ namespace Game.Tests {
             DataRepo.itemCollection = new ItemDataCollection(DataFile("items.json"));
             DataRepo.elixirDataCollection = new ElixirDataCollection(DataFile("elixir.json"));
             Player.hub = new Hub(null, true);
+            int souls = Player.hub.soulStones;
             var hud = new GameObject("HUD2");
             var field = new GameObject("Cheat").AddComponent<InputField>();
             field.transform.SetParent(hud.transform);
@@ -109,7 +110,7 @@ namespace Game.Tests {
             EngineHost.RunFrames(1);
             EngineHost.SetKey(KeyCode.Return, false);
 
-            Assert.Equal(100, Player.hub.soulStones);
+            Assert.Equal(souls + 100, Player.hub.soulStones);
             Assert.False(field.gameObject.activeSelf);
         }
     }
