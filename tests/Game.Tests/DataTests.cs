@@ -171,6 +171,25 @@ namespace Game.Tests {
         }
 
         [Fact]
+        public void PackedRepoIsReadInsteadOfTheFileList() {
+            var root = Path.Combine(Path.GetTempPath(), "data-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "_data"));
+            var lines = new List<string>();
+            for (int i = 0; i < 10; i++) {
+                lines.Add("section" + i);
+                lines.Add("{\"value\": " + i + "}");
+            }
+            File.WriteAllLines(Path.Combine(root, "_data", "repo.dat"), lines);
+            try {
+                var data = Load(root);
+                Assert.Equal(10, data.Count);
+                Assert.Equal(7, data["section7"].GetInt("value", -1));
+            } finally {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void LocaleSwitchesLanguage() {
             var data = Load(RepoRoot());
             Locale.Init(data["languages"]);
