@@ -120,20 +120,23 @@ namespace Game.Tests {
             Assert.Equal("mana_boss_service", DataRepo.effectCollection["mana_boss_service"].type);
             Assert.Equal("radial", DataRepo.explosionCollection["radial_bomber"].type);
 
-            // Every difficulty has a level that names its map, its rooms and their tile sets, and
-            // spawn points with monsters for that difficulty.
+            // Every difficulty has a level and the hub ("1000"), each naming its map, rooms and
+            // their tile sets, and spawn points with monsters for that difficulty.
             for (int difficulty = 0; difficulty < 3; difficulty++) {
-                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
-                var map = DataRepo.generationCollection[level.generator].maps[level.map];
-                Assert.NotEmpty(map.center);
-                foreach (var roomId in map.center) {
-                    var room = DataRepo.roomCollection[roomId];
-                    Assert.True(DataRepo.roomCollection.Exist(roomId), roomId);
-                    Assert.NotEmpty(room.layers);
-                    foreach (var tileSet in room.tileSetStructs) {
-                        Assert.True(tileSet.tileSet.tileCount > 0);
+                foreach (var levelId in new[] { "0", "1000" }) {
+                    var progressLevel = DataRepo.progress[difficulty.ToString()].levels[levelId];
+                    var map = DataRepo.generationCollection[progressLevel.generator].maps[progressLevel.map];
+                    Assert.NotEmpty(map.center);
+                    foreach (var roomId in map.center) {
+                        var room = DataRepo.roomCollection[roomId];
+                        Assert.True(DataRepo.roomCollection.Exist(roomId), roomId);
+                        Assert.NotEmpty(room.layers);
+                        foreach (var tileSet in room.tileSetStructs) {
+                            Assert.True(tileSet.tileSet.tileCount > 0);
+                        }
                     }
                 }
+                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
                 var monsters = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters;
                 foreach (var monster in monsters) {
                     Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id));
