@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Assets.game;
+using Assets.game.character.model;
+using Assets.game.description;
+using Assets.game.description.chest;
+using Assets.game.description.drop;
+using Assets.game.description.effect;
+using Assets.game.description.pedestal;
+using Assets.game.description.progress;
+using Assets.game.description.character;
+using Assets.game.description.elixir;
+using Assets.game.description.gamble;
+using Assets.game.description.generation;
+using Assets.game.description.items;
+using Assets.game.description.map.tileSet;
+using Assets.game.description.map;
+using Assets.game.description.music;
+using Assets.game.description.shooting.ammo;
+using Assets.game.description.shooting.explosion;
+using Assets.game.description.shooting.weapon;
+using Assets.game.description.skills;
+using Assets.game.description.speech;
+using Assets.game.description.spawn;
+using Assets.game.description.surface;
+using Assets.game.description.wheel;
+using Assets.game.description.perks;
+using Assets.game.component.animation;
+using Assets.game.manager;
+using Assets.preloader.future;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    public class GameplayTests {
+        private static string RepoRoot() {
+            var dir = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(dir, "_data"))) {
+                dir = Path.GetDirectoryName(dir);
+            }
+            return dir;
+        }
+
+        /// <summary>
+        /// Fresh engine, empty player prefs, and the game's data loaded as the start-up does.
+        /// </summary>
+        private static void Boot() {
+            EngineHost.Reset();
+            var root = RepoRoot();
+            EngineHost.SetDataPath(Path.Combine(root, "Assets"));
+            EngineHost.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N")));
+            PlayerPrefs.DeleteAll();
+
+            var load = new LoadRepoPromise();
+            load.Run();
+            GameGlobal.data = load.data;
+            DataRepo.spawnPointCollection = new SpawnPointDataCollection(GameGlobal.data["spawnpoints"]);
+            DataRepo.characterCollection = new CharacterDataCollection(GameGlobal.data["characters"]);
+            DataRepo.fullMapCollection = new RoomDataCollection(GameGlobal.data["maps"]);
+            DataRepo.roomCollection = new RoomDataCollection(GameGlobal.data["rooms"]);
+            DataRepo.tileSetCollection = new TileSetDataCollection(GameGlobal.data["tile_sets"]);
+            DataRepo.weaponCollection = new WeaponDataCollection(GameGlobal.data["weapons"]);
+            DataRepo.ammoCollection = new AmmoDataCollection(GameGlobal.data["ammo"]);
+            DataRepo.explosionCollection = new ExplosionDataCollection(GameGlobal.data["explosion"]);
+            DataRepo.generationCollection = new GenerationDataCollection(GameGlobal.data["generation"]);
+            DataRepo.effectCollection = new EffectDataCollection(GameGlobal.data["effects"]);
+            DataRepo.skillCollection = new SkillDataCollection(GameGlobal.data["skills"]);
+            DataRepo.surfaceCollection = new SurfaceDataCollection(GameGlobal.data["surfaces"]);
+            DataRepo.itemCollection = new ItemDataCollection(GameGlobal.data["items"]);
+            DataRepo.dropCollection = new DropCategoryDataCollection(GameGlobal.data["drop"]);
+            DataRepo.progress = new ProgressDataCollection(GameGlobal.data["progress"]);
+            DataRepo.chestCollection = new ChestDataCollection(GameGlobal.data["chest"]);
+            DataRepo.pedestalCollection = new PedestalDataCollection(GameGlobal.data["pedestal"]);
+            DataRepo.perkDataCollection = new PerkDataCollection(GameGlobal.data["perks"]);
+            DataRepo.musicLevelCollection = new MusicLevelDataCollection(GameGlobal.data["music"]);
+            DataRepo.speechDataCollection = new SpeechDataCollection(GameGlobal.data["speech"]);
+            DataRepo.elixirDataCollection = new ElixirDataCollection(GameGlobal.data["elixir"]);
+            DataRepo.gambleDataCollection = new GambleDataCollection(GameGlobal.data["gamble"]);
+            DataRepo.wheelDataCollection = new WheelDataCollection(GameGlobal.data["wheel"]);
+        }
+
+        private static int Frames(float seconds) {
+            return (int) Math.Ceiling(seconds / EngineHost.frameStep);
+        }
+
+        // Prefabs are blank placeholders on the stand-in; a test gives the cached prefab the parts
+        // the views look for, as the game's prefabs have them.
+        private static GameObject Prefab(string path) {
+            return Resources.Load<GameObject>(path);
+        }
+
+        private static GameObject Child(GameObject root, string path) {
+            var t = root.transform;
+            foreach (var name in path.Split('/')) {
+                var c = t.Find(name);
+                if (c == null) {
+                    var go = new GameObject(name);
+                    go.transform.SetParent(t, false);
+                    c = go.transform;
+                }
+                t = c;
+            }
+            return t.gameObject;
+        }
+
+        private static void CharacterPrefab(string path) {
+            var p = Prefab(path);
+            p.AddComponent<CapsuleCollider2D>();
+            p.AddComponent<Rigidbody2D>();
+            var body = Child(p, "View/Body");
+            body.AddComponent<SpriteRenderer>();
+            body.AddComponent<Animator>();
+            body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+            Child(p, "View/Weapon");
+            Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
+            Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+        }
+
+        private static void WeaponPrefab(string path) {
+            var p = Prefab(path);
+            Child(p, "Image").AddComponent<SpriteRenderer>();
+            Child(p, "Image/Hand0");
+            Child(p, "Image/Hand1");
+            Child(p, "Image/Fire");
+        }
+
+        /// <summary>
+        /// Boot, the prefabs of the data's characters and weapons, and the audio ids.
+        /// </summary>
+        private static void BootWorld() {
+            Boot();
+            if (!GameGlobal.data.ContainsKey("audio")) {
+                GameGlobal.data["audio"] = new TalteRel.common.RawNode(new Dictionary<string, object>());
+            }
+            foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
+            foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
+        }
+
+        [Theory]
+        [InlineData(0, "girl", 6)]
+        [InlineData(1, "girl1", 3)]
+        [InlineData(2, "girl2", 1)]
+        public void NewGameGivesTheDifficultysGirlManaEffectHubAndSaves(int difficulty, string girl, int saves) {
+            Boot();
+            Player.CreateNewGame(difficulty);
+
+            Assert.Equal(difficulty, Player.gameDifficulty);
+            Assert.Equal(girl, Player.character.subCharacter.characterData.id);
+            Assert.True(Player.character.main);
+            Assert.Single(Player.character.effects.FindEffectsByType("mana_boss_service"));
+            Assert.NotNull(Player.hub);
+            Assert.Equal(saves, SaveManager.maxSavesCount);
+            Assert.Equal(0, SaveManager.usedSavesCount);
+        }
+
+        [Fact]
+        public void SaveThenLoadRestoresTheRunAndAFreeSaveUsesNoSave() {
+            Boot();
+            Player.CreateNewGame(1);
+            Player.progress = 2;
+            Player.character.mana = 30;
+            Player.character.subCharacter.health.Injure(3, "physical");
+            Player.character.weapons.current.SetAmmo(50);
+            Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
+            int health = Player.character.subCharacter.health.healthAmount;
+
+            Player.Save(false);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Player.Save(true);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+
+            Player.character.mana = 0;
+            Assert.True(Player.Load());
+
+            Assert.Equal(1, Player.gameDifficulty);
+            Assert.Equal(3, SaveManager.maxSavesCount);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Assert.Equal(2, Player.progress);
+            Assert.Equal("girl1", Player.character.subCharacter.characterData.id);
+            Assert.Equal(health, Player.character.subCharacter.health.healthAmount);
+            Assert.Equal("pistol", Player.character.weapons.current.weaponData.id);
+            Assert.Equal(50, Player.character.weapons.current.ammoAmount);
+            Assert.Equal(30, Player.character.mana);
+            Assert.Contains("perk_regeneration", Player.character.perks);
+            Assert.Single(Player.character.effects.FindEffectsByType("mana_boss_service"));
+        }
+
+        [Fact]
+        public void WeaponDamageHitsTheOtherSideAndKillsAtZeroHealth() {
+            Boot();
+            Player.CreateNewGame(0);
+            var weapon = Player.character.weapons.current;
+            int damage = weapon.GetDamage();
+            Assert.False(weapon.wasCritical);
+            Assert.Equal(Player.character.GetBaseDamage() * 2, damage);
+
+            var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 0);
+            var health = zombie.subCharacter.health;
+            string deathType = null;
+            zombie.onDeath += (s, type) => deathType = type;
+            int max = health.GetMaxHealth();
+            health.Injure(damage, weapon.weaponData.damageType, weapon.wasCritical);
+            Assert.Equal(max - damage, health.healthAmount);
+            Assert.False(health.died);
+
+            health.Injure(max, "physical");
+            Assert.True(health.died);
+            Assert.Equal("physical", deathType);
+        }
+
+        [Fact]
+        public void TemporaryResistStopsDamageUntilItExpires() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var health = character.subCharacter.health;
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.Apply(character, caster, DataRepo.effectCollection["resist_any_girl"]);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+
+            int before = health.healthAmount;
+            health.Injure(3, "physical");
+            Assert.Equal(before, health.healthAmount);
+
+            character.effects.Tick(0.6f);
+            Assert.Null(character.effects.FindEffectsByType("resist"));
+            health.Injure(3, "physical");
+            Assert.Equal(before - 3, health.healthAmount);
+        }
+
+        [Fact]
+        public void FloorItemsArePickedUpOnlyWhenUseful() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var health = character.subCharacter.health;
+            var at = Vector2.zero;
+
+            var potion = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["health_potion1"], at, at);
+            Assert.False(potion.Pickup(character));
+            health.Injure(2, "physical");
+            Assert.True(potion.Pickup(character));
+            Assert.Equal(health.GetMaxHealth(), health.healthAmount);
+
+            var weapon = character.weapons.current;
+            var box = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["bullet_box1"], at, at);
+            Assert.False(box.Pickup(character));
+            weapon.SetAmmo(0);
+            Assert.True(box.Pickup(character));
+            Assert.Equal(36, weapon.ammoAmount);
+
+            var pistol = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["pistol"], at, at);
+            Assert.False(pistol.CanDrop(character));
+
+            var stones = new Assets.game.items.floor.SoulStoneObj(DataRepo.itemCollection["soul_stone"], at, at, 4);
+            int souls = Player.hub.soulStones;
+            Assert.True(stones.Pickup(character));
+            Assert.Equal(souls + 4, Player.hub.soulStones);
+        }
+
+        [Fact]
+        public void DashSkillPutsItsEffectOnTheUserAndCoolsDown() {
+            BootWorld();
+            Player.CreateNewGame(0);
+            var view = CharacterManager.Add(Player.character);
+            view.controller = new Assets.game.character.controller.player.PlayerController(view);
+            var skill = Player.character.subCharacter.skills.Get(0);
+            Assert.IsType<Assets.game.skills.fast.FastDashSkill>(skill);
+
+            Assert.True(skill.CanUse());
+            Assert.True(skill.Use());
+            Assert.Single(Player.character.effects.FindEffectsByType("fast_dash"));
+            Assert.False(skill.Use());
+
+            EngineHost.RunFrames(Frames(0.5f));
+            Assert.Null(Player.character.effects.FindEffectsByType("fast_dash"));
+        }
+
+        [Fact]
+        public void PerkAppliesItsEffect() {
+            Boot();
+            Player.CreateNewGame(0);
+            Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
+            Assert.Single(Player.character.effects.FindEffectsByType("perk_regeneration"));
+        }
+
+        [Fact]
+        public void HubBuysForSoulStonesGamblesAndTakesBackTheWeapon() {
+            Boot();
+            Player.CreateNewGame(0);
+            var hub = Player.hub;
+            hub.ModifySoulsCount(30);
+
+            Assert.Null(hub.PlayGamble(1000));
+            Assert.Equal(30, hub.soulStones);
+
+            hub.GenerateWeapons();
+            Assert.Contains(DataRepo.weaponCollection["pistol"], hub.weapons);
+            hub.BuyItem("weapon", "pistol", 10);
+            Assert.Equal(20, hub.soulStones);
+            Assert.Contains("pistol", hub.openWeapons);
+            hub.GenerateWeapons();
+            Assert.Empty(hub.weapons);
+
+            var character = Player.character;
+            character.weapons.additionCapacity++;
+            character.weapons.AddItem(new Assets.game.shooting.model.Weapon(DataRepo.weaponCollection["zombie_hands"]));
+            character.weapons.Equip(character.weapons.collection[0]);
+            hub.SellCurrentWeapon();
+            Assert.Equal(1, character.weapons.count);
+            Assert.Equal("zombie_hands", character.weapons.current.weaponData.id);
+            Assert.Equal(25, hub.soulStones);
+        }
+    }
+}
