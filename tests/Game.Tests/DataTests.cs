@@ -83,7 +83,8 @@ namespace Game.Tests {
 
         [Fact]
         public void ShippedDataLoadsAndEveryReferenceResolves() {
-            BuildCollections(Load(RepoRoot()));
+            var data = Load(RepoRoot());
+            BuildCollections(data);
 
             foreach (var character in DataRepo.characterCollection) {
                 Assert.Equal(character.Key, character.Value.id);
@@ -116,6 +117,9 @@ namespace Game.Tests {
             Assert.Equal("girl_dash", girl.skills[0].id);
             Assert.Equal("fast_dash", girl.skills[0].effectDatas[0].type);
             Assert.True(DataRepo.characterCollection["girl1"].canApplyEffects);
+            // Sound ids resolve to clip paths through the "audio" section.
+            Assert.True(data["audio"].CheckKey(girl.selectSound));
+            Assert.True(data["audio"].CheckKey(girl.defaultWeapon.randomSound[0]));
             Assert.True(DataRepo.characterCollection["girl2"].states.Count > 0);
             Assert.Equal("mana_boss_service", DataRepo.effectCollection["mana_boss_service"].type);
             Assert.Equal("radial", DataRepo.explosionCollection["radial_bomber"].type);
