@@ -83,7 +83,8 @@ namespace Game.Tests {
 
         [Fact]
         public void ShippedDataLoadsAndEveryReferenceResolves() {
-            BuildCollections(Load(RepoRoot()));
+            var data = Load(RepoRoot());
+            BuildCollections(data);
 
             foreach (var character in DataRepo.characterCollection) {
                 Assert.Equal(character.Key, character.Value.id);
@@ -116,24 +117,30 @@ namespace Game.Tests {
             Assert.Equal("girl_dash", girl.skills[0].id);
             Assert.Equal("fast_dash", girl.skills[0].effectDatas[0].type);
             Assert.True(DataRepo.characterCollection["girl1"].canApplyEffects);
+            // Sound ids resolve to clip paths through the "audio" section.
+            Assert.True(data["audio"].CheckKey(girl.selectSound));
+            Assert.True(data["audio"].CheckKey(girl.defaultWeapon.randomSound[0]));
             Assert.True(DataRepo.characterCollection["girl2"].states.Count > 0);
             Assert.Equal("mana_boss_service", DataRepo.effectCollection["mana_boss_service"].type);
             Assert.Equal("radial", DataRepo.explosionCollection["radial_bomber"].type);
 
-            // Every difficulty has a level that names its map, its rooms and their tile sets, and
-            // spawn points with monsters for that difficulty.
+            // Every difficulty has a level and the hub ("1000"), each naming its map, rooms and
+            // their tile sets, and spawn points with monsters for that difficulty.
             for (int difficulty = 0; difficulty < 3; difficulty++) {
-                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
-                var map = DataRepo.generationCollection[level.generator].maps[level.map];
-                Assert.NotEmpty(map.center);
-                foreach (var roomId in map.center) {
-                    var room = DataRepo.roomCollection[roomId];
-                    Assert.True(DataRepo.roomCollection.Exist(roomId), roomId);
-                    Assert.NotEmpty(room.layers);
-                    foreach (var tileSet in room.tileSetStructs) {
-                        Assert.True(tileSet.tileSet.tileCount > 0);
+                foreach (var levelId in new[] { "0", "1000" }) {
+                    var progressLevel = DataRepo.progress[difficulty.ToString()].levels[levelId];
+                    var map = DataRepo.generationCollection[progressLevel.generator].maps[progressLevel.map];
+                    Assert.NotEmpty(map.center);
+                    foreach (var roomId in map.center) {
+                        var room = DataRepo.roomCollection[roomId];
+                        Assert.True(DataRepo.roomCollection.Exist(roomId), roomId);
+                        Assert.NotEmpty(room.layers);
+                        foreach (var tileSet in room.tileSetStructs) {
+                            Assert.True(tileSet.tileSet.tileCount > 0);
+                        }
                     }
                 }
+                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
                 var monsters = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters;
                 foreach (var monster in monsters) {
                     Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id));
@@ -168,6 +175,25 @@ namespace Game.Tests {
                 Directory.Delete(root, true);
             }
             Assert.Contains("Error parsing: broken", log.ToString());
+        }
+
+        [Fact]
+        public void PackedRepoIsReadInsteadOfTheFileList() {
+            var root = Path.Combine(Path.GetTempPath(), "data-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "_data"));
+            var lines = new List<string>();
+            for (int i = 0; i < 10; i++) {
+                lines.Add("section" + i);
+                lines.Add("{\"value\": " + i + "}");
+            }
+            File.WriteAllLines(Path.Combine(root, "_data", "repo.dat"), lines);
+            try {
+                var data = Load(root);
+                Assert.Equal(10, data.Count);
+                Assert.Equal(7, data["section7"].GetInt("value", -1));
+            } finally {
+                Directory.Delete(root, true);
+            }
         }
 
         [Fact]
