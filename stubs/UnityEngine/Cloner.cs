@@ -30,21 +30,13 @@ namespace UnityEngine {
 				root = CloneNode(sourceGo, null, map, cloned);
 				root.name = sourceGo.name + "(Clone)";
 				foreach (Component c in cloned) CopyFields(c, (Component)map[c], map);
+				// The clone has the original's local values under its new parent; without a parent, or in world space,
+				// it has the original's world position and rotation, or those given.
 				Transform rt = root.transform;
-				Transform st = sourceGo.transform;
-				if (parent != null) {
-					rt.SetParent(parent, worldSpace && pose == null ? true : false);
-					if (pose == null && worldSpace) {
-						rt.position = st.position;
-						rt.rotation = st.rotation;
-					}
-				} else if (st.parentTransform != null) {
-					rt.position = st.position;
-					rt.rotation = st.rotation;
-				}
-				if (pose != null) {
-					rt.position = pose.Value.position;
-					rt.rotation = pose.Value.rotation;
+				rt.SetParent(parent, false);
+				if (pose != null || parent == null || worldSpace) {
+					rt.position = pose != null ? pose.Value.position : sourceGo.transform.position;
+					rt.rotation = pose != null ? pose.Value.rotation : sourceGo.transform.rotation;
 				}
 			} finally {
 				Engine.suspendLifecycle = wasSuspended;
@@ -58,7 +50,7 @@ namespace UnityEngine {
 			Transform srcT = src.transform;
 			Transform newT = (Transform)srcT.ShallowCopy();
 			newT.ResetHierarchyLinks();
-			GameObject go = new GameObject(src.name, newT, true);
+			GameObject go = new GameObject(src.name, newT);
 			go.layer = src.layer;
 			go.tag = src.tag;
 			go.active = src.active;
@@ -73,15 +65,9 @@ namespace UnityEngine {
 				Component copy = IsScript(c.GetType()) ? NewScript(c) : null;
 				if (copy == null) {
 					copy = (Component)c.ShallowCopy();
-					if (copy is MonoBehaviour mb) {
-						mb.awoken = false;
-						mb.onEnableCalled = false;
-						mb.started = false;
-						mb.startQueued = false;
-					}
 					copy.OnCloned();
 				}
-				go.AttachWithoutLifecycle(copy);
+				go.Attach(copy);
 				map[c] = copy;
 				cloned.Add(c);
 			}

@@ -60,10 +60,6 @@ namespace UnityEngine {
 
 		// ---- lifecycle ----
 
-		internal static void ComponentAdded(Component c) {
-			if (c is MonoBehaviour mb) RefreshState(mb);
-		}
-
 		internal static void RefreshHierarchy(GameObject root) {
 			if (suspendLifecycle) return;
 			foreach (GameObject go in root.Walk(true)) {
@@ -72,8 +68,6 @@ namespace UnityEngine {
 				}
 			}
 		}
-
-		internal static void ParentChanged(Transform t) => RefreshHierarchy(t.owner);
 
 		internal static void RefreshState(Behaviour b) {
 			MonoBehaviour mb = b as MonoBehaviour;
@@ -92,9 +86,8 @@ namespace UnityEngine {
 					mb.startQueued = true;
 					startQueue.Add(mb);
 				}
-			} else if (!want && mb.onEnableCalled) {
-				mb.onEnableCalled = false;
-				Messages.Call(mb, "OnDisable");
+			} else if (!want) {
+				Disable(mb);
 			}
 			if (!activeH) Coroutines.StopAll(mb);
 		}
@@ -121,64 +114,55 @@ namespace UnityEngine {
 
 		internal static void ScheduleDestroy(Object obj, float t) {
 			if (t > 0f) delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-			else if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
+			else destroyQueue.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj) {
 			if (obj.destroyed) return;
-			if (obj is GameObject go) {
-				List<GameObject> all = new List<GameObject>(go.Walk(true));
-				foreach (GameObject g in all) {
-					foreach (Component c in g.components.ToArray()) {
-						if (c is MonoBehaviour mb && mb.onEnableCalled) {
-							mb.onEnableCalled = false;
-							Messages.Call(mb, "OnDisable");
-						}
-					}
+			if (obj is Transform) {
+				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+				return;
+			}
+			GameObject go = obj as GameObject;
+			List<GameObject> all = go != null ? new List<GameObject>(go.Walk(true)) : new List<GameObject>();
+			List<Component> parts = new List<Component>();
+			foreach (GameObject g in all) parts.AddRange(g.components);
+			if (obj is Component single) parts.Add(single);
+			foreach (Component c in parts) {
+				if (c is MonoBehaviour mb) Disable(mb);
+			}
+			foreach (Component c in parts) {
+				if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Messages.Call(mb, "OnDestroy");
+			}
+			foreach (Component c in parts) {
+				if (c is MonoBehaviour mb) {
+					Coroutines.StopAll(mb);
+					Invoker.Cancel(mb, null);
+					startQueue.Remove(mb);
 				}
-				foreach (GameObject g in all) {
-					foreach (Component c in g.components.ToArray()) {
-						if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Messages.Call(mb, "OnDestroy");
-					}
-				}
-				foreach (GameObject g in all) {
-					foreach (Component c in g.components) {
-						if (c is MonoBehaviour mb) ForgetBehaviour(mb);
-						c.destroyed = true;
-					}
-					g.destroyed = true;
-				}
+				c.destroyed = true;
+			}
+			obj.destroyed = true;
+			if (go != null) {
+				foreach (GameObject g in all) g.destroyed = true;
 				objectsDirty = true;
 				Transform t = go.transform;
 				if (t.parentTransform != null) t.parentTransform.children.Remove(t);
-			} else if (obj is Transform) {
-				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-			} else if (obj is Component c) {
-				if (c is MonoBehaviour mb) {
-					if (mb.onEnableCalled) {
-						mb.onEnableCalled = false;
-						Messages.Call(mb, "OnDisable");
-					}
-					if (mb.awoken) Messages.Call(mb, "OnDestroy");
-					ForgetBehaviour(mb);
-				}
-				c.destroyed = true;
-				if (c.owner != null) c.owner.components.Remove(c);
-			} else {
-				obj.destroyed = true;
+			} else if (obj is Component c && c.owner != null) {
+				c.owner.components.Remove(c);
 			}
 		}
 
-		private static void ForgetBehaviour(MonoBehaviour mb) {
-			Coroutines.StopAll(mb);
-			Invoker.Cancel(mb, null);
-			startQueue.Remove(mb);
+		private static void Disable(MonoBehaviour mb) {
+			if (!mb.onEnableCalled) return;
+			mb.onEnableCalled = false;
+			Messages.Call(mb, "OnDisable");
 		}
 
 		private static void ProcessDestroys() {
 			for (int i = delayedDestroys.Count - 1; i >= 0; i--) {
 				if (delayedDestroys[i].Key <= Time.time) {
-					if (!destroyQueue.Contains(delayedDestroys[i].Value)) destroyQueue.Add(delayedDestroys[i].Value);
+					destroyQueue.Add(delayedDestroys[i].Value);
 					delayedDestroys.RemoveAt(i);
 				}
 			}
@@ -241,7 +225,7 @@ namespace UnityEngine {
 
 		private static void Broadcast(string message) {
 			foreach (MonoBehaviour mb in LiveBehaviours()) {
-				if (!mb.destroyed && mb.started && mb.onEnableCalled && mb.enabled && mb.owner.activeInHierarchy) Messages.Call(mb, message);
+				if (mb.started && mb.onEnableCalled && !mb.destroyed) Messages.Call(mb, message);
 			}
 		}
 
@@ -354,7 +338,7 @@ namespace UnityEngine {
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine) {
 			if (!owner.owner.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
 			Coroutine co = new Coroutine { owner = owner, routine = routine };

@@ -2,7 +2,6 @@
 // with active state, tag and layer.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -35,14 +34,13 @@ namespace UnityEngine {
 			}
 		}
 
-		// Used by Instantiate: a bare object that gets its Transform from the original.
-		internal GameObject(string name, Transform transform, bool inScene) {
+		// Used by Instantiate: a scene object that gets a copy of the original's Transform.
+		internal GameObject(string name, Transform transform) {
 			this.name = name;
-			this.inScene = inScene;
 			transformComponent = transform;
 			transformComponent.owner = this;
 			components.Add(transformComponent);
-			if (inScene) Engine.Register(this);
+			Engine.Register(this);
 		}
 
 		public Transform transform => transformComponent;
@@ -100,14 +98,13 @@ namespace UnityEngine {
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
-			c.owner = this;
-			components.Add(c);
-			c.Attached();
-			Engine.ComponentAdded(c);
+			Attach(c);
+			if (c is Behaviour b) Engine.RefreshState(b);
 			return c;
 		}
 
-		internal void AttachWithoutLifecycle(Component c) {
+		// Puts a component on this object without running its messages.
+		internal void Attach(Component c) {
 			c.owner = this;
 			components.Add(c);
 			c.Attached();

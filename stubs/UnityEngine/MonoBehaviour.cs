@@ -11,6 +11,13 @@ namespace UnityEngine {
 		internal bool started;
 		internal bool startQueued;
 
+		internal override void OnCloned() {
+			awoken = false;
+			onEnableCalled = false;
+			started = false;
+			startQueued = false;
+		}
+
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return Coroutines.Start(this, routine);

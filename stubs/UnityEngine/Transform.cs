@@ -103,7 +103,7 @@ namespace UnityEngine {
 				Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
 				m_LocalScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
 			}
-			Engine.ParentChanged(this);
+			Engine.RefreshHierarchy(owner);
 		}
 
 		private static float Div(float a, float b) => b == 0f ? a : a / b;
