@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public const int AllLayers = -1;
 
 		private static readonly int[] collisionMasks = NewMatrix();
-		private static readonly HashSet<long> ignoredPairs = new HashSet<long>();
 		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
 		internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 
@@ -28,7 +27,6 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			for (int i = 0; i < 32; i++) collisionMasks[i] = -1;
-			ignoredPairs.Clear();
 			colliders.Clear();
 			bodies.Clear();
 			autoSimulation = true;
@@ -51,17 +49,11 @@ namespace UnityEngine {
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (collisionMasks[layer1] & (1 << layer2)) == 0;
 
-		private static long PairKey(Collider2D a, Collider2D b) {
-			long x = a.GetInstanceID(), y = b.GetInstanceID();
-			return x < y ? (x << 32) ^ (uint)y : (y << 32) ^ (uint)x;
+		// No contacts are made, so there is no pair of colliders to keep apart.
+		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) {
 		}
 
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => IgnoreCollision(collider1, collider2, true);
-
 		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) {
-			if (collider1 == null || collider2 == null) return;
-			if (ignore) ignoredPairs.Add(PairKey(collider1, collider2));
-			else ignoredPairs.Remove(PairKey(collider1, collider2));
 		}
 
 		// ---- simulation ----
