@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Component and Behaviour, the parts attached to a GameObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Component : Object {
@@ -24,8 +23,8 @@ namespace UnityEngine {
 		}
 
 		public override string name {
-			get { return owner != null ? owner.name : base.name; }
-			set { if (owner != null) owner.name = value; else base.name = value; }
+			get { return owner.name; }
+			set { owner.name = value; }
 		}
 
 		public bool CompareTag(string tag) => owner.CompareTag(tag);

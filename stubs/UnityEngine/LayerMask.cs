@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): LayerMask and the layer names (Unity's built-in ones plus those the
 // host registers through EngineHost.RegisterLayer).
-using System.Collections.Generic;
-
 namespace UnityEngine {
 	public struct LayerMask {
 		private static readonly string[] names = new string[32];
@@ -36,7 +34,7 @@ namespace UnityEngine {
 
 		public static int NameToLayer(string layerName) {
 			for (int i = 0; i < 32; i++) {
-				if (names[i] != null && names[i] == layerName) return i;
+				if (names[i] == layerName) return i;
 			}
 			return -1;
 		}

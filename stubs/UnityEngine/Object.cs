@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of every engine object, with Unity's
 // "fake null" (a destroyed object compares equal to null), Destroy, Instantiate and object search.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): renderers (sprite, mesh, line, particle) and the particle system,
 // light and curve values they use. They hold their values; nothing is drawn.
-using System;
-
 namespace UnityEngine {
 	public class Renderer : Component {
 		private Material m_Material;
