@@ -67,13 +67,17 @@ namespace UnityEngine {
 
 		public bool activeSelf => active;
 
+		// An object is in the scene when its root is: objects put under a loaded prefab are part of the asset.
+		private bool InScene => transformComponent.root.owner.inScene;
+
 		public bool activeInHierarchy {
 			get {
-				if (!inScene || destroyed) return false;
-				for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (destroyed) return false;
+				Transform t = transformComponent;
+				for (; t.parentTransform != null; t = t.parentTransform) {
 					if (!t.owner.active) return false;
 				}
-				return true;
+				return t.owner.active && t.owner.inScene;
 			}
 		}
 
@@ -156,7 +160,7 @@ namespace UnityEngine {
 
 		public T GetComponentInParent<T>() {
 			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!t.owner.activeInHierarchy && inScene) continue;
+				if (!t.owner.activeInHierarchy && InScene) continue;
 				T found = t.owner.GetComponent<T>();
 				if (found != null) return found;
 			}
@@ -165,7 +169,7 @@ namespace UnityEngine {
 
 		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
-			if (!includeInactive && inScene && !activeInHierarchy) yield break;
+			if (!includeInactive && InScene && !activeInHierarchy) yield break;
 			yield return this;
 			for (int i = 0; i < transformComponent.children.Count; i++) {
 				foreach (GameObject go in transformComponent.children[i].owner.Walk(includeInactive)) yield return go;
