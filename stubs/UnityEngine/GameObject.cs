@@ -2,7 +2,6 @@
 // with active state, tag and layer.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -35,14 +34,13 @@ namespace UnityEngine {
 			}
 		}
 
-		// Used by Instantiate: a bare object that gets its Transform from the original.
-		internal GameObject(string name, Transform transform, bool inScene) {
+		// Used by Instantiate: a scene object that gets a copy of the original's Transform.
+		internal GameObject(string name, Transform transform) {
 			this.name = name;
-			this.inScene = inScene;
 			transformComponent = transform;
 			transformComponent.owner = this;
 			components.Add(transformComponent);
-			if (inScene) Engine.Register(this);
+			Engine.Register(this);
 		}
 
 		public Transform transform => transformComponent;
@@ -69,13 +67,17 @@ namespace UnityEngine {
 
 		public bool activeSelf => active;
 
+		// An object is in the scene when its root is: objects put under a loaded prefab are part of the asset.
+		private bool InScene => transformComponent.root.owner.inScene;
+
 		public bool activeInHierarchy {
 			get {
-				if (!inScene || destroyed) return false;
-				for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (destroyed) return false;
+				Transform t = transformComponent;
+				for (; t.parentTransform != null; t = t.parentTransform) {
 					if (!t.owner.active) return false;
 				}
-				return true;
+				return t.owner.active && t.owner.inScene;
 			}
 		}
 
@@ -100,14 +102,13 @@ namespace UnityEngine {
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
-			c.owner = this;
-			components.Add(c);
-			c.Attached();
-			Engine.ComponentAdded(c);
+			Attach(c);
+			if (c is Behaviour b) Engine.RefreshState(b);
 			return c;
 		}
 
-		internal void AttachWithoutLifecycle(Component c) {
+		// Puts a component on this object without running its messages.
+		internal void Attach(Component c) {
 			c.owner = this;
 			components.Add(c);
 			c.Attached();
@@ -159,7 +160,7 @@ namespace UnityEngine {
 
 		public T GetComponentInParent<T>() {
 			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!t.owner.activeInHierarchy && inScene) continue;
+				if (!t.owner.activeInHierarchy && InScene) continue;
 				T found = t.owner.GetComponent<T>();
 				if (found != null) return found;
 			}
@@ -168,7 +169,7 @@ namespace UnityEngine {
 
 		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
-			if (!includeInactive && inScene && !activeInHierarchy) yield break;
+			if (!includeInactive && InScene && !activeInHierarchy) yield break;
 			yield return this;
 			for (int i = 0; i < transformComponent.children.Count; i++) {
 				foreach (GameObject go in transformComponent.children[i].owner.Walk(includeInactive)) yield return go;
