@@ -324,6 +324,23 @@ namespace UnityEngine {
 				Debug.LogException(e.InnerException ?? e);
 			}
 		}
+
+		internal static object InvokeWithArg(MonoBehaviour mb, string name, object value) {
+			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length > 1 || (ps.Length == 0 && value != null)) continue;
+					try {
+						return m.Invoke(mb, ps.Length == 0 ? null : new[] { value });
+					} catch (TargetInvocationException e) {
+						Debug.LogException(e.InnerException ?? e);
+						return null;
+					}
+				}
+			}
+			return null;
+		}
 	}
 
 	// Runs coroutines in the phases of the frame loop.

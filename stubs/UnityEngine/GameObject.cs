@@ -176,6 +176,13 @@ namespace UnityEngine {
 			}
 		}
 
+		// Calls the named message on every script of the object, as the engine does for collision and trigger messages.
+		public void SendMessage(string methodName, object value) {
+			foreach (Component c in components.ToArray()) {
+				if (c is MonoBehaviour mb && !c.destroyed) Messages.InvokeWithArg(mb, methodName, value);
+			}
+		}
+
 		public static GameObject Find(string name) => Engine.FindByPath(name);
 
 		public static GameObject FindWithTag(string tag) {
