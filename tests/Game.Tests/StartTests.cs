@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Text;
+using Assets.game;
 using Assets.game.manager;
 using Assets.platform;
 using Steamworks;
@@ -47,6 +48,11 @@ namespace Game.Tests {
                     if ((string) a.GetType().GetProperty("achievementId").GetValue(a) == id) return a;
                 }
                 return null;
+            }
+
+            public bool Completed(string id) {
+                object a = Achievement(id);
+                return (bool) a.GetType().GetProperty("completed").GetValue(a);
             }
         }
 
@@ -131,8 +137,8 @@ namespace Game.Tests {
             Run run = Launch(dir);
 
             // Achievement states come from Steam.
-            Assert.True((bool) run.Achievement(AchievementID.KILL_BOSS2).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS2)));
-            Assert.False((bool) run.Achievement(AchievementID.KILL_BOSS3).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS3)));
+            Assert.True(run.Completed(AchievementID.KILL_BOSS2));
+            Assert.False(run.Completed(AchievementID.KILL_BOSS3));
             // The higher difficulty wins on both sides.
             Assert.Equal(3, PlayerPrefs.GetInt("MAX_DIFFICULTY"));
             Assert.Equal(3, BitConverter.ToInt32(ReadCloud("SAVE_MAX_DIFFICULTY"), 0));
@@ -142,10 +148,10 @@ namespace Game.Tests {
             // Languages registered and the saved one set.
             Assert.Equal("ru", run.Get("Assets.game.common.locale.Locale", "currentLanguageCode"));
             // Physics layer pairs as AppStart sets them.
-            Assert.False(Physics2D.GetIgnoreLayerCollision(29, 21)); // ALLY_BULLET, ENEMY_COLLIDER
-            Assert.False(Physics2D.GetIgnoreLayerCollision(24, 23)); // WALL_WALKER, WALL_COLLIDER
-            Assert.True(Physics2D.GetIgnoreLayerCollision(29, 20)); // ALLY_BULLET, ALLY_COLLIDER
-            Assert.True(Physics2D.GetIgnoreLayerCollision(28, 28)); // BULLET, BULLET
+            Assert.False(Physics2D.GetIgnoreLayerCollision(Layers.ALLY_BULLET, Layers.ENEMY_COLLIDER));
+            Assert.False(Physics2D.GetIgnoreLayerCollision(Layers.WALL_WALKER, Layers.WALL_COLLIDER));
+            Assert.True(Physics2D.GetIgnoreLayerCollision(Layers.ALLY_BULLET, Layers.ALLY_COLLIDER));
+            Assert.True(Physics2D.GetIgnoreLayerCollision(Layers.BULLET, Layers.BULLET));
             // Settings and input bindings loaded.
             Assert.False((bool) run.Get("Assets.game.GameSettings", "showDamage"));
             object use = run.Call("Assets.game.manager.inputManager.InputManager", "GetKeySettings", "use");
