@@ -97,9 +97,7 @@ namespace UnityEngine {
 			}
 			if (componentType.IsAbstract) throw new ArgumentException("Cannot add component of abstract type " + componentType.Name);
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);

@@ -19,16 +19,7 @@ namespace UnityEngine {
 
 		private static Store Data {
 			get {
-				if (store != null) return store;
-				store = new Store();
-				string path = FilePath;
-				if (File.Exists(path)) {
-					try {
-						store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) ?? new Store();
-					} catch (JsonException) {
-						store = new Store();
-					}
-				}
+				if (store == null) store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath), options) : new Store();
 				return store;
 			}
 		}

@@ -7,7 +7,6 @@ namespace UnityEngine {
 		private static float scaledTime;
 		private static float unscaledClock;
 		private static float lastDelta;
-		private static float lastUnscaledDelta;
 		private static int frames;
 		internal static bool inFixedStep;
 
@@ -17,7 +16,7 @@ namespace UnityEngine {
 
 		public static float unscaledTime => unscaledClock;
 
-		public static float unscaledDeltaTime => lastUnscaledDelta;
+		public static float unscaledDeltaTime => frames > 0 ? step : 0f;
 
 		public static float realtimeSinceStartup => unscaledClock;
 
@@ -40,7 +39,6 @@ namespace UnityEngine {
 
 		internal static void BeginFrame() {
 			frames++;
-			lastUnscaledDelta = step;
 			lastDelta = step * scale;
 			unscaledClock += step;
 			scaledTime += lastDelta;
@@ -51,7 +49,6 @@ namespace UnityEngine {
 			scaledTime = 0f;
 			unscaledClock = 0f;
 			lastDelta = 0f;
-			lastUnscaledDelta = 0f;
 			frames = 0;
 			fixedTime = 0f;
 			fixedDeltaTime = 0.02f;
