@@ -314,6 +314,23 @@ namespace UnityEngine {
 			return found;
 		}
 
+		// A method taking the value (or nothing), as SendMessage finds it; false when the script has none.
+		internal static bool Send(MonoBehaviour mb, string name, object value) {
+			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != name || ps.Length > 1 || (ps.Length == 1 && value != null && !ps[0].ParameterType.IsInstanceOfType(value))) continue;
+					try {
+						m.Invoke(mb, ps.Length == 0 ? null : new[] { value });
+					} catch (TargetInvocationException e) {
+						Debug.LogException(e.InnerException ?? e);
+					}
+					return true;
+				}
+			}
+			return false;
+		}
+
 		internal static void Call(MonoBehaviour mb, string name) {
 			MethodInfo m = Find(mb.GetType(), name);
 			if (m == null) return;

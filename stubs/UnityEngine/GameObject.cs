@@ -174,6 +174,16 @@ namespace UnityEngine {
 			}
 		}
 
+		// Calls the method of that name on every script of this active object, with the value when it takes one.
+		public void SendMessage(string methodName, object value) {
+			if (!activeInHierarchy) return;
+			bool received = false;
+			foreach (Component c in components.ToArray()) {
+				if (c is MonoBehaviour mb && !mb.destroyed) received |= Messages.Send(mb, methodName, value);
+			}
+			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
 		public static GameObject Find(string name) => Engine.FindByPath(name);
 
 		public static GameObject FindWithTag(string tag) {
