@@ -301,32 +301,32 @@ namespace UnityEngine {
 		internal static MethodInfo Find(Type type, string name) {
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			if (cache.TryGetValue(key, out MethodInfo found)) return found;
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition) {
-						found = m;
-						break;
-					}
+			foreach (MethodInfo m in Named(type, name)) {
+				if (m.GetParameters().Length == 0) {
+					found = m;
+					break;
 				}
-				if (found != null) break;
 			}
 			cache[key] = found;
 			return found;
 		}
 
+		// The script's methods of that name, the most derived class first.
+		private static IEnumerable<MethodInfo> Named(Type type, string name) {
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name == name && !m.IsGenericMethodDefinition) yield return m;
+				}
+			}
+		}
+
 		// A method taking the value (or nothing), as SendMessage finds it; false when the script has none.
 		internal static bool Send(MonoBehaviour mb, string name, object value) {
-			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					ParameterInfo[] ps = m.GetParameters();
-					if (m.Name != name || ps.Length > 1 || (ps.Length == 1 && value != null && !ps[0].ParameterType.IsInstanceOfType(value))) continue;
-					try {
-						m.Invoke(mb, ps.Length == 0 ? null : new[] { value });
-					} catch (TargetInvocationException e) {
-						Debug.LogException(e.InnerException ?? e);
-					}
-					return true;
-				}
+			foreach (MethodInfo m in Named(mb.GetType(), name)) {
+				ParameterInfo[] ps = m.GetParameters();
+				if (ps.Length > 1 || (ps.Length == 1 && value != null && !ps[0].ParameterType.IsInstanceOfType(value))) continue;
+				Invoke(mb, m, ps.Length == 0 ? null : new[] { value });
+				return true;
 			}
 			return false;
 		}
@@ -334,11 +334,16 @@ namespace UnityEngine {
 		internal static void Call(MonoBehaviour mb, string name) {
 			MethodInfo m = Find(mb.GetType(), name);
 			if (m == null) return;
+			if (Invoke(mb, m, null) is IEnumerator routine && !mb.destroyed) Coroutines.Start(mb, routine);
+		}
+
+		// A script's exception is logged and the frame goes on, as in Unity.
+		private static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args) {
 			try {
-				object result = m.Invoke(mb, null);
-				if (result is IEnumerator routine && !mb.destroyed) Coroutines.Start(mb, routine);
+				return m.Invoke(mb, args);
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException ?? e);
+				return null;
 			}
 		}
 	}
