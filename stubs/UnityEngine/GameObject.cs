@@ -2,7 +2,6 @@
 // with active state, tag and layer.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public sealed class GameObject : Object {
@@ -35,14 +34,13 @@ namespace UnityEngine {
 			}
 		}
 
-		// Used by Instantiate: a bare object that gets its Transform from the original.
-		internal GameObject(string name, Transform transform, bool inScene) {
+		// Used by Instantiate: a scene object that gets a copy of the original's Transform.
+		internal GameObject(string name, Transform transform) {
 			this.name = name;
-			this.inScene = inScene;
 			transformComponent = transform;
 			transformComponent.owner = this;
 			components.Add(transformComponent);
-			if (inScene) Engine.Register(this);
+			Engine.Register(this);
 		}
 
 		public Transform transform => transformComponent;
@@ -69,13 +67,17 @@ namespace UnityEngine {
 
 		public bool activeSelf => active;
 
+		// An object is in the scene when its root is: objects put under a loaded prefab are part of the asset.
+		private bool InScene => transformComponent.root.owner.inScene;
+
 		public bool activeInHierarchy {
 			get {
-				if (!inScene || destroyed) return false;
-				for (Transform t = transformComponent; t != null; t = t.parentTransform) {
+				if (destroyed) return false;
+				Transform t = transformComponent;
+				for (; t.parentTransform != null; t = t.parentTransform) {
 					if (!t.owner.active) return false;
 				}
-				return true;
+				return t.owner.active && t.owner.inScene;
 			}
 		}
 
@@ -95,19 +97,16 @@ namespace UnityEngine {
 			}
 			if (componentType.IsAbstract) throw new ArgumentException("Cannot add component of abstract type " + componentType.Name);
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
-			c.owner = this;
-			components.Add(c);
-			c.Attached();
-			Engine.ComponentAdded(c);
+			Attach(c);
+			if (c is Behaviour b) Engine.RefreshState(b);
 			return c;
 		}
 
-		internal void AttachWithoutLifecycle(Component c) {
+		// Puts a component on this object without running its messages.
+		internal void Attach(Component c) {
 			c.owner = this;
 			components.Add(c);
 			c.Attached();
@@ -159,7 +158,7 @@ namespace UnityEngine {
 
 		public T GetComponentInParent<T>() {
 			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!t.owner.activeInHierarchy && inScene) continue;
+				if (!t.owner.activeInHierarchy && InScene) continue;
 				T found = t.owner.GetComponent<T>();
 				if (found != null) return found;
 			}
@@ -168,11 +167,21 @@ namespace UnityEngine {
 
 		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
-			if (!includeInactive && inScene && !activeInHierarchy) yield break;
+			if (!includeInactive && InScene && !activeInHierarchy) yield break;
 			yield return this;
 			for (int i = 0; i < transformComponent.children.Count; i++) {
 				foreach (GameObject go in transformComponent.children[i].owner.Walk(includeInactive)) yield return go;
 			}
+		}
+
+		// Calls the method of that name on every script of this active object, with the value when it takes one.
+		public void SendMessage(string methodName, object value) {
+			if (!activeInHierarchy) return;
+			bool received = false;
+			foreach (Component c in components.ToArray()) {
+				if (c is MonoBehaviour mb && !mb.destroyed) received |= Messages.Send(mb, methodName, value);
+			}
+			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name) => Engine.FindByPath(name);
