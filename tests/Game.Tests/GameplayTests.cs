@@ -138,13 +138,10 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// Boot, the prefabs of the data's characters and weapons, and the audio ids.
+        /// Boot and the prefabs of the data's characters and weapons.
         /// </summary>
         private static void BootWorld() {
             Boot();
-            if (!GameGlobal.data.ContainsKey("audio")) {
-                GameGlobal.data["audio"] = new TalteRel.common.RawNode(new Dictionary<string, object>());
-            }
             foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
             foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
         }
