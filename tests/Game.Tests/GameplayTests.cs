@@ -301,6 +301,12 @@ namespace Game.Tests {
             weapon.SetAmmo(0);
             Assert.True(box.Pickup(character));
             Assert.Equal(36, weapon.ammoAmount);
+            // The supply perk of power 1 doubles what a box gives: 0.3 of 120 twice.
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.ApplyConstant(character, caster, "perk_supply", "", 0f, "power", 1f);
+            weapon.SetAmmo(0);
+            Assert.True(box.Pickup(character));
+            Assert.Equal(72, weapon.ammoAmount);
 
             var pistol = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["pistol"], at, at);
             Assert.False(pistol.CanDrop(character));

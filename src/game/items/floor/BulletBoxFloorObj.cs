@@ -1,6 +1,7 @@
 using Assets.game.character.model;
 using Assets.game.description.items;
 using Assets.game.items.floor._base;
+using Assets.game.type;
 using Assets.game.util;
 using UnityEngine;
 
@@ -15,14 +16,19 @@ namespace Assets.game.items.floor {
 
         /// <summary>
         /// Refused while no weapon lacks ammo; weapons of unlimited ammo (capacity below 0) are
-        /// skipped. Example: ammo 0.5 gives a 30-round weapon 15 rounds.
+        /// skipped. The supply perk adds its power as a share. Example: ammo 0.5 gives a 30-round
+        /// weapon 15 rounds, or 30 with a perk of power 1.
         /// </summary>
         public override bool Pickup(Character character) {
+            float share = itemData.ammo;
+            if (character.effects.effectValues.ContainsKey(EffectType.PERK_SUPPLY)) {
+                share += share * (float) character.effects.effectValues[EffectType.PERK_SUPPLY];
+            }
             bool used = false;
             foreach (var weapon in character.weapons.collection) {
                 int capacity = weapon.GetCapacity();
                 if (capacity > 0 && weapon.ammoAmount < capacity) {
-                    weapon.AddAmmo(Mathf.CeilToInt(capacity * itemData.ammo));
+                    weapon.AddAmmo(Mathf.CeilToInt(capacity * share));
                     used = true;
                 }
             }

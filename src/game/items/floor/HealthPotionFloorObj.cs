@@ -1,6 +1,7 @@
 using Assets.game.character.model;
 using Assets.game.description.items;
 using Assets.game.items.floor._base;
+using Assets.game.type;
 using Assets.game.util;
 using UnityEngine;
 
@@ -14,12 +15,17 @@ namespace Assets.game.items.floor {
         }
 
         /// <summary>
-        /// Refused at full health. Example: health 0.25 heals 25 of a maximum of 100.
+        /// Refused at full health. The fast metabolism perk adds its power as a share, e.g.
+        /// health 0.25 heals 25 of a maximum of 100, or 50 with a perk of power 1.
         /// </summary>
         public override bool Pickup(Character character) {
             var health = character.subCharacter.health;
             if (health.healthAmount >= health.GetMaxHealth()) return false;
-            health.Heal(Mathf.CeilToInt(health.GetMaxHealth() * itemData.health));
+            float heal = health.GetMaxHealth() * itemData.health;
+            if (character.effects.effectValues.ContainsKey(EffectType.PERK_FAST_METABOLISM)) {
+                heal += heal * (float) character.effects.effectValues[EffectType.PERK_FAST_METABOLISM];
+            }
+            health.Heal(Mathf.CeilToInt(heal));
             GEvent.Call(GEventCaterories.REPAINT_HEALH_BAR, null);
             return true;
         }
