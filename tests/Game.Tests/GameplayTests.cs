@@ -536,5 +536,32 @@ namespace Game.Tests {
             character.effects.Tick(0.5f);
             Assert.Null(character.effects.FindEffectsByType("resist"));
         }
+
+        [Fact]
+        public void AnOpenedChestDropsOneOfItsItemsOnce() {
+            BootWorld();
+            EngineHost.RegisterPrefab("prefab/map/Chest", p => {
+                p.AddComponent<BoxCollider2D>();
+                Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            PlayerView();
+            DropManager.Init(Player.character);
+            var drops = new List<FloorObjBase>();
+            Action<object> onDrop = o => drops.Add((FloorObjBase) o);
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+
+            var chestData = DataRepo.chestCollection["chest_common"];
+            var chest = new Assets.game.map.chest.ChestObj(chestData, 1, 0, 0, chestData.prefab);
+            chest.Open();
+            chest.Open();
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+
+            var item = Assert.Single(drops);
+            Assert.Contains(item.itemData.id, new[] { "health_potion1", "bullet_box1" });
+            Assert.Empty(EngineHost.exceptions);
+            DropManager.Clear();
+        }
     }
 }
