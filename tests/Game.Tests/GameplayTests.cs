@@ -96,12 +96,8 @@ namespace Game.Tests {
             return (int) Math.Ceiling(seconds / EngineHost.frameStep);
         }
 
-        // Prefabs are blank placeholders on the stand-in; a test gives the cached prefab the parts
-        // the views look for, as the game's prefabs have them.
-        private static GameObject Prefab(string path) {
-            return Resources.Load<GameObject>(path);
-        }
-
+        // Prefabs are blank on the stand-in; a test says what each holds, as the game's prefabs
+        // have it (the parts the views look up).
         private static GameObject Child(GameObject root, string path) {
             var t = root.transform;
             foreach (var name in path.Split('/')) {
@@ -117,28 +113,28 @@ namespace Game.Tests {
         }
 
         private static void CharacterPrefab(string path) {
-            var p = Prefab(path);
-            p.AddComponent<CapsuleCollider2D>();
-            p.AddComponent<Rigidbody2D>();
-            p.AddComponent<Seeker>();
-            var body = Child(p, "View/Body");
-            body.AddComponent<SpriteRenderer>();
-            body.AddComponent<Animator>();
-            // Set up while inactive, so the animator wakes with its (empty) clip table.
-            body.SetActive(false);
-            body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
-            body.SetActive(true);
-            Child(p, "View/Weapon");
-            Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
-            Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            EngineHost.RegisterPrefab(path, p => {
+                p.AddComponent<CapsuleCollider2D>();
+                p.AddComponent<Rigidbody2D>();
+                p.AddComponent<Seeker>();
+                var body = Child(p, "View/Body");
+                body.AddComponent<SpriteRenderer>();
+                body.AddComponent<Animator>();
+                body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+                Child(p, "View/Weapon");
+                Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
+                Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            });
         }
 
         private static void WeaponPrefab(string path) {
-            var p = Prefab(path);
-            Child(p, "Image").AddComponent<SpriteRenderer>();
-            Child(p, "Image/Hand0");
-            Child(p, "Image/Hand1");
-            Child(p, "Image/Fire");
+            EngineHost.RegisterPrefab(path, p => {
+                Child(p, "Image").AddComponent<SpriteRenderer>();
+                Child(p, "Image/Hand0");
+                Child(p, "Image/Hand1");
+                Child(p, "Image/Fire");
+                Child(p, "Image/Shot");
+            });
         }
 
         /// <summary>
@@ -174,12 +170,11 @@ namespace Game.Tests {
         /// </summary>
         private static Assets.game.component.text.CameraController LevelCamera() {
             var prefab = FirstLevel(out _).camera;
-            var camera = Prefab(prefab);
-            if (camera.GetComponent<Camera>() == null) {
+            EngineHost.RegisterPrefab(prefab, camera => {
                 camera.tag = "MainCamera";
                 camera.AddComponent<Camera>();
                 camera.AddComponent<Assets.game.component.camera.PixelPerfectCamera>().pixelsPerUnit = 200;
-            }
+            });
             return new Assets.game.component.text.CameraController(prefab);
         }
 
@@ -377,7 +372,7 @@ namespace Game.Tests {
         public void EnemyDeathGivesManaAndSoulsThatThePlayerPicksUp() {
             BootWorld();
             foreach (var item in DataRepo.itemCollection) {
-                Prefab(item.Value.floorPrefab).AddComponent<CircleCollider2D>().isTrigger = true;
+                EngineHost.RegisterPrefab(item.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
             }
             OpenFloorGrid();
             Player.CreateNewGame(0);
@@ -399,7 +394,8 @@ namespace Game.Tests {
             var stoneCollider = Object.FindObjectOfType<FloorObjectPointer>().GetComponent<Collider2D>();
             var dropCollider = view.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
             int souls = Player.hub.soulStones;
-            dropCollider.SendMessage("OnTriggerEnter2D", stoneCollider);
+            // What the physics reports when the player's pick-up trigger touches the stone.
+            dropCollider.GetComponent<TalteRel.unityEngine.transit.CollisionTransit>().onTriggerEnter2D(dropCollider, stoneCollider);
             Assert.Equal(souls + 1, Player.hub.soulStones);
             Assert.True(stone.dropped);
             Assert.Empty(EngineHost.exceptions);
@@ -428,7 +424,7 @@ namespace Game.Tests {
         [Fact]
         public void GeneratedLevelIsDrawnWithItsGridAndMonsters() {
             BootWorld();
-            Prefab("prefab/service/AStar").AddComponent<AstarPath>();
+            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
             Player.CreateNewGame(0);
             var mapData = FirstLevel(out var level);
             LevelCamera();
@@ -447,6 +443,73 @@ namespace Game.Tests {
             // Each spawn point of the start room puts its monsters: two zombies at difficulty 0.
             Assert.True(CharacterManager.GetCountWithId("zombie") >= 2);
             Assert.Equal(0, CharacterManager.GetCountWithId("zombie") % 2);
+        }
+
+        [Fact]
+        public void PlayersPistolFiresABulletThatHurtsAnEnemy() {
+            BootWorld();
+            foreach (var ammo in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(ammo.Value.prefab, p => {
+                    p.AddComponent<SpriteRenderer>();
+                    p.AddComponent<CircleCollider2D>().isTrigger = true;
+                });
+            }
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            var view = PlayerView();
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1.5f, 0));
+            var health = zombie.character.subCharacter.health;
+            int max = health.GetMaxHealth();
+
+            AmmoManager.Clear();
+            view.subCharacterView.WeaponKeyDown(zombie.GetPosition());
+            EngineHost.RunFrames(1);
+            view.subCharacterView.WeaponKeyUp();
+            var bullet = Object.FindObjectOfType<AmmoPointer>();
+            Assert.NotNull(bullet);
+            Assert.Equal(Layers.ALLY_BULLET, bullet.gameObject.layer);
+
+            // What the physics reports when the bullet enters the zombie's trigger.
+            var zombieObj = zombie.subCharacterView.mainObj;
+            zombieObj.GetComponent<TalteRel.unityEngine.transit.CollisionTransit>().onTriggerEnter2D(zombieObj, bullet.GetComponent<Collider2D>());
+            // The pistol deals twice the base damage.
+            Assert.Equal(max - Player.character.GetBaseDamage() * 2, health.healthAmount);
+            Assert.True(bullet.pointer.dropped);
+        }
+
+        private static SkillData Skill(string id, string json) {
+            var data = new SkillData(new TalteRel.common.RawNode(fastJSON.JSON.Instance.Parse(json)));
+            data.id = id;
+            return data;
+        }
+
+        [Fact]
+        public void WeaponSkillFiresItsOwnWeaponAndShieldSkillPutsAShieldForItsDuration() {
+            BootWorld();
+            foreach (var ammo in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(ammo.Value.prefab, p => p.AddComponent<SpriteRenderer>());
+            }
+            for (int i = 0; i < 8; i++) {
+                EngineHost.RegisterPrefab("prefab/characterSkill/Shield" + i, p => Child(p, "S").AddComponent<SpriteRenderer>());
+            }
+            EngineHost.RegisterPrefab("prefab/ui/ChargePB", p => Child(p, "_ProgressBar").AddComponent<UnityEngine.UI.Image>());
+            Player.CreateNewGame(0);
+            PlayerView();
+            var girl = Player.character.subCharacter;
+
+            var weaponSkill = Assets.game.factory.SkillFactory.Build(girl, Skill("swat_weapon", "{\"weapon\": \"pistol\", \"cooldown\": 1}"));
+            Assert.IsType<Assets.game.skills.weapon.WeaponSkill>(weaponSkill);
+            AmmoManager.Clear();
+            Assert.True(weaponSkill.Use());
+            EngineHost.RunFrames(1);
+            Assert.NotEmpty(AmmoManager.collection);
+
+            var shieldSkill = Assets.game.factory.SkillFactory.Build(girl, Skill("swat_shield", "{\"duration\": 1, \"cooldown\": 3}"));
+            Assert.IsType<Assets.game.skills.swat.SwatShieldSkill>(shieldSkill);
+            Assert.True(shieldSkill.Use());
+            Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+            EngineHost.RunFrames(Frames(1.5f));
+            Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
         }
     }
 }
