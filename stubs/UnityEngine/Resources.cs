@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Resources. Assets are art, so Load returns a blank placeholder of the
-// asked type, cached per path: a prefab is a GameObject outside any scene holding only its transform (a RectTransform,
-// as UI prefabs have), named after the path's last part; Instantiate makes a live object of it. Async loads are done
-// at once.
+// asked type, cached per path: a prefab is a GameObject outside any scene named after the path's last part, holding
+// its transform (a RectTransform, as UI prefabs have) and what the host registered for the path
+// (EngineHost.RegisterPrefab); Instantiate makes a live object of it. Async loads are done at once.
 using System;
 using System.Collections.Generic;
 
