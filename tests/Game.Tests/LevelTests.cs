@@ -4,15 +4,20 @@ using Assets.game;
 using Assets.game.character;
 using Assets.game.character.controller.ai;
 using Assets.game.character.controller.player;
+using Assets.game.common;
 using Assets.game.component;
 using Assets.game.component.camera;
 using Assets.game.description;
 using Assets.game.manager;
+using Assets.game.manager.inputManager;
+using Assets.game.audio;
 using Assets.game.map;
 using Assets.game.map.generator;
 using Assets.game.map.layer;
+using Assets.game.util;
 using Pathfinding;
 using TalteRel.common.future;
+using TalteRel.unityEngine.utils;
 using UnityEngine;
 using Xunit;
 
@@ -25,17 +30,31 @@ namespace Game.Tests {
         private static void BootLevel() {
             TestGame.BootWorld();
             Player.CreateNewGame(0);
-            new GameObject("Camera").AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
-            TestGame.Prefab("prefab/service/AStar").AddComponent<AstarPath>();
-            TestGame.Prefab("prefab/service/PointLight").AddComponent<Light>();
-            TestGame.Prefab("prefab/service/SurfaceEffectTrigger").AddComponent<SurfaceEffect>();
-            var door = TestGame.Prefab("prefab/map/Door");
-            door.AddComponent<BoxCollider2D>();
-            foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
-                TestGame.Child(door, gate).AddComponent<Animator>();
-                TestGame.Child(door, gate + "/OnClose");
-                TestGame.Child(door, gate + "/OnOpen");
-            }
+            InputManager.Init();
+            InputManager.Load();
+            var camera = new GameObject("Camera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
+            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
+            EngineHost.RegisterPrefab("prefab/service/PointLight", p => p.AddComponent<Light>());
+            EngineHost.RegisterPrefab("prefab/service/SurfaceEffectTrigger", p => p.AddComponent<SurfaceEffect>());
+            EngineHost.RegisterPrefab("prefab/map/Chest", p => {
+                p.AddComponent<SpriteRenderer>();
+                p.AddComponent<BoxCollider2D>();
+                TestGame.Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            EngineHost.RegisterPrefab("prefab/map/Pedestal", p => {
+                p.AddComponent<SpriteRenderer>();
+                TestGame.Child(p, "Mask").AddComponent<SpriteRenderer>();
+                TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            EngineHost.RegisterPrefab("prefab/map/Door", door => {
+                foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
+                    TestGame.Child(door, gate).AddComponent<Animator>();
+                    TestGame.Child(door, gate + "/OnClose").SetActive(false);
+                    TestGame.Child(door, gate + "/OnOpen");
+                }
+            });
         }
 
         /// <summary>
@@ -58,17 +77,66 @@ namespace Game.Tests {
                 player.SetPosition(startPoint);
                 map.CleanUpNavMesh(startPoint);
             }
+            CursorHelper.Init(player);
             return map;
+        }
+
+        private static Vector2 Middle(Room room) {
+            var tile = SpriteUtil.GetTileSize();
+            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
+        }
+
+        private static bool Locked(Room room) {
+            var door = room.attachedRooms.SelectMany(r => r.GetTaggedObjects("door")).First();
+            return door.transform.Find("Gate1/Inner/OnClose").gameObject.activeSelf;
         }
 
         [Fact]
         public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDie() {
             BootLevel();
+            GlobalAudioPlayer.Create();
             LockRoomManager.Attach();
             var map = StartLevel(out var player);
 
-            Assert.Equal(new[] { "level_center", "corridor_we", "room_1", "deadlock_east", "entry_east", "entry_west" },
-                map.rooms.Select(r => r.roomData.id).OrderBy(id => id == "level_center" ? 0 : 1));
+            // The centre, a corridor to the room, the entry pieces on both doors of the corridor
+            // and a dead end on the room's other door.
+            Assert.Equal(new[] { "corridor_we", "deadlock_east", "entry_east", "entry_west", "level_center", "room_1" },
+                map.rooms.Select(r => r.roomData.id).OrderBy(id => id));
+            var room = map.rooms.Single(r => r.roomData.id == "room_1");
+            Assert.True(room.main && room.lockedAfterEnter);
+            Assert.Equal(2, room.monsters.Count);
+
+            // Its layers are drawn: chest, pedestal of a mask the player lacks, light, surface,
+            // and the corridor's trap runs its AI.
+            Assert.Equal("chest_common", room.FindLayers<ChestLayer>()[0].chestObj.chestData.id);
+            Assert.Equal("girl1_mask", room.FindLayers<PedestalLayer>()[0].pedestal.pedestalData.id);
+            Assert.Single(room.roomGroup.GetComponentsInChildren<Light>());
+            Assert.Single(room.roomGroup.GetComponentsInChildren<SurfaceEffect>());
+            var trap = CharacterManager.collection.Single(v => v.character.subCharacter.characterData.id == "trap_turret");
+            Assert.Equal("AITrapController", trap.controller.GetType().Name);
+
+            // The grid is scanned: walls are blocked, the room's floor can be reached from the start.
+            var graph = (GridGraph) AstarPath.active.graphs[0];
+            var start = graph.GetNearest(player.GetPosition()).node;
+            Assert.True(start.Walkable);
+            Assert.Equal(start.Area, graph.GetNearest(Middle(room)).node.Area);
+            var wall = room.FindLayers<PolyLayer>()[0].boxes[0];
+            Assert.False(graph.GetNearest(wall.bounds.center).node.Walkable);
+
+            // Entering the room closes its doors; the monsters come after 3 s; when they die the
+            // doors open and the room stays completed.
+            Assert.False(Locked(room));
+            player.SetPosition(Middle(room));
+            EngineHost.RunFrames(1);
+            Assert.True(Locked(room));
+            EngineHost.RunFrames(TestGame.Frames(3.1f));
+            var zombies = CharacterManager.GetAllWithId("zombie").ToList();
+            Assert.Equal(2, zombies.Count);
+            zombies[0].character.subCharacter.health.Kill();
+            Assert.True(Locked(room));
+            zombies[1].character.subCharacter.health.Kill();
+            Assert.False(Locked(room));
+            Assert.True(room.completed);
         }
     }
 }
