@@ -3,6 +3,10 @@ using System.Linq;
 using Assets.game;
 using Assets.game.character;
 using Assets.game.character.controller.ai;
+using Assets.game.character.controller.ai.ally.moveAndHit;
+using Assets.game.character.controller.ai.common;
+using Assets.game.character.controller.ai.enemy.moveAndHit;
+using Assets.game.character.model;
 using Assets.game.character.controller.player;
 using Assets.game.common;
 using Assets.game.component;
@@ -31,8 +35,15 @@ namespace Game.Tests {
             TestGame.BootWorld();
             Player.CreateNewGame(0);
             InputManager.Init();
-            InputManager.Load();
-            var camera = new GameObject("Camera");
+            // Load fills the input tables once per process (a second call throws on the keys it
+            // already holds); another test's start-up may have run it.
+            try {
+                InputManager.Load();
+            } catch (System.ArgumentException) {
+            }
+            // A melee weapon strikes with its trigger collider.
+            TestGame.Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
+            var camera = new GameObject("Camera") { tag = "MainCamera" };
             camera.AddComponent<Camera>();
             camera.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
             EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
@@ -137,6 +148,34 @@ namespace Game.Tests {
             zombies[1].character.subCharacter.health.Kill();
             Assert.False(Locked(room));
             Assert.True(room.completed);
+        }
+
+        [Fact]
+        public void EnemyAndAllyFindTheirTargetsAndWalkAnAStarPathToThem() {
+            BootLevel();
+            GlobalAudioPlayer.Create();
+            StartLevel(out var player);
+            var start = player.GetPosition();
+
+            // A zombie spawned as the level spawns monsters, and a friend as the perk adds one.
+            var zombie = SpawnUtil.Spawn("zombie", 21, start + new Vector2(1.6f, 0));
+            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend3_melee"], false), 0));
+            ((AIControllerBase) friend.controller).SetOwner(player);
+            friend.SetPosition(start + new Vector2(0, -0.3f));
+            var enemyAI = Assert.IsType<AIMoveAndHitController>(zombie.controller);
+            var allyAI = Assert.IsType<AIMoveAndHitAllyController>(friend.controller);
+            Path path = null;
+            enemyAI.data.walker.pathCalculate += p => path = p;
+
+            float before = Vector2.Distance(zombie.GetPosition(), start);
+            EngineHost.RunFrames(TestGame.Frames(0.5f));
+
+            Assert.Same(player, enemyAI.data.target);
+            Assert.Same(zombie, allyAI.data.target);
+            Assert.NotNull(path);
+            Assert.True(path.vectorPath.Count > 1);
+            Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
+            Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
         }
     }
 }
