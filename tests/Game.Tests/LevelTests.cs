@@ -11,7 +11,9 @@ using Assets.game.character.controller.player;
 using Assets.game.common;
 using Assets.game.component;
 using Assets.game.component.camera;
+using Assets.game.component.text;
 using Assets.game.description;
+using Assets.game.description.generation.map;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
 using Assets.game.audio;
@@ -28,11 +30,14 @@ using Xunit;
 namespace Game.Tests {
     public class LevelTests {
         /// <summary>
-        /// The world, a new game at difficulty 0, the scene's pixel-perfect camera (32 px tiles of
-        /// 0.16 units) and the parts of the map prefabs the level code looks for.
+        /// The world (with the managers emptied of an earlier test's level), a new game at
+        /// difficulty 0, the input tables, and the parts of the level's prefabs the code looks for.
         /// </summary>
         private static void BootLevel() {
             TestGame.BootWorld();
+            CharacterManager.Clear();
+            DroppableObjectManager.Clear();
+            LockRoomManager.Detach();
             Player.CreateNewGame(0);
             InputManager.Init();
             // Load fills the input tables once per process (a second call throws on the keys it
@@ -43,9 +48,12 @@ namespace Game.Tests {
             }
             // A melee weapon strikes with its trigger collider.
             TestGame.Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
-            var camera = new GameObject("Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>();
-            camera.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
+            // The level's camera keeps 32 px tiles of 0.16 units pixel-perfect.
+            EngineHost.RegisterPrefab(LevelData().camera, p => {
+                p.tag = "MainCamera";
+                p.AddComponent<Camera>();
+                p.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
+            });
             EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
             EngineHost.RegisterPrefab("prefab/service/PointLight", p => p.AddComponent<Light>());
             EngineHost.RegisterPrefab("prefab/service/SurfaceEffectTrigger", p => p.AddComponent<SurfaceEffect>());
@@ -68,13 +76,21 @@ namespace Game.Tests {
             });
         }
 
+        private static GenerationMapData LevelData() {
+            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
+            return DataRepo.generationCollection[pData.generator].maps[pData.map];
+        }
+
         /// <summary>
-        /// What GamePlaySection's MapStartCoroutine does for progress level 0: generate, draw,
-        /// then the player at the start point of the first room.
+        /// What GamePlaySection's Create and MapStartCoroutine do for the player's level: generate,
+        /// draw, then the player at the start point of the first room.
         /// </summary>
         private static Map StartLevel(out CharacterView player) {
+            GlobalAudioPlayer.Create();
+            LockRoomManager.Attach();
             var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
-            var mapData = DataRepo.generationCollection[pData.generator].maps[pData.map];
+            var mapData = LevelData();
+            var camera = new CameraController(mapData.camera);
             var map = new Generator(mapData, pData.difficulty).Generate();
             var draw = FutureUtils.Coroutine(map.Draw).Run();
             EngineHost.RunFrames(TestGame.Frames(0.1f * map.rooms.Count));
@@ -88,6 +104,7 @@ namespace Game.Tests {
                 player.SetPosition(startPoint);
                 map.CleanUpNavMesh(startPoint);
             }
+            camera.SetCharacter(player);
             CursorHelper.Init(player);
             return map;
         }
@@ -105,8 +122,6 @@ namespace Game.Tests {
         [Fact]
         public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDie() {
             BootLevel();
-            GlobalAudioPlayer.Create();
-            LockRoomManager.Attach();
             var map = StartLevel(out var player);
 
             // The centre, a corridor to the room, the entry pieces on both doors of the corridor
@@ -148,12 +163,12 @@ namespace Game.Tests {
             zombies[1].character.subCharacter.health.Kill();
             Assert.False(Locked(room));
             Assert.True(room.completed);
+            Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
         public void EnemyAndAllyFindTheirTargetsAndWalkAnAStarPathToThem() {
             BootLevel();
-            GlobalAudioPlayer.Create();
             StartLevel(out var player);
             var start = player.GetPosition();
 
@@ -176,6 +191,7 @@ namespace Game.Tests {
             Assert.True(path.vectorPath.Count > 1);
             Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
             Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
+            Assert.Empty(EngineHost.exceptions);
         }
     }
 }
