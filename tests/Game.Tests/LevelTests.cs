@@ -166,19 +166,23 @@ namespace Game.Tests {
             Assert.Empty(EngineHost.exceptions);
         }
 
+        private static CharacterView Friend(string id, CharacterView owner) {
+            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection[id], false), 0));
+            ((AIControllerBase) friend.controller).SetOwner(owner);
+            friend.SetPosition(owner.GetPosition() + new Vector2(0, -0.3f));
+            return friend;
+        }
+
         [Fact]
-        public void EnemyAndAllyFindTheirTargetsAndWalkAnAStarPathToThem() {
+        public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwn() {
             BootLevel();
             StartLevel(out var player);
             var start = player.GetPosition();
 
             // A zombie spawned as the level spawns monsters, and a friend as the perk adds one.
             var zombie = SpawnUtil.Spawn("zombie", 21, start + new Vector2(1.6f, 0));
-            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend3_melee"], false), 0));
-            ((AIControllerBase) friend.controller).SetOwner(player);
-            friend.SetPosition(start + new Vector2(0, -0.3f));
             var enemyAI = Assert.IsType<AIMoveAndHitController>(zombie.controller);
-            var allyAI = Assert.IsType<AIMoveAndHitAllyController>(friend.controller);
+            var allyAI = Assert.IsType<AIMoveAndHitAllyController>(Friend("friend3_melee", player).controller);
             Path path = null;
             enemyAI.data.walker.pathCalculate += p => path = p;
 
@@ -192,6 +196,64 @@ namespace Game.Tests {
             Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
             Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
             Assert.Empty(EngineHost.exceptions);
+        }
+
+        private static Map Generate() {
+            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
+            new CameraController(LevelData().camera);
+            return new Generator(LevelData(), pData.difficulty).Generate();
+        }
+
+        private static IEnumerable<Vector2> Doors(Room room) {
+            foreach (var direction in new[] { "east", "west", "north", "south" }) {
+                if (room.DoorExist(direction)) {
+                    yield return room.GetLocalDoorXY(direction) + new Vector2(room.x, room.y);
+                }
+            }
+        }
+
+        [Fact]
+        public void GeneratedRoomsMeetDoorToDoorWithoutOverlappingAndEveryDoorOfARoomIsCapped() {
+            BootLevel();
+            var map = Generate();
+
+            // Rooms and corridors never overlap; a corridor's doors lie one tile past the doors of
+            // the rooms it joins.
+            var placed = map.rooms.Where(r => !r.entry).ToList();
+            foreach (var a in placed) {
+                foreach (var b in placed.Where(b => b != a)) {
+                    Assert.False(new Rect(a.x, a.y, a.width, a.height).Overlaps(new Rect(b.x, b.y, b.width, b.height)));
+                }
+            }
+            var corridor = placed.Single(r => !r.main);
+            foreach (var door in Doors(corridor)) {
+                Assert.Single(placed.Where(r => r.main).SelectMany(Doors), d => Vector2.Distance(d, door) == 1);
+            }
+
+            // Each door of a room carries one entry piece or dead end, placed on that door.
+            foreach (var room in placed.Where(r => r.main)) {
+                var pieces = room.attachedRooms.SelectMany(Doors).ToList();
+                Assert.Equal(Doors(room).OrderBy(d => d.x), pieces.OrderBy(d => d.x));
+            }
+        }
+
+        [Fact]
+        public void MonstersOfTheLevelsDifficultyGoToTheRoomNotTheCentreAndNoPedestalGivesTheMaskWorn() {
+            for (int difficulty = 0; difficulty < 3; difficulty++) {
+                BootLevel();
+                Player.CreateNewGame(difficulty);
+                var map = Generate();
+                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
+                int amount = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters.Single().Value.amount;
+
+                Assert.Empty(map.rooms[0].monsters);
+                Assert.Equal(amount, map.rooms.Sum(r => r.monsters.Count));
+                Assert.All(map.rooms.Where(r => r.monsters.Count > 0), r => Assert.True(r.main && r.lockedAfterEnter));
+                // The trap layer of the corridor is taken whatever the difficulty.
+                Assert.Single(map.rooms.Single(r => r.roomData.id == "corridor_we").traps);
+                var pedestal = map.rooms.SelectMany(r => r.FindLayers<PedestalLayer>()).Single().pedestalId;
+                Assert.NotEqual(Player.character.subCharacter.characterData.id, DataRepo.pedestalCollection[pedestal].character);
+            }
         }
     }
 }
