@@ -97,9 +97,7 @@ namespace UnityEngine {
 			}
 			if (componentType.IsAbstract) throw new ArgumentException("Cannot add component of abstract type " + componentType.Name);
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-					if (t != null && GetComponent(t) == null) AddComponent(t);
-				}
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
@@ -176,11 +174,14 @@ namespace UnityEngine {
 			}
 		}
 
-		// Calls the named message on every script of the object, as the engine does for collision and trigger messages.
+		// Calls the method of that name on every script of this active object, with the value when it takes one.
 		public void SendMessage(string methodName, object value) {
+			if (!activeInHierarchy) return;
+			bool received = false;
 			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour mb && !c.destroyed) Messages.InvokeWithArg(mb, methodName, value);
+				if (c is MonoBehaviour mb && !mb.destroyed) received |= Messages.Send(mb, methodName, value);
 			}
+			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name) => Engine.FindByPath(name);

@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Text;
+using Assets.game;
 using Assets.game.manager;
 using Assets.platform;
 using Steamworks;
@@ -48,6 +49,11 @@ namespace Game.Tests {
                 }
                 return null;
             }
+
+            public bool Completed(string id) {
+                object a = Achievement(id);
+                return (bool) a.GetType().GetProperty("completed").GetValue(a);
+            }
         }
 
         private static string RepoRoot() {
@@ -76,10 +82,11 @@ namespace Game.Tests {
         /// The yes/no window's prefab holds these named elements in the game's assets.
         /// </summary>
         private static void ModalWindowArt() {
-            GameObject prefab = Resources.Load<GameObject>("prefab/window/modal/ModalWindow");
-            foreach (string name in new[] {"_Text", "_TextYes", "_TextNo"}) new GameObject(name, typeof(Text)).transform.SetParent(prefab.transform);
-            foreach (string name in new[] {"_Yes", "_No"}) new GameObject(name, typeof(Button)).transform.SetParent(prefab.transform);
-            foreach (string name in new[] {"_JoystickYes", "_JoystickNo"}) new GameObject(name).transform.SetParent(prefab.transform);
+            EngineHost.RegisterPrefab("prefab/window/modal/ModalWindow", prefab => {
+                foreach (string name in new[] {"_Text", "_TextYes", "_TextNo"}) new GameObject(name, typeof(Text)).transform.SetParent(prefab.transform);
+                foreach (string name in new[] {"_Yes", "_No"}) new GameObject(name, typeof(Button)).transform.SetParent(prefab.transform);
+                foreach (string name in new[] {"_JoystickYes", "_JoystickNo"}) new GameObject(name).transform.SetParent(prefab.transform);
+            });
         }
 
         /// <summary>
@@ -130,8 +137,8 @@ namespace Game.Tests {
             Run run = Launch(dir);
 
             // Achievement states come from Steam.
-            Assert.True((bool) run.Achievement(AchievementID.KILL_BOSS2).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS2)));
-            Assert.False((bool) run.Achievement(AchievementID.KILL_BOSS3).GetType().GetProperty("completed").GetValue(run.Achievement(AchievementID.KILL_BOSS3)));
+            Assert.True(run.Completed(AchievementID.KILL_BOSS2));
+            Assert.False(run.Completed(AchievementID.KILL_BOSS3));
             // The higher difficulty wins on both sides.
             Assert.Equal(3, PlayerPrefs.GetInt("MAX_DIFFICULTY"));
             Assert.Equal(3, BitConverter.ToInt32(ReadCloud("SAVE_MAX_DIFFICULTY"), 0));
@@ -141,10 +148,10 @@ namespace Game.Tests {
             // Languages registered and the saved one set.
             Assert.Equal("ru", run.Get("Assets.game.common.locale.Locale", "currentLanguageCode"));
             // Physics layer pairs as AppStart sets them.
-            Assert.False(Physics2D.GetIgnoreLayerCollision(29, 21)); // ALLY_BULLET, ENEMY_COLLIDER
-            Assert.False(Physics2D.GetIgnoreLayerCollision(24, 23)); // WALL_WALKER, WALL_COLLIDER
-            Assert.True(Physics2D.GetIgnoreLayerCollision(29, 20)); // ALLY_BULLET, ALLY_COLLIDER
-            Assert.True(Physics2D.GetIgnoreLayerCollision(28, 28)); // BULLET, BULLET
+            Assert.False(Physics2D.GetIgnoreLayerCollision(Layers.ALLY_BULLET, Layers.ENEMY_COLLIDER));
+            Assert.False(Physics2D.GetIgnoreLayerCollision(Layers.WALL_WALKER, Layers.WALL_COLLIDER));
+            Assert.True(Physics2D.GetIgnoreLayerCollision(Layers.ALLY_BULLET, Layers.ALLY_COLLIDER));
+            Assert.True(Physics2D.GetIgnoreLayerCollision(Layers.BULLET, Layers.BULLET));
             // Settings and input bindings loaded.
             Assert.False((bool) run.Get("Assets.game.GameSettings", "showDamage"));
             object use = run.Call("Assets.game.manager.inputManager.InputManager", "GetKeySettings", "use");
