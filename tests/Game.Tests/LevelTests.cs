@@ -67,6 +67,7 @@ namespace Game.Tests {
                 TestGame.Child(p, "Mask").AddComponent<SpriteRenderer>();
                 TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
             });
+            EngineHost.RegisterPrefab("prefab/map/Portal", p => TestGame.Child(p, "PortalParticles/PortalSpiral"));
             EngineHost.RegisterPrefab("prefab/map/Door", door => {
                 foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
                     TestGame.Child(door, gate).AddComponent<Animator>();
@@ -120,7 +121,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDie() {
+        public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDieThenThePortalsOpen() {
             BootLevel();
             var map = StartLevel(out var player);
 
@@ -163,6 +164,11 @@ namespace Game.Tests {
             zombies[1].character.subCharacter.health.Kill();
             Assert.False(Locked(room));
             Assert.True(room.completed);
+
+            // With every monster gone the exit and hub portals open.
+            EngineHost.RunFrames(TestGame.Frames(3.5f));
+            Assert.NotNull(map.portalObj);
+            Assert.NotNull(map.portalHubObj);
             Assert.Empty(EngineHost.exceptions);
         }
 
