@@ -35,7 +35,6 @@ namespace Game.Tests {
         /// </summary>
         private static void BootLevel() {
             TestGame.BootWorld();
-            CharacterManager.Clear();
             DroppableObjectManager.Clear();
             LockRoomManager.Detach();
             Player.CreateNewGame(0);

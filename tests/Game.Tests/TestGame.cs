@@ -26,6 +26,7 @@ using Assets.game.description.spawn;
 using Assets.game.description.speech;
 using Assets.game.description.surface;
 using Assets.game.description.wheel;
+using Assets.game.manager;
 using Assets.preloader.future;
 using UnityEngine;
 
@@ -47,6 +48,8 @@ namespace Game.Tests {
         /// Fresh engine, empty player prefs, and the game's data loaded as the start-up does.
         /// </summary>
         internal static void Boot() {
+            // What leaving the gameplay section clears, then a fresh engine.
+            CharacterManager.Clear();
             EngineHost.Reset();
             var root = RepoRoot();
             EngineHost.SetDataPath(Path.Combine(root, "Assets"));
@@ -106,25 +109,28 @@ namespace Game.Tests {
         }
 
         internal static void CharacterPrefab(string path) {
-            var p = Prefab(path);
-            p.AddComponent<CapsuleCollider2D>();
-            p.AddComponent<Rigidbody2D>();
-            p.AddComponent<Pathfinding.Seeker>();
-            var body = Child(p, "View/Body");
-            body.AddComponent<SpriteRenderer>();
-            body.AddComponent<Animator>();
-            body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
-            Child(p, "View/Weapon");
-            Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
-            Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            EngineHost.RegisterPrefab(path, p => {
+                p.AddComponent<CapsuleCollider2D>();
+                p.AddComponent<Rigidbody2D>();
+                p.AddComponent<Pathfinding.Seeker>();
+                var body = Child(p, "View/Body");
+                body.AddComponent<SpriteRenderer>();
+                body.AddComponent<Animator>();
+                body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
+                Child(p, "View/Weapon");
+                Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
+                Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+            });
         }
 
         internal static void WeaponPrefab(string path) {
-            var p = Prefab(path);
-            Child(p, "Image").AddComponent<SpriteRenderer>();
-            Child(p, "Image/Hand0");
-            Child(p, "Image/Hand1");
-            Child(p, "Image/Fire");
+            EngineHost.RegisterPrefab(path, p => {
+                Child(p, "Image").AddComponent<SpriteRenderer>();
+                Child(p, "Image/Hand0");
+                Child(p, "Image/Hand1");
+                Child(p, "Image/Fire");
+                Child(p, "Image/Shot");
+            });
         }
 
         /// <summary>
