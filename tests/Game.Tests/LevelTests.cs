@@ -1,0 +1,264 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.game;
+using Assets.game.character;
+using Assets.game.character.controller.ai;
+using Assets.game.character.controller.ai.ally.moveAndHit;
+using Assets.game.character.controller.ai.common;
+using Assets.game.character.controller.ai.enemy.moveAndHit;
+using Assets.game.character.model;
+using Assets.game.character.controller.player;
+using Assets.game.common;
+using Assets.game.component;
+using Assets.game.component.camera;
+using Assets.game.component.text;
+using Assets.game.description;
+using Assets.game.description.generation.map;
+using Assets.game.manager;
+using Assets.game.manager.inputManager;
+using Assets.game.audio;
+using Assets.game.map;
+using Assets.game.map.generator;
+using Assets.game.map.layer;
+using Assets.game.util;
+using Pathfinding;
+using TalteRel.common.future;
+using TalteRel.unityEngine.utils;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+    public class LevelTests {
+        /// <summary>
+        /// The world (with the managers emptied of an earlier test's level), a new game at
+        /// difficulty 0, the input tables, and the parts of the level's prefabs the code looks for.
+        /// </summary>
+        private static void BootLevel() {
+            TestGame.BootWorld();
+            DroppableObjectManager.Clear();
+            LockRoomManager.Detach();
+            Player.CreateNewGame(0);
+            InputManager.Init();
+            // Load fills the input tables once per process (a second call throws on the keys it
+            // already holds); another test's start-up may have run it.
+            try {
+                InputManager.Load();
+            } catch (System.ArgumentException) {
+            }
+            // A melee weapon strikes with its trigger collider.
+            TestGame.Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
+            // The level's camera keeps 32 px tiles of 0.16 units pixel-perfect.
+            EngineHost.RegisterPrefab(LevelData().camera, p => {
+                p.tag = "MainCamera";
+                p.AddComponent<Camera>();
+                p.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
+            });
+            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
+            EngineHost.RegisterPrefab("prefab/service/PointLight", p => p.AddComponent<Light>());
+            EngineHost.RegisterPrefab("prefab/service/SurfaceEffectTrigger", p => p.AddComponent<SurfaceEffect>());
+            EngineHost.RegisterPrefab("prefab/map/Chest", p => {
+                p.AddComponent<SpriteRenderer>();
+                p.AddComponent<BoxCollider2D>();
+                TestGame.Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            EngineHost.RegisterPrefab("prefab/map/Pedestal", p => {
+                p.AddComponent<SpriteRenderer>();
+                TestGame.Child(p, "Mask").AddComponent<SpriteRenderer>();
+                TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            EngineHost.RegisterPrefab("prefab/map/Portal", p => TestGame.Child(p, "PortalParticles/PortalSpiral"));
+            EngineHost.RegisterPrefab("prefab/map/Door", door => {
+                foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
+                    TestGame.Child(door, gate).AddComponent<Animator>();
+                    TestGame.Child(door, gate + "/OnClose").SetActive(false);
+                    TestGame.Child(door, gate + "/OnOpen");
+                }
+            });
+        }
+
+        private static GenerationMapData LevelData() {
+            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
+            return DataRepo.generationCollection[pData.generator].maps[pData.map];
+        }
+
+        /// <summary>
+        /// What GamePlaySection's Create and MapStartCoroutine do for the player's level: generate,
+        /// draw, then the player at the start point of the first room.
+        /// </summary>
+        private static Map StartLevel(out CharacterView player) {
+            GlobalAudioPlayer.Create();
+            LockRoomManager.Attach();
+            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
+            var mapData = LevelData();
+            var camera = new CameraController(mapData.camera);
+            var map = new Generator(mapData, pData.difficulty).Generate();
+            var draw = FutureUtils.Coroutine(map.Draw).Run();
+            EngineHost.RunFrames(TestGame.Frames(0.1f * map.rooms.Count));
+            Assert.True(draw.isDone);
+
+            player = CharacterManager.Add(Player.character);
+            player.controller = new PlayerController(player);
+            new PlayerOnMap(player, map);
+            foreach (var layer in map.rooms[0].FindLayers<StartPointLayer>()) {
+                var startPoint = new Vector3(layer.startPointX, layer.startPointY);
+                player.SetPosition(startPoint);
+                map.CleanUpNavMesh(startPoint);
+            }
+            camera.SetCharacter(player);
+            CursorHelper.Init(player);
+            return map;
+        }
+
+        private static Vector2 Middle(Room room) {
+            var tile = SpriteUtil.GetTileSize();
+            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
+        }
+
+        private static bool Locked(Room room) {
+            var door = room.attachedRooms.SelectMany(r => r.GetTaggedObjects("door")).First();
+            return door.transform.Find("Gate1/Inner/OnClose").gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDieThenThePortalsOpen() {
+            BootLevel();
+            var map = StartLevel(out var player);
+
+            // The centre, a corridor to the room, the entry pieces on both doors of the corridor
+            // and a dead end on the room's other door.
+            Assert.Equal(new[] { "corridor_we", "deadlock_east", "entry_east", "entry_west", "level_center", "room_1" },
+                map.rooms.Select(r => r.roomData.id).OrderBy(id => id));
+            var room = map.rooms.Single(r => r.roomData.id == "room_1");
+            Assert.True(room.main && room.lockedAfterEnter);
+            Assert.Equal(2, room.monsters.Count);
+
+            // Its layers are drawn: chest, pedestal of a mask the player lacks, light, surface,
+            // and the corridor's trap runs its AI.
+            Assert.Equal("chest_common", room.FindLayers<ChestLayer>()[0].chestObj.chestData.id);
+            Assert.Equal("girl1_mask", room.FindLayers<PedestalLayer>()[0].pedestal.pedestalData.id);
+            Assert.Single(room.roomGroup.GetComponentsInChildren<Light>());
+            Assert.Single(room.roomGroup.GetComponentsInChildren<SurfaceEffect>());
+            var trap = CharacterManager.collection.Single(v => v.character.subCharacter.characterData.id == "trap_turret");
+            Assert.Equal("AITrapController", trap.controller.GetType().Name);
+
+            // The grid is scanned: walls are blocked, the room's floor can be reached from the start.
+            var graph = (GridGraph) AstarPath.active.graphs[0];
+            var start = graph.GetNearest(player.GetPosition()).node;
+            Assert.True(start.Walkable);
+            Assert.Equal(start.Area, graph.GetNearest(Middle(room)).node.Area);
+            var wall = room.FindLayers<PolyLayer>()[0].boxes[0];
+            Assert.False(graph.GetNearest(wall.bounds.center).node.Walkable);
+
+            // Entering the room closes its doors; the monsters come after 3 s; when they die the
+            // doors open and the room stays completed.
+            Assert.False(Locked(room));
+            player.SetPosition(Middle(room));
+            EngineHost.RunFrames(1);
+            Assert.True(Locked(room));
+            EngineHost.RunFrames(TestGame.Frames(3.1f));
+            var zombies = CharacterManager.GetAllWithId("zombie").ToList();
+            Assert.Equal(2, zombies.Count);
+            zombies[0].character.subCharacter.health.Kill();
+            Assert.True(Locked(room));
+            zombies[1].character.subCharacter.health.Kill();
+            Assert.False(Locked(room));
+            Assert.True(room.completed);
+
+            // With every monster gone the exit and hub portals open.
+            EngineHost.RunFrames(TestGame.Frames(3.5f));
+            Assert.NotNull(map.portalObj);
+            Assert.NotNull(map.portalHubObj);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        private static CharacterView Friend(string id, CharacterView owner) {
+            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection[id], false), 0));
+            ((AIControllerBase) friend.controller).SetOwner(owner);
+            friend.SetPosition(owner.GetPosition() + new Vector2(0, -0.3f));
+            return friend;
+        }
+
+        [Fact]
+        public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwn() {
+            BootLevel();
+            StartLevel(out var player);
+            var start = player.GetPosition();
+
+            // A zombie spawned as the level spawns monsters, and a friend as the perk adds one.
+            var zombie = SpawnUtil.Spawn("zombie", 21, start + new Vector2(1.6f, 0));
+            var enemyAI = Assert.IsType<AIMoveAndHitController>(zombie.controller);
+            var allyAI = Assert.IsType<AIMoveAndHitAllyController>(Friend("friend3_melee", player).controller);
+            Path path = null;
+            enemyAI.data.walker.pathCalculate += p => path = p;
+
+            float before = Vector2.Distance(zombie.GetPosition(), start);
+            EngineHost.RunFrames(TestGame.Frames(0.5f));
+
+            Assert.Same(player, enemyAI.data.target);
+            Assert.Same(zombie, allyAI.data.target);
+            Assert.NotNull(path);
+            Assert.True(path.vectorPath.Count > 1);
+            Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
+            Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        private static Map Generate() {
+            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
+            new CameraController(LevelData().camera);
+            return new Generator(LevelData(), pData.difficulty).Generate();
+        }
+
+        private static IEnumerable<Vector2> Doors(Room room) {
+            foreach (var direction in new[] { "east", "west", "north", "south" }) {
+                if (room.DoorExist(direction)) {
+                    yield return room.GetLocalDoorXY(direction) + new Vector2(room.x, room.y);
+                }
+            }
+        }
+
+        [Fact]
+        public void GeneratedRoomsMeetDoorToDoorWithoutOverlappingAndEveryDoorOfARoomIsCapped() {
+            BootLevel();
+            var map = Generate();
+
+            // Rooms and corridors never overlap; a corridor's doors lie one tile past the doors of
+            // the rooms it joins.
+            var placed = map.rooms.Where(r => !r.entry).ToList();
+            foreach (var a in placed) {
+                foreach (var b in placed.Where(b => b != a)) {
+                    Assert.False(new Rect(a.x, a.y, a.width, a.height).Overlaps(new Rect(b.x, b.y, b.width, b.height)));
+                }
+            }
+            var corridor = placed.Single(r => !r.main);
+            foreach (var door in Doors(corridor)) {
+                Assert.Single(placed.Where(r => r.main).SelectMany(Doors), d => Vector2.Distance(d, door) == 1);
+            }
+
+            // Each door of a room carries one entry piece or dead end, placed on that door.
+            foreach (var room in placed.Where(r => r.main)) {
+                var pieces = room.attachedRooms.SelectMany(Doors).ToList();
+                Assert.Equal(Doors(room).OrderBy(d => d.x), pieces.OrderBy(d => d.x));
+            }
+        }
+
+        [Fact]
+        public void MonstersOfTheLevelsDifficultyGoToTheRoomNotTheCentreAndNoPedestalGivesTheMaskWorn() {
+            for (int difficulty = 0; difficulty < 3; difficulty++) {
+                BootLevel();
+                Player.CreateNewGame(difficulty);
+                var map = Generate();
+                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
+                int amount = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters.Single().Value.amount;
+
+                Assert.Empty(map.rooms[0].monsters);
+                Assert.Equal(amount, map.rooms.Sum(r => r.monsters.Count));
+                Assert.All(map.rooms.Where(r => r.monsters.Count > 0), r => Assert.True(r.main && r.lockedAfterEnter));
+                // The trap layer of the corridor is taken whatever the difficulty.
+                Assert.Single(map.rooms.Single(r => r.roomData.id == "corridor_we").traps);
+                var pedestal = map.rooms.SelectMany(r => r.FindLayers<PedestalLayer>()).Single().pedestalId;
+                Assert.NotEqual(Player.character.subCharacter.characterData.id, DataRepo.pedestalCollection[pedestal].character);
+            }
+        }
+    }
+}
