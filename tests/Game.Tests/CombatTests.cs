@@ -1,0 +1,144 @@
+using System;
+using System.Reflection;
+using Assets.game;
+using Assets.game.character;
+using Assets.game.character.controller.player;
+using Assets.game.character.subCharacter.character;
+using Assets.game.component.pointer;
+using Assets.game.items.floor._base;
+using Assets.game.description;
+using Assets.game.manager;
+using Assets.game.map.chest;
+using Assets.game.shooting.ammo._base;
+using Assets.game.util;
+using Pathfinding;
+using TalteRel.unityEngine.transit;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests {
+    public class CombatTests {
+        // The world set-up of GameplayTests (engine reset, shipped data, character and weapon prefabs).
+        private static object Gameplay(string helper, params object[] args) {
+            return typeof(GameplayTests).GetMethod(helper, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static int Frames(float seconds) {
+            return (int) Gameplay("Frames", seconds);
+        }
+
+        private static GameObject Child(GameObject root, string path) {
+            return (GameObject) Gameplay("Child", root, path);
+        }
+
+        /// <summary>
+        /// The world, plus what the ammo, shot point and floor item prefabs hold: a sprite and a trigger.
+        /// </summary>
+        private static void BootCombat() {
+            Gameplay("BootWorld");
+            foreach (var w in DataRepo.weaponCollection) Child(Resources.Load<GameObject>(w.Value.prefab), "Image/Shot");
+            foreach (var a in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(a.Value.prefab, p => {
+                    p.AddComponent<SpriteRenderer>();
+                    p.AddComponent<CircleCollider2D>().isTrigger = true;
+                });
+            }
+            foreach (var i in DataRepo.itemCollection) {
+                EngineHost.RegisterPrefab(i.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
+            }
+            foreach (var c in DataRepo.chestCollection) {
+                EngineHost.RegisterPrefab(c.Value.prefab, p => {
+                    p.AddComponent<BoxCollider2D>();
+                    Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+                });
+            }
+            Assets.game.audio.GlobalAudioPlayer.Create();
+            var astar = new GameObject("AStar").AddComponent<AstarPath>();
+            var graph = (GridGraph) astar.graphs[0];
+            graph.SetDimensions(80, 80, 0.08f);
+            graph.center = Vector3.zero;
+            AstarPath.active.Scan();
+        }
+
+        private static CharacterView PlayerView() {
+            var view = CharacterManager.Add(Player.character);
+            view.controller = new PlayerController(view);
+            return view;
+        }
+
+        // The trigger contact the engine raises when a collider enters the object's trigger; its
+        // CollisionTransit hands it on.
+        private static void Contact(GameObject trigger, GameObject other) {
+            trigger.GetComponent<CollisionTransit>().onTriggerEnter2D(trigger, other.GetComponent<Collider2D>());
+        }
+
+        [Fact]
+        public void PlayersShotHurtsAndKnocksBackOnlyTheOtherSide() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var player = PlayerView();
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
+            var friend = CharacterManager.Add(new Assets.game.character.model.Character(20,
+                new Assets.game.character.model.SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
+            friend.SetPosition(new Vector2(0.5f, 0));
+            var weapon = Player.character.weapons.current;
+            int ammoAmount = weapon.ammoAmount;
+
+            player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
+            player.subCharacterView.WeaponUpdate();
+            var shot = Assert.Single(AmmoManager.collection);
+            Assert.Equal(ammoAmount - 1, weapon.ammoAmount);
+            EngineHost.RunFrames(Frames(0.05f));
+
+            var friendHealth = friend.character.subCharacter.health;
+            Contact(friend.subCharacterView.mainObj, shot.main);
+            Assert.Equal(friendHealth.GetMaxHealth(), friendHealth.healthAmount);
+
+            var health = zombie.character.subCharacter.health;
+            Contact(zombie.subCharacterView.mainObj, shot.main);
+            Assert.Equal(health.GetMaxHealth() - 2, health.healthAmount);
+            Assert.True(shot.dropped);
+            Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
+            Assert.True(zombie.subCharacterView.rigidbody.velocity.x > 0);
+        }
+    
+        [Fact]
+        public void EnemyDiesAtZeroHealthAndDropsAChestWhoseItemThePlayerPicksUp() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var player = PlayerView();
+            DropManager.Init(Player.character);
+            ChestObj chest = null;
+            FloorObjBase item = null;
+            GEvent.Attach(GEventCaterories.ADD_CHEST_MINIMAP, o => chest = (ChestObj) o);
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => item = (FloorObjBase) o);
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(0.5f, 0));
+            var health = zombie.character.subCharacter.health;
+            int mana = Player.character.mana;
+
+            // Full luck: the death drops loot (an item or a chest, by weight) instead of souls.
+            Player.luck = 1;
+            health.Injure(health.healthAmount, "physical");
+            Assert.True(health.died);
+            Assert.Equal(mana + 5, Player.character.mana);
+            Assert.True(chest != null || item != null);
+            Assert.Equal(0, Player.luck);
+            while (chest == null) DropManager.DropNear(zombie.GetPosition());
+
+            // The player, hurt and short of ammo, steps on the chest, opens it and takes what falls out.
+            Player.character.subCharacter.health.Injure(1, "physical");
+            Player.character.weapons.current.SetAmmo(1);
+            int playerHealth = Player.character.subCharacter.health.healthAmount;
+            var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
+            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
+            item = null;
+            ((PlayableSubCharacterView) player.subCharacterView).PickUp();
+            Assert.NotNull(item);
+            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
+            Assert.True(item.dropped);
+            Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
+            DropManager.Clear();
+        }
+    }
+}
