@@ -3,15 +3,22 @@ using System.Reflection;
 using Assets.game;
 using Assets.game.character;
 using Assets.game.character.controller.player;
+using Assets.game.character.model;
 using Assets.game.character.subCharacter.character;
 using Assets.game.component.pointer;
 using Assets.game.items.floor._base;
 using Assets.game.description;
+using Assets.game.description.effect;
+using Assets.game.description.shooting.weapon;
+using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.map.chest;
 using Assets.game.shooting.ammo._base;
+using Assets.game.shooting.model;
 using Assets.game.util;
+using fastJSON;
 using Pathfinding;
+using TalteRel.common;
 using TalteRel.unityEngine.transit;
 using UnityEngine;
 using Xunit;
@@ -61,6 +68,11 @@ namespace Game.Tests {
             AstarPath.active.Scan();
         }
 
+        // A record read by the game's own description classes, as they read the data files.
+        private static RawNode Record(string json) {
+            return new RawNode(JSON.Instance.Parse(json.Replace('\'', '"')));
+        }
+
         private static CharacterView PlayerView() {
             var view = CharacterManager.Add(Player.character);
             view.controller = new PlayerController(view);
@@ -74,21 +86,25 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void PlayersShotHurtsAndKnocksBackOnlyTheOtherSide() {
+        public void PlayersCriticalShotHurtsAndKnocksBackOnlyTheOtherSide() {
             BootCombat();
             Player.CreateNewGame(0);
             var player = PlayerView();
             var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
-            var friend = CharacterManager.Add(new Assets.game.character.model.Character(20,
-                new Assets.game.character.model.SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
+            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
             friend.SetPosition(new Vector2(0.5f, 0));
-            var weapon = Player.character.weapons.current;
-            int ammoAmount = weapon.ammoAmount;
+            // A pistol that always hits critically, for 3 times the base damage instead of 2.
+            var sharp = new WeaponDataCollection(Record(@"{'sharp': {'prefab': 'prefab/weapon/Pistol', 'hand_type': 'range1',
+                'ammo': 'pistol_bullet', 'damage': {'normal': 2, 'critical_factor': 3, 'probability': 1, 'type': 'physical'},
+                'fire_rate': 0.3, 'ammo_amount': 120, 'queue': {'amount': [1, 1], 'fire_rate': 0.1}}}"))["sharp"];
+            Player.character.weapons.AddItem(new Weapon(sharp));
+            bool critical = false;
+            zombie.character.onChangeHealth += (c, before, after, type, isCritical) => critical = isCritical;
 
             player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
             player.subCharacterView.WeaponUpdate();
             var shot = Assert.Single(AmmoManager.collection);
-            Assert.Equal(ammoAmount - 1, weapon.ammoAmount);
+            Assert.Equal(119, Player.character.weapons.current.ammoAmount);
             EngineHost.RunFrames(Frames(0.05f));
 
             var friendHealth = friend.character.subCharacter.health;
@@ -97,12 +113,16 @@ namespace Game.Tests {
 
             var health = zombie.character.subCharacter.health;
             Contact(zombie.subCharacterView.mainObj, shot.main);
-            Assert.Equal(health.GetMaxHealth() - 2, health.healthAmount);
+            Assert.Equal(health.GetMaxHealth() - 3 * Player.character.GetBaseDamage(), health.healthAmount);
+            Assert.True(critical);
             Assert.True(shot.dropped);
-            Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
+            // Knock-back: the impulse pushes the zombie away from the shooter and takes its control for a moment.
             Assert.True(zombie.subCharacterView.rigidbody.velocity.x > 0);
+            Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
+            EngineHost.RunFrames(Frames(0.5f));
+            Assert.False(zombie.controller.CheckLooseControlCause("impulse"));
         }
-    
+
         [Fact]
         public void EnemyDiesAtZeroHealthAndDropsAChestWhoseItemThePlayerPicksUp() {
             BootCombat();
