@@ -4,6 +4,7 @@ using Assets.game;
 using Assets.game.character;
 using Assets.game.character.controller.player;
 using Assets.game.character.model;
+using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
 using Assets.game.component.pointer;
 using Assets.game.items.floor._base;
@@ -159,6 +160,88 @@ namespace Game.Tests {
             Assert.True(item.dropped);
             Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
             DropManager.Clear();
+        }
+    
+        [Fact]
+        public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = target.subCharacter.health;
+            int full = health.healthAmount;
+            var caster = new CommonCharacterData(Player.character.subCharacter);
+            int burn = 4 * caster.damage;
+
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            target.effects.Tick(0.5f);
+            Assert.Equal(full - burn, health.healthAmount);
+
+            // Resistances multiply: half against fire and half against everything leave a quarter.
+            EffectUtil.ApplyConstant(target, caster, "resist", "fire_ward", 0, "resist_type", "fire", "power", 0.5f);
+            EffectUtil.ApplyConstant(target, caster, "resist", "ward", 0, "resist_type", "any", "power", 0.5f);
+            target.effects.Tick(0.5f);
+            Assert.Equal(full - burn - burn / 4, health.healthAmount);
+
+            // The same source burning again renews the ticks left instead of adding a second burn.
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            Assert.Single(target.effects.FindEffectsByType("dot_fire"));
+            for (int i = 0; i < 4; i++) target.effects.Tick(0.5f);
+            Assert.Null(target.effects.FindEffectsByType("dot_fire"));
+            Assert.Equal(full - burn - 3 * (burn / 4), health.healthAmount);
+        }
+
+        [Fact]
+        public void StunTakesControlUntilItRunsOut() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
+            var stun = new EffectDataCollection(Record(@"{'stun': {'type': 'stun', 'infliction_type': 'temporary',
+                'ticks_count': 2, 'tick_time': 0.25, 'probability': 1}}"))["stun"];
+
+            EffectUtil.Apply(zombie.character, new CommonCharacterData(Player.character.subCharacter), stun);
+            Assert.True(zombie.controller.CheckLooseControlCause("stun"));
+            EngineHost.RunFrames(Frames(0.4f));
+            Assert.True(zombie.controller.CheckLooseControlCause("stun"));
+            EngineHost.RunFrames(Frames(0.2f));
+            Assert.False(zombie.controller.CheckLooseControlCause("stun"));
+            Assert.Null(zombie.character.effects.FindEffectsByType("stun"));
+        }
+
+        [Fact]
+        public void ShieldTakesAllDamageForItsTicks() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var knight = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = knight.subCharacter.health;
+            var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
+                'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
+
+            EffectUtil.Apply(knight, new CommonCharacterData(knight.subCharacter), shield);
+            health.Injure(5, "physical");
+            health.Injure(5, "any");
+            Assert.Equal(health.GetMaxHealth(), health.healthAmount);
+            knight.effects.Tick(0.5f);
+            knight.effects.Tick(0.5f);
+            Assert.Null(knight.effects.FindEffectsByType("resist"));
+            health.Injure(5, "physical");
+            Assert.Equal(health.GetMaxHealth() - 5, health.healthAmount);
+        }
+
+        [Fact]
+        public void HitDiceEffectRaisesMaxHealthAndHealsUntilItRunsOut() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = zombie.subCharacter.health;
+            // Max health is the dice count times the dice size: 2 dice of 10.
+            Assert.Equal(20, health.GetMaxHealth());
+            health.Injure(10, "physical");
+
+            EffectUtil.ApplyTemporary(zombie, new CommonCharacterData(zombie.subCharacter), "modify_hit_dice", "rage", 1, 1f, "power", 0.5f);
+            Assert.Equal(30, health.GetMaxHealth());
+            Assert.Equal(20, health.healthAmount);
+            zombie.effects.Tick(1f);
+            Assert.Equal(20, health.GetMaxHealth());
         }
     }
 }
