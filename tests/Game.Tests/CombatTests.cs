@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Assets.game;
 using Assets.game.character;
@@ -16,6 +17,8 @@ using Assets.game.manager;
 using Assets.game.map.chest;
 using Assets.game.shooting.ammo._base;
 using Assets.game.shooting.model;
+using Assets.game.skills;
+using Assets.game.factory;
 using Assets.game.util;
 using fastJSON;
 using Pathfinding;
@@ -104,7 +107,7 @@ namespace Game.Tests {
 
             player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
             player.subCharacterView.WeaponUpdate();
-            var shot = Assert.Single(AmmoManager.collection);
+            var shot = Assert.Single(AmmoManager.collection, ammo => ammo.commonCharacterData.weaponData == sharp);
             Assert.Equal(119, Player.character.weapons.current.ammoAmount);
             EngineHost.RunFrames(Frames(0.05f));
 
@@ -242,6 +245,47 @@ namespace Game.Tests {
             Assert.Equal(20, health.healthAmount);
             zombie.effects.Tick(1f);
             Assert.Equal(20, health.GetMaxHealth());
+        }
+    
+        [Fact]
+        public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            PlayerView();
+            SkillStatesService.Attach();
+            try {
+                var character = Player.character;
+                character.mana = character.GetManaLimit();
+                var skills = new List<SkillBase>();
+                foreach (var data in DataRepo.skillCollection) skills.Add(SkillFactory.Build(character.subCharacter, data.Value));
+                var refused = skills.FindAll(skill => !skill.CanUse());
+                Assert.NotEmpty(refused);
+                foreach (var skill in refused) Assert.False(skill.Use());
+
+                foreach (var skill in skills) {
+                    if (!refused.Contains(skill)) Used(skill);
+                }
+                // What the others did (a bomb laid) lets the refused ones go.
+                foreach (var skill in refused) Used(skill);
+                Assert.Equal(0, SkillStatesService.bombsCount);
+            } finally {
+                // As the level ends.
+                SkillStatesService.Detach();
+                AmmoManager.Clear();
+                DroppableObjectManager.Clear();
+            }
+        }
+
+        // A skill in use costs its mana, puts its effects on the user and cools down.
+        private static void Used(SkillBase skill) {
+            var character = Player.character;
+            int mana = character.mana;
+            Assert.True(skill.CanUse());
+            Assert.True(skill.Use());
+            Assert.Equal(mana - skill.skillData.cost, character.mana);
+            foreach (var effect in skill.skillData.effectDatas) Assert.NotNull(character.effects.FindEffectsByType(effect.type));
+            Assert.True(skill.cooldown > 0);
+            Assert.False(skill.Use());
         }
     }
 }
