@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.game;
+using Assets.game.character;
+using Assets.game.character.controller.player;
+using Assets.game.character.model;
+using Assets.game.character.subCharacter;
+using Assets.game.character.subCharacter.character;
+using Assets.game.component.pointer;
+using Assets.game.items.floor._base;
+using Assets.game.description;
+using Assets.game.description.effect;
+using Assets.game.description.shooting.weapon;
+using Assets.game.effect;
+using Assets.game.manager;
+using Assets.game.map.chest;
+using Assets.game.shooting.ammo._base;
+using Assets.game.shooting.model;
+using Assets.game.skills;
+using Assets.game.factory;
+using Assets.game.util;
+using fastJSON;
+using Pathfinding;
+using TalteRel.common;
+using TalteRel.unityEngine.transit;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests {
+    public class CombatTests {
+        // The world set-up of GameplayTests (engine reset, shipped data, character and weapon prefabs).
+        private static object Gameplay(string helper, params object[] args) {
+            return typeof(GameplayTests).GetMethod(helper, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        private static int Frames(float seconds) {
+            return (int) Gameplay("Frames", seconds);
+        }
+
+        private static GameObject Child(GameObject root, string path) {
+            return (GameObject) Gameplay("Child", root, path);
+        }
+
+        /// <summary>
+        /// The world, plus what the ammo, shot point and floor item prefabs hold: a sprite and a trigger.
+        /// </summary>
+        private static void BootCombat() {
+            Gameplay("BootWorld");
+            foreach (var w in DataRepo.weaponCollection) Child(Resources.Load<GameObject>(w.Value.prefab), "Image/Shot");
+            foreach (var a in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(a.Value.prefab, p => {
+                    p.AddComponent<SpriteRenderer>();
+                    p.AddComponent<CircleCollider2D>().isTrigger = true;
+                });
+            }
+            foreach (var i in DataRepo.itemCollection) {
+                EngineHost.RegisterPrefab(i.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
+            }
+            foreach (var c in DataRepo.chestCollection) {
+                EngineHost.RegisterPrefab(c.Value.prefab, p => {
+                    p.AddComponent<BoxCollider2D>();
+                    Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+                });
+            }
+            Assets.game.audio.GlobalAudioPlayer.Create();
+            var astar = new GameObject("AStar").AddComponent<AstarPath>();
+            var graph = (GridGraph) astar.graphs[0];
+            graph.SetDimensions(80, 80, 0.08f);
+            graph.center = Vector3.zero;
+            AstarPath.active.Scan();
+        }
+
+        // A record read by the game's own description classes, as they read the data files.
+        private static RawNode Record(string json) {
+            return new RawNode(JSON.Instance.Parse(json.Replace('\'', '"')));
+        }
+
+        private static CharacterView PlayerView() {
+            var view = CharacterManager.Add(Player.character);
+            view.controller = new PlayerController(view);
+            return view;
+        }
+
+        // The trigger contact the engine raises when a collider enters the object's trigger; its
+        // CollisionTransit hands it on.
+        private static void Contact(GameObject trigger, GameObject other) {
+            trigger.GetComponent<CollisionTransit>().onTriggerEnter2D(trigger, other.GetComponent<Collider2D>());
+        }
+
+        [Fact]
+        public void PlayersCriticalShotHurtsAndKnocksBackOnlyTheOtherSide() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var player = PlayerView();
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
+            var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
+            friend.SetPosition(new Vector2(0.5f, 0));
+            // A pistol that always hits critically, for 3 times the base damage instead of 2.
+            var sharp = new WeaponDataCollection(Record(@"{'sharp': {'prefab': 'prefab/weapon/Pistol', 'hand_type': 'range1',
+                'ammo': 'pistol_bullet', 'damage': {'normal': 2, 'critical_factor': 3, 'probability': 1, 'type': 'physical'},
+                'fire_rate': 0.3, 'ammo_amount': 120, 'queue': {'amount': [1, 1], 'fire_rate': 0.1}}}"))["sharp"];
+            Player.character.weapons.AddItem(new Weapon(sharp));
+            bool critical = false;
+            zombie.character.onChangeHealth += (c, before, after, type, isCritical) => critical = isCritical;
+
+            player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
+            player.subCharacterView.WeaponUpdate();
+            var shot = Assert.Single(AmmoManager.collection, ammo => ammo.commonCharacterData.weaponData == sharp);
+            Assert.Equal(119, Player.character.weapons.current.ammoAmount);
+            EngineHost.RunFrames(Frames(0.05f));
+
+            var friendHealth = friend.character.subCharacter.health;
+            Contact(friend.subCharacterView.mainObj, shot.main);
+            Assert.Equal(friendHealth.GetMaxHealth(), friendHealth.healthAmount);
+
+            var health = zombie.character.subCharacter.health;
+            Contact(zombie.subCharacterView.mainObj, shot.main);
+            Assert.Equal(health.GetMaxHealth() - 3 * Player.character.GetBaseDamage(), health.healthAmount);
+            Assert.True(critical);
+            Assert.True(shot.dropped);
+            // Knock-back: the impulse pushes the zombie away from the shooter and takes its control for a moment.
+            Assert.True(zombie.subCharacterView.rigidbody.velocity.x > 0);
+            Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
+            EngineHost.RunFrames(Frames(0.5f));
+            Assert.False(zombie.controller.CheckLooseControlCause("impulse"));
+        }
+
+        [Fact]
+        public void EnemyDiesAtZeroHealthAndDropsAChestWhoseItemThePlayerPicksUp() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var player = PlayerView();
+            DropManager.Init(Player.character);
+            ChestObj chest = null;
+            FloorObjBase item = null;
+            GEvent.Attach(GEventCaterories.ADD_CHEST_MINIMAP, o => chest = (ChestObj) o);
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => item = (FloorObjBase) o);
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(0.5f, 0));
+            var health = zombie.character.subCharacter.health;
+            int mana = Player.character.mana;
+
+            // Full luck: the death drops loot (an item or a chest, by weight) instead of souls.
+            Player.luck = 1;
+            health.Injure(health.healthAmount, "physical");
+            Assert.True(health.died);
+            Assert.Equal(mana + 5, Player.character.mana);
+            Assert.True(chest != null || item != null);
+            Assert.Equal(0, Player.luck);
+            while (chest == null) DropManager.DropNear(zombie.GetPosition());
+
+            // The player, hurt and short of ammo, steps on the chest, opens it and takes what falls out.
+            Player.character.subCharacter.health.Injure(1, "physical");
+            Player.character.weapons.current.SetAmmo(1);
+            int playerHealth = Player.character.subCharacter.health.healthAmount;
+            var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
+            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
+            item = null;
+            ((PlayableSubCharacterView) player.subCharacterView).PickUp();
+            Assert.NotNull(item);
+            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
+            Assert.True(item.dropped);
+            Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
+            DropManager.Clear();
+        }
+    
+        [Fact]
+        public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = target.subCharacter.health;
+            int full = health.healthAmount;
+            var caster = new CommonCharacterData(Player.character.subCharacter);
+            int burn = 4 * caster.damage;
+
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            target.effects.Tick(0.5f);
+            Assert.Equal(full - burn, health.healthAmount);
+
+            // Resistances multiply: half against fire and half against everything leave a quarter.
+            EffectUtil.ApplyConstant(target, caster, "resist", "fire_ward", 0, "resist_type", "fire", "power", 0.5f);
+            EffectUtil.ApplyConstant(target, caster, "resist", "ward", 0, "resist_type", "any", "power", 0.5f);
+            target.effects.Tick(0.5f);
+            Assert.Equal(full - burn - burn / 4, health.healthAmount);
+
+            // The same source burning again renews the ticks left instead of adding a second burn.
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            Assert.Single(target.effects.FindEffectsByType("dot_fire"));
+            for (int i = 0; i < 4; i++) target.effects.Tick(0.5f);
+            Assert.Null(target.effects.FindEffectsByType("dot_fire"));
+            Assert.Equal(full - burn - 3 * (burn / 4), health.healthAmount);
+        }
+
+        [Fact]
+        public void StunTakesControlUntilItRunsOut() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
+            var stun = new EffectDataCollection(Record(@"{'stun': {'type': 'stun', 'infliction_type': 'temporary',
+                'ticks_count': 2, 'tick_time': 0.25, 'probability': 1}}"))["stun"];
+
+            EffectUtil.Apply(zombie.character, new CommonCharacterData(Player.character.subCharacter), stun);
+            Assert.True(zombie.controller.CheckLooseControlCause("stun"));
+            EngineHost.RunFrames(Frames(0.4f));
+            Assert.True(zombie.controller.CheckLooseControlCause("stun"));
+            EngineHost.RunFrames(Frames(0.2f));
+            Assert.False(zombie.controller.CheckLooseControlCause("stun"));
+            Assert.Null(zombie.character.effects.FindEffectsByType("stun"));
+        }
+
+        [Fact]
+        public void ShieldTakesAllDamageForItsTicks() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var knight = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = knight.subCharacter.health;
+            var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
+                'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
+
+            EffectUtil.Apply(knight, new CommonCharacterData(knight.subCharacter), shield);
+            health.Injure(5, "physical");
+            health.Injure(5, "any");
+            Assert.Equal(health.GetMaxHealth(), health.healthAmount);
+            knight.effects.Tick(0.5f);
+            knight.effects.Tick(0.5f);
+            Assert.Null(knight.effects.FindEffectsByType("resist"));
+            health.Injure(5, "physical");
+            Assert.Equal(health.GetMaxHealth() - 5, health.healthAmount);
+        }
+
+        [Fact]
+        public void HitDiceEffectRaisesMaxHealthAndHealsUntilItRunsOut() {
+            Gameplay("Boot");
+            Player.CreateNewGame(0);
+            var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = zombie.subCharacter.health;
+            // Max health is the dice count times the dice size: 2 dice of 10.
+            Assert.Equal(20, health.GetMaxHealth());
+            health.Injure(10, "physical");
+
+            EffectUtil.ApplyTemporary(zombie, new CommonCharacterData(zombie.subCharacter), "modify_hit_dice", "rage", 1, 1f, "power", 0.5f);
+            Assert.Equal(30, health.GetMaxHealth());
+            Assert.Equal(20, health.healthAmount);
+            zombie.effects.Tick(1f);
+            Assert.Equal(20, health.GetMaxHealth());
+        }
+    
+        [Fact]
+        public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
+            BootCombat();
+            Player.CreateNewGame(0);
+            PlayerView();
+            SkillStatesService.Attach();
+            try {
+                var character = Player.character;
+                character.mana = character.GetManaLimit();
+                var skills = new List<SkillBase>();
+                foreach (var data in DataRepo.skillCollection) skills.Add(SkillFactory.Build(character.subCharacter, data.Value));
+                var refused = skills.FindAll(skill => !skill.CanUse());
+                Assert.NotEmpty(refused);
+                foreach (var skill in refused) Assert.False(skill.Use());
+
+                foreach (var skill in skills) {
+                    if (!refused.Contains(skill)) Used(skill);
+                }
+                // What the others did (a bomb laid) lets the refused ones go.
+                foreach (var skill in refused) Used(skill);
+                Assert.Equal(0, SkillStatesService.bombsCount);
+            } finally {
+                // As the level ends.
+                SkillStatesService.Detach();
+                AmmoManager.Clear();
+                DroppableObjectManager.Clear();
+            }
+        }
+
+        // A skill in use costs its mana, puts its effects on the user and cools down.
+        private static void Used(SkillBase skill) {
+            var character = Player.character;
+            int mana = character.mana;
+            Assert.True(skill.CanUse());
+            Assert.True(skill.Use());
+            Assert.Equal(mana - skill.skillData.cost, character.mana);
+            foreach (var effect in skill.skillData.effectDatas) Assert.NotNull(character.effects.FindEffectsByType(effect.type));
+            Assert.True(skill.cooldown > 0);
+            Assert.False(skill.Use());
+        }
+    }
+}
