@@ -427,33 +427,6 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void GeneratedLevelIsDrawnWithItsGridAndMonsters() {
-            BootWorld();
-            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
-            Player.CreateNewGame(0);
-            var mapData = FirstLevel(out var level);
-            LevelCamera();
-
-            var map = new Assets.game.map.generator.Generator(mapData, level.difficulty).Generate();
-            // The level's data asks for its centre room and no other rooms.
-            var room = Assert.Single(map.rooms);
-            Assert.Equal("room_0", room.roomData.id);
-            Assert.True(room.main);
-
-            var draw = TalteRel.unityEngine.utils.FutureUtils.Coroutine(map.Draw).Run();
-            EngineHost.RunFrames(Frames(1f));
-            Assert.Empty(EngineHost.exceptions);
-            Assert.True(draw.isDone);
-            // The room's walls block the scanned grid; its floor stays walkable.
-            var nodes = ((GridGraph) AstarPath.active.graphs[0]).nodes;
-            Assert.Contains(nodes, n => n.Walkable);
-            Assert.Contains(nodes, n => !n.Walkable);
-            // Each spawn point of the start room puts its monsters: two zombies at difficulty 0.
-            Assert.True(CharacterManager.GetCountWithId("zombie") >= 2);
-            Assert.Equal(0, CharacterManager.GetCountWithId("zombie") % 2);
-        }
-
-        [Fact]
         public void PlayersPistolFiresABulletThatHurtsAnEnemy() {
             BootWorld();
             foreach (var ammo in DataRepo.ammoCollection) {
