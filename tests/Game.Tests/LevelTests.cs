@@ -11,6 +11,7 @@ using Assets.game.character.controller.player;
 using Assets.game.common;
 using Assets.game.component;
 using Assets.game.component.camera;
+using Assets.game.component.pointer;
 using Assets.game.component.text;
 using Assets.game.description;
 using Assets.game.description.generation.map;
@@ -23,6 +24,7 @@ using Assets.game.map.layer;
 using Assets.game.util;
 using Pathfinding;
 using TalteRel.common.future;
+using TalteRel.unityEngine.transit;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
 using Xunit;
@@ -64,6 +66,11 @@ namespace Game.Tests {
             EngineHost.RegisterPrefab("prefab/map/Pedestal", p => {
                 p.AddComponent<SpriteRenderer>();
                 TestGame.Child(p, "Mask").AddComponent<SpriteRenderer>();
+                TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            EngineHost.RegisterPrefab("prefab/map/Wheel", p => {
+                p.AddComponent<SpriteRenderer>();
+                p.AddComponent<BoxCollider2D>();
                 TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
             });
             EngineHost.RegisterPrefab("prefab/map/Portal", p => TestGame.Child(p, "PortalParticles/PortalSpiral"));
@@ -168,6 +175,33 @@ namespace Game.Tests {
             EngineHost.RunFrames(TestGame.Frames(3.5f));
             Assert.NotNull(map.portalObj);
             Assert.NotNull(map.portalHubObj);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void TheGeneratedWheelIsDrawnAndThePlayersUseKeyAppliesItsEffectAndRemovesIt() {
+            BootLevel();
+            var map = StartLevel(out var player);
+
+            // The generator gives the room's wheel layer one of the level's wheels, and Map draws it.
+            var layer = map.rooms.Single(r => r.roomData.id == "room_1").FindLayers<WheelLayer>().Single();
+            Assert.Equal("wheel_basic", layer.wheelId);
+            Assert.Equal(layer.wheelId, layer.wheel.wheelData.id);
+            var trigger = Object.FindObjectsOfType<WheelPointer>().Single(p => p.pointer == layer.wheel).gameObject;
+            Assert.Equal(9, trigger.layer);
+
+            // The player steps on its trigger and presses the use key: the wheel applies its one
+            // effect and is gone.
+            Assert.Null(Player.character.effects.FindEffectsByType("perk_regeneration"));
+            var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
+            dropCollider.GetComponent<CollisionTransit>().onTriggerEnter2D(dropCollider, trigger.GetComponent<Collider2D>());
+            EngineHost.SetKey(KeyCode.E, true);
+            EngineHost.RunFrames(1);
+            EngineHost.SetKey(KeyCode.E, false);
+            Assert.Single(Player.character.effects.FindEffectsByType("perk_regeneration"));
+            Assert.True(layer.wheel.dropped);
+            EngineHost.RunFrames(1);
+            Assert.Empty(Object.FindObjectsOfType<WheelPointer>());
             Assert.Empty(EngineHost.exceptions);
         }
 

@@ -161,6 +161,9 @@ namespace Assets.game.map
                     case "pedestal_spawn":
                         layers.Add(new PedestalLayer(layerData, sprSizeX, sprSizeY));
                         break;
+                    case "wheel_spawn":
+                        layers.Add(new WheelLayer(layerData, sprSizeX, sprSizeY));
+                        break;
                     default:
                         // drawOrder is passed by ref, so each tile layer can advance it and later
                         // tile layers continue from that value.

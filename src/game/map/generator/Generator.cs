@@ -466,6 +466,7 @@ namespace Assets.game.map.generator
 
             SpawnChests();
             SpawnPedestals();
+            SpawnWheels();
             SpawnMonsters(obj);
             SpawnTraps(obj);
 
