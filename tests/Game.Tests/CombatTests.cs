@@ -44,11 +44,11 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// The world, plus what the ammo, shot point and floor item prefabs hold: a sprite and a trigger.
+        /// The world of GameplayTests on an open floor, plus what the ammo, floor item and chest prefabs hold:
+        /// a sprite and a trigger, a chest's solid body and its trigger.
         /// </summary>
         private static void BootCombat() {
             Gameplay("BootWorld");
-            foreach (var w in DataRepo.weaponCollection) Child(Resources.Load<GameObject>(w.Value.prefab), "Image/Shot");
             foreach (var a in DataRepo.ammoCollection) {
                 EngineHost.RegisterPrefab(a.Value.prefab, p => {
                     p.AddComponent<SpriteRenderer>();
@@ -64,12 +64,7 @@ namespace Game.Tests {
                     Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
                 });
             }
-            Assets.game.audio.GlobalAudioPlayer.Create();
-            var astar = new GameObject("AStar").AddComponent<AstarPath>();
-            var graph = (GridGraph) astar.graphs[0];
-            graph.SetDimensions(80, 80, 0.08f);
-            graph.center = Vector3.zero;
-            AstarPath.active.Scan();
+            Gameplay("OpenFloorGrid");
         }
 
         // A record read by the game's own description classes, as they read the data files.
@@ -77,10 +72,9 @@ namespace Game.Tests {
             return new RawNode(JSON.Instance.Parse(json.Replace('\'', '"')));
         }
 
+        // The player's view and control, as a level starts.
         private static CharacterView PlayerView() {
-            var view = CharacterManager.Add(Player.character);
-            view.controller = new PlayerController(view);
-            return view;
+            return (CharacterView) Gameplay("PlayerView");
         }
 
         // The trigger contact the engine raises when a collider enters the object's trigger; its
@@ -162,6 +156,7 @@ namespace Game.Tests {
             Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
             Assert.True(item.dropped);
             Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
+            Assert.Empty(EngineHost.exceptions);
             DropManager.Clear();
         }
     
@@ -208,6 +203,7 @@ namespace Game.Tests {
             EngineHost.RunFrames(Frames(0.2f));
             Assert.False(zombie.controller.CheckLooseControlCause("stun"));
             Assert.Null(zombie.character.effects.FindEffectsByType("stun"));
+            Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
@@ -268,6 +264,7 @@ namespace Game.Tests {
                 // What the others did (a bomb laid) lets the refused ones go.
                 foreach (var skill in refused) Used(skill);
                 Assert.Equal(0, SkillStatesService.bombsCount);
+                Assert.Empty(EngineHost.exceptions);
             } finally {
                 // As the level ends.
                 SkillStatesService.Detach();
