@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Assets.game;
 using Assets.game.character;
-using Assets.game.character.controller.player;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
@@ -15,13 +14,11 @@ using Assets.game.description.shooting.weapon;
 using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.map.chest;
-using Assets.game.shooting.ammo._base;
 using Assets.game.shooting.model;
 using Assets.game.skills;
 using Assets.game.factory;
 using Assets.game.util;
 using fastJSON;
-using Pathfinding;
 using TalteRel.common;
 using TalteRel.unityEngine.transit;
 using UnityEngine;
@@ -142,7 +139,9 @@ namespace Game.Tests {
             Assert.Equal(mana + 5, Player.character.mana);
             Assert.True(chest != null || item != null);
             Assert.Equal(0, Player.luck);
-            while (chest == null) DropManager.DropNear(zombie.GetPosition());
+            // The drop is a weighted roll; roll again until it gives the chest.
+            for (int i = 0; chest == null && i < 100; i++) DropManager.DropNear(zombie.GetPosition());
+            Assert.NotNull(chest);
 
             // The player, hurt and short of ammo, steps on the chest, opens it and takes what falls out.
             Player.character.subCharacter.health.Injure(1, "physical");
@@ -159,7 +158,7 @@ namespace Game.Tests {
             Assert.Empty(EngineHost.exceptions);
             DropManager.Clear();
         }
-    
+
         [Fact]
         public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
             Gameplay("Boot");
@@ -210,18 +209,18 @@ namespace Game.Tests {
         public void ShieldTakesAllDamageForItsTicks() {
             Gameplay("Boot");
             Player.CreateNewGame(0);
-            var knight = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
-            var health = knight.subCharacter.health;
+            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = target.subCharacter.health;
             var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
                 'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
 
-            EffectUtil.Apply(knight, new CommonCharacterData(knight.subCharacter), shield);
+            EffectUtil.Apply(target, new CommonCharacterData(target.subCharacter), shield);
             health.Injure(5, "physical");
             health.Injure(5, "any");
             Assert.Equal(health.GetMaxHealth(), health.healthAmount);
-            knight.effects.Tick(0.5f);
-            knight.effects.Tick(0.5f);
-            Assert.Null(knight.effects.FindEffectsByType("resist"));
+            target.effects.Tick(0.5f);
+            target.effects.Tick(0.5f);
+            Assert.Null(target.effects.FindEffectsByType("resist"));
             health.Injure(5, "physical");
             Assert.Equal(health.GetMaxHealth() - 5, health.healthAmount);
         }
@@ -242,7 +241,7 @@ namespace Game.Tests {
             zombie.effects.Tick(1f);
             Assert.Equal(20, health.GetMaxHealth());
         }
-    
+
         [Fact]
         public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
             BootCombat();
