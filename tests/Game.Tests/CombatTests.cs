@@ -272,11 +272,17 @@ namespace Game.Tests {
             }
         }
 
-        // A skill in use costs its mana, puts its effects on the user and cools down.
+        // A skill is refused without the mana it costs; in use it costs its mana, puts its effects on
+        // the user and cools down.
         private static void Used(SkillBase skill) {
             var character = Player.character;
             int mana = character.mana;
             Assert.True(skill.CanUse());
+            if (skill.skillData.cost > 0) {
+                character.mana = skill.skillData.cost - 1;
+                Assert.False(skill.Use());
+                character.mana = mana;
+            }
             Assert.True(skill.Use());
             Assert.Equal(mana - skill.skillData.cost, character.mana);
             foreach (var effect in skill.skillData.effectDatas) Assert.NotNull(character.effects.FindEffectsByType(effect.type));
