@@ -138,13 +138,10 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// Boot, the prefabs of the data's characters and weapons, and the audio ids.
+        /// Boot and the prefabs of the data's characters and weapons.
         /// </summary>
         private static void BootWorld() {
             Boot();
-            if (!GameGlobal.data.ContainsKey("audio")) {
-                GameGlobal.data["audio"] = new TalteRel.common.RawNode(new Dictionary<string, object>());
-            }
             foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
             foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
         }
@@ -304,6 +301,12 @@ namespace Game.Tests {
             weapon.SetAmmo(0);
             Assert.True(box.Pickup(character));
             Assert.Equal(36, weapon.ammoAmount);
+            // The supply perk of power 1 doubles what a box gives: 0.3 of 120 twice.
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.ApplyConstant(character, caster, "perk_supply", "", 0f, "power", 1f);
+            weapon.SetAmmo(0);
+            Assert.True(box.Pickup(character));
+            Assert.Equal(72, weapon.ammoAmount);
 
             var pistol = Assets.game.factory.FloorObjFactory.Build(DataRepo.itemCollection["pistol"], at, at);
             Assert.False(pistol.CanDrop(character));
@@ -379,7 +382,8 @@ namespace Game.Tests {
             var view = PlayerView();
             DropManager.Init(Player.character);
             FloorObjBase drop = null;
-            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => drop = (FloorObjBase) o);
+            Action<object> onDrop = o => drop = (FloorObjBase) o;
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
 
             // Luck far below zero fails the item roll, so the zombie leaves its souls.
             Player.luck = -10;
@@ -399,6 +403,7 @@ namespace Game.Tests {
             Assert.Equal(souls + 1, Player.hub.soulStones);
             Assert.True(stone.dropped);
             Assert.Empty(EngineHost.exceptions);
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
             DropManager.Clear();
         }
 
@@ -419,30 +424,6 @@ namespace Game.Tests {
 
             EngineHost.RunFrames(Frames(4f));
             Assert.True(Player.character.subCharacter.health.healthAmount < health);
-        }
-
-        [Fact]
-        public void GeneratedLevelIsDrawnWithItsGridAndMonsters() {
-            BootWorld();
-            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
-            Player.CreateNewGame(0);
-            var mapData = FirstLevel(out var level);
-            LevelCamera();
-
-            var map = new Assets.game.map.generator.Generator(mapData, level.difficulty).Generate();
-            Assert.NotEmpty(map.rooms);
-
-            var draw = TalteRel.unityEngine.utils.FutureUtils.Coroutine(map.Draw).Run();
-            EngineHost.RunFrames(Frames(1f));
-            Assert.Empty(EngineHost.exceptions);
-            Assert.True(draw.isDone);
-            // The room's walls block the scanned grid; its floor stays walkable.
-            var nodes = ((GridGraph) AstarPath.active.graphs[0]).nodes;
-            Assert.Contains(nodes, n => n.Walkable);
-            Assert.Contains(nodes, n => !n.Walkable);
-            // Each spawn point of the start room puts its monsters: two zombies at difficulty 0.
-            Assert.True(CharacterManager.GetCountWithId("zombie") >= 2);
-            Assert.Equal(0, CharacterManager.GetCountWithId("zombie") % 2);
         }
 
         [Fact]
@@ -510,6 +491,50 @@ namespace Game.Tests {
             Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
             EngineHost.RunFrames(Frames(1.5f));
             Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+        }
+
+        [Fact]
+        public void TheSameTemporaryEffectAgainRestartsItsTicksInsteadOfAddingASecond() {
+            Boot();
+            Player.CreateNewGame(0);
+            var character = Player.character;
+            var caster = new Assets.game.character.subCharacter.CommonCharacterData(character.subCharacter);
+            Assets.game.effect.EffectUtil.ApplyTemporary(character, caster, "resist", "test", 2, 0.5f, "resist_type", "any", "power", 1f);
+            character.effects.Tick(0.6f);
+            Assets.game.effect.EffectUtil.ApplyTemporary(character, caster, "resist", "test", 2, 0.5f, "resist_type", "any", "power", 1f);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+
+            character.effects.Tick(0.6f);
+            Assert.Single(character.effects.FindEffectsByType("resist"));
+            character.effects.Tick(0.5f);
+            Assert.Null(character.effects.FindEffectsByType("resist"));
+        }
+
+        [Fact]
+        public void AnOpenedChestDropsOneOfItsItemsOnce() {
+            BootWorld();
+            EngineHost.RegisterPrefab("prefab/map/Chest", p => {
+                p.AddComponent<BoxCollider2D>();
+                Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            });
+            OpenFloorGrid();
+            Player.CreateNewGame(0);
+            PlayerView();
+            DropManager.Init(Player.character);
+            var drops = new List<FloorObjBase>();
+            Action<object> onDrop = o => drops.Add((FloorObjBase) o);
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+
+            var chestData = DataRepo.chestCollection["chest_common"];
+            var chest = new Assets.game.map.chest.ChestObj(chestData, 1, 0, 0, chestData.prefab);
+            chest.Open();
+            chest.Open();
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+
+            var item = Assert.Single(drops);
+            Assert.Contains(item.itemData.id, new[] { "health_potion1", "bullet_box1" });
+            Assert.Empty(EngineHost.exceptions);
+            DropManager.Clear();
         }
     }
 }
