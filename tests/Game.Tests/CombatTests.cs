@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Assets.game;
 using Assets.game.character;
-using Assets.game.character.controller.player;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
@@ -15,13 +14,11 @@ using Assets.game.description.shooting.weapon;
 using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.map.chest;
-using Assets.game.shooting.ammo._base;
 using Assets.game.shooting.model;
 using Assets.game.skills;
 using Assets.game.factory;
 using Assets.game.util;
 using fastJSON;
-using Pathfinding;
 using TalteRel.common;
 using TalteRel.unityEngine.transit;
 using UnityEngine;
@@ -44,11 +41,11 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// The world, plus what the ammo, shot point and floor item prefabs hold: a sprite and a trigger.
+        /// The world of GameplayTests on an open floor, plus what the ammo, floor item and chest prefabs hold:
+        /// a sprite and a trigger, a chest's solid body and its trigger.
         /// </summary>
         private static void BootCombat() {
             Gameplay("BootWorld");
-            foreach (var w in DataRepo.weaponCollection) Child(Resources.Load<GameObject>(w.Value.prefab), "Image/Shot");
             foreach (var a in DataRepo.ammoCollection) {
                 EngineHost.RegisterPrefab(a.Value.prefab, p => {
                     p.AddComponent<SpriteRenderer>();
@@ -64,12 +61,7 @@ namespace Game.Tests {
                     Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
                 });
             }
-            Assets.game.audio.GlobalAudioPlayer.Create();
-            var astar = new GameObject("AStar").AddComponent<AstarPath>();
-            var graph = (GridGraph) astar.graphs[0];
-            graph.SetDimensions(80, 80, 0.08f);
-            graph.center = Vector3.zero;
-            AstarPath.active.Scan();
+            Gameplay("OpenFloorGrid");
         }
 
         // A record read by the game's own description classes, as they read the data files.
@@ -77,10 +69,9 @@ namespace Game.Tests {
             return new RawNode(JSON.Instance.Parse(json.Replace('\'', '"')));
         }
 
+        // The player's view and control, as a level starts.
         private static CharacterView PlayerView() {
-            var view = CharacterManager.Add(Player.character);
-            view.controller = new PlayerController(view);
-            return view;
+            return (CharacterView) Gameplay("PlayerView");
         }
 
         // The trigger contact the engine raises when a collider enters the object's trigger; its
@@ -148,7 +139,9 @@ namespace Game.Tests {
             Assert.Equal(mana + 5, Player.character.mana);
             Assert.True(chest != null || item != null);
             Assert.Equal(0, Player.luck);
-            while (chest == null) DropManager.DropNear(zombie.GetPosition());
+            // The drop is a weighted roll; roll again until it gives the chest.
+            for (int i = 0; chest == null && i < 100; i++) DropManager.DropNear(zombie.GetPosition());
+            Assert.NotNull(chest);
 
             // The player, hurt and short of ammo, steps on the chest, opens it and takes what falls out.
             Player.character.subCharacter.health.Injure(1, "physical");
@@ -162,9 +155,10 @@ namespace Game.Tests {
             Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
             Assert.True(item.dropped);
             Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
+            Assert.Empty(EngineHost.exceptions);
             DropManager.Clear();
         }
-    
+
         [Fact]
         public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
             Gameplay("Boot");
@@ -208,24 +202,25 @@ namespace Game.Tests {
             EngineHost.RunFrames(Frames(0.2f));
             Assert.False(zombie.controller.CheckLooseControlCause("stun"));
             Assert.Null(zombie.character.effects.FindEffectsByType("stun"));
+            Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
         public void ShieldTakesAllDamageForItsTicks() {
             Gameplay("Boot");
             Player.CreateNewGame(0);
-            var knight = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
-            var health = knight.subCharacter.health;
+            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var health = target.subCharacter.health;
             var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
                 'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
 
-            EffectUtil.Apply(knight, new CommonCharacterData(knight.subCharacter), shield);
+            EffectUtil.Apply(target, new CommonCharacterData(target.subCharacter), shield);
             health.Injure(5, "physical");
             health.Injure(5, "any");
             Assert.Equal(health.GetMaxHealth(), health.healthAmount);
-            knight.effects.Tick(0.5f);
-            knight.effects.Tick(0.5f);
-            Assert.Null(knight.effects.FindEffectsByType("resist"));
+            target.effects.Tick(0.5f);
+            target.effects.Tick(0.5f);
+            Assert.Null(target.effects.FindEffectsByType("resist"));
             health.Injure(5, "physical");
             Assert.Equal(health.GetMaxHealth() - 5, health.healthAmount);
         }
@@ -246,7 +241,7 @@ namespace Game.Tests {
             zombie.effects.Tick(1f);
             Assert.Equal(20, health.GetMaxHealth());
         }
-    
+
         [Fact]
         public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
             BootCombat();
@@ -268,6 +263,7 @@ namespace Game.Tests {
                 // What the others did (a bomb laid) lets the refused ones go.
                 foreach (var skill in refused) Used(skill);
                 Assert.Equal(0, SkillStatesService.bombsCount);
+                Assert.Empty(EngineHost.exceptions);
             } finally {
                 // As the level ends.
                 SkillStatesService.Detach();
@@ -276,11 +272,17 @@ namespace Game.Tests {
             }
         }
 
-        // A skill in use costs its mana, puts its effects on the user and cools down.
+        // A skill is refused without the mana it costs; in use it costs its mana, puts its effects on
+        // the user and cools down.
         private static void Used(SkillBase skill) {
             var character = Player.character;
             int mana = character.mana;
             Assert.True(skill.CanUse());
+            if (skill.skillData.cost > 0) {
+                character.mana = skill.skillData.cost - 1;
+                Assert.False(skill.Use());
+                character.mana = mana;
+            }
             Assert.True(skill.Use());
             Assert.Equal(mana - skill.skillData.cost, character.mana);
             foreach (var effect in skill.skillData.effectDatas) Assert.NotNull(character.effects.FindEffectsByType(effect.type));
