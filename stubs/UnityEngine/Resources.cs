@@ -57,6 +57,8 @@ namespace UnityEngine {
 				return sprite;
 			}
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			// A blank controller plays one blank clip, named after the asset, of no length.
+			if (type == typeof(RuntimeAnimatorController)) return new RuntimeAnimatorController { name = name, animationClips = new[] { new AnimationClip { name = name } } };
 			if (typeof(Component).IsAssignableFrom(type)) return null;
 			if (type.IsAbstract) return null;
 			Object o = (Object)Activator.CreateInstance(type, true);
