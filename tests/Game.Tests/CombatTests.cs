@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Assets.game;
-using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
@@ -11,6 +9,8 @@ using Assets.game.items.floor._base;
 using Assets.game.description;
 using Assets.game.description.effect;
 using Assets.game.description.shooting.weapon;
+using Assets.game.description.skills;
+using Assets.game.items.floor;
 using Assets.game.effect;
 using Assets.game.manager;
 using Assets.game.map.chest;
@@ -18,78 +18,23 @@ using Assets.game.shooting.model;
 using Assets.game.skills;
 using Assets.game.factory;
 using Assets.game.util;
-using fastJSON;
-using TalteRel.common;
-using TalteRel.unityEngine.transit;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestGame;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests {
     public class CombatTests {
-        // The world set-up of GameplayTests (engine reset, shipped data, character and weapon prefabs).
-        private static object Gameplay(string helper, params object[] args) {
-            return typeof(GameplayTests).GetMethod(helper, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
-        }
-
-        private static int Frames(float seconds) {
-            return (int) Gameplay("Frames", seconds);
-        }
-
-        private static GameObject Child(GameObject root, string path) {
-            return (GameObject) Gameplay("Child", root, path);
-        }
-
-        /// <summary>
-        /// The world of GameplayTests on an open floor, plus what the ammo, floor item and chest prefabs hold:
-        /// a sprite and a trigger, a chest's solid body and its trigger.
-        /// </summary>
-        private static void BootCombat() {
-            Gameplay("BootWorld");
-            foreach (var a in DataRepo.ammoCollection) {
-                EngineHost.RegisterPrefab(a.Value.prefab, p => {
-                    p.AddComponent<SpriteRenderer>();
-                    p.AddComponent<CircleCollider2D>().isTrigger = true;
-                });
-            }
-            foreach (var i in DataRepo.itemCollection) {
-                EngineHost.RegisterPrefab(i.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
-            }
-            foreach (var c in DataRepo.chestCollection) {
-                EngineHost.RegisterPrefab(c.Value.prefab, p => {
-                    p.AddComponent<BoxCollider2D>();
-                    Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
-                });
-            }
-            Gameplay("OpenFloorGrid");
-        }
-
-        // A record read by the game's own description classes, as they read the data files.
-        private static RawNode Record(string json) {
-            return new RawNode(JSON.Instance.Parse(json.Replace('\'', '"')));
-        }
-
-        // The player's view and control, as a level starts.
-        private static CharacterView PlayerView() {
-            return (CharacterView) Gameplay("PlayerView");
-        }
-
-        // The trigger contact the engine raises when a collider enters the object's trigger; its
-        // CollisionTransit hands it on.
-        private static void Contact(GameObject trigger, GameObject other) {
-            trigger.GetComponent<CollisionTransit>().onTriggerEnter2D(trigger, other.GetComponent<Collider2D>());
-        }
-
         [Fact]
         public void PlayersCriticalShotHurtsAndKnocksBackOnlyTheOtherSide() {
-            BootCombat();
+            BootArena();
             Player.CreateNewGame(0);
             var player = PlayerView();
             var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
             var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
             friend.SetPosition(new Vector2(0.5f, 0));
             // A pistol that always hits critically, for 3 times the base damage instead of 2.
-            var sharp = new WeaponDataCollection(Record(@"{'sharp': {'prefab': 'prefab/weapon/Pistol', 'hand_type': 'range1',
+            var sharp = new WeaponDataCollection(Record(@"{'sharp': {'prefab': 'prefab/weapon/Pistol', 'hand_type': 'range1', 'shot_prefab': 'prefab/weapon/shots/PistolShot',
                 'ammo': 'pistol_bullet', 'damage': {'normal': 2, 'critical_factor': 3, 'probability': 1, 'type': 'physical'},
                 'fire_rate': 0.3, 'ammo_amount': 120, 'queue': {'amount': [1, 1], 'fire_rate': 0.1}}}"))["sharp"];
             Player.character.weapons.AddItem(new Weapon(sharp));
@@ -116,28 +61,37 @@ namespace Game.Tests {
             Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
             EngineHost.RunFrames(Frames(0.5f));
             Assert.False(zombie.controller.CheckLooseControlCause("impulse"));
+            Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
-        public void EnemyDiesAtZeroHealthAndDropsAChestWhoseItemThePlayerPicksUp() {
-            BootCombat();
+        public void EnemyDiesAtZeroHealthAndDropsSoulsOrWithLuckAChestThatOpensOnceForThePlayer() {
+            BootArena();
             Player.CreateNewGame(0);
             var player = PlayerView();
             DropManager.Init(Player.character);
             ChestObj chest = null;
             FloorObjBase item = null;
-            GEvent.Attach(GEventCaterories.ADD_CHEST_MINIMAP, o => chest = (ChestObj) o);
-            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => item = (FloorObjBase) o);
-            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(0.5f, 0));
-            var health = zombie.character.subCharacter.health;
+            Action<object> onChest = o => chest = (ChestObj) o, onItem = o => item = (FloorObjBase) o;
+            GEvent.Attach(GEventCaterories.ADD_CHEST_MINIMAP, onChest);
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onItem);
             int mana = Player.character.mana;
 
+            // Luck far below zero fails the loot roll: the zombie leaves its souls.
+            Player.luck = -10;
+            var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(0.5f, 0));
+            zombie.character.subCharacter.health.Injure(1000, "physical");
+            Assert.Equal(1, Assert.IsType<SoulStoneObj>(item).amount);
+            Assert.Equal(mana + 5, Player.character.mana);
+
             // Full luck: the death drops loot (an item or a chest, by weight) instead of souls.
+            item = null;
             Player.luck = 1;
+            zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(0.5f, 0));
+            var health = zombie.character.subCharacter.health;
             health.Injure(health.healthAmount, "physical");
             Assert.True(health.died);
-            Assert.Equal(mana + 5, Player.character.mana);
-            Assert.True(chest != null || item != null);
+            Assert.True(chest != null || (item != null && !(item is SoulStoneObj)));
             Assert.Equal(0, Player.luck);
             // The drop is a weighted roll; roll again until it gives the chest.
             for (int i = 0; chest == null && i < 100; i++) DropManager.DropNear(zombie.GetPosition());
@@ -155,13 +109,19 @@ namespace Game.Tests {
             Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
             Assert.True(item.dropped);
             Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
+            // An opened chest drops nothing more.
+            item = null;
+            chest.Open();
+            Assert.Null(item);
             Assert.Empty(EngineHost.exceptions);
+            GEvent.Detach(GEventCaterories.ADD_CHEST_MINIMAP, onChest);
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onItem);
             DropManager.Clear();
         }
 
         [Fact]
         public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
-            Gameplay("Boot");
+            Boot();
             Player.CreateNewGame(0);
             var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
             var health = target.subCharacter.health;
@@ -189,7 +149,7 @@ namespace Game.Tests {
 
         [Fact]
         public void StunTakesControlUntilItRunsOut() {
-            BootCombat();
+            BootArena();
             Player.CreateNewGame(0);
             var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
             var stun = new EffectDataCollection(Record(@"{'stun': {'type': 'stun', 'infliction_type': 'temporary',
@@ -207,7 +167,7 @@ namespace Game.Tests {
 
         [Fact]
         public void ShieldTakesAllDamageForItsTicks() {
-            Gameplay("Boot");
+            Boot();
             Player.CreateNewGame(0);
             var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
             var health = target.subCharacter.health;
@@ -227,7 +187,7 @@ namespace Game.Tests {
 
         [Fact]
         public void HitDiceEffectRaisesMaxHealthAndHealsUntilItRunsOut() {
-            Gameplay("Boot");
+            Boot();
             Player.CreateNewGame(0);
             var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
             var health = zombie.subCharacter.health;
@@ -244,7 +204,7 @@ namespace Game.Tests {
 
         [Fact]
         public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
-            BootCombat();
+            BootArena();
             Player.CreateNewGame(0);
             PlayerView();
             SkillStatesService.Attach();
@@ -270,6 +230,41 @@ namespace Game.Tests {
                 AmmoManager.Clear();
                 DroppableObjectManager.Clear();
             }
+        }
+
+        // The shipped skill data holds none of these two kinds: a weapon skill and the shield skill.
+        [Fact]
+        public void WeaponSkillFiresItsOwnWeaponAndShieldSkillPutsAShieldForItsDuration() {
+            BootArena();
+            for (int i = 0; i < 8; i++) {
+                EngineHost.RegisterPrefab("prefab/characterSkill/Shield" + i, p => Child(p, "S").AddComponent<SpriteRenderer>());
+            }
+            EngineHost.RegisterPrefab("prefab/ui/ChargePB", p => Child(p, "_ProgressBar").AddComponent<UnityEngine.UI.Image>());
+            Player.CreateNewGame(0);
+            PlayerView();
+            var girl = Player.character.subCharacter;
+
+            var weaponSkill = SkillFactory.Build(girl, Skill("swat_weapon", "{'weapon': 'pistol', 'cooldown': 1}"));
+            Assert.IsType<Assets.game.skills.weapon.WeaponSkill>(weaponSkill);
+            AmmoManager.Clear();
+            Assert.True(weaponSkill.Use());
+            EngineHost.RunFrames(1);
+            Assert.NotEmpty(AmmoManager.collection);
+
+            var shieldSkill = SkillFactory.Build(girl, Skill("swat_shield", "{'duration': 1, 'cooldown': 3}"));
+            Assert.IsType<Assets.game.skills.swat.SwatShieldSkill>(shieldSkill);
+            Assert.True(shieldSkill.Use());
+            Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+            EngineHost.RunFrames(Frames(1.5f));
+            Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+            Assert.Empty(EngineHost.exceptions);
+            AmmoManager.Clear();
+        }
+
+        private static SkillData Skill(string id, string json) {
+            var data = new SkillData(Record(json));
+            data.id = id;
+            return data;
         }
 
         // A skill is refused without the mana it costs; in use it costs its mana, puts its effects on

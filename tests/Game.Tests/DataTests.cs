@@ -3,28 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.game.common.locale;
 using Assets.game.description;
-using Assets.game.description.character;
-using Assets.game.description.chest;
-using Assets.game.description.drop;
-using Assets.game.description.effect;
-using Assets.game.description.elixir;
-using Assets.game.description.gamble;
-using Assets.game.description.generation;
-using Assets.game.description.items;
-using Assets.game.description.map;
-using Assets.game.description.map.tileSet;
-using Assets.game.description.music;
-using Assets.game.description.pedestal;
-using Assets.game.description.perks;
-using Assets.game.description.progress;
-using Assets.game.description.shooting.ammo;
-using Assets.game.description.shooting.explosion;
-using Assets.game.description.shooting.weapon;
-using Assets.game.description.skills;
-using Assets.game.description.spawn;
-using Assets.game.description.speech;
-using Assets.game.description.surface;
-using Assets.game.description.wheel;
 using Assets.preloader.future;
 using TalteRel.common;
 using UnityEngine;
@@ -32,14 +10,6 @@ using Xunit;
 
 namespace Game.Tests {
     public class DataTests {
-        private static string RepoRoot() {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "_data"))) {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
-        }
-
         private static Dictionary<string, RawNode> Load(string root) {
             EngineHost.SetDataPath(Path.Combine(root, "Assets"));
             try {
@@ -52,39 +22,10 @@ namespace Game.Tests {
             }
         }
 
-        /// <summary>
-        /// The same collections, in the same order, as AppStart builds them.
-        /// </summary>
-        private static void BuildCollections(Dictionary<string, RawNode> data) {
-            DataRepo.spawnPointCollection = new SpawnPointDataCollection(data["spawnpoints"]);
-            DataRepo.characterCollection = new CharacterDataCollection(data["characters"]);
-            DataRepo.fullMapCollection = new RoomDataCollection(data["maps"]);
-            DataRepo.roomCollection = new RoomDataCollection(data["rooms"]);
-            DataRepo.tileSetCollection = new TileSetDataCollection(data["tile_sets"]);
-            DataRepo.weaponCollection = new WeaponDataCollection(data["weapons"]);
-            DataRepo.ammoCollection = new AmmoDataCollection(data["ammo"]);
-            DataRepo.explosionCollection = new ExplosionDataCollection(data["explosion"]);
-            DataRepo.generationCollection = new GenerationDataCollection(data["generation"]);
-            DataRepo.effectCollection = new EffectDataCollection(data["effects"]);
-            DataRepo.skillCollection = new SkillDataCollection(data["skills"]);
-            DataRepo.surfaceCollection = new SurfaceDataCollection(data["surfaces"]);
-            DataRepo.itemCollection = new ItemDataCollection(data["items"]);
-            DataRepo.dropCollection = new DropCategoryDataCollection(data["drop"]);
-            DataRepo.progress = new ProgressDataCollection(data["progress"]);
-            DataRepo.chestCollection = new ChestDataCollection(data["chest"]);
-            DataRepo.pedestalCollection = new PedestalDataCollection(data["pedestal"]);
-            DataRepo.perkDataCollection = new PerkDataCollection(data["perks"]);
-            DataRepo.musicLevelCollection = new MusicLevelDataCollection(data["music"]);
-            DataRepo.speechDataCollection = new SpeechDataCollection(data["speech"]);
-            DataRepo.elixirDataCollection = new ElixirDataCollection(data["elixir"]);
-            DataRepo.gambleDataCollection = new GambleDataCollection(data["gamble"]);
-            DataRepo.wheelDataCollection = new WheelDataCollection(data["wheel"]);
-        }
-
         [Fact]
         public void ShippedDataLoadsAndEveryReferenceResolves() {
-            var data = Load(RepoRoot());
-            BuildCollections(data);
+            var data = Load(TestGame.RepoRoot());
+            TestGame.Collections(data);
 
             foreach (var character in DataRepo.characterCollection) {
                 Assert.Equal(character.Key, character.Value.id);
@@ -198,7 +139,7 @@ namespace Game.Tests {
 
         [Fact]
         public void LocaleSwitchesLanguage() {
-            var data = Load(RepoRoot());
+            var data = Load(TestGame.RepoRoot());
             Locale.Init(data["languages"]);
             foreach (var child in data["languages_list"].GetUnsortedCollection()) {
                 Locale.AddLanguage(child.Key, child.Value.GetInt("idx", 0), child.Value.GetString("name", string.Empty), child.Value.GetString("icon", string.Empty));

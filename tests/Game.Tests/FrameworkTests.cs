@@ -12,11 +12,6 @@ using Xunit;
 
 namespace Game.Tests {
     public class FrameworkTests {
-        // Frames that make up the given seconds on the stand-in's clock.
-        private static int Frames(float seconds) {
-            return (int)Math.Ceiling(seconds / EngineHost.frameStep);
-        }
-
         [Fact]
         public void CoroutineWaitsForNestedFuturesAndGameTime() {
             EngineHost.Reset();
@@ -34,10 +29,10 @@ namespace Game.Tests {
 
             IFuture future = FutureUtils.Coroutine(Outer).Run();
             Time.timeScale = 0.5f;
-            EngineHost.RunFrames(Frames(1.5f));
+            EngineHost.RunFrames(TestGame.Frames(1.5f));
             Assert.Empty(log);
 
-            EngineHost.RunFrames(Frames(1f));
+            EngineHost.RunFrames(TestGame.Frames(1f));
             Assert.Equal(new[] { "inner", "outer" }, log);
             Assert.True(future.isDone);
             Time.timeScale = 1f;
@@ -54,10 +49,10 @@ namespace Game.Tests {
             owner.Drop();
 
             Time.timeScale = 0.5f;
-            EngineHost.RunFrames(Frames(1.2f));
+            EngineHost.RunFrames(TestGame.Frames(1.2f));
             Assert.Equal((0, 1), (game, real));
 
-            EngineHost.RunFrames(Frames(3f));
+            EngineHost.RunFrames(TestGame.Frames(3f));
             Assert.Equal((1, 1, 0), (game, real, owned));
             Time.timeScale = 1f;
         }
@@ -115,7 +110,7 @@ namespace Game.Tests {
             machine.SetState("level", 3);
             Assert.Equal(new[] { "leave menu" }, log);
 
-            EngineHost.RunFrames(Frames(0.6f));
+            EngineHost.RunFrames(TestGame.Frames(0.6f));
             Assert.Equal(new[] { "leave menu", "enter level 3" }, log);
             Assert.True(machine.Check("level"));
         }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.game;
 using Assets.game.character;
-using Assets.game.character.controller.ai;
 using Assets.game.character.controller.ai.ally.moveAndHit;
 using Assets.game.character.controller.ai.common;
 using Assets.game.character.controller.ai.enemy.moveAndHit;
@@ -10,11 +9,9 @@ using Assets.game.character.model;
 using Assets.game.character.controller.player;
 using Assets.game.common;
 using Assets.game.component;
-using Assets.game.component.camera;
 using Assets.game.component.pointer;
 using Assets.game.component.text;
 using Assets.game.description;
-using Assets.game.description.generation.map;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
 using Assets.game.audio;
@@ -23,11 +20,10 @@ using Assets.game.map.generator;
 using Assets.game.map.layer;
 using Assets.game.util;
 using Pathfinding;
-using TalteRel.common.future;
-using TalteRel.unityEngine.transit;
 using TalteRel.unityEngine.utils;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestGame;
 
 namespace Game.Tests {
     public class LevelTests {
@@ -36,56 +32,41 @@ namespace Game.Tests {
         /// difficulty 0, the input tables, and the parts of the level's prefabs the code looks for.
         /// </summary>
         private static void BootLevel() {
-            TestGame.BootWorld();
+            BootWorld();
             DroppableObjectManager.Clear();
             LockRoomManager.Detach();
             Player.CreateNewGame(0);
             InputManager.Init();
-            // Load fills the input tables once per process (a second call throws on the keys it
-            // already holds); another test's start-up may have run it.
-            try {
-                InputManager.Load();
-            } catch (System.ArgumentException) {
-            }
+            LoadInput();
             // A melee weapon strikes with its trigger collider.
-            TestGame.Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
-            // The level's camera keeps 32 px tiles of 0.16 units pixel-perfect.
-            EngineHost.RegisterPrefab(LevelData().camera, p => {
-                p.tag = "MainCamera";
-                p.AddComponent<Camera>();
-                p.AddComponent<PixelPerfectCamera>().pixelsPerUnit = 200;
-            });
+            Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
+            CameraPrefab();
             EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
             EngineHost.RegisterPrefab("prefab/service/PointLight", p => p.AddComponent<Light>());
             EngineHost.RegisterPrefab("prefab/service/SurfaceEffectTrigger", p => p.AddComponent<SurfaceEffect>());
             EngineHost.RegisterPrefab("prefab/map/Chest", p => {
                 p.AddComponent<SpriteRenderer>();
                 p.AddComponent<BoxCollider2D>();
-                TestGame.Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+                Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
             });
             EngineHost.RegisterPrefab("prefab/map/Pedestal", p => {
                 p.AddComponent<SpriteRenderer>();
-                TestGame.Child(p, "Mask").AddComponent<SpriteRenderer>();
-                TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
+                Child(p, "Mask").AddComponent<SpriteRenderer>();
+                Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
             });
             EngineHost.RegisterPrefab("prefab/map/Wheel", p => {
                 p.AddComponent<SpriteRenderer>();
                 p.AddComponent<BoxCollider2D>();
-                TestGame.Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
+                Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
             });
-            EngineHost.RegisterPrefab("prefab/map/Portal", p => TestGame.Child(p, "PortalParticles/PortalSpiral"));
+            EngineHost.RegisterPrefab("prefab/map/Portal", p => Child(p, "PortalParticles/PortalSpiral"));
             EngineHost.RegisterPrefab("prefab/map/Door", door => {
                 foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
-                    TestGame.Child(door, gate).AddComponent<Animator>();
-                    TestGame.Child(door, gate + "/OnClose").SetActive(false);
-                    TestGame.Child(door, gate + "/OnOpen");
+                    Child(door, gate).AddComponent<Animator>();
+                    Child(door, gate + "/OnClose").SetActive(false);
+                    Child(door, gate + "/OnOpen");
                 }
             });
-        }
-
-        private static GenerationMapData LevelData() {
-            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
-            return DataRepo.generationCollection[pData.generator].maps[pData.map];
         }
 
         /// <summary>
@@ -100,7 +81,7 @@ namespace Game.Tests {
             var camera = new CameraController(mapData.camera);
             var map = new Generator(mapData, pData.difficulty).Generate();
             var draw = FutureUtils.Coroutine(map.Draw).Run();
-            EngineHost.RunFrames(TestGame.Frames(0.1f * map.rooms.Count));
+            EngineHost.RunFrames(Frames(0.1f * map.rooms.Count));
             Assert.True(draw.isDone);
 
             player = CharacterManager.Add(Player.character);
@@ -162,7 +143,7 @@ namespace Game.Tests {
             player.SetPosition(Middle(room));
             EngineHost.RunFrames(1);
             Assert.True(Locked(room));
-            EngineHost.RunFrames(TestGame.Frames(3.1f));
+            EngineHost.RunFrames(Frames(3.1f));
             var zombies = CharacterManager.GetAllWithId("zombie").ToList();
             Assert.Equal(2, zombies.Count);
             zombies[0].character.subCharacter.health.Kill();
@@ -172,7 +153,7 @@ namespace Game.Tests {
             Assert.True(room.completed);
 
             // With every monster gone the exit and hub portals open.
-            EngineHost.RunFrames(TestGame.Frames(3.5f));
+            EngineHost.RunFrames(Frames(3.5f));
             Assert.NotNull(map.portalObj);
             Assert.NotNull(map.portalHubObj);
             Assert.Empty(EngineHost.exceptions);
@@ -194,7 +175,7 @@ namespace Game.Tests {
             // effect and is gone.
             Assert.Null(Player.character.effects.FindEffectsByType("perk_regeneration"));
             var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
-            dropCollider.GetComponent<CollisionTransit>().onTriggerEnter2D(dropCollider, trigger.GetComponent<Collider2D>());
+            Contact(dropCollider, trigger);
             EngineHost.SetKey(KeyCode.E, true);
             EngineHost.RunFrames(1);
             EngineHost.SetKey(KeyCode.E, false);
@@ -213,7 +194,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwn() {
+        public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwnAndHits() {
             BootLevel();
             StartLevel(out var player);
             var start = player.GetPosition();
@@ -226,7 +207,7 @@ namespace Game.Tests {
             enemyAI.data.walker.pathCalculate += p => path = p;
 
             float before = Vector2.Distance(zombie.GetPosition(), start);
-            EngineHost.RunFrames(TestGame.Frames(0.5f));
+            EngineHost.RunFrames(Frames(0.5f));
 
             Assert.Same(player, enemyAI.data.target);
             Assert.Same(zombie, allyAI.data.target);
@@ -234,6 +215,11 @@ namespace Game.Tests {
             Assert.True(path.vectorPath.Count > 1);
             Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
             Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
+
+            // There it hits the player.
+            int health = Player.character.subCharacter.health.healthAmount;
+            EngineHost.RunFrames(Frames(4f));
+            Assert.True(Player.character.subCharacter.health.healthAmount < health);
             Assert.Empty(EngineHost.exceptions);
         }
 

@@ -1,37 +1,19 @@
 using System;
-using System.IO;
-using System.Reflection;
 using System.Runtime.Loader;
 using Assets.game;
-using Assets.game.description;
-using Assets.game.description.elixir;
-using Assets.game.description.items;
 using Assets.game.hub.model;
 using Assets.game.manager.inputManager;
 using Assets.game.section;
-using fastJSON;
-using TalteRel.common;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
     public class ScreenTests {
-        private static string RepoRoot() {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "_data"))) dir = dir.Parent;
-            return dir.FullName;
-        }
-
-        private static string NewPrefsDir() {
-            return Path.Combine(Path.GetTempPath(), "screens-prefs-" + Guid.NewGuid().ToString("N"));
-        }
-
         [Fact]
         public void OptionsAreKeptAcrossRuns() {
-            EngineHost.Reset();
-            string prefs = NewPrefsDir();
-            EngineHost.SetPersistentDataPath(prefs);
+            string dir = TestGame.NewDir();
+            TestGame.Machine(dir);
 
             // First run: Init writes the defaults.
             GameSettings.Init();
@@ -43,7 +25,7 @@ namespace Game.Tests {
             GameSettings.shakeScreen = false;
 
             // Next run: the settings are read back from the stored file, and Init keeps them.
-            EngineHost.SetPersistentDataPath(prefs);
+            TestGame.Machine(dir);
             GameSettings.Init();
             Assert.Equal(0.3f, GameSettings.musicVolume);
             Assert.Equal(1.0f, GameSettings.sfxVolume);
@@ -69,10 +51,8 @@ namespace Game.Tests {
 
         [Fact]
         public void ReboundKeyIsKeptForTheNextRun() {
-            EngineHost.Reset();
-            EngineHost.SetDataPath(Path.Combine(RepoRoot(), "Assets"));
-            string prefs = NewPrefsDir();
-            EngineHost.SetPersistentDataPath(prefs);
+            string dir = TestGame.NewDir();
+            TestGame.Machine(dir);
 
             var first = StartInputManager();
             Assert.Equal(KeyCode.E, Binding(first, InputManager.USE));
@@ -81,21 +61,15 @@ namespace Game.Tests {
             first.GetMethod("SetKeySettings").Invoke(null, new[] { InputManager.USE, f });
             first.GetMethod("Save").Invoke(null, null);
 
-            EngineHost.SetPersistentDataPath(prefs);
+            TestGame.Machine(dir);
             var next = StartInputManager();
             Assert.Equal(KeyCode.F, Binding(next, InputManager.USE));
             Assert.Equal(KeyCode.W, Binding(next, InputManager.UP));
         }
 
-        private static RawNode DataFile(string file) {
-            return new RawNode(JSON.Instance.Parse(File.ReadAllText(Path.Combine(RepoRoot(), "_data", file))));
-        }
-
         [Fact]
         public void ConsoleCodeTypedInTheHudIsApplied() {
-            EngineHost.Reset();
-            DataRepo.itemCollection = new ItemDataCollection(DataFile("items.json"));
-            DataRepo.elixirDataCollection = new ElixirDataCollection(DataFile("elixir.json"));
+            TestGame.Boot();
             Player.hub = new Hub(null, true);
             int souls = Player.hub.soulStones;
             var hud = new GameObject("HUD2");
@@ -104,7 +78,7 @@ namespace Game.Tests {
 
             new Cheat(hud);
             // The console reads input only after 0.2 s.
-            EngineHost.RunFrames((int)Math.Ceiling(0.3f / EngineHost.frameStep));
+            EngineHost.RunFrames(TestGame.Frames(0.3f));
             field.text = "Greed100";
             EngineHost.SetKey(KeyCode.Return, true);
             EngineHost.RunFrames(1);

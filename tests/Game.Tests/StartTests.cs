@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -56,25 +55,9 @@ namespace Game.Tests {
             }
         }
 
-        private static string RepoRoot() {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "_data"))) dir = dir.Parent;
-            return dir.FullName;
-        }
-
-        private static string NewDir() {
-            return Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-        }
-
-        /// <summary>
-        /// A fresh engine with the local (PlayerPrefs) and cloud folders under dir; the copy is
-        /// marked owned.
-        /// </summary>
+        // The shared machine of dir, the copy marked owned.
         private static void Machine(string dir) {
-            EngineHost.Reset();
-            EngineHost.SetDataPath(Path.Combine(RepoRoot(), "Assets"));
-            EngineHost.SetPersistentDataPath(Path.Combine(dir, "local"));
-            SteamStandIn.RemoteStorageFolder = Path.Combine(dir, "cloud");
+            TestGame.Machine(dir);
             SteamStandIn.SetOwned(true);
         }
 
@@ -126,7 +109,7 @@ namespace Game.Tests {
 
         [Fact]
         public void BootBehindTheCheckInitialisesTheGame() {
-            string dir = NewDir();
+            string dir = TestGame.NewDir();
             Machine(dir);
             SteamUserStats.SetAchievement(AchievementID.KILL_BOSS2);
             PlayerPrefs.SetInt("MAX_DIFFICULTY", 1);
@@ -162,7 +145,7 @@ namespace Game.Tests {
 
         [Fact]
         public void SaveWritesTheLocalSaveAndTheCloudFiles() {
-            Machine(NewDir());
+            Machine(TestGame.NewDir());
             CurrentPlatform.Create("steam");
             CurrentPlatform.platform.Init();
 
@@ -187,7 +170,7 @@ namespace Game.Tests {
         [InlineData("_Yes")]
         [InlineData("_No")]
         public void SavesOfDifferentTimeAskWhichOneWins(string answer) {
-            string dir = NewDir();
+            string dir = TestGame.NewDir();
             Machine(dir);
             const string local = "{\"ts\":1,\"side\":\"local\"}";
             const string cloud = "{\"ts\":2,\"side\":\"cloud\"}";
@@ -198,7 +181,7 @@ namespace Game.Tests {
 
             Assert.Equal(1, (int) run.Get("Assets.game.manager.ModalWindowsManager", "winCount"));
             // The window shows after 0.2 s.
-            EngineHost.RunFrames((int) Math.Ceiling(0.3f / EngineHost.frameStep));
+            EngineHost.RunFrames(TestGame.Frames(0.3f));
             WindowButton(answer).onClick.Invoke();
 
             string winner = answer == "_Yes" ? cloud : local;
@@ -208,7 +191,7 @@ namespace Game.Tests {
 
         [Fact]
         public void OnlyACloudSaveIsCopiedToLocal() {
-            string dir = NewDir();
+            string dir = TestGame.NewDir();
             Machine(dir);
             const string cloud = "{\"ts\":7}";
             CloudSave(cloud);
@@ -221,7 +204,7 @@ namespace Game.Tests {
 
         [Fact]
         public void AMetAchievementCompletesOnceIsReportedAndKeptAcrossRuns() {
-            string dir = NewDir();
+            string dir = TestGame.NewDir();
             Run run = Launch(dir);
             int completions = 0;
             string complete = (string) run.Get("Assets.game.GEventCaterories", "COMPLETE_ACHIEVEMENT");
