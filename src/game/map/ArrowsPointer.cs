@@ -20,7 +20,7 @@ namespace Assets.game.map {
         private CharacterView mainCharacter;
 
         public ArrowsPointer(CharacterView mainCharacter) {
-            Timer.Create(1f, Check, this);
+            Timer.Create(1f, Check, this, false);
             LoopOn(Loops.UPDATE, OnUpdate);
 
             this.mainCharacter = mainCharacter;

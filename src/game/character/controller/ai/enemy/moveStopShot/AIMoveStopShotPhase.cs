@@ -27,7 +27,7 @@ namespace Assets.game.character.controller.ai.enemy.moveStopShot
             {
                 // Teleport is checked once per second, so teleportProbabilityInSec is a chance per
                 // second.
-                timer = Timer.Create(1, Teleport, this);
+                timer = Timer.Create(1, Teleport, this, false);
             }
         }
 
