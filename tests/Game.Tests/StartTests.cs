@@ -73,16 +73,24 @@ namespace Game.Tests {
         }
 
         /// <summary>
+        /// Loads "Start" holding the start component of a fresh copy of the game.
+        /// </summary>
+        private static Run LoadStart() {
+            var run = new Run(new AssemblyLoadContext(null, true).LoadFromAssemblyPath(typeof(SaveManager).Assembly.Location));
+            Type preloader = run.game.GetType("Assets.preloader.Preloader", true);
+            EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent(preloader));
+            SceneManager.LoadScene("Start");
+            return run;
+        }
+
+        /// <summary>
         /// Loads "Start" holding the start component of a fresh copy of the game and runs frames
         /// until the boot is done.
         /// </summary>
         private static Run Launch(string dir) {
             Machine(dir);
             ModalWindowArt();
-            var run = new Run(new AssemblyLoadContext(null, true).LoadFromAssemblyPath(typeof(SaveManager).Assembly.Location));
-            Type preloader = run.game.GetType("Assets.preloader.Preloader", true);
-            EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent(preloader));
-            SceneManager.LoadScene("Start");
+            var run = LoadStart();
             for (int i = 0; i < 100 && !run.isInit; i++) EngineHost.RunFrames(1);
             Assert.Empty(EngineHost.exceptions);
             Assert.True(run.isInit);
@@ -105,6 +113,17 @@ namespace Game.Tests {
 
         private static void LocalSave(string json) {
             PlayerPrefs.SetString("SAVE", json);
+        }
+
+        [Fact]
+        public void ACopyNotBoughtThroughSteamQuitsAtThePlatform() {
+            TestGame.Machine(TestGame.NewDir());
+            SteamStandIn.SetOwned(false);
+            var run = LoadStart();
+
+            Assert.True(EngineHost.RunUntilQuit(100));
+            Assert.Equal("steam error", Assert.Single(EngineHost.exceptions).Message);
+            Assert.False(run.isInit);
         }
 
         [Fact]
