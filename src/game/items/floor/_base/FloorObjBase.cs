@@ -1,9 +1,12 @@
 using Assets.game.audio;
 using Assets.game.character.model;
+using Assets.game.character.subCharacter;
 using Assets.game.common.audio;
 using Assets.game.common.sprite;
 using Assets.game.component.pointer;
+using Assets.game.description;
 using Assets.game.description.items;
+using Assets.game.effect;
 using Assets.game.future;
 using Assets.game.util;
 using TalteRel.common.future;
@@ -55,9 +58,13 @@ namespace Assets.game.items.floor._base {
         }
 
         /// <summary>
-        /// Gives the item to the character; false when the character cannot take it now.
+        /// Gives the item to the character; false when the character cannot take it now. By
+        /// default the character gets the item's effect.
         /// </summary>
-        public abstract bool Pickup(Character character);
+        public virtual bool Pickup(Character character) {
+            EffectUtil.Apply(character, new CommonCharacterData(character.subCharacter), DataRepo.effectCollection[itemData.effectId]);
+            return true;
+        }
 
         /// <summary>
         /// Shows the pick-up effect on the character's object; none by default.
