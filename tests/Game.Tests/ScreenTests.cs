@@ -2,6 +2,8 @@ using System;
 using System.Runtime.Loader;
 using Assets.game;
 using Assets.game.hub.model;
+using Assets.game.items.floor;
+using Assets.game.items.floor._base;
 using Assets.game.manager.inputManager;
 using Assets.game.section;
 using UnityEngine;
@@ -68,24 +70,40 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ConsoleCodeTypedInTheHudIsApplied() {
-            TestGame.Boot();
-            Player.hub = new Hub(null, true);
+        public void ConsoleCodesTypedInTheHudAreApplied() {
+            TestGame.BootArena();
+            Player.CreateNewGame(0);
+            TestGame.PlayerView();
             int souls = Player.hub.soulStones;
             var hud = new GameObject("HUD2");
             var field = new GameObject("Cheat").AddComponent<InputField>();
             field.transform.SetParent(hud.transform);
+            FloorObjBase dropped = null;
+            Action<object> onDrop = o => dropped = (FloorObjBase) o;
+            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
 
+            TypeInConsole(hud, field, "Greed100");
+            Assert.Equal(souls + 100, Player.hub.soulStones);
+            Assert.False(field.gameObject.activeSelf);
+
+            // An item id drops that item by the player.
+            TypeInConsole(hud, field, "pistol");
+            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+            Assert.Equal("pistol", Assert.IsType<WeaponFloorObj>(dropped).weapon.weaponData.id);
+            Assert.True(Vector2.Distance(dropped.destination, Vector2.zero) < 0.2f);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        // Opens the console, types the text and confirms it with Return, as the player does.
+        private static void TypeInConsole(GameObject hud, InputField field, string text) {
             new Cheat(hud);
             // The console reads input only after 0.2 s.
             EngineHost.RunFrames(TestGame.Frames(0.3f));
-            field.text = "Greed100";
+            field.text = text;
             EngineHost.SetKey(KeyCode.Return, true);
             EngineHost.RunFrames(1);
             EngineHost.SetKey(KeyCode.Return, false);
-
-            Assert.Equal(souls + 100, Player.hub.soulStones);
-            Assert.False(field.gameObject.activeSelf);
+            EngineHost.RunFrames(TestGame.Frames(0.2f));
         }
     }
 }
