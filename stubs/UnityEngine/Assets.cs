@@ -11,42 +11,22 @@ namespace UnityEngine {
 	}
 
 	public sealed class Texture2D : Texture {
-		private Color[] pixels;
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {
 		}
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) {
 			base.width = width;
 			base.height = height;
-			pixels = new Color[Math.Max(0, width * height)];
 		}
 
-		internal override Object CopyAsset() {
-			Texture2D copy = (Texture2D)ShallowCopy();
-			copy.pixels = (Color[])pixels.Clone();
-			return copy;
-		}
-
-		public Color GetPixel(int x, int y) {
-			if (width == 0 || height == 0) return Color.clear;
-			return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-		}
-
+		// Nothing reads pixels back (nothing is drawn), so they are not kept.
 		public void SetPixel(int x, int y, Color color) {
-			if (x < 0 || y < 0 || x >= width || y >= height) return;
-			pixels[y * width + x] = color;
 		}
 
-		public void SetPixels32(Color32[] colors) => SetPixels32(0, 0, width, height, colors);
+		public void SetPixels32(Color32[] colors) {
+		}
 
 		public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors) {
-			for (int j = 0; j < blockHeight; j++) {
-				for (int i = 0; i < blockWidth; i++) {
-					int k = j * blockWidth + i;
-					if (k < colors.Length) SetPixel(x + i, y + j, colors[k]);
-				}
-			}
 		}
 
 		public void Apply(bool updateMipmaps) {

@@ -27,8 +27,6 @@ namespace UnityEngine {
 			set { owner.name = value; }
 		}
 
-		public bool CompareTag(string tag) => owner.CompareTag(tag);
-
 		public T GetComponent<T>() => owner.GetComponent<T>();
 
 		public Component GetComponent(Type type) => owner.GetComponent(type);
@@ -42,8 +40,6 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
 	}
 
 	public class Behaviour : Component {

@@ -363,21 +363,11 @@ namespace UnityEngine {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			running.Add(co);
 			Step(co);
 			return co;
-		}
-
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine) {
-			foreach (Coroutine co in running.ToArray()) {
-				if (co.owner == owner && co.routine == routine) Finish(co);
-			}
-		}
-
-		internal static void Stop(MonoBehaviour owner, Coroutine routine) {
-			if (routine != null && routine.owner == owner) Finish(routine);
 		}
 
 		internal static void StopAll(MonoBehaviour owner) {
@@ -474,10 +464,6 @@ namespace UnityEngine {
 
 		internal static void Cancel(MonoBehaviour target, string method) {
 			entries.RemoveAll(e => (object)e.target == target && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method) {
-			return entries.Exists(e => (object)e.target == target && (method == null || e.method == method));
 		}
 
 		internal static void Clear() => entries.Clear();

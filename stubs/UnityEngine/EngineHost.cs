@@ -42,8 +42,6 @@ namespace UnityEngine {
 
 		public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
 
-		public static void SetButton(string name, bool down) => Input.SetButton(name, down);
-
 		public static void SetAxis(string name, float value) => Input.axes[name] = value;
 
 		public static void SetMouseButton(int button, bool down) => Input.SetKey(KeyCode.Mouse0 + button, down);

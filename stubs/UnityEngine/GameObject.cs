@@ -63,8 +63,6 @@ namespace UnityEngine {
 			set { tagName = value ?? "Untagged"; }
 		}
 
-		public bool CompareTag(string tag) => tagName == tag;
-
 		public bool activeSelf => active;
 
 		// An object is in the scene when its root is: objects put under a loaded prefab are part of the asset.
@@ -156,15 +154,6 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public T GetComponentInParent<T>() {
-			for (Transform t = transformComponent; t != null; t = t.parentTransform) {
-				if (!t.owner.activeInHierarchy && InScene) continue;
-				T found = t.owner.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
 		// This object and its descendants, depth first; inactive ones only when asked (or outside a scene).
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
 			if (!includeInactive && InScene && !activeInHierarchy) yield break;
@@ -185,12 +174,5 @@ namespace UnityEngine {
 		}
 
 		public static GameObject Find(string name) => Engine.FindByPath(name);
-
-		public static GameObject FindWithTag(string tag) {
-			foreach (GameObject go in Engine.AllActive()) {
-				if (go.tagName == tag) return go;
-			}
-			return null;
-		}
 	}
 }

@@ -8,9 +8,6 @@ namespace UnityEngine {
 		private static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
-		private static readonly HashSet<string> pendingButtons = new HashSet<string>();
-		private static HashSet<string> buttons = new HashSet<string>();
-		private static HashSet<string> previousButtons = new HashSet<string>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		private static string pendingInputString = "";
 		private static string currentInputString = "";
@@ -19,15 +16,12 @@ namespace UnityEngine {
 
 		public static string inputString => currentInputString;
 
-		public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
+		public static bool anyKey => keys.Count > 0;
 
 		public static bool anyKeyDown {
 			get {
 				foreach (KeyCode k in keys) {
 					if (!previousKeys.Contains(k)) return true;
-				}
-				foreach (string b in buttons) {
-					if (!previousButtons.Contains(b)) return true;
 				}
 				return false;
 			}
@@ -49,15 +43,7 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
-		public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
-
-		public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !previousButtons.Contains(buttonName);
-
-		public static bool GetButtonUp(string buttonName) => !buttons.Contains(buttonName) && previousButtons.Contains(buttonName);
-
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-
-		public static string[] GetJoystickNames() => new string[0];
 
 		// Unity's names of keys as used by GetKey(string): "a", "1", "space", "left ctrl", "mouse 0", "joystick button 3", ...
 		private static KeyCode KeyFromName(string name) {
@@ -115,18 +101,11 @@ namespace UnityEngine {
 			else pendingKeys.Remove(key);
 		}
 
-		internal static void SetButton(string name, bool down) {
-			if (down) pendingButtons.Add(name);
-			else pendingButtons.Remove(name);
-		}
-
 		internal static void SetInputString(string s) => pendingInputString = s ?? "";
 
 		internal static void BeginFrame() {
 			previousKeys = keys;
 			keys = new HashSet<KeyCode>(pendingKeys);
-			previousButtons = buttons;
-			buttons = new HashSet<string>(pendingButtons);
 			currentInputString = pendingInputString;
 			pendingInputString = "";
 		}
@@ -135,9 +114,6 @@ namespace UnityEngine {
 			pendingKeys.Clear();
 			keys.Clear();
 			previousKeys.Clear();
-			pendingButtons.Clear();
-			buttons.Clear();
-			previousButtons.Clear();
 			axes.Clear();
 			pendingInputString = "";
 			currentInputString = "";

@@ -27,25 +27,11 @@ namespace UnityEngine {
 			return mask;
 		}
 
-		public static string LayerToName(int layer) {
-			if (layer < 0 || layer > 31) return "";
-			return names[layer] ?? "";
-		}
-
 		public static int NameToLayer(string layerName) {
 			for (int i = 0; i < 32; i++) {
 				if (names[i] == layerName) return i;
 			}
 			return -1;
-		}
-
-		public static int GetMask(params string[] layerNames) {
-			int mask = 0;
-			foreach (string n in layerNames) {
-				int layer = NameToLayer(n);
-				if (layer != -1) mask |= 1 << layer;
-			}
-			return mask;
 		}
 
 		internal static void Register(string name, int index) => names[index] = name;

@@ -23,22 +23,8 @@ namespace UnityEngine {
 			return Coroutines.Start(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
-
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-
-		public void StopAllCoroutines() => Coroutines.StopAll(this);
-
 		public void Invoke(string methodName, float time) => Invoker.Add(this, methodName, time, -1f);
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
-
-		public void CancelInvoke() => Invoker.Cancel(this, null);
-
-		public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
-
-		public bool IsInvoking() => Invoker.IsInvoking(this, null);
-
-		public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine {
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() => instanceId;
-
 		internal Object ShallowCopy() {
 			Object copy = (Object)MemberwiseClone();
 			copy.instanceId = nextInstanceId++;
@@ -97,11 +95,6 @@ namespace UnityEngine {
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
 			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object {
-			foreach (Object o in Engine.FindObjects(typeof(T))) return (T)o;
-			return null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object {

@@ -1,23 +1,17 @@
 // Stand-in for the Unity engine (UnityEngine): 2D physics. The layer collision matrix is kept for real; queries
-// (Raycast, Linecast, Overlap*) test the bounds of active, enabled colliders on the masked layers; a step (Simulate,
-// or each fixed update when autoSimulation is on) moves simulated bodies by their velocity. No contacts are made:
+// (Raycast, OverlapCircle*) test the bounds of active, enabled colliders on the masked layers; a step (each fixed
+// update when autoSimulation is on) moves simulated bodies by their velocity. No contacts are made:
 // collision and trigger messages come only from callers.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Physics2D {
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
-
 		private static readonly int[] collisionMasks = NewMatrix();
 		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
 		internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 
 		public static bool autoSimulation { get; set; } = true;
-
-		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
 		private static int[] NewMatrix() {
 			int[] m = new int[32];
@@ -58,11 +52,6 @@ namespace UnityEngine {
 
 		// ---- simulation ----
 
-		public static bool Simulate(float step) {
-			Step(step);
-			return true;
-		}
-
 		internal static void Step(float dt) {
 			foreach (Rigidbody2D body in bodies.ToArray()) {
 				if (body.destroyed) {
@@ -93,21 +82,10 @@ namespace UnityEngine {
 			return dx * dx + dy * dy <= radius * radius;
 		}
 
-		private static bool OverlapsRect(Bounds b, Vector2 min, Vector2 max) {
-			Vector3 bmin = b.min, bmax = b.max;
-			return bmin.x <= max.x && bmax.x >= min.x && bmin.y <= max.y && bmax.y >= min.y;
-		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
-
 		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) {
-			foreach (Collider2D c in Candidates(layerMask)) {
-				if (OverlapsCircle(c.bounds, point, radius)) return c;
-			}
-			return null;
+			Collider2D[] all = OverlapCircleAll(point, radius, layerMask);
+			return all.Length > 0 ? all[0] : null;
 		}
-
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, DefaultRaycastLayers);
 
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) {
 			List<Collider2D> result = new List<Collider2D>();
@@ -117,82 +95,13 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		private static void BoxExtent(Vector2 size, float angle, out Vector2 half) {
-			float rad = angle * Mathf.Deg2Rad;
-			float cos = Math.Abs((float)Math.Cos(rad)), sin = Math.Abs((float)Math.Sin(rad));
-			half = new Vector2((size.x * cos + size.y * sin) * 0.5f, (size.x * sin + size.y * cos) * 0.5f);
-		}
-
-		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) => OverlapBox(point, size, angle, DefaultRaycastLayers);
-
-		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask) {
-			BoxExtent(size, angle, out Vector2 half);
-			return OverlapArea(point - half, point + half, layerMask);
-		}
-
-		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle) => OverlapBoxAll(point, size, angle, DefaultRaycastLayers);
-
-		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask) {
-			BoxExtent(size, angle, out Vector2 half);
-			return OverlapAreaAll(point - half, point + half, layerMask);
-		}
-
-		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB) => OverlapArea(pointA, pointB, DefaultRaycastLayers);
-
-		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask) {
-			Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
-			foreach (Collider2D c in Candidates(layerMask)) {
-				if (OverlapsRect(c.bounds, min, max)) return c;
-			}
-			return null;
-		}
-
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB) => OverlapAreaAll(pointA, pointB, DefaultRaycastLayers);
-
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask) {
-			Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
-			List<Collider2D> result = new List<Collider2D>();
-			foreach (Collider2D c in Candidates(layerMask)) {
-				if (OverlapsRect(c.bounds, min, max)) result.Add(c);
-			}
-			return result.ToArray();
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask) => OverlapArea(point, point, layerMask);
-
-		public static Collider2D[] OverlapPointAll(Vector2 point) => OverlapPointAll(point, DefaultRaycastLayers);
-
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) => OverlapAreaAll(point, point, layerMask);
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) {
-			RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
-			return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
-		}
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) {
 			Vector2 dir = direction.normalized;
-			List<RaycastHit2D> hits = new List<RaycastHit2D>();
+			RaycastHit2D nearest = default(RaycastHit2D);
 			foreach (Collider2D c in Candidates(layerMask)) {
-				if (Cast(c, origin, dir, distance, out RaycastHit2D hit)) hits.Add(hit);
+				if (Cast(c, origin, dir, distance, out RaycastHit2D hit) && (!nearest || hit.distance < nearest.distance)) nearest = hit;
 			}
-			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return hits.ToArray();
-		}
-
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
-
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
-			return Raycast(start, end - start, Vector2.Distance(start, end), layerMask);
+			return nearest;
 		}
 
 		// Ray against the collider's bounds (slab test).

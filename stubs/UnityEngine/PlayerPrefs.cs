@@ -69,11 +69,6 @@ namespace UnityEngine {
 			Save();
 		}
 
-		public static void DeleteAll() {
-			store = new Store();
-			Save();
-		}
-
 		public static void Save() {
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, options));
 		}

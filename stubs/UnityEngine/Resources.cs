@@ -28,8 +28,6 @@ namespace UnityEngine {
 			return asset;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
 
 		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest(Load(path, type));

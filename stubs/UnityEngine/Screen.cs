@@ -61,16 +61,11 @@ namespace UnityEngine {
 	}
 
 	public sealed class QualitySettings {
-		private static int level = 3;
-
 		public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
 
 		public static int vSyncCount { get; set; } = 1;
 
-		public static int GetQualityLevel() => level;
-
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) {
-			level = Mathf.Clamp(index, 0, names.Length - 1);
 		}
 	}
 

@@ -14,8 +14,6 @@ namespace UnityEngine {
 
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : lastDelta;
 
-		public static float unscaledTime => unscaledClock;
-
 		public static float unscaledDeltaTime => frames > 0 ? step : 0f;
 
 		public static float realtimeSinceStartup => unscaledClock;

@@ -41,11 +41,6 @@ namespace UnityEngine {
 			set { m_LocalScale = value; }
 		}
 
-		public Vector3 localEulerAngles {
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 position {
 			get { return parentTransform == null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
 			set { m_LocalPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
@@ -142,12 +137,6 @@ namespace UnityEngine {
 			List<Transform> list = parentTransform.children;
 			list.Remove(this);
 			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
-		public void DetachChildren() {
-			foreach (Transform c in children.ToArray()) c.SetParent(null, true);
 		}
 
 		public Vector3 TransformPoint(Vector3 position) {

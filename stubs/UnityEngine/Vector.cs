@@ -95,15 +95,6 @@ namespace UnityEngine {
 			return (float)Math.Sqrt(dx * dx + dy * dy);
 		}
 
-		public static Vector2 ClampMagnitude(Vector2 vector, float maxLength) {
-			float sq = vector.sqrMagnitude;
-			if (sq > maxLength * maxLength) {
-				float m = (float)Math.Sqrt(sq);
-				return new Vector2(vector.x / m * maxLength, vector.y / m * maxLength);
-			}
-			return vector;
-		}
-
 		public static Vector2 Min(Vector2 lhs, Vector2 rhs) => new Vector2(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y));
 
 		public static Vector2 Max(Vector2 lhs, Vector2 rhs) => new Vector2(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y));
@@ -253,12 +244,6 @@ namespace UnityEngine {
 		}
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) {
-			float sq = vector.sqrMagnitude;
-			if (sq > maxLength * maxLength) return vector / (float)Math.Sqrt(sq) * maxLength;
-			return vector;
-		}
 
 		public static Vector3 Min(Vector3 lhs, Vector3 rhs) => new Vector3(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y), Math.Min(lhs.z, rhs.z));
 

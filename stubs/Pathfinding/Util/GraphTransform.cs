@@ -7,8 +7,6 @@ namespace Pathfinding.Util {
 	/// identity is provided.
 	/// </summary>
 	public class GraphTransform : ITransform {
-		public static readonly GraphTransform identityTransform = new GraphTransform();
-
 		public Vector3 Transform (Vector3 position) {
 			return position;
 		}

@@ -31,8 +31,6 @@ namespace UnityEngine.EventSystems {
 		// The last enabled event system.
 		public static EventSystem current => systems.Count > 0 ? systems[systems.Count - 1] : null;
 
-		public GameObject currentSelectedGameObject => selected;
-
 		protected override void OnEnable() {
 			base.OnEnable();
 			systems.Remove(this);
