@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace Steamworks {
-	public sealed class Callback<T> : IDisposable {
+	public sealed class Callback<T> {
 		public delegate void DispatchDelegate(T param);
 
 		private static readonly List<Callback<T>> registered = new List<Callback<T>>();
@@ -15,17 +15,13 @@ namespace Steamworks {
 			registered.Add(this);
 		}
 
-		/// The handler stays registered until Unregister or Dispose.
+		/// The handler stays registered until Unregister.
 		public static Callback<T> Create(DispatchDelegate func) {
 			return new Callback<T>(func);
 		}
 
 		public void Unregister() {
 			registered.Remove(this);
-		}
-
-		public void Dispose() {
-			Unregister();
 		}
 
 		internal static void Dispatch(T param) {

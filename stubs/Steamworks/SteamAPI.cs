@@ -36,11 +36,8 @@ namespace Steamworks {
 	}
 
 	public static class SteamClient {
-		private static SteamAPIWarningMessageHook_t warningMessageHook;
-
-		/// No warnings are raised by the stand-in; the hook is only kept.
+		/// No warnings are raised by the stand-in, so the hook is never called.
 		public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) {
-			warningMessageHook = pFunction;
 		}
 	}
 

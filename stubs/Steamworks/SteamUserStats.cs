@@ -24,9 +24,7 @@ namespace Steamworks {
 			bool achieved;
 			if (!achievements.TryGetValue(pchName, out achieved) || !achieved) {
 				achievements[pchName] = true;
-				if (!changed.Contains(pchName)) {
-					changed.Add(pchName);
-				}
+				changed.Add(pchName);
 			}
 			return true;
 		}

@@ -179,13 +179,18 @@ namespace UnityEngine {
 
 		// ---- scenes ----
 
+		// Destroys every scene root; those marked DontDestroyOnLoad only when asked.
+		private static void DestroyRoots(bool evenDontDestroyOnLoad) {
+			foreach (GameObject go in objects.ToArray()) {
+				if (!go.destroyed && go.transform.parentTransform == null && (evenDontDestroyOnLoad || !go.dontDestroyOnLoad)) DestroyNow(go);
+			}
+		}
+
 		internal static void LoadPendingScene() {
 			while (pendingScene != null) {
 				string sceneName = pendingScene;
 				pendingScene = null;
-				foreach (GameObject go in objects.ToArray()) {
-					if (!go.destroyed && go.transform.parentTransform == null && !go.dontDestroyOnLoad) DestroyNow(go);
-				}
+				DestroyRoots(false);
 				if (scenes.TryGetValue(sceneName, out Action build)) {
 					try {
 						build();
@@ -273,9 +278,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Reset() {
-			foreach (GameObject go in objects.ToArray()) {
-				if (!go.destroyed && go.transform.parentTransform == null) DestroyNow(go);
-			}
+			DestroyRoots(true);
 			objects.Clear();
 			startQueue.Clear();
 			destroyQueue.Clear();
@@ -389,7 +392,6 @@ namespace UnityEngine {
 			object w = co.waitingOn;
 			if (w is WaitForSeconds) return Time.time >= co.waitUntil;
 			if (w is Coroutine other) return other.finished;
-			if (w is AsyncOperation op) return op.isDone;
 			return true;
 		}
 

@@ -100,9 +100,7 @@ namespace UnityEngine {
 			float dot = Mathf.Clamp(Vector3.Dot(a, b), -1f, 1f);
 			if (dot > 1f - 1E-6f) return identity;
 			Vector3 axis = Vector3.Cross(a, b);
-			if (axis.sqrMagnitude < 1E-12f) {
-				axis = Vector3.Cross(a, Math.Abs(a.x) < 0.9f ? Vector3.right : Vector3.up);
-			}
+			if (axis.sqrMagnitude < 1E-12f) axis = Vector3.AnyPerpendicular(a);
 			return AngleAxis((float)Math.Acos(dot) * Mathf.Rad2Deg, axis);
 		}
 
@@ -125,14 +123,10 @@ namespace UnityEngine {
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t) {
 			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t) {
 			float dot = Dot(a, b);

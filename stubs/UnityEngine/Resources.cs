@@ -66,8 +66,6 @@ namespace UnityEngine {
 	}
 
 	public class AsyncOperation : YieldInstruction {
-		private Action<AsyncOperation> completedHandlers;
-
 		public bool isDone => true;
 
 		public float progress => 1f;
@@ -75,10 +73,10 @@ namespace UnityEngine {
 		// The operation is done at once, so a handler added runs at once (as Unity does for a finished operation).
 		public event Action<AsyncOperation> completed {
 			add {
-				completedHandlers += value;
 				if (value != null) value(this);
 			}
-			remove { completedHandlers -= value; }
+			remove {
+			}
 		}
 	}
 

@@ -51,15 +51,6 @@ namespace UnityEngine {
 			else this = zero;
 		}
 
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) {
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) {
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
 		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) {
 			float dx = target.x - current.x, dy = target.y - current.y;
 			float sq = dx * dx + dy * dy;
@@ -67,8 +58,6 @@ namespace UnityEngine {
 			float d = (float)Math.Sqrt(sq);
 			return new Vector2(current.x + dx / d * maxDistanceDelta, current.y + dy / d * maxDistanceDelta);
 		}
-
-		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 
 		public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal) {
 			float f = -2f * Dot(inNormal, inDirection);
@@ -90,10 +79,7 @@ namespace UnityEngine {
 			return unsigned * sign;
 		}
 
-		public static float Distance(Vector2 a, Vector2 b) {
-			float dx = a.x - b.x, dy = a.y - b.y;
-			return (float)Math.Sqrt(dx * dx + dy * dy);
-		}
+		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
 		public static Vector2 Min(Vector2 lhs, Vector2 rhs) => new Vector2(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y));
 
@@ -128,7 +114,6 @@ namespace UnityEngine {
 
 	public struct Vector3 : IEquatable<Vector3> {
 		public const float kEpsilon = 1E-05f;
-		public const float kEpsilonNormalSqrt = 1E-15f;
 		public float x;
 		public float y;
 		public float z;
@@ -174,19 +159,13 @@ namespace UnityEngine {
 
 		public void Normalize() { this = Normalize(this); }
 
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
-			t = Mathf.Clamp01(t);
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
 		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) {
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t) {
-			t = Mathf.Clamp01(t);
-			return SlerpUnclamped(a, b, t);
-		}
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
 		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t) {
 			float ma = a.magnitude, mb = b.magnitude;
@@ -199,8 +178,7 @@ namespace UnityEngine {
 			Vector3 dir;
 			if (Math.PI - theta < 1E-5f) {
 				// Opposite vectors: turn around any axis perpendicular to a.
-				Vector3 axis = Cross(na, Math.Abs(na.x) < 0.9f ? right : up).normalized;
-				dir = Quaternion.AngleAxis(theta * t * Mathf.Rad2Deg, axis) * na;
+				dir = Quaternion.AngleAxis(theta * t * Mathf.Rad2Deg, AnyPerpendicular(na)) * na;
 			} else {
 				float s = (float)Math.Sin(theta);
 				dir = na * ((float)Math.Sin((1f - t) * theta) / s) + nb * ((float)Math.Sin(t * theta) / s);
@@ -208,13 +186,8 @@ namespace UnityEngine {
 			return dir.normalized * m;
 		}
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
-			Vector3 d = target - current;
-			float sq = d.sqrMagnitude;
-			if (sq == 0f || (maxDistanceDelta >= 0f && sq <= maxDistanceDelta * maxDistanceDelta)) return target;
-			float dist = (float)Math.Sqrt(sq);
-			return current + d / dist * maxDistanceDelta;
-		}
+		// An axis perpendicular to the unit vector n (not normalized).
+		internal static Vector3 AnyPerpendicular(Vector3 n) => Cross(n, Math.Abs(n.x) < 0.9f ? right : up);
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
@@ -228,20 +201,6 @@ namespace UnityEngine {
 		}
 
 		public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
-
-		public static float Angle(Vector3 from, Vector3 to) {
-			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < kEpsilonNormalSqrt) return 0f;
-			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-		}
-
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) {
-			float unsigned = Angle(from, to);
-			Vector3 c = Cross(from, to);
-			float sign = Math.Sign(axis.x * c.x + axis.y * c.y + axis.z * c.z);
-			return unsigned * sign;
-		}
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
