@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component and Behaviour, the parts attached to a GameObject.
-using System;
-
 namespace UnityEngine {
 	public class Component : Object {
 		internal GameObject owner;
@@ -29,17 +27,11 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
 
-		public Component GetComponent(Type type) => owner.GetComponent(type);
-
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 
-		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
-
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Behaviour : Component {

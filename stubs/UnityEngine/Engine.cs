@@ -17,7 +17,6 @@ namespace UnityEngine {
 		private static bool objectsDirty;
 		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		private static readonly List<Object> destroyQueue = new List<Object>();
-		private static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static string pendingScene;
 		internal static readonly List<Exception> exceptions = new List<Exception>();
@@ -112,10 +111,7 @@ namespace UnityEngine {
 
 		// ---- destroying ----
 
-		internal static void ScheduleDestroy(Object obj, float t) {
-			if (t > 0f) delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
-			else destroyQueue.Add(obj);
-		}
+		internal static void ScheduleDestroy(Object obj) => destroyQueue.Add(obj);
 
 		internal static void DestroyNow(Object obj) {
 			if (obj.destroyed) return;
@@ -160,12 +156,6 @@ namespace UnityEngine {
 		}
 
 		private static void ProcessDestroys() {
-			for (int i = delayedDestroys.Count - 1; i >= 0; i--) {
-				if (delayedDestroys[i].Key <= Time.time) {
-					destroyQueue.Add(delayedDestroys[i].Value);
-					delayedDestroys.RemoveAt(i);
-				}
-			}
 			while (destroyQueue.Count > 0) {
 				Object[] batch = destroyQueue.ToArray();
 				destroyQueue.Clear();
@@ -282,7 +272,6 @@ namespace UnityEngine {
 			objects.Clear();
 			startQueue.Clear();
 			destroyQueue.Clear();
-			delayedDestroys.Clear();
 			Coroutines.Clear();
 			Invoker.Clear();
 			pendingScene = null;

@@ -132,25 +132,17 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-		public T GetComponentInChildren<T>(bool includeInactive) {
-			foreach (GameObject go in Walk(includeInactive)) {
+		public T GetComponentInChildren<T>() {
+			foreach (GameObject go in Walk(false)) {
 				T t = go.GetComponent<T>();
 				if (t != null) return t;
 			}
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) {
+		public T[] GetComponentsInChildren<T>() {
 			List<T> result = new List<T>();
-			foreach (GameObject go in Walk(includeInactive)) {
-				foreach (Component c in go.components) {
-					if (c is T t && !c.destroyed) result.Add(t);
-				}
-			}
+			foreach (GameObject go in Walk(false)) result.AddRange(go.GetComponents<T>());
 			return result.ToArray();
 		}
 

@@ -47,11 +47,9 @@ namespace UnityEngine {
 
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-		public static void Destroy(Object obj, float t) {
+		public static void Destroy(Object obj) {
 			if (!IsAlive(obj)) return;
-			Engine.ScheduleDestroy(obj, t);
+			Engine.ScheduleDestroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj) {
@@ -65,36 +63,18 @@ namespace UnityEngine {
 			if (IsAlive(go)) go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-
-		public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-			return Cloner.Clone(original, parent, instantiateInWorldSpace, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			return Cloner.Clone(original, null, true, new ClonePose(position, rotation));
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-			return Cloner.Clone(original, parent, true, new ClonePose(position, rotation));
-		}
-
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
 
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object {
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
+			return (T)Cloner.Clone(original, parent, worldPositionStays, null);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			return (T)Instantiate((Object)original, position, rotation);
+			return (T)Cloner.Clone(original, null, true, new ClonePose(position, rotation));
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
-			return (T)Instantiate((Object)original, position, rotation, parent);
+			return (T)Cloner.Clone(original, parent, true, new ClonePose(position, rotation));
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object {

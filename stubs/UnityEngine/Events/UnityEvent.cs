@@ -21,8 +21,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent : UnityEventBase {
 		public void AddListener(UnityAction call) => listeners.Add(call);
 
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
 		public void Invoke() {
 			foreach (Delegate d in Snapshot()) ((UnityAction)d)();
 		}
@@ -31,8 +29,6 @@ namespace UnityEngine.Events {
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase {
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
 		public void Invoke(T0 arg0) {
 			foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0);
