@@ -7,17 +7,11 @@ namespace Pathfinding {
 	/// (2D physics: the grid lies in the XY plane).
 	/// </summary>
 	public class GraphCollision {
-		/// <summary>Shape of the check: Sphere and Capsule test a circle, Ray tests the point</summary>
-		public ColliderType type = ColliderType.Capsule;
-
 		/// <summary>Diameter of the check circle, in cells (1 = one node wide)</summary>
 		public float diameter = 1F;
 
 		/// <summary>Layers that hold obstacles</summary>
 		public LayerMask mask;
-
-		/// <summary>When false every cell is walkable</summary>
-		public bool collisionCheck = true;
 
 		float finalRadius;
 
@@ -28,9 +22,7 @@ namespace Pathfinding {
 
 		/// <summary>True if no collider on mask is found at position (the cell is walkable)</summary>
 		public bool Check (Vector3 position) {
-			if (!collisionCheck) return true;
-			float radius = type == ColliderType.Ray ? 0F : finalRadius;
-			return Physics2D.OverlapCircle(position, radius, mask) == null;
+			return Physics2D.OverlapCircle(position, finalRadius, mask) == null;
 		}
 	}
 }

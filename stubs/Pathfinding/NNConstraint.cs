@@ -3,8 +3,6 @@ namespace Pathfinding {
 	/// <summary>Which nodes a nearest node query may return.</summary>
 	public class NNConstraint {
 		/// <summary>Only nodes whose Walkable equals walkable are suitable</summary>
-		public bool constrainWalkability = true;
-
 		public bool walkable = true;
 
 		/// <summary>Only nodes in the given area are suitable (when area is 0 or more)</summary>
@@ -15,11 +13,8 @@ namespace Pathfinding {
 		/// <summary>Walkable nodes only</summary>
 		public static NNConstraint Default => new NNConstraint();
 
-		/// <summary>Any node</summary>
-		public static NNConstraint None => new NNConstraint { constrainWalkability = false };
-
 		public virtual bool Suitable (GraphNode node) {
-			if (constrainWalkability && node.Walkable != walkable) return false;
+			if (node.Walkable != walkable) return false;
 			if (constrainArea && area >= 0 && node.Area != area) return false;
 			return true;
 		}

@@ -25,11 +25,6 @@ namespace Pathfinding {
 		/// <summary>Why the path failed</summary>
 		public string errorLog { get; private set; } = "";
 
-		/// <summary>True once the path has been calculated or has failed</summary>
-		public bool IsDone () {
-			return CompleteState != PathCompleteState.NotCalculated;
-		}
-
 		/// <summary>Marks the path as failed</summary>
 		public void FailWithError (string msg) {
 			errorLog += msg;
