@@ -7,20 +7,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Physics2D {
-		private static readonly int[] collisionMasks = NewMatrix();
+		private static readonly int[] collisionMasks = new int[32];
 		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
 		internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 
 		public static bool autoSimulation { get; set; } = true;
 
-		private static int[] NewMatrix() {
-			int[] m = new int[32];
-			for (int i = 0; i < 32; i++) m[i] = -1;
-			return m;
-		}
+		static Physics2D() => Reset();
 
 		internal static void Reset() {
-			for (int i = 0; i < 32; i++) collisionMasks[i] = -1;
+			Array.Fill(collisionMasks, -1);
 			colliders.Clear();
 			bodies.Clear();
 			autoSimulation = true;
@@ -58,7 +54,7 @@ namespace UnityEngine {
 					bodies.Remove(body);
 					continue;
 				}
-				if (body.owner == null || !body.gameObject.activeInHierarchy) continue;
+				if (!body.gameObject.activeInHierarchy) continue;
 				Vector2 v = body.velocity;
 				if (v.x != 0f || v.y != 0f) body.transform.position += (Vector3)(v * dt);
 			}
@@ -70,7 +66,7 @@ namespace UnityEngine {
 			colliders.RemoveAll(dead => dead.destroyed);
 			for (int i = 0; i < colliders.Count; i++) {
 				Collider2D c = colliders[i];
-				if (c.destroyed || c.owner == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
+				if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				yield return c;
 			}
