@@ -3,7 +3,7 @@ namespace Assets.game.data {
     /// Character layers (factions).
     /// </summary>
     public enum LayerEnum {
-        Player = 20,
-        Enemy = 21
+        Player = Layers.ALLY_COLLIDER,
+        Enemy = Layers.ENEMY_COLLIDER
     }
 }

@@ -1,6 +1,4 @@
-using System;
-using TalteRel.unityEngine._base;
-using TalteRel.unityEngine.transit;
+using TalteRel.unityEngine.loop;
 
 namespace TalteRel.unityEngine.behaviour {
 	/// <summary>
@@ -8,9 +6,7 @@ namespace TalteRel.unityEngine.behaviour {
 	/// Uninitialize call OnInitialize and OnUninitialize once each; Drop uninitializes and stops
 	/// the loops.
 	/// </summary>
-	public abstract class ControlLoopBehaviour : DroppableItemBase, IControllable, ILoopable {
-		private readonly LoopTransit loopTransit = new LoopTransit();
-
+	public abstract class ControlLoopBehaviour : LoopBehaviour, IControllable {
 		protected ControlLoopBehaviour() {
 			loopTransit.Pause();
 		}
@@ -41,14 +37,6 @@ namespace TalteRel.unityEngine.behaviour {
 		protected virtual void OnUninitialize() {
 		}
 
-		public void LoopOn(int loopType, Action action) {
-			loopTransit.LoopOn(loopType, action);
-		}
-
-		public void LoopOff(int loopType) {
-			loopTransit.LoopOff(loopType);
-		}
-
 		public void Play() {
 			loopTransit.Play();
 		}
@@ -63,7 +51,6 @@ namespace TalteRel.unityEngine.behaviour {
 			}
 
 			Uninitialize();
-			loopTransit.Drop();
 			base.Drop();
 		}
 	}

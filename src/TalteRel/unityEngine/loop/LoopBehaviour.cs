@@ -8,7 +8,7 @@ namespace TalteRel.unityEngine.loop {
 	/// Base for objects whose loops run from LoopOn until they are dropped.
 	/// </summary>
 	public abstract class LoopBehaviour : DroppableItemBase, ILoopable {
-		private readonly LoopTransit loopTransit = new LoopTransit();
+		protected readonly LoopTransit loopTransit = new LoopTransit();
 
 		public void LoopOn(int loopType, Action action) {
 			loopTransit.LoopOn(loopType, action);

@@ -6,17 +6,13 @@ namespace Assets.game.common.locale {
     /// One selectable language from the "languages_list" section.
     /// </summary>
     public class Language {
-        public Language(string code, int idx, string name, string icon) {
+        public Language(string code, string name) {
             this.code = code;
-            this.idx = idx;
             this.name = name;
-            this.icon = icon;
         }
 
         public string code { get; private set; }
-        public int idx { get; private set; }
         public string name { get; private set; }
-        public string icon { get; private set; }
     }
 
     /// <summary>
@@ -52,7 +48,7 @@ namespace Assets.game.common.locale {
         }
 
         public static void AddLanguage(string code, int idx, string name, string icon) {
-            languages[code] = new Language(code, idx, name, icon);
+            languages[code] = new Language(code, name);
         }
 
         /// <summary>

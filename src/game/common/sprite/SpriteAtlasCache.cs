@@ -9,19 +9,14 @@ namespace Assets.game.common.sprite {
     public static class SpriteAtlasCache {
         public class Atlas {
             private readonly string path;
-            private readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+            private readonly ResCache.Cache<Sprite> sprites = new ResCache.Cache<Sprite>();
 
             public Atlas(string path) {
                 this.path = path;
             }
 
             public Sprite GetSprite(string name) {
-                Sprite sprite;
-                if (!sprites.TryGetValue(name, out sprite)) {
-                    sprite = Resources.Load<Sprite>(path + "/" + name);
-                    sprites[name] = sprite;
-                }
-                return sprite;
+                return sprites.Load(path + "/" + name);
             }
         }
 

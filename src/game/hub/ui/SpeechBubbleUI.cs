@@ -39,13 +39,5 @@ namespace Assets.game.hub.ui {
         private void OnUpdate() {
             rectTransform.position = RectTransformUtility.WorldToScreenPoint(Camera.main, point);
         }
-
-        /// <summary>
-        /// The timer and the shop may both drop the bubble.
-        /// </summary>
-        public override void Drop() {
-            if (dropped) return;
-            base.Drop();
-        }
     }
 }

@@ -17,15 +17,8 @@ namespace Assets.game.items.floor {
         }
 
         public MaskFloorObj(SubCharacter subCharacter, Vector2 source, Vector2 destination)
-            : base(FindItem(subCharacter), source, destination) {
+            : base(FindItem(item => item.characterId == subCharacter.characterData.id), source, destination) {
             this.subCharacter = subCharacter;
-        }
-
-        private static ItemData FindItem(SubCharacter subCharacter) {
-            foreach (var kv in DataRepo.itemCollection) {
-                if (kv.Value.characterId == subCharacter.characterData.id) return kv.Value;
-            }
-            return null;
         }
 
         /// <summary>

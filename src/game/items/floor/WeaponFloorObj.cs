@@ -18,15 +18,8 @@ namespace Assets.game.items.floor {
         }
 
         public WeaponFloorObj(Weapon weapon, Vector2 source, Vector2 destination)
-            : base(FindItem(weapon), source, destination) {
+            : base(FindItem(item => item.weaponId == weapon.weaponData.id), source, destination) {
             this.weapon = weapon;
-        }
-
-        private static ItemData FindItem(Weapon weapon) {
-            foreach (var kv in DataRepo.itemCollection) {
-                if (kv.Value.weaponId == weapon.weaponData.id) return kv.Value;
-            }
-            return null;
         }
 
         /// <summary>

@@ -1,12 +1,14 @@
+using Assets.game;
+
 namespace Assets.scripts.reactive.core {
     /// <summary>
-    /// Layers of characters (20 player's side, 21 enemies) and of their ammo (29 player's, 30
-    /// enemies', which can be reflected).
+    /// Physics layers of characters (player's side, enemies) and of their ammo (player's, enemies',
+    /// which can be reflected).
     /// </summary>
     public enum Layer {
-        Character = 20,
-        EnemyCharacterEnemy = 21,
-        Ammo = 29,
-        GlowAmmo = 30
+        Character = Layers.ALLY_COLLIDER,
+        EnemyCharacterEnemy = Layers.ENEMY_COLLIDER,
+        Ammo = Layers.ALLY_BULLET,
+        GlowAmmo = Layers.ENEMY_BULLET
     }
 }

@@ -31,6 +31,16 @@ namespace Assets.game.items.floor._base {
             this.destination = destination;
         }
 
+        /// <summary>
+        /// The item description that matches, or null.
+        /// </summary>
+        protected static ItemData FindItem(System.Func<ItemData, bool> match) {
+            foreach (var kv in DataRepo.itemCollection) {
+                if (match(kv.Value)) return kv.Value;
+            }
+            return null;
+        }
+
         public ItemData itemData { get; private set; }
         private readonly Vector2 source;
         public Vector2 destination { get; private set; }
