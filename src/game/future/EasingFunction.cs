@@ -32,19 +32,19 @@ namespace Assets.game.future
             }
         }
 
-        public static float Linear(float start, float end, float value)
+        private static float Linear(float start, float end, float value)
         {
             return Mathf.Lerp(start, end, value);
         }
 
-        public static float EaseOutBack(float start, float end, float value)
+        private static float EaseOutBack(float start, float end, float value)
         {
             end -= start;
             value -= 1;
             return end * (value * value * ((BACK + 1) * value + BACK) + 1) + start;
         }
 
-        public static float EaseInOutBack(float start, float end, float value)
+        private static float EaseInOutBack(float start, float end, float value)
         {
             float s = BACK * 1.525f;
             end -= start;

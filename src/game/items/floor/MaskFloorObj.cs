@@ -9,7 +9,7 @@ namespace Assets.game.items.floor {
     /// A mask on the floor, new from its item or one a character dropped (with its health).
     /// </summary>
     public class MaskFloorObj : FloorObjBase {
-        public SubCharacter subCharacter { get; private set; }
+        private readonly SubCharacter subCharacter;
 
         public MaskFloorObj(ItemData itemData, Vector2 source, Vector2 destination)
             : base(itemData, source, destination) {
