@@ -29,7 +29,7 @@ namespace UnityEngine {
 
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
 
-		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
 	}

@@ -139,7 +139,7 @@ namespace UnityEngine {
 				c.destroyed = true;
 			}
 			obj.destroyed = true;
-			if (go != null) {
+			if ((object)go != null) {
 				foreach (GameObject g in all) g.destroyed = true;
 				objectsDirty = true;
 				Transform t = go.transform;
@@ -286,9 +286,10 @@ namespace UnityEngine {
 		}
 	}
 
-	// Finds and calls message methods (private or public, no arguments) by reflection.
+	// Finds and calls message methods (private or public; no argument, or the one a message carries) by reflection.
 	internal static class Messages {
 		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+		private static readonly Dictionary<KeyValuePair<Type, string>, List<MethodInfo>> named = new Dictionary<KeyValuePair<Type, string>, List<MethodInfo>>();
 
 		internal static MethodInfo Find(Type type, string name) {
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
@@ -304,23 +305,34 @@ namespace UnityEngine {
 		}
 
 		// The script's methods of that name, the most derived class first.
-		private static IEnumerable<MethodInfo> Named(Type type, string name) {
+		private static List<MethodInfo> Named(Type type, string name) {
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+			if (named.TryGetValue(key, out List<MethodInfo> found)) return found;
+			found = new List<MethodInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name == name && !m.IsGenericMethodDefinition) yield return m;
+					if (m.Name == name && !m.IsGenericMethodDefinition) found.Add(m);
 				}
+			}
+			named[key] = found;
+			return found;
+		}
+
+		// Calls the method of that name taking the value (or nothing) on every script of the active object.
+		internal static void SendToObject(GameObject go, string name, object value) {
+			if (!go.activeInHierarchy) return;
+			foreach (Component c in go.components.ToArray()) {
+				if (c is MonoBehaviour mb && !mb.destroyed) Send(mb, name, value);
 			}
 		}
 
-		// A method taking the value (or nothing), as SendMessage finds it; false when the script has none.
-		internal static bool Send(MonoBehaviour mb, string name, object value) {
+		private static void Send(MonoBehaviour mb, string name, object value) {
 			foreach (MethodInfo m in Named(mb.GetType(), name)) {
 				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length > 1 || (ps.Length == 1 && value != null && !ps[0].ParameterType.IsInstanceOfType(value))) continue;
+				if (ps.Length > 1 || (ps.Length == 1 && !ps[0].ParameterType.IsInstanceOfType(value))) continue;
 				Invoke(mb, m, ps.Length == 0 ? null : new[] { value });
-				return true;
+				return;
 			}
-			return false;
 		}
 
 		internal static void Call(MonoBehaviour mb, string name) {

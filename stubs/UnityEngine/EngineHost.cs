@@ -19,8 +19,6 @@ namespace UnityEngine {
 		// Gives the prefab at a Resources path what the project's asset holds (components, children).
 		public static void RegisterPrefab(string path, Action<GameObject> build) => Resources.prefabs[path] = build;
 
-		public static void RegisterLayer(string name, int index) => LayerMask.Register(name, index);
-
 		// Runs count frames (fewer when Application.Quit is called).
 		public static void RunFrames(int count) => RunUntilQuit(count);
 

@@ -132,8 +132,8 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() {
-			foreach (GameObject go in Walk(false)) {
+		public T GetComponentInChildren<T>(bool includeInactive = false) {
+			foreach (GameObject go in Walk(includeInactive)) {
 				T t = go.GetComponent<T>();
 				if (t != null) return t;
 			}
@@ -153,16 +153,6 @@ namespace UnityEngine {
 			for (int i = 0; i < transformComponent.children.Count; i++) {
 				foreach (GameObject go in transformComponent.children[i].owner.Walk(includeInactive)) yield return go;
 			}
-		}
-
-		// Calls the method of that name on every script of this active object, with the value when it takes one.
-		public void SendMessage(string methodName, object value) {
-			if (!activeInHierarchy) return;
-			bool received = false;
-			foreach (Component c in components.ToArray()) {
-				if (c is MonoBehaviour mb && !mb.destroyed) received |= Messages.Send(mb, methodName, value);
-			}
-			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name) => Engine.FindByPath(name);

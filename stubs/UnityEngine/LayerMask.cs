@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine (UnityEngine): LayerMask and the layer names (Unity's built-in ones plus those the
-// host registers through EngineHost.RegisterLayer).
+// Stand-in for the Unity engine (UnityEngine): LayerMask and the layer names, read from the project's settings
+// (ProjectSettings/TagManager.asset beside the Assets folder: its "layers" list, one entry a layer).
+using System.IO;
+
 namespace UnityEngine {
 	public struct LayerMask {
-		private static readonly string[] names = new string[32];
-
-		static LayerMask() {
-			names[0] = "Default";
-			names[1] = "TransparentFX";
-			names[2] = "Ignore Raycast";
-			names[4] = "Water";
-			names[5] = "UI";
-		}
+		private static string loadedFrom;
+		private static string[] names = new string[32];
 
 		private int m_Mask;
 
@@ -28,12 +23,26 @@ namespace UnityEngine {
 		}
 
 		public static int NameToLayer(string layerName) {
+			string[] layers = Names();
 			for (int i = 0; i < 32; i++) {
-				if (names[i] == layerName) return i;
+				if (layers[i] == layerName) return i;
 			}
 			return -1;
 		}
 
-		internal static void Register(string name, int index) => names[index] = name;
+		private static string[] Names() {
+			string file = Path.Combine(Application.dataPath, "..", "ProjectSettings", "TagManager.asset");
+			if (file == loadedFrom) return names;
+			string[] read = new string[32];
+			int index = -1;
+			foreach (string line in File.ReadAllLines(file)) {
+				string entry = line.Trim();
+				if (entry == "layers:") index = 0;
+				else if (index >= 0 && index < 32 && entry.StartsWith("-")) read[index++] = entry.Substring(1).Trim();
+			}
+			names = read;
+			loadedFrom = file;
+			return names;
+		}
 	}
 }

@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): 2D physics. The layer collision matrix is kept for real; queries
-// (Raycast, OverlapCircle*) test the bounds of active, enabled colliders on the masked layers; a step (each fixed
-// update when autoSimulation is on) moves simulated bodies by their velocity. No contacts are made:
-// collision and trigger messages come only from callers.
+// (Raycast, OverlapCircle*) test the bounds of active, enabled colliders on the masked layers. A step (each fixed
+// update when autoSimulation is on, else Simulate) moves bodies by their velocity and makes plain contacts between
+// colliders whose bounds overlap, where one of them is on a body, the two are on different bodies, their layers
+// collide and the pair is not ignored: OnTriggerEnter2D/Stay2D/Exit2D when one is a trigger, else
+// OnCollisionEnter2D/Exit2D (no exit for a destroyed collider). A body's move that would take one of its solid colliders into another solid collider
+// is not made; the two touch. No solver beyond that.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +13,8 @@ namespace UnityEngine {
 		private static readonly int[] collisionMasks = new int[32];
 		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
 		internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+		private static readonly HashSet<long> ignoredPairs = new HashSet<long>();
+		private static Dictionary<long, Contact> touching = new Dictionary<long, Contact>();
 
 		public static bool autoSimulation { get; set; } = true;
 
@@ -19,6 +24,8 @@ namespace UnityEngine {
 			Array.Fill(collisionMasks, -1);
 			colliders.Clear();
 			bodies.Clear();
+			ignoredPairs.Clear();
+			touching.Clear();
 			autoSimulation = true;
 		}
 
@@ -39,38 +46,126 @@ namespace UnityEngine {
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (collisionMasks[layer1] & (1 << layer2)) == 0;
 
-		// No contacts are made, so there is no pair of colliders to keep apart.
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) {
-		}
+		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) => IgnoreCollision(collider1, collider2, true);
 
 		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) {
+			if (ignore) ignoredPairs.Add(Key(collider1, collider2));
+			else ignoredPairs.Remove(Key(collider1, collider2));
 		}
 
 		// ---- simulation ----
 
-		internal static void Step(float dt) {
-			foreach (Rigidbody2D body in bodies.ToArray()) {
-				if (body.destroyed) {
-					bodies.Remove(body);
-					continue;
-				}
-				if (!body.gameObject.activeInHierarchy) continue;
-				Vector2 v = body.velocity;
-				if (v.x != 0f || v.y != 0f) body.transform.position += (Vector3)(v * dt);
+		// Steps the world when the game steps it itself (autoSimulation off); false otherwise.
+		public static bool Simulate(float step) {
+			if (autoSimulation) return false;
+			Step(step);
+			return true;
+		}
+
+		private sealed class Contact {
+			public Collider2D a, b;
+			public Vector2 point, normal; // normal points from b towards a
+
+			public bool trigger => a.isTrigger || b.isTrigger;
+		}
+
+		private static long Key(Collider2D x, Collider2D y) {
+			long i = x.GetHashCode(), j = y.GetHashCode();
+			return i < j ? (i << 32) | j : (j << 32) | i;
+		}
+
+		private static Rigidbody2D BodyOf(Collider2D c) {
+			for (Transform t = c.transform; t != null; t = t.parentTransform) {
+				Rigidbody2D body = t.owner.GetComponent<Rigidbody2D>();
+				if (body != null) return body;
 			}
+			return null;
+		}
+
+		private static List<Collider2D> Live() {
+			colliders.RemoveAll(dead => dead.destroyed);
+			return colliders.FindAll(c => c.enabled && c.gameObject.activeInHierarchy);
+		}
+
+		// The contact of two colliders whose bounds overlap and whose layers and pair collide; null otherwise.
+		private static Contact Touch(Collider2D a, Collider2D b) {
+			if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || ignoredPairs.Contains(Key(a, b))) return null;
+			Bounds p = a.bounds, q = b.bounds;
+			float left = Math.Max(p.min.x, q.min.x), right = Math.Min(p.max.x, q.max.x);
+			float bottom = Math.Max(p.min.y, q.min.y), top = Math.Min(p.max.y, q.max.y);
+			if (left >= right || bottom >= top) return null;
+			Vector2 normal = right - left < top - bottom ? new Vector2(Math.Sign(p.center.x - q.center.x), 0f) : new Vector2(0f, Math.Sign(p.center.y - q.center.y));
+			return new Contact { a = a, b = b, point = new Vector2((left + right) / 2f, (bottom + top) / 2f), normal = normal };
+		}
+
+		// The contacts of the body's solid colliders with solid colliders of other bodies or of none.
+		private static List<Contact> SolidContacts(Rigidbody2D body, List<Collider2D> live, Rigidbody2D[] owners) {
+			List<Contact> result = new List<Contact>();
+			for (int i = 0; i < live.Count; i++) {
+				if (live[i].isTrigger || !ReferenceEquals(owners[i], body)) continue;
+				for (int j = 0; j < live.Count; j++) {
+					if (live[j].isTrigger || ReferenceEquals(owners[j], body)) continue;
+					Contact c = Touch(live[i], live[j]);
+					if (c != null) result.Add(c);
+				}
+			}
+			return result;
+		}
+
+		internal static void Step(float dt) {
+			bodies.RemoveAll(dead => dead.destroyed);
+			List<Collider2D> live = Live();
+			Rigidbody2D[] owners = live.ConvertAll(BodyOf).ToArray();
+			Dictionary<long, Contact> now = new Dictionary<long, Contact>();
+			foreach (Rigidbody2D body in bodies.ToArray()) {
+				Vector2 v = body.velocity;
+				if (!body.gameObject.activeInHierarchy || (v.x == 0f && v.y == 0f)) continue;
+				List<Contact> before = SolidContacts(body, live, owners);
+				Vector3 from = body.transform.position;
+				body.transform.position = from + (Vector3)(v * dt);
+				bool blocked = false;
+				foreach (Contact c in SolidContacts(body, live, owners)) {
+					if (before.Exists(o => o.a == c.a && o.b == c.b)) continue;
+					blocked = true;
+					now[Key(c.a, c.b)] = c;
+				}
+				if (blocked) body.transform.position = from;
+			}
+			for (int i = 0; i < live.Count; i++) {
+				for (int j = i + 1; j < live.Count; j++) {
+					if (ReferenceEquals(owners[i], owners[j])) continue;
+					Contact c = Touch(live[i], live[j]);
+					if (c != null) now[Key(c.a, c.b)] = c;
+				}
+			}
+			Dictionary<long, Contact> previous = touching;
+			touching = now;
+			foreach (KeyValuePair<long, Contact> pair in previous) {
+				Contact c = pair.Value;
+				if (!now.ContainsKey(pair.Key) && !c.a.destroyed && !c.b.destroyed) Send(c, c.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D");
+			}
+			foreach (KeyValuePair<long, Contact> pair in now) {
+				bool stays = previous.ContainsKey(pair.Key);
+				if (pair.Value.trigger) Send(pair.Value, stays ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+				else if (!stays) Send(pair.Value, "OnCollisionEnter2D");
+			}
+		}
+
+		// Each side's scripts get the message: a trigger message with the other collider, a collision one with the
+		// other collider and the contact as seen from that side.
+		private static void Send(Contact c, string message) {
+			if (c.trigger) {
+				Messages.SendToObject(c.a.gameObject, message, c.b);
+				Messages.SendToObject(c.b.gameObject, message, c.a);
+				return;
+			}
+			Messages.SendToObject(c.a.gameObject, message, new Collision2D { collider = c.b, contacts = new[] { new ContactPoint2D { point = c.point, normal = c.normal } } });
+			Messages.SendToObject(c.b.gameObject, message, new Collision2D { collider = c.a, contacts = new[] { new ContactPoint2D { point = c.point, normal = -c.normal } } });
 		}
 
 		// ---- queries ----
 
-		private static IEnumerable<Collider2D> Candidates(int layerMask) {
-			colliders.RemoveAll(dead => dead.destroyed);
-			for (int i = 0; i < colliders.Count; i++) {
-				Collider2D c = colliders[i];
-				if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
-				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				yield return c;
-			}
-		}
+		private static IEnumerable<Collider2D> Candidates(int layerMask) => Live().FindAll(c => (layerMask & (1 << c.gameObject.layer)) != 0);
 
 		private static bool OverlapsCircle(Bounds b, Vector2 point, float radius) {
 			Vector3 closest = b.ClosestPoint(new Vector3(point.x, point.y, b.center.z));
@@ -154,7 +249,6 @@ namespace UnityEngine {
 		public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
 	}
 
-	// The stand-in makes no contacts; a caller that raises a collision fills these in.
 	public struct ContactPoint2D {
 		public Vector2 point { get; set; }
 		public Vector2 normal { get; set; }

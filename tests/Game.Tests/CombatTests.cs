@@ -27,6 +27,7 @@ namespace Game.Tests {
     public class CombatTests {
         [Fact]
         public void PlayersCriticalShotHurtsAndKnocksBackOnlyTheOtherSide() {
+            if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
             var player = PlayerView();
@@ -43,29 +44,27 @@ namespace Game.Tests {
 
             player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
             player.subCharacterView.WeaponUpdate();
+            player.subCharacterView.WeaponKeyUp();
             var shot = Assert.Single(AmmoManager.collection, ammo => ammo.commonCharacterData.weaponData == sharp);
             Assert.Equal(119, Player.character.weapons.current.ammoAmount);
-            EngineHost.RunFrames(Frames(0.05f));
-
+            // The shot flies through the friend on its side and hits the zombie.
             var friendHealth = friend.character.subCharacter.health;
-            Contact(friend.subCharacterView.mainObj, shot.main);
-            Assert.Equal(friendHealth.GetMaxHealth(), friendHealth.healthAmount);
-
             var health = zombie.character.subCharacter.health;
-            Contact(zombie.subCharacterView.mainObj, shot.main);
+            for (int i = 0; i < 100 && !shot.dropped; i++) EngineHost.RunFrames(1);
+            Assert.Equal(friendHealth.GetMaxHealth(), friendHealth.healthAmount);
             Assert.Equal(health.GetMaxHealth() - 3 * Player.character.GetBaseDamage(), health.healthAmount);
             Assert.True(critical);
-            Assert.True(shot.dropped);
-            // Knock-back: the impulse pushes the zombie away from the shooter and takes its control for a moment.
+            // Knock-back: the impulse pushes the zombie away from the shooter and takes its control for 0.3 s.
             Assert.True(zombie.subCharacterView.rigidbody.velocity.x > 0);
             Assert.True(zombie.controller.CheckLooseControlCause("impulse"));
-            EngineHost.RunFrames(Frames(0.5f));
+            EngineHost.RunFrames(Frames(0.32f));
             Assert.False(zombie.controller.CheckLooseControlCause("impulse"));
             Assert.Empty(EngineHost.exceptions);
         }
 
         [Fact]
         public void EnemyDiesAtZeroHealthAndDropsSoulsOrWithLuckAChestThatOpensOnceForThePlayer() {
+            if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
             var player = PlayerView();
@@ -101,12 +100,11 @@ namespace Game.Tests {
             Player.character.subCharacter.health.Injure(1, "physical");
             Player.character.weapons.current.SetAmmo(1);
             int playerHealth = Player.character.subCharacter.health.healthAmount;
-            var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
-            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
+            StepOn(player, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
             item = null;
             ((PlayableSubCharacterView) player.subCharacterView).PickUp();
             Assert.NotNull(item);
-            Contact(dropCollider, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
+            StepOn(player, Array.Find(Object.FindObjectsOfType<FloorObjectPointer>(), p => p.pointer == item).gameObject);
             Assert.True(item.dropped);
             Assert.True(Player.character.subCharacter.health.healthAmount > playerHealth || Player.character.weapons.current.ammoAmount > 1);
             // An opened chest drops nothing more.
@@ -121,6 +119,7 @@ namespace Game.Tests {
 
         [Fact]
         public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
+            if (Launch.Fresh(this)) return;
             Boot();
             Player.CreateNewGame(0);
             var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
@@ -149,6 +148,7 @@ namespace Game.Tests {
 
         [Fact]
         public void StunTakesControlUntilItRunsOut() {
+            if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
             var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
@@ -167,6 +167,7 @@ namespace Game.Tests {
 
         [Fact]
         public void ShieldTakesAllDamageForItsTicks() {
+            if (Launch.Fresh(this)) return;
             Boot();
             Player.CreateNewGame(0);
             var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
@@ -187,6 +188,7 @@ namespace Game.Tests {
 
         [Fact]
         public void HitDiceEffectRaisesMaxHealthAndHealsUntilItRunsOut() {
+            if (Launch.Fresh(this)) return;
             Boot();
             Player.CreateNewGame(0);
             var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
@@ -204,6 +206,7 @@ namespace Game.Tests {
 
         [Fact]
         public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
+            if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
             PlayerView();
@@ -235,6 +238,7 @@ namespace Game.Tests {
         // The shipped skill data holds none of these two kinds: a weapon skill and the shield skill.
         [Fact]
         public void WeaponSkillFiresItsOwnWeaponAndShieldSkillPutsAShieldForItsDuration() {
+            if (Launch.Fresh(this)) return;
             BootArena();
             for (int i = 0; i < 8; i++) {
                 EngineHost.RegisterPrefab("prefab/characterSkill/Shield" + i, p => Child(p, "S").AddComponent<SpriteRenderer>());

@@ -24,8 +24,9 @@ namespace Game.Tests {
 
         [Fact]
         public void ShippedDataLoadsAndEveryReferenceResolves() {
-            var data = Load(TestGame.RepoRoot());
-            TestGame.Collections(data);
+            if (Launch.Fresh(this)) return;
+            TestGame.Boot();
+            var data = Assets.game.GameGlobal.data;
 
             foreach (var character in DataRepo.characterCollection) {
                 Assert.Equal(character.Key, character.Value.id);

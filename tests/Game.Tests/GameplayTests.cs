@@ -14,6 +14,7 @@ namespace Game.Tests {
     public class GameplayTests {
         [Fact]
         public void NewGameGivesTheDifficultysGirlManaEffectHubAndSaves() {
+            if (Launch.Fresh(this)) return;
             TestGame.Boot();
             Player.CreateNewGame(2);
 
@@ -28,6 +29,7 @@ namespace Game.Tests {
 
         [Fact]
         public void SaveThenLoadRestoresTheRunAndAFreeSaveUsesNoSave() {
+            if (Launch.Fresh(this)) return;
             TestGame.Boot();
             Player.CreateNewGame(1);
             Player.progress = 2;
@@ -62,6 +64,7 @@ namespace Game.Tests {
 
         [Fact]
         public void FloorItemsArePickedUpOnlyWhenUseful() {
+            if (Launch.Fresh(this)) return;
             TestGame.Boot();
             Player.CreateNewGame(0);
             var character = Player.character;
@@ -98,6 +101,7 @@ namespace Game.Tests {
 
         [Fact]
         public void HubBuysForSoulStonesGamblesAndTakesBackTheWeapon() {
+            if (Launch.Fresh(this)) return;
             TestGame.Boot();
             Player.CreateNewGame(0);
             var hub = Player.hub;

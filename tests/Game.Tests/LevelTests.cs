@@ -28,16 +28,12 @@ using static Game.Tests.TestGame;
 namespace Game.Tests {
     public class LevelTests {
         /// <summary>
-        /// The world (with the managers emptied of an earlier test's level), a new game at
-        /// difficulty 0, the input tables, and the parts of the level's prefabs the code looks for.
+        /// The world, a new game at difficulty 0, and the parts of the level's prefabs the code
+        /// looks for.
         /// </summary>
         private static void BootLevel() {
             BootWorld();
-            DroppableObjectManager.Clear();
-            LockRoomManager.Detach();
             Player.CreateNewGame(0);
-            InputManager.Init();
-            LoadInput();
             // A melee weapon strikes with its trigger collider.
             Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
             CameraPrefab();
@@ -109,6 +105,7 @@ namespace Game.Tests {
 
         [Fact]
         public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDieThenThePortalsOpen() {
+            if (Launch.Fresh(this)) return;
             BootLevel();
             var map = StartLevel(out var player);
 
@@ -161,6 +158,7 @@ namespace Game.Tests {
 
         [Fact]
         public void TheGeneratedWheelIsDrawnAndThePlayersUseKeyAppliesItsEffectAndRemovesIt() {
+            if (Launch.Fresh(this)) return;
             BootLevel();
             var map = StartLevel(out var player);
 
@@ -174,8 +172,7 @@ namespace Game.Tests {
             // The player steps on its trigger and presses the use key: the wheel applies its one
             // effect and is gone.
             Assert.Null(Player.character.effects.FindEffectsByType("perk_regeneration"));
-            var dropCollider = player.subCharacterView.mainObj.transform.Find("DropCollider").gameObject;
-            Contact(dropCollider, trigger);
+            StepOn(player, trigger);
             EngineHost.SetKey(KeyCode.E, true);
             EngineHost.RunFrames(1);
             EngineHost.SetKey(KeyCode.E, false);
@@ -195,6 +192,7 @@ namespace Game.Tests {
 
         [Fact]
         public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwnAndHits() {
+            if (Launch.Fresh(this)) return;
             BootLevel();
             StartLevel(out var player);
             var start = player.GetPosition();
@@ -239,6 +237,7 @@ namespace Game.Tests {
 
         [Fact]
         public void GeneratedRoomsMeetDoorToDoorWithoutOverlappingAndEveryDoorOfARoomIsCapped() {
+            if (Launch.Fresh(this)) return;
             BootLevel();
             var map = Generate();
 
@@ -264,6 +263,7 @@ namespace Game.Tests {
 
         [Fact]
         public void MonstersOfTheLevelsDifficultyGoToTheRoomNotTheCentreAndNoPedestalGivesTheMaskWorn() {
+            if (Launch.Fresh(this)) return;
             for (int difficulty = 0; difficulty < 3; difficulty++) {
                 BootLevel();
                 Player.CreateNewGame(difficulty);

@@ -71,6 +71,7 @@ namespace Game.Tests {
 
         [Fact]
         public void ConsoleCodesTypedInTheHudAreApplied() {
+            if (Launch.Fresh(this)) return;
             TestGame.BootArena();
             Player.CreateNewGame(0);
             TestGame.PlayerView();

@@ -31,7 +31,9 @@ using Assets.game.description.surface;
 using Assets.game.description.wheel;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
-using Assets.preloader.future;
+using Assets.preloader;
+using UnityEngine.SceneManagement;
+using Xunit;
 using Pathfinding;
 using Path = System.IO.Path;
 using Steamworks;
@@ -59,56 +61,32 @@ namespace Game.Tests {
 
         /// <summary>
         /// A fresh engine on the game's assets, its local (PlayerPrefs) and Steam cloud folders
-        /// under dir, so no test sees another's saves, and a fixed random seed, so runs repeat.
+        /// under dir, so no test sees another's saves, a copy not marked owned, and a fixed random
+        /// seed, so runs repeat.
         /// </summary>
         internal static void Machine(string dir) {
             EngineHost.Reset();
             EngineHost.SetDataPath(Path.Combine(RepoRoot(), "Assets"));
             EngineHost.SetPersistentDataPath(Path.Combine(dir, "local"));
             SteamStandIn.RemoteStorageFolder = Path.Combine(dir, "cloud");
+            SteamStandIn.SetOwned(false);
             UnityEngine.Random.InitState(1);
         }
 
         /// <summary>
-        /// Fresh engine and folders, and the game's data loaded as the start-up does.
+        /// In a launch of its own (Launch.Fresh): a fresh machine, the copy marked owned by the
+        /// test's own call, and the boot run from the Start scene's Preloader until AppStart is done.
         /// </summary>
         internal static void Boot() {
-            // What leaving the gameplay section clears.
-            CharacterManager.Clear();
+            Assert.True(Launch.inLaunch);
             Machine(NewDir());
-            var load = new LoadRepoPromise();
-            load.Run();
-            GameGlobal.data = load.data;
-            Collections(load.data);
-        }
-
-        /// <summary>
-        /// The same collections, in the same order, as AppStart builds them.
-        /// </summary>
-        internal static void Collections(Dictionary<string, RawNode> data) {
-            DataRepo.spawnPointCollection = new SpawnPointDataCollection(data["spawnpoints"]);
-            DataRepo.characterCollection = new CharacterDataCollection(data["characters"]);
-            DataRepo.fullMapCollection = new RoomDataCollection(data["maps"]);
-            DataRepo.roomCollection = new RoomDataCollection(data["rooms"]);
-            DataRepo.tileSetCollection = new TileSetDataCollection(data["tile_sets"]);
-            DataRepo.weaponCollection = new WeaponDataCollection(data["weapons"]);
-            DataRepo.ammoCollection = new AmmoDataCollection(data["ammo"]);
-            DataRepo.explosionCollection = new ExplosionDataCollection(data["explosion"]);
-            DataRepo.generationCollection = new GenerationDataCollection(data["generation"]);
-            DataRepo.effectCollection = new EffectDataCollection(data["effects"]);
-            DataRepo.skillCollection = new SkillDataCollection(data["skills"]);
-            DataRepo.surfaceCollection = new SurfaceDataCollection(data["surfaces"]);
-            DataRepo.itemCollection = new ItemDataCollection(data["items"]);
-            DataRepo.dropCollection = new DropCategoryDataCollection(data["drop"]);
-            DataRepo.progress = new ProgressDataCollection(data["progress"]);
-            DataRepo.chestCollection = new ChestDataCollection(data["chest"]);
-            DataRepo.pedestalCollection = new PedestalDataCollection(data["pedestal"]);
-            DataRepo.perkDataCollection = new PerkDataCollection(data["perks"]);
-            DataRepo.musicLevelCollection = new MusicLevelDataCollection(data["music"]);
-            DataRepo.speechDataCollection = new SpeechDataCollection(data["speech"]);
-            DataRepo.elixirDataCollection = new ElixirDataCollection(data["elixir"]);
-            DataRepo.gambleDataCollection = new GambleDataCollection(data["gamble"]);
-            DataRepo.wheelDataCollection = new WheelDataCollection(data["wheel"]);
+            SteamStandIn.SetOwned(true);
+            EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent<Preloader>());
+            SceneManager.LoadScene("Start");
+            for (int i = 0; i < 100 && !AppStart.isInit; i++) {
+                EngineHost.RunFrames(1);
+            }
+            Assert.True(AppStart.isInit);
         }
 
         internal static int Frames(float seconds) {
@@ -176,15 +154,15 @@ namespace Game.Tests {
 
         /// <summary>
         /// The world on an open floor, plus what the ammo, shot flash, floor item and chest prefabs
-        /// hold: a sprite and a trigger, an animator of one clip, a trigger, a chest's solid body and
-        /// its trigger.
+        /// hold: a sprite and a solid collider, an animator of one clip, a trigger, a chest's solid
+        /// body and its trigger.
         /// </summary>
         internal static void BootArena() {
             BootWorld();
             foreach (var a in DataRepo.ammoCollection) {
                 EngineHost.RegisterPrefab(a.Value.prefab, p => {
                     p.AddComponent<SpriteRenderer>();
-                    p.AddComponent<CircleCollider2D>().isTrigger = true;
+                    p.AddComponent<CircleCollider2D>().radius = 0.04f;
                 });
             }
             foreach (var w in DataRepo.weaponCollection) {
@@ -226,20 +204,10 @@ namespace Game.Tests {
             return path;
         }
 
-        // Load fills the input tables once per process (a second call throws on the keys it already
-        // holds); another test's start-up may have run it.
-        internal static void LoadInput() {
-            try {
-                InputManager.Load();
-            } catch (ArgumentException) {
-            }
-        }
-
         /// <summary>
         /// As the gameplay section starts a level: shared sounds, the player's view, control and camera.
         /// </summary>
         internal static CharacterView PlayerView() {
-            LoadInput();
             Assets.game.audio.GlobalAudioPlayer.Create();
             var view = CharacterManager.Add(Player.character);
             view.controller = new PlayerController(view);
@@ -247,10 +215,10 @@ namespace Game.Tests {
             return view;
         }
 
-        // The trigger contact the engine raises when a collider enters the object's trigger; its
-        // CollisionTransit hands it on.
-        internal static void Contact(GameObject trigger, GameObject other) {
-            trigger.GetComponent<CollisionTransit>().onTriggerEnter2D(trigger, other.GetComponent<Collider2D>());
+        // The character steps onto the object: its physics contacts come with the next fixed steps.
+        internal static void StepOn(CharacterView who, GameObject what) {
+            who.SetPosition(what.transform.position);
+            EngineHost.RunFrames(2);
         }
     }
 }

@@ -27,13 +27,13 @@ namespace TalteRel.common.future {
         }
 
         /// <summary>
-        /// Setting the current state again leaves and enters it again.
+        /// Setting the current state again does not leave it; it is only entered again.
         /// </summary>
         public void SetState(T state, object obj = null) {
             Func<IFuture> leave;
             IFuture leaveFuture = null;
 
-            if (leaves.TryGetValue(currentState, out leave) && leave != null) {
+            if (!Check(state) && leaves.TryGetValue(currentState, out leave) && leave != null) {
                 leaveFuture = leave();
             }
 

@@ -1,19 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using TalteRel.common.future;
 
 namespace TalteRel.common.thread {
     /// <summary>
     /// A fixed number of background worker threads taking jobs from one queue in the order they
-    /// were added. taskCount counts jobs waiting or running. Shutdown lets the workers finish the
-    /// queue, then waits for them to end.
+    /// were added. taskCount counts jobs waiting or running. A job's error is logged. Shutdown lets
+    /// the workers finish the queue, waits for them to end, then throws the first job's error.
     /// </summary>
     public class FixedThreadsExecutor : IExecutor {
         private readonly Queue<Job> queue = new Queue<Job>();
         private readonly List<Thread> threads = new List<Thread>();
         private int count;
         private bool shutdown;
+        private Exception error;
 
         public FixedThreadsExecutor(int threadsCount, ThreadPriority priority) {
             for (int i = 0; i < threadsCount; i++) {
@@ -43,6 +45,10 @@ namespace TalteRel.common.thread {
                 if (thread != Thread.CurrentThread) {
                     thread.Join();
                 }
+            }
+
+            if (error != null) {
+                ExceptionDispatchInfo.Capture(error).Throw();
             }
         }
 
@@ -104,6 +110,9 @@ namespace TalteRel.common.thread {
                 }
                 catch (Exception e) {
                     UnityEngine.Debug.LogException(e);
+                    lock (queue) {
+                        error = error ?? e;
+                    }
                 }
                 finally {
                     lock (queue) {

@@ -6,9 +6,10 @@ using UnityEngine;
 
 namespace TalteRel.unityEngine.loop {
 	/// <summary>
-	/// Drives every loop from the engine's frame callbacks. Created on first use on its own
-	/// GameObject that survives scene loads. Before a loop's transits run, the actions queued for
-	/// it in SyncHelper run.
+	/// Drives every loop from the engine's frame callbacks and steps the physics each fixed update
+	/// (AppStart turns Unity's own stepping off). Created on first use on its own GameObject that
+	/// survives scene loads. Before a loop's transits run, the actions queued for it in SyncHelper
+	/// run.
 	/// </summary>
 	public class LoopRunner : MonoBehaviour {
 		private static LoopRunner instance;
@@ -48,6 +49,10 @@ namespace TalteRel.unityEngine.loop {
 					Run(loopType);
 				}
 			}
+		}
+
+		private void FixedUpdate() {
+			Physics2D.Simulate(Time.fixedDeltaTime);
 		}
 
 		private void LateUpdate() {
