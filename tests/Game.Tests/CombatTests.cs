@@ -34,9 +34,9 @@ namespace Game.Tests {
             var zombie = SpawnUtil.Spawn("zombie", 21, new Vector2(1, 0));
             var friend = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend1_crossbow"])));
             friend.SetPosition(new Vector2(0.5f, 0));
-            // A pistol that always hits critically, for 3 times the base damage instead of 2.
+            // A pistol that always hits critically, for 1.5 times the base damage instead of 1.
             var sharp = new WeaponDataCollection(Record(@"{'sharp': {'prefab': 'prefab/weapon/Pistol', 'hand_type': 'range1', 'shot_prefab': 'prefab/weapon/shots/PistolShot',
-                'ammo': 'pistol_bullet', 'damage': {'normal': 2, 'critical_factor': 3, 'probability': 1, 'type': 'physical'},
+                'ammo': 'pistol_bullet', 'damage': {'normal': 1, 'critical_factor': 1.5, 'probability': 1, 'type': 'physical'},
                 'fire_rate': 0.3, 'ammo_amount': 120, 'queue': {'amount': [1, 1], 'fire_rate': 0.1}}}"))["sharp"];
             Player.character.weapons.AddItem(new Weapon(sharp));
             bool critical = false;
@@ -52,7 +52,7 @@ namespace Game.Tests {
             var health = zombie.character.subCharacter.health;
             for (int i = 0; i < 100 && !shot.dropped; i++) EngineHost.RunFrames(1);
             Assert.Equal(friendHealth.GetMaxHealth(), friendHealth.healthAmount);
-            Assert.Equal(health.GetMaxHealth() - 3 * Player.character.GetBaseDamage(), health.healthAmount);
+            Assert.Equal(health.GetMaxHealth() - Player.character.GetBaseDamage() * 3 / 2, health.healthAmount);
             Assert.True(critical);
             // Knock-back: the impulse pushes the zombie away from the shooter and takes its control for 0.3 s.
             Assert.True(zombie.subCharacterView.rigidbody.velocity.x > 0);
@@ -126,9 +126,9 @@ namespace Game.Tests {
             var health = target.subCharacter.health;
             int full = health.healthAmount;
             var caster = new CommonCharacterData(Player.character.subCharacter);
-            int burn = 4 * caster.damage;
+            int burn = caster.damage / 4;
 
-            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 0.25f);
             target.effects.Tick(0.5f);
             Assert.Equal(full - burn, health.healthAmount);
 
@@ -139,7 +139,7 @@ namespace Game.Tests {
             Assert.Equal(full - burn - burn / 4, health.healthAmount);
 
             // The same source burning again renews the ticks left instead of adding a second burn.
-            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 4);
+            EffectUtil.ApplyTemporary(target, caster, "dot_fire", "torch", 3, 0.5f, "damage_type", "fire", "power", 0.25f);
             Assert.Single(target.effects.FindEffectsByType("dot_fire"));
             for (int i = 0; i < 4; i++) target.effects.Tick(0.5f);
             Assert.Null(target.effects.FindEffectsByType("dot_fire"));

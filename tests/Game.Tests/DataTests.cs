@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Assets.game.common.locale;
 using Assets.game.description;
 using Assets.preloader.future;
@@ -95,6 +96,13 @@ namespace Game.Tests {
                     Assert.True(item.Value.itemData != null || item.Value.chestData != null, item.Key);
                 }
             }
+            // A mask or weapon the player drops is found by its item record.
+            foreach (var pedestal in DataRepo.pedestalCollection) {
+                Assert.Contains(DataRepo.itemCollection, i => i.Value.characterId == pedestal.Value.character);
+            }
+            foreach (var weapon in DataRepo.weaponCollection.Where(w => w.Value.usable)) {
+                Assert.Contains(DataRepo.itemCollection, i => i.Value.weaponId == weapon.Key);
+            }
             Assert.Equal("girl", DataRepo.pedestalCollection["girl_mask"].character);
             Assert.NotNull(DataRepo.elixirDataCollection["0"]);
         }
@@ -120,7 +128,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void PackedRepoIsReadInsteadOfTheFileList() {
+        public void PackedRepoIsReadInsteadOfTheFileListAndABadSectionStopsTheLoad() {
             var root = Path.Combine(Path.GetTempPath(), "data-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "_data"));
             var lines = new List<string>();
@@ -133,6 +141,11 @@ namespace Game.Tests {
                 var data = Load(root);
                 Assert.Equal(10, data.Count);
                 Assert.Equal(7, data["section7"].GetInt("value", -1));
+
+                // A section that does not parse stops the load.
+                lines[15] = "{\"value\": ";
+                File.WriteAllLines(Path.Combine(root, "_data", "repo.dat"), lines);
+                Assert.ThrowsAny<Exception>(() => Load(root));
             } finally {
                 Directory.Delete(root, true);
             }

@@ -30,16 +30,23 @@ namespace Game.Tests {
             if (inLaunch) {
                 return false;
             }
+            Run(test, method, args);
+            return true;
+        }
+
+        /// <summary>
+        /// Runs the test's method in a new launch of the program.
+        /// </summary>
+        internal static void Run(object test, string method, params object[] args) {
             var launch = new Launch();
             var type = launch.LoadFromAssemblyName(new AssemblyName("Game.Tests")).GetType(test.GetType().FullName);
             try {
-                type.GetMethod(method).Invoke(Activator.CreateInstance(type), args);
+                type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(type), args);
             } catch (TargetInvocationException e) {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             } finally {
                 launch.Unload();
             }
-            return true;
         }
     }
 }

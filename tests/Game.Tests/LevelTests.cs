@@ -34,63 +34,6 @@ namespace Game.Tests {
         private static void BootLevel() {
             BootWorld();
             Player.CreateNewGame(0);
-            // A melee weapon strikes with its trigger collider.
-            Prefab(DataRepo.weaponCollection["zombie_hands"].prefab).AddComponent<BoxCollider2D>().isTrigger = true;
-            CameraPrefab();
-            EngineHost.RegisterPrefab("prefab/service/AStar", p => p.AddComponent<AstarPath>());
-            EngineHost.RegisterPrefab("prefab/service/PointLight", p => p.AddComponent<Light>());
-            EngineHost.RegisterPrefab("prefab/service/SurfaceEffectTrigger", p => p.AddComponent<SurfaceEffect>());
-            EngineHost.RegisterPrefab("prefab/map/Chest", p => {
-                p.AddComponent<SpriteRenderer>();
-                p.AddComponent<BoxCollider2D>();
-                Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
-            });
-            EngineHost.RegisterPrefab("prefab/map/Pedestal", p => {
-                p.AddComponent<SpriteRenderer>();
-                Child(p, "Mask").AddComponent<SpriteRenderer>();
-                Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
-            });
-            EngineHost.RegisterPrefab("prefab/map/Wheel", p => {
-                p.AddComponent<SpriteRenderer>();
-                p.AddComponent<BoxCollider2D>();
-                Child(p, "Trigger").AddComponent<BoxCollider2D>().isTrigger = true;
-            });
-            EngineHost.RegisterPrefab("prefab/map/Portal", p => Child(p, "PortalParticles/PortalSpiral"));
-            EngineHost.RegisterPrefab("prefab/map/Door", door => {
-                foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
-                    Child(door, gate).AddComponent<Animator>();
-                    Child(door, gate + "/OnClose").SetActive(false);
-                    Child(door, gate + "/OnOpen");
-                }
-            });
-        }
-
-        /// <summary>
-        /// What GamePlaySection's Create and MapStartCoroutine do for the player's level: generate,
-        /// draw, then the player at the start point of the first room.
-        /// </summary>
-        private static Map StartLevel(out CharacterView player) {
-            GlobalAudioPlayer.Create();
-            LockRoomManager.Attach();
-            var pData = DataRepo.progress[Player.gameDifficulty.ToString()].levels[Player.progress.ToString()];
-            var mapData = LevelData();
-            var camera = new CameraController(mapData.camera);
-            var map = new Generator(mapData, pData.difficulty).Generate();
-            var draw = FutureUtils.Coroutine(map.Draw).Run();
-            EngineHost.RunFrames(Frames(0.1f * map.rooms.Count));
-            Assert.True(draw.isDone);
-
-            player = CharacterManager.Add(Player.character);
-            player.controller = new PlayerController(player);
-            new PlayerOnMap(player, map);
-            foreach (var layer in map.rooms[0].FindLayers<StartPointLayer>()) {
-                var startPoint = new Vector3(layer.startPointX, layer.startPointY);
-                player.SetPosition(startPoint);
-                map.CleanUpNavMesh(startPoint);
-            }
-            camera.SetCharacter(player);
-            CursorHelper.Init(player);
-            return map;
         }
 
         private static Vector2 Middle(Room room) {
@@ -107,7 +50,7 @@ namespace Game.Tests {
         public void LevelIsGeneratedDrawnAndItsRoomLocksUntilTheMonstersDieThenThePortalsOpen() {
             if (Launch.Fresh(this)) return;
             BootLevel();
-            var map = StartLevel(out var player);
+            var map = EnterLevel(out var player);
 
             // The centre, a corridor to the room, the entry pieces on both doors of the corridor
             // and a dead end on the room's other door.
@@ -143,6 +86,21 @@ namespace Game.Tests {
             EngineHost.RunFrames(Frames(3.1f));
             var zombies = CharacterManager.GetAllWithId("zombie").ToList();
             Assert.Equal(2, zombies.Count);
+
+            // A held move key walks the player; a click shoots the zombie under the cursor.
+            var from = player.GetPosition();
+            EngineHost.SetKey(KeyCode.D, true);
+            EngineHost.RunFrames(Frames(0.3f));
+            EngineHost.SetKey(KeyCode.D, false);
+            Assert.True(player.GetPosition().x > from.x + 0.1f);
+            var health = zombies[0].character.subCharacter.health;
+            int full = health.healthAmount;
+            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(zombies[0].GetPosition()));
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.RunFrames(Frames(0.3f));
+            EngineHost.SetMouseButton(0, false);
+            Assert.True(health.healthAmount < full);
+
             zombies[0].character.subCharacter.health.Kill();
             Assert.True(Locked(room));
             zombies[1].character.subCharacter.health.Kill();
@@ -160,7 +118,7 @@ namespace Game.Tests {
         public void TheGeneratedWheelIsDrawnAndThePlayersUseKeyAppliesItsEffectAndRemovesIt() {
             if (Launch.Fresh(this)) return;
             BootLevel();
-            var map = StartLevel(out var player);
+            var map = EnterLevel(out var player);
 
             // The generator gives the room's wheel layer one of the level's wheels, and Map draws it.
             var layer = map.rooms.Single(r => r.roomData.id == "room_1").FindLayers<WheelLayer>().Single();
@@ -194,7 +152,7 @@ namespace Game.Tests {
         public void EnemyAndAllyFindTheirTargetsAndTheEnemyWalksAnAStarPathToItsOwnAndHits() {
             if (Launch.Fresh(this)) return;
             BootLevel();
-            StartLevel(out var player);
+            EnterLevel(out var player);
             var start = player.GetPosition();
 
             // A zombie spawned as the level spawns monsters, and a friend as the perk adds one.
@@ -264,8 +222,8 @@ namespace Game.Tests {
         [Fact]
         public void MonstersOfTheLevelsDifficultyGoToTheRoomNotTheCentreAndNoPedestalGivesTheMaskWorn() {
             if (Launch.Fresh(this)) return;
+            BootLevel();
             for (int difficulty = 0; difficulty < 3; difficulty++) {
-                BootLevel();
                 Player.CreateNewGame(difficulty);
                 var map = Generate();
                 var level = DataRepo.progress[difficulty.ToString()].levels["0"];

@@ -46,7 +46,7 @@ namespace Game.Tests {
     /// Shared set-up of the tests: a fresh engine with its own save folders, the game's data loaded
     /// as the start-up does, and the parts of the prefabs the game code looks for.
     /// </summary>
-    internal static class TestGame {
+    internal static partial class TestGame {
         internal static string RepoRoot() {
             var dir = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "_data"))) {
@@ -77,9 +77,9 @@ namespace Game.Tests {
         /// In a launch of its own (Launch.Fresh): a fresh machine, the copy marked owned by the
         /// test's own call, and the boot run from the Start scene's Preloader until AppStart is done.
         /// </summary>
-        internal static void Boot() {
+        internal static void Boot(string dir = null) {
             Assert.True(Launch.inLaunch);
-            Machine(NewDir());
+            Machine(dir ?? NewDir());
             SteamStandIn.SetOwned(true);
             EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent<Preloader>());
             SceneManager.LoadScene("Start");
@@ -118,67 +118,82 @@ namespace Game.Tests {
             return t.gameObject;
         }
 
+        // A character: its hit collider and body, a solid collider at its feet that walls stop,
+        // and its view.
         internal static void CharacterPrefab(string path) {
             EngineHost.RegisterPrefab(path, p => {
-                p.AddComponent<CapsuleCollider2D>();
-                p.AddComponent<Rigidbody2D>();
-                p.AddComponent<Seeker>();
-                var body = Child(p, "View/Body");
-                body.AddComponent<SpriteRenderer>();
-                body.AddComponent<Animator>();
-                body.AddComponent<CustomAnimator>().transitions = new List<Transition>();
-                Child(p, "View/Weapon");
-                Child(p, "View/Hand0").AddComponent<SpriteRenderer>();
-                Child(p, "View/Hand1").AddComponent<SpriteRenderer>();
+                Art(p, ":CapsuleCollider2D@0.12,Rigidbody2D,Seeker", "WallCollider:BoxCollider2D@0.08", "View/Body:SpriteRenderer,Animator",
+                    "View/Weapon", "View/Hand0:SpriteRenderer", "View/Hand1:SpriteRenderer");
+                Child(p, "View/Body").AddComponent<CustomAnimator>().transitions = new List<Transition>();
             });
         }
 
-        internal static void WeaponPrefab(string path) {
-            EngineHost.RegisterPrefab(path, p => {
-                Child(p, "Image").AddComponent<SpriteRenderer>();
-                Child(p, "Image/Hand0");
-                Child(p, "Image/Hand1");
-                Child(p, "Image/Fire");
-                Child(p, "Image/Shot");
-            });
+        // A melee weapon strikes with its trigger collider.
+        internal static void WeaponPrefab(WeaponData weapon) {
+            PrefabArt(weapon.prefab, weapon.handType.StartsWith("melee") ? ":BoxCollider2D*@0.16" : "", "Image:SpriteRenderer", "Image/Hand0", "Image/Hand1", "Image/Fire", "Image/Shot");
         }
 
         /// <summary>
-        /// Boot and the prefabs of the data's characters and weapons.
+        /// What the prefabs of the data's characters, weapons, ammo (a sprite and a solid
+        /// collider), shot flashes (an animator of one clip), floor items (a trigger) and chests (a
+        /// solid body and its trigger) hold, and those of a level's map and cameras.
         /// </summary>
-        internal static void BootWorld() {
-            Boot();
+        internal static void WorldArt() {
             foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
-            foreach (var w in DataRepo.weaponCollection) WeaponPrefab(w.Value.prefab);
-        }
-
-        /// <summary>
-        /// The world on an open floor, plus what the ammo, shot flash, floor item and chest prefabs
-        /// hold: a sprite and a solid collider, an animator of one clip, a trigger, a chest's solid
-        /// body and its trigger.
-        /// </summary>
-        internal static void BootArena() {
-            BootWorld();
-            foreach (var a in DataRepo.ammoCollection) {
-                EngineHost.RegisterPrefab(a.Value.prefab, p => {
-                    p.AddComponent<SpriteRenderer>();
-                    p.AddComponent<CircleCollider2D>().radius = 0.04f;
-                });
-            }
             foreach (var w in DataRepo.weaponCollection) {
+                WeaponPrefab(w.Value);
                 if (w.Value.shotPrefab == "") continue;
                 EngineHost.RegisterPrefab(w.Value.shotPrefab, p => p.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(w.Value.shotPrefab));
             }
-            foreach (var i in DataRepo.itemCollection) {
-                EngineHost.RegisterPrefab(i.Value.floorPrefab, p => p.AddComponent<CircleCollider2D>().isTrigger = true);
-            }
-            foreach (var c in DataRepo.chestCollection) {
-                EngineHost.RegisterPrefab(c.Value.prefab, p => {
-                    p.AddComponent<BoxCollider2D>();
-                    Child(p, "ChestTrigger").AddComponent<BoxCollider2D>().isTrigger = true;
+            foreach (var a in DataRepo.ammoCollection) {
+                EngineHost.RegisterPrefab(a.Value.prefab, p => {
+                    p.AddComponent<SpriteRenderer>();
+                    p.AddComponent<CircleCollider2D>().radius = 0.02f;
                 });
             }
-            // The A* object a level makes, its grid scanned over an open floor around the origin.
+            foreach (var i in DataRepo.itemCollection) PrefabArt(i.Value.floorPrefab, ":CircleCollider2D*@0.12");
+            foreach (var c in DataRepo.chestCollection) PrefabArt(c.Value.prefab, ":SpriteRenderer,BoxCollider2D@0.16", "ChestTrigger:BoxCollider2D*@0.24");
+            foreach (var g in DataRepo.generationCollection) {
+                foreach (var m in g.Value.maps) {
+                    // A main camera keeping 32 px tiles of 0.16 units pixel-perfect.
+                    EngineHost.RegisterPrefab(m.Value.camera, p => {
+                        p.tag = "MainCamera";
+                        p.AddComponent<Camera>();
+                        p.AddComponent<Assets.game.component.camera.PixelPerfectCamera>().pixelsPerUnit = 200;
+                    });
+                }
+            }
+            foreach (var e in DataRepo.elixirDataCollection) PrefabArt(e.Value.prefab, ":SpriteRenderer");
+            foreach (var item in new[] { "map/consumables/elixir/Selected", "shop/SpecialEmptyItem", "shop/SpecialWeaponItem", "shop/SpecialMaskItem" }) PrefabArt("prefab/" + item, ":SpriteRenderer");
+            PrefabArt("prefab/service/AStar", ":AstarPath");
+            PrefabArt("prefab/service/PointLight", ":Light");
+            PrefabArt("prefab/service/SurfaceEffectTrigger", ":SurfaceEffect");
+            PrefabArt("prefab/map/Pedestal", ":SpriteRenderer", "Mask:SpriteRenderer", "Trigger:BoxCollider2D*@0.24");
+            PrefabArt("prefab/map/Wheel", ":SpriteRenderer,BoxCollider2D@0.16", "Trigger:BoxCollider2D*@0.24");
+            PrefabArt("prefab/map/Portal", ":CircleCollider2D*@0.16", "PortalParticles/PortalSpiral");
+            PrefabArt("prefab/particle/portal/PortalHub", ":CircleCollider2D*@0.16");
+            EngineHost.RegisterPrefab("prefab/map/Door", door => {
+                foreach (var gate in new[] { "Gate1/Inner", "Gate2/Inner" }) {
+                    Art(door, gate + ":Animator", gate + "/OnOpen");
+                    Child(door, gate + "/OnClose").SetActive(false);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Boot and the world's prefabs.
+        /// </summary>
+        internal static void BootWorld() {
+            Boot();
+            WorldArt();
+        }
+
+        /// <summary>
+        /// The world on an open floor: the A* object a level makes, its grid scanned over an open
+        /// floor around the origin.
+        /// </summary>
+        internal static void BootArena() {
+            BootWorld();
             var astar = new GameObject("AStar").AddComponent<AstarPath>();
             var graph = (GridGraph) astar.graphs[0];
             graph.SetDimensions(80, 80, 0.08f);
@@ -192,26 +207,13 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// The level's camera prefab: a main camera keeping 32 px tiles of 0.16 units pixel-perfect.
-        /// </summary>
-        internal static string CameraPrefab() {
-            var path = LevelData().camera;
-            EngineHost.RegisterPrefab(path, p => {
-                p.tag = "MainCamera";
-                p.AddComponent<Camera>();
-                p.AddComponent<Assets.game.component.camera.PixelPerfectCamera>().pixelsPerUnit = 200;
-            });
-            return path;
-        }
-
-        /// <summary>
         /// As the gameplay section starts a level: shared sounds, the player's view, control and camera.
         /// </summary>
         internal static CharacterView PlayerView() {
             Assets.game.audio.GlobalAudioPlayer.Create();
             var view = CharacterManager.Add(Player.character);
             view.controller = new PlayerController(view);
-            new Assets.game.component.text.CameraController(CameraPrefab()).SetCharacter(view);
+            new Assets.game.component.text.CameraController(LevelData().camera).SetCharacter(view);
             return view;
         }
 
@@ -219,6 +221,48 @@ namespace Game.Tests {
         internal static void StepOn(CharacterView who, GameObject what) {
             who.SetPosition(what.transform.position);
             EngineHost.RunFrames(2);
+        }
+
+        private static readonly Dictionary<string, Type> partTypes = new Dictionary<string, Type>();
+
+        // A component type of the engine or the game by its class name.
+        private static Type PartType(string name) {
+            if (partTypes.Count == 0) {
+                foreach (var assembly in new[] { typeof(GameObject).Assembly, typeof(GameGlobal).Assembly, typeof(AstarPath).Assembly }) {
+                    foreach (var type in assembly.GetTypes()) {
+                        if (typeof(Component).IsAssignableFrom(type)) partTypes[type.Name] = type;
+                    }
+                }
+            }
+            return partTypes[name];
+        }
+
+        /// <summary>
+        /// Gives root the children and parts an asset holds, each "path/to/child:Part,Part"; a
+        /// collider marked * is a trigger, and @s gives it a size of s units. A child named by its
+        /// path alone is an empty object.
+        /// </summary>
+        internal static void Art(GameObject root, params string[] parts) {
+            foreach (var part in parts) {
+                var split = part.Split(':');
+                var go = split[0].Length == 0 ? root : Child(root, split[0]);
+                if (split.Length < 2) continue;
+                foreach (var entry in split[1].Split(',')) {
+                    var name = entry.Split('@');
+                    var added = go.AddComponent(PartType(name[0].TrimEnd('*')));
+                    if (name[0].EndsWith("*")) ((Collider2D) added).isTrigger = true;
+                    if (name.Length < 2) continue;
+                    var size = float.Parse(name[1], System.Globalization.CultureInfo.InvariantCulture);
+                    if (added is BoxCollider2D box) box.size = new Vector2(size, size);
+                    if (added is CapsuleCollider2D capsule) capsule.size = new Vector2(size, size);
+                    if (added is CircleCollider2D circle) circle.radius = size / 2;
+                }
+            }
+        }
+
+        // The prefab at a Resources path as the game's assets hold it.
+        internal static void PrefabArt(string path, params string[] parts) {
+            EngineHost.RegisterPrefab(path, p => Art(p, parts));
         }
     }
 }

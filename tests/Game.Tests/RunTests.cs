@@ -1,0 +1,238 @@
+using System.Linq;
+using Assets.game;
+using Assets.game.character;
+using Assets.game.common.locale;
+using Assets.game.component.input;
+using Assets.game.manager;
+using Assets.game.section._base;
+using Assets.game.section.endGame;
+using Assets.game.section.gameplay;
+using Assets.game.section.perks;
+using Assets.game.section.start;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests {
+    /// <summary>
+    /// Runs of the program as the player makes them: from the Start scene through the menus and
+    /// the sections they switch to, with no script error on the way.
+    /// </summary>
+    public class RunTests {
+        private static void Run(float seconds) {
+            EngineHost.RunFrames(Frames(seconds));
+        }
+
+        private static void Press(KeyCode key) {
+            EngineHost.SetKey(key, true);
+            Run(0.05f);
+            EngineHost.SetKey(key, false);
+            Run(0.05f);
+        }
+
+        // Clicks the shown button of that name, as the player does.
+        private static void Click(string name) {
+            Object.FindObjectsOfType<Button>().Single(b => b.name == name && b.isActiveAndEnabled).onClick.Invoke();
+        }
+
+        // Logo, video and disclaimer of a first launch, then the menu.
+        private static void ToTheMenu() {
+            Run(5.5f);
+            Press(KeyCode.Space);
+            Run(8.5f);
+            Assert.IsType<StartSection>(SectionBase.current);
+        }
+
+        private static Vector2 Middle(Assets.game.map.Room room) {
+            var tile = Assets.game.util.SpriteUtil.GetTileSize();
+            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
+        }
+
+        // Plays the level the gameplay section built: into each main room, its monsters killed,
+        // then through the exit or the hub portal with the use key.
+        private static void PlayLevel(bool toHub = false) {
+            var map = Level();
+            var player = CharacterManager.GetView(Player.character);
+            foreach (var room in map.rooms.Where(r => r.main)) {
+                player.SetPosition(Middle(room));
+                Run(3.2f);
+                foreach (var monster in CharacterManager.collection.Where(v => v.character.layer == Layers.ENEMY_COLLIDER).ToList()) {
+                    monster.character.subCharacter.health.Kill();
+                }
+            }
+            Run(3.5f);
+            StepOn(player, toHub ? map.portalHubObj : map.portalObj);
+            Press(KeyCode.E);
+            Run(2f);
+        }
+
+        // The player clicks the first perk offered and waits for the pick to play out.
+        private static void PickPerk() {
+            Run(0.6f);
+            Object.FindObjectsOfType<MouseClickEvents>().First().OnPointerClick(new PointerEventData(EventSystem.current));
+            Run(2.5f);
+        }
+
+        [Fact]
+        public void NewGameFromAFirstLaunchPlaysTheComicLevelsPerksSaveAndEndingBackToTheMenu() {
+            if (Launch.Fresh(this)) return;
+            Play(NewDir());
+            ToTheMenu();
+
+            Click("_ButtonNewGame");
+            Run(0.5f);
+            Click("_ButtonImage");
+            Run(0.5f);
+            for (int i = 0; i < 10; i++) Press(KeyCode.Space);
+            Run(2f);
+            Assert.IsType<GamePlaySection>(SectionBase.current);
+
+            // Level, perks (saved for free), level, perks and the save dialog, the last level.
+            PlayLevel();
+            Assert.IsType<PerksSection>(SectionBase.current);
+            PickPerk();
+            Assert.Equal(1, Player.progress);
+            Assert.Equal(0, SaveManager.usedSavesCount);
+            Assert.True(SaveManager.SaveExist());
+            PlayLevel();
+            PickPerk();
+            Click("_ButtonYes");
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Run(2f);
+            Assert.Equal(2, Player.progress);
+            Assert.Equal(2, Player.character.perks.Count);
+            PlayLevel();
+
+            // The ending comic and the credits, then the menu.
+            Assert.IsType<EndGameSection>(SectionBase.current);
+            for (int i = 0; i < 6; i++) Press(KeyCode.Space);
+            Run(1f);
+            Press(KeyCode.Space);
+            Run(1f);
+            Assert.IsType<StartSection>(SectionBase.current);
+            Assert.Equal(1, Player.maxGameDifficulty);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void OptionsFromTheMenuOpenEachScreenAndTheGamepadChangesTheLanguage() {
+            if (Launch.Fresh(this)) return;
+            Play(NewDir());
+            ToTheMenu();
+
+            Click("_Option");
+            Run(0.2f);
+            foreach (var screen in new[] { "_Video", "_Audio", "_Control" }) {
+                Click(screen);
+                Run(0.5f);
+                Press(KeyCode.Escape);
+                Run(0.5f);
+            }
+
+            // With a gamepad the player moves to the language row and pushes the stick right.
+            Click("_Gameplay");
+            Run(0.5f);
+            Press(KeyCode.JoystickButton8);
+            EventSystem.current.SetSelectedGameObject(Object.FindObjectsOfType<Button>().Single(b => b.name == "_Lang").gameObject);
+            EngineHost.SetAxis("Joystick Horizontal", 1);
+            Run(0.1f);
+            EngineHost.SetAxis("Joystick Horizontal", 0);
+            Run(0.1f);
+            Assert.NotEqual("en", Locale.currentLanguageCode);
+            Assert.Equal(Locale.currentLanguageCode, GameSettings.locale);
+
+            // The gamepad's cancel leaves the screen, then the options.
+            Press(KeyCode.JoystickButton1);
+            Run(0.5f);
+            Press(KeyCode.JoystickButton1);
+            Run(0.5f);
+            Assert.True(Object.FindObjectsOfType<Button>().Single(b => b.name == "_ButtonNewGame").isActiveAndEnabled);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void PauseOptionsStopTheLevelAndTheirExitSwitchesToTheMenu() {
+            if (Launch.Fresh(this)) return;
+            BootWorld();
+            Player.CreateNewGame(0);
+            EnterLevel(out _);
+
+            Press(KeyCode.Escape);
+            Assert.Equal(0, Time.timeScale);
+            Click("_Video");
+            Run(0.5f);
+            Press(KeyCode.Escape);
+            Run(0.5f);
+            Click("_Exit");
+            Run(0.5f);
+            Click("_Yes");
+            Assert.Equal(1, Time.timeScale);
+            ToTheMenu();
+            Assert.True(Object.FindObjectsOfType<Button>().Single(b => b.name == "_ButtonNewGame").isActiveAndEnabled);
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        // A launch that leaves a save of a run at difficulty 1 before its second level.
+        private void SaveARun(string dir) {
+            Boot(dir);
+            Player.CreateNewGame(1);
+            Player.progress = 1;
+            Player.Save(false);
+        }
+
+        // The next launch: the menu offers to continue, and continuing plays the saved level.
+        private void ContinueTheRun(string dir) {
+            Play(dir);
+            ToTheMenu();
+            Click("_Resume");
+            Run(2f);
+            Assert.IsType<GamePlaySection>(SectionBase.current);
+            Assert.Equal(1, Player.gameDifficulty);
+            Assert.Equal(1, Player.progress);
+            Assert.Equal(1, SaveManager.usedSavesCount);
+            Assert.NotNull(CharacterManager.GetView(Player.character));
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void ContinueOnTheNextLaunchPlaysTheSavedRun() {
+            var dir = NewDir();
+            Launch.Run(this, nameof(SaveARun), dir);
+            Launch.Run(this, nameof(ContinueTheRun), dir);
+        }
+
+        [Fact]
+        public void TheHubSellsAnElixirAndAGambleAndItsPortalLeadsToThePerks() {
+            if (Launch.Fresh(this)) return;
+            BootWorld();
+            Player.CreateNewGame(0);
+            EnterLevel(out _);
+            Player.hub.ModifySoulsCount(400);
+            PlayLevel(true);
+            Assert.StartsWith("hub", Level().rooms.Single().roomData.id);
+            var player = CharacterManager.GetView(Player.character);
+            int souls = Player.hub.soulStones;
+
+            // At the gambler, at the first elixir, then through the portal.
+            player.SetPosition(new Vector2(6.241f, -4.447f));
+            Run(0.3f);
+            Press(KeyCode.E);
+            Assert.Equal(souls - 300, Player.hub.soulStones);
+            player.SetPosition(new Vector2(2.602f, -2.065f));
+            Run(0.3f);
+            Press(KeyCode.E);
+            Assert.True(Player.hub.soulStones < souls - 300);
+            Assert.False(Player.hub.currentElixir.elixirData.noUse);
+            Run(1.5f);
+            player.SetPosition(new Vector2(3.332f, -5.877f));
+            Run(0.1f);
+            Press(KeyCode.E);
+            Run(2f);
+            Assert.IsType<PerksSection>(SectionBase.current);
+            Assert.Equal(1, Player.progress);
+            Assert.Empty(EngineHost.exceptions);
+        }
+    }
+}
