@@ -5,8 +5,6 @@ using Assets.game.items.floor;
 using Assets.game.manager;
 using Assets.game.hub.model;
 using Assets.game.shooting.model;
-using Assets.platform;
-using Steamworks;
 using UnityEngine;
 using Xunit;
 
@@ -128,14 +126,10 @@ namespace Game.Tests {
             Assert.Equal(25, hub.soulStones);
 
             // The hub's state goes to the cloud and comes back with the next run's hub.
-            SteamStandIn.SetOwned(true);
-            CurrentPlatform.Create("steam");
-            CurrentPlatform.platform.Init();
             hub.Serialize();
             var restored = new Hub(character, false);
             Assert.Equal(25, restored.soulStones);
             Assert.Equal(new[] { "pistol" }, restored.openWeapons);
-            CurrentPlatform.platform.UnInit();
         }
     }
 }

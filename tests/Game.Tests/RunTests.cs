@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.game;
-using Assets.game.character;
 using Assets.game.common.locale;
 using Assets.game.component.input;
 using Assets.game.manager;

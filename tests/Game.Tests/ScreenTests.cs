@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Loader;
 using Assets.game;
-using Assets.game.hub.model;
 using Assets.game.items.floor;
 using Assets.game.items.floor._base;
 using Assets.game.manager.inputManager;
