@@ -97,7 +97,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void StateMachineRunsLeaveThenEnterAfterTheLeaveFuture() {
+        public void StateMachineRunsLeaveThenEnterAfterTheLeaveFutureAndStaysInTheStateSetAgain() {
             EngineHost.Reset();
             var log = new List<string>();
             var machine = new StateMachine<string>("menu");
@@ -106,6 +106,11 @@ namespace Game.Tests {
                 return FutureUtils.Wait(0.5f).Run();
             });
             machine.Add("level", o => log.Add("enter level " + o), null);
+
+            // Setting the current state again does not leave it.
+            machine.SetState("menu");
+            Assert.Equal(new[] { "enter menu" }, log);
+            log.Clear();
 
             machine.SetState("level", 3);
             Assert.Equal(new[] { "leave menu" }, log);

@@ -209,7 +209,10 @@ namespace Game.Tests {
             Player.CreateNewGame(0);
             EnterLevel(out _);
             Player.hub.ModifySoulsCount(400);
+            var piece = Level().rooms[0].roomGroup.GetComponentsInChildren<Transform>().Last().gameObject;
             PlayLevel(true);
+            // The level is dropped, to its last piece, before the hub's is built.
+            Assert.True(piece == null);
             Assert.StartsWith("hub", Level().rooms.Single().roomData.id);
             var player = CharacterManager.GetView(Player.character);
             int souls = Player.hub.soulStones;
