@@ -3,12 +3,11 @@ using UnityEngine;
 
 namespace Pathfinding {
 	/// <summary>Position in integer coordinates: one unit of world space is Precision units.</summary>
-	public struct Int3 : System.IEquatable<Int3> {
+	public struct Int3 {
 		public int x;
 		public int y;
 		public int z;
 
-		public const int Precision = 1000;
 		public const float FloatPrecision = 1000F;
 		public const float PrecisionFactor = 0.001F;
 
@@ -31,20 +30,6 @@ namespace Pathfinding {
 
 		public static explicit operator Vector3 (Int3 ob) => new Vector3(ob.x * PrecisionFactor, ob.y * PrecisionFactor, ob.z * PrecisionFactor);
 
-		public static Int3 operator + (Int3 lhs, Int3 rhs) => new Int3(lhs.x + rhs.x, lhs.y + rhs.y, lhs.z + rhs.z);
-
 		public static Int3 operator - (Int3 lhs, Int3 rhs) => new Int3(lhs.x - rhs.x, lhs.y - rhs.y, lhs.z - rhs.z);
-
-		public static bool operator == (Int3 lhs, Int3 rhs) => lhs.x == rhs.x && lhs.y == rhs.y && lhs.z == rhs.z;
-
-		public static bool operator != (Int3 lhs, Int3 rhs) => !(lhs == rhs);
-
-		public bool Equals (Int3 other) => this == other;
-
-		public override bool Equals (object obj) => obj is Int3 other && this == other;
-
-		public override int GetHashCode () => x * 73856093 ^ y * 19349663 ^ z * 83492791;
-
-		public override string ToString () => "( " + x + ", " + y + ", " + z + ")";
 	}
 }

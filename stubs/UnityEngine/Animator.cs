@@ -28,7 +28,10 @@ namespace UnityEngine {
 		public void SetBool(string name, bool value) {
 		}
 
-		public bool HasState(int layerIndex, int stateID) => true;
+		// A state is one of the controller's clips, by the hash of its name.
+		public bool HasState(int layerIndex, int stateID) {
+			return runtimeAnimatorController != null && System.Array.Exists(runtimeAnimatorController.animationClips, clip => StringToHash(clip.name) == stateID);
+		}
 
 		public void Play(int stateNameHash, int layer, float normalizedTime) {
 			stateHash = stateNameHash;

@@ -49,15 +49,10 @@ namespace UnityEngine {
 		}
 
 		public Rect rect { get; private set; }
-		public Texture2D texture { get; private set; }
-		public Vector2 pivot { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+			return new Sprite { rect = rect };
 		}
-	}
-
-	public class Shader : Object {
 	}
 
 	public class Material : Object {
@@ -65,12 +60,10 @@ namespace UnityEngine {
 		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-		public Material(Shader shader) {
-			this.shader = shader;
+		internal Material() {
 		}
 
 		public Material(Material source) {
-			shader = source.shader;
 			name = source.name;
 			floats = new Dictionary<string, float>(source.floats);
 			textures = new Dictionary<string, Texture>(source.textures);
@@ -79,7 +72,6 @@ namespace UnityEngine {
 
 		internal override Object CopyAsset() => new Material(this);
 
-		public Shader shader { get; set; }
 		// Unity's color of a material is its "_Color" property.
 		public Color color {
 			get { return colors.TryGetValue("_Color", out Color c) ? c : Color.white; }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): the script attributes. RequireComponent is used by the code (and
-// followed by AddComponent); SerializeField marks the private script fields Instantiate copies.
+// Stand-in for the Unity engine (UnityEngine): the script attribute RequireComponent, used by the code (and followed
+// by AddComponent).
 using System;
 
 namespace UnityEngine {
@@ -10,9 +10,5 @@ namespace UnityEngine {
 		public RequireComponent(Type requiredComponent) {
 			m_Type0 = requiredComponent;
 		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute {
 	}
 }

@@ -102,11 +102,10 @@ namespace UnityEngine {
 			return fields;
 		}
 
-		// Unity's rule for a script's fields: public or [SerializeField], not readonly or [NonSerialized], of a type
-		// Unity can store.
+		// Unity's rule for a script's fields: public, not readonly or [NonSerialized], of a type Unity can store.
 		private static bool IsSerialized(FieldInfo f) {
 			if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) return false;
-			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
+			if (!f.IsPublic) return false;
 			return StorableType(f.FieldType);
 		}
 

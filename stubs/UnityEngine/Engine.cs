@@ -133,7 +133,6 @@ namespace UnityEngine {
 			foreach (Component c in parts) {
 				if (c is MonoBehaviour mb) {
 					Coroutines.StopAll(mb);
-					Invoker.Cancel(mb, null);
 					startQueue.Remove(mb);
 				}
 				c.destroyed = true;
@@ -237,7 +236,6 @@ namespace UnityEngine {
 					try {
 						Broadcast("FixedUpdate");
 						if (Physics2D.autoSimulation) Physics2D.Step(Time.fixedDeltaTime);
-						Coroutines.Run(Coroutines.Phase.Fixed);
 					} finally {
 						Time.inFixedStep = false;
 					}
@@ -245,12 +243,10 @@ namespace UnityEngine {
 				}
 				RunPendingStarts();
 				Broadcast("Update");
-				Invoker.Run();
-				Coroutines.Run(Coroutines.Phase.Update);
+				Coroutines.Run();
 				RunPendingStarts();
 				Broadcast("LateUpdate");
 				Broadcast("OnGUI");
-				Coroutines.Run(Coroutines.Phase.EndOfFrame);
 				ProcessDestroys();
 				SendQuitIfRequested();
 			} finally {
@@ -273,7 +269,6 @@ namespace UnityEngine {
 			startQueue.Clear();
 			destroyQueue.Clear();
 			Coroutines.Clear();
-			Invoker.Clear();
 			pendingScene = null;
 			quitRequested = false;
 			quitMessageSent = false;
@@ -352,14 +347,8 @@ namespace UnityEngine {
 		}
 	}
 
-	// Runs coroutines in the phases of the frame loop.
+	// Runs coroutines after Update; they yield null (the next frame), WaitForSeconds or a nested IEnumerator.
 	internal static class Coroutines {
-		internal enum Phase {
-			Update,
-			Fixed,
-			EndOfFrame
-		}
-
 		private static readonly List<Coroutine> running = new List<Coroutine>();
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine) {
@@ -390,15 +379,12 @@ namespace UnityEngine {
 
 		private static bool Ready(Coroutine co) {
 			if (Time.frameCount < co.readyFrame) return false;
-			object w = co.waitingOn;
-			if (w is WaitForSeconds) return Time.time >= co.waitUntil;
-			if (w is Coroutine other) return other.finished;
-			return true;
+			return !(co.waitingOn is WaitForSeconds) || Time.time >= co.waitUntil;
 		}
 
-		internal static void Run(Phase phase) {
+		internal static void Run() {
 			foreach (Coroutine co in running.ToArray()) {
-				if (co.finished || co.phase != phase) continue;
+				if (co.finished) continue;
 				if (co.owner.destroyed || !co.owner.owner.activeInHierarchy) {
 					Finish(co);
 					continue;
@@ -429,59 +415,13 @@ namespace UnityEngine {
 				}
 				object y = top.Current;
 				co.waitingOn = y;
-				co.phase = Phase.Update;
 				co.readyFrame = Time.frameCount + 1;
 				if (y is IEnumerator nested) {
 					co.stack.Push(nested);
 					continue;
 				}
-				if (y is WaitForSeconds w) {
-					co.waitUntil = Time.time + w.m_Seconds;
-				} else if (y is WaitForEndOfFrame) {
-					co.phase = Phase.EndOfFrame;
-					co.readyFrame = Engine.CurrentOrNextFrame;
-				} else if (y is WaitForFixedUpdate) {
-					co.phase = Phase.Fixed;
-					co.readyFrame = Time.frameCount;
-				}
+				if (y is WaitForSeconds w) co.waitUntil = Time.time + w.m_Seconds;
 				return;
-			}
-		}
-	}
-
-	// Invoke / InvokeRepeating in scaled time.
-	internal static class Invoker {
-		private class Entry {
-			public MonoBehaviour target;
-			public string method;
-			public float due;
-			public float repeat;
-			public int frame;
-		}
-
-		private static readonly List<Entry> entries = new List<Entry>();
-
-		internal static void Add(MonoBehaviour target, string method, float time, float repeat) {
-			entries.Add(new Entry { target = target, method = method, due = Time.time + time, repeat = repeat, frame = Time.frameCount });
-		}
-
-		internal static void Cancel(MonoBehaviour target, string method) {
-			entries.RemoveAll(e => (object)e.target == target && (method == null || e.method == method));
-		}
-
-		internal static void Clear() => entries.Clear();
-
-		internal static void Run() {
-			foreach (Entry e in entries.ToArray()) {
-				if (!entries.Contains(e)) continue;
-				if (e.target.destroyed) {
-					entries.Remove(e);
-					continue;
-				}
-				if (e.due > Time.time || e.frame >= Time.frameCount) continue;
-				if (e.repeat > 0f) e.due += e.repeat;
-				else entries.Remove(e);
-				Messages.Call(e.target, e.method);
 			}
 		}
 	}

@@ -6,10 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public static class EngineHost {
 		// Length of one frame on the stand-in's clock, in seconds.
-		public static float frameStep {
-			get { return Time.step; }
-			set { Time.step = value; }
-		}
+		public static float frameStep => Time.step;
 
 		// Exceptions thrown by scripts and logged (as Unity logs them and goes on) since the last Reset.
 		public static IReadOnlyList<Exception> exceptions => Engine.exceptions;

@@ -39,8 +39,6 @@ namespace UnityEngine {
 
 		public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
 
-		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;

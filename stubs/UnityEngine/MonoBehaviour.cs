@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): MonoBehaviour, the base of scripts; its messages (Awake, Start,
-// Update, ...) are called by the stand-in's frame loop (Engine), coroutines and Invoke run there too.
+// Update, ...) are called by the stand-in's frame loop (Engine), coroutines run there too.
 using System;
 using System.Collections;
 
@@ -22,9 +22,5 @@ namespace UnityEngine {
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return Coroutines.Start(this, routine);
 		}
-
-		public void Invoke(string methodName, float time) => Invoker.Add(this, methodName, time, -1f);
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
 	}
 }

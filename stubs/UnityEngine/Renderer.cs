@@ -8,7 +8,7 @@ namespace UnityEngine {
 
 		public Material material {
 			get {
-				if (m_Material == null) m_Material = new Material((Shader)null);
+				if (m_Material == null) m_Material = new Material();
 				return m_Material;
 			}
 			set { m_Material = value; }

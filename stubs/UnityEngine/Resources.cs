@@ -54,7 +54,7 @@ namespace UnityEngine {
 				sprite.name = name;
 				return sprite;
 			}
-			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (type == typeof(Material)) return new Material() { name = name };
 			// A blank controller plays one blank clip, named after the asset, of no length.
 			if (type == typeof(RuntimeAnimatorController)) return new RuntimeAnimatorController { name = name, animationClips = new[] { new AnimationClip { name = name } } };
 			if (typeof(Component).IsAssignableFrom(type)) return null;

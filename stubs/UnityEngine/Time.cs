@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): Time. The frame loop advances the clock by a fixed step
-// (EngineHost.frameStep); timeScale scales time and deltaTime, the unscaled and realtime values ignore it.
+// (EngineHost.frameStep); timeScale scales time and deltaTime, unscaledDeltaTime ignores it.
 namespace UnityEngine {
 	public class Time {
 		internal static float step = 1f / 60f;
 		private static float scale = 1f;
 		private static float scaledTime;
-		private static float unscaledClock;
 		private static float lastDelta;
 		private static int frames;
 		internal static bool inFixedStep;
@@ -15,8 +14,6 @@ namespace UnityEngine {
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : lastDelta;
 
 		public static float unscaledDeltaTime => frames > 0 ? step : 0f;
-
-		public static float realtimeSinceStartup => unscaledClock;
 
 		public static int frameCount => frames;
 
@@ -38,14 +35,12 @@ namespace UnityEngine {
 		internal static void BeginFrame() {
 			frames++;
 			lastDelta = step * scale;
-			unscaledClock += step;
 			scaledTime += lastDelta;
 		}
 
 		internal static void Reset() {
 			scale = 1f;
 			scaledTime = 0f;
-			unscaledClock = 0f;
 			lastDelta = 0f;
 			frames = 0;
 			fixedTime = 0f;

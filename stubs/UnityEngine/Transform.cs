@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, the position, rotation and scale of a GameObject
 // in a parent/child hierarchy (world values composed from the local ones).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 		private Vector3 m_LocalPosition = Vector3.zero;
@@ -51,23 +50,9 @@ namespace UnityEngine {
 			set { m_LocalRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale => parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale);
 
-		public Vector3 right => rotation * Vector3.right;
-
-		public Vector3 up => rotation * Vector3.up;
-
-		public Vector3 forward => rotation * Vector3.forward;
-
-		public Transform parent {
-			get { return parentTransform; }
-			set { SetParent(value, true); }
-		}
+		public Transform parent => parentTransform;
 
 		public Transform root {
 			get {
@@ -150,8 +135,6 @@ namespace UnityEngine {
 			p = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
-
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public class UnityException : SystemException {

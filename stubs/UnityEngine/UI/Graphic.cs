@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour {
-		private static readonly Material defaultGraphicMaterial = new Material((Shader)null) { name = "Default UI Material" };
+		private static readonly Material defaultGraphicMaterial = new Material() { name = "Default UI Material" };
 		private Material m_Material;
 
 		public virtual Color color { get; set; } = Color.white;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): selectable controls (Button, Toggle, Slider, Scrollbar,
+// Stand-in for the Unity engine (UnityEngine.UI): selectable controls (Button, Toggle, Scrollbar,
 // InputField). They hold their values and raise their events when a value changes.
 using System;
 using UnityEngine.Events;
@@ -60,30 +60,6 @@ namespace UnityEngine.UI {
 		}
 	}
 
-	public class Slider : Selectable {
-		[Serializable]
-		public class SliderEvent : UnityEvent<float> {
-		}
-
-		private float m_Value;
-
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-		public float minValue { get; set; }
-
-		public float maxValue { get; set; } = 1f;
-
-		public virtual float value {
-			get { return m_Value; }
-			set {
-				float newValue = Mathf.Clamp(value, minValue, maxValue);
-				if (m_Value == newValue) return;
-				m_Value = newValue;
-				onValueChanged.Invoke(newValue);
-			}
-		}
-	}
-
 	public class Scrollbar : Selectable {
 		[Serializable]
 		public class ScrollEvent : UnityEvent<float> {
@@ -106,18 +82,12 @@ namespace UnityEngine.UI {
 
 	public class InputField : Selectable {
 		[Serializable]
-		public class SubmitEvent : UnityEvent<string> {
-		}
-
-		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> {
 		}
 
 		private string m_Text = "";
 
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
 		public bool isFocused { get; private set; }
 
@@ -135,14 +105,8 @@ namespace UnityEngine.UI {
 			if (IsActive() && interactable) isFocused = true;
 		}
 
-		public void DeactivateInputField() {
-			if (!isFocused) return;
-			isFocused = false;
-			onEndEdit.Invoke(m_Text);
-		}
-
 		protected override void OnDisable() {
-			DeactivateInputField();
+			isFocused = false;
 			base.OnDisable();
 		}
 	}
