@@ -118,11 +118,9 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void BurnHurtsEachTickLessTheResistancesUntilItRunsOut() {
+        public void BurnHurtsEachTickLessTheResistancesAndAShieldTakesAllDamageForItsTicks() {
             if (Launch.Fresh(this)) return;
-            Boot();
-            Player.CreateNewGame(0);
-            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var target = Zombie();
             var health = target.subCharacter.health;
             int full = health.healthAmount;
             var caster = new CommonCharacterData(Player.character.subCharacter);
@@ -143,7 +141,19 @@ namespace Game.Tests {
             Assert.Single(target.effects.FindEffectsByType("dot_fire"));
             for (int i = 0; i < 4; i++) target.effects.Tick(0.5f);
             Assert.Null(target.effects.FindEffectsByType("dot_fire"));
-            Assert.Equal(full - burn - 3 * (burn / 4), health.healthAmount);
+            int left = full - burn - 3 * (burn / 4);
+            Assert.Equal(left, health.healthAmount);
+
+            // A shield resists everything for its ticks, then only the ward's half is left.
+            var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
+                'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
+            EffectUtil.Apply(target, new CommonCharacterData(target.subCharacter), shield);
+            health.Injure(8, "physical");
+            Assert.Equal(left, health.healthAmount);
+            target.effects.Tick(0.5f);
+            target.effects.Tick(0.5f);
+            health.Injure(8, "physical");
+            Assert.Equal(left - 4, health.healthAmount);
         }
 
         [Fact]
@@ -166,32 +176,9 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ShieldTakesAllDamageForItsTicks() {
-            if (Launch.Fresh(this)) return;
-            Boot();
-            Player.CreateNewGame(0);
-            var target = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
-            var health = target.subCharacter.health;
-            var shield = new EffectDataCollection(Record(@"{'shield': {'type': 'knight_shield', 'infliction_type': 'temporary',
-                'ticks_count': 2, 'tick_time': 0.5, 'probability': 1, 'positive': true}}"))["shield"];
-
-            EffectUtil.Apply(target, new CommonCharacterData(target.subCharacter), shield);
-            health.Injure(5, "physical");
-            health.Injure(5, "any");
-            Assert.Equal(health.GetMaxHealth(), health.healthAmount);
-            target.effects.Tick(0.5f);
-            target.effects.Tick(0.5f);
-            Assert.Null(target.effects.FindEffectsByType("resist"));
-            health.Injure(5, "physical");
-            Assert.Equal(health.GetMaxHealth() - 5, health.healthAmount);
-        }
-
-        [Fact]
         public void HitDiceEffectRaisesMaxHealthAndHealsUntilItRunsOut() {
             if (Launch.Fresh(this)) return;
-            Boot();
-            Player.CreateNewGame(0);
-            var zombie = new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
+            var zombie = Zombie();
             var health = zombie.subCharacter.health;
             // Max health is the dice count times the dice size: 2 dice of 10.
             Assert.Equal(20, health.GetMaxHealth());

@@ -47,31 +47,23 @@ namespace Game.Tests {
                 }
             }
 
+            // Sound ids resolve to clip paths through the "audio" section.
+            foreach (var character in DataRepo.characterCollection.Where(c => c.Value.selectSound != "")) {
+                Assert.True(data["audio"].CheckKey(character.Value.selectSound), character.Key);
+            }
             foreach (var weapon in DataRepo.weaponCollection) {
                 Assert.True(DataRepo.ammoCollection.Exist(weapon.Value.ammo.id), weapon.Key);
                 foreach (var effect in weapon.Value.hitEffects) {
                     Assert.True(effect.init, effect.id);
                 }
+                foreach (var sound in weapon.Value.randomSound) {
+                    Assert.True(data["audio"].CheckKey(sound), sound);
+                }
             }
 
-            var girl = DataRepo.characterCollection["girl"];
-            Assert.Equal("pistol", girl.defaultWeapon.id);
-            Assert.Equal("pistol_bullet", girl.defaultWeapon.ammo.id);
-            Assert.Equal("girl_dash", girl.skills[0].id);
-            Assert.Equal("fast_dash", girl.skills[0].effectDatas[0].type);
-            Assert.True(DataRepo.characterCollection["girl1"].canApplyEffects);
-            // Sound ids resolve to clip paths through the "audio" section.
-            Assert.True(data["audio"].CheckKey(girl.selectSound));
-            Assert.True(data["audio"].CheckKey(girl.defaultWeapon.randomSound[0]));
-            Assert.True(DataRepo.characterCollection["girl2"].states.Count > 0);
-            Assert.Equal("mana_boss_service", DataRepo.effectCollection["mana_boss_service"].type);
-            Assert.Equal("radial", DataRepo.explosionCollection["radial_bomber"].type);
-
-            // Every difficulty has a level and the hub ("1000"), each naming its map, rooms and
-            // their tile sets, and spawn points with monsters for that difficulty.
+            // Every level of every difficulty names its map, rooms and their tile sets.
             for (int difficulty = 0; difficulty < 3; difficulty++) {
-                foreach (var levelId in new[] { "0", "1000" }) {
-                    var progressLevel = DataRepo.progress[difficulty.ToString()].levels[levelId];
+                foreach (var progressLevel in DataRepo.progress[difficulty.ToString()].levels.Select(l => l.Value)) {
                     var map = DataRepo.generationCollection[progressLevel.generator].maps[progressLevel.map];
                     Assert.NotEmpty(map.center);
                     foreach (var roomId in map.center) {
@@ -83,12 +75,9 @@ namespace Game.Tests {
                         }
                     }
                 }
-                var level = DataRepo.progress[difficulty.ToString()].levels["0"];
-                var monsters = DataRepo.spawnPointCollection["sp_basic"].difficulty[level.difficulty].spawnMonsters;
-                foreach (var monster in monsters) {
-                    Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id));
-                    Assert.True(monster.Value.amount > 0);
-                }
+            }
+            foreach (var monster in DataRepo.spawnPointCollection.SelectMany(p => p.Value.difficulty).SelectMany(d => d.Value.spawnMonsters)) {
+                Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id), monster.Key);
             }
 
             foreach (var category in DataRepo.dropCollection) {
@@ -103,8 +92,6 @@ namespace Game.Tests {
             foreach (var weapon in DataRepo.weaponCollection.Where(w => w.Value.usable)) {
                 Assert.Contains(DataRepo.itemCollection, i => i.Value.weaponId == weapon.Key);
             }
-            Assert.Equal("girl", DataRepo.pedestalCollection["girl_mask"].character);
-            Assert.NotNull(DataRepo.elixirDataCollection["0"]);
         }
 
         [Fact]

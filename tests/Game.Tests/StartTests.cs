@@ -122,7 +122,6 @@ namespace Game.Tests {
             const string cloud = "{\"ts\":2,\"side\":\"cloud\"}";
             LocalSave(local);
             CloudSave(cloud);
-            ScreenArt();
 
             Launch(dir);
 

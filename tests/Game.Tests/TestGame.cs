@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Assets.game;
 using Assets.game.character;
+using Assets.game.character.model;
 using Assets.game.character.controller.player;
 using Assets.game.component.animation;
 using Assets.game.description;
@@ -58,12 +59,25 @@ namespace Game.Tests {
             Assert.True(Launch.inLaunch);
             Machine(dir ?? NewDir());
             SteamStandIn.SetOwned(true);
-            EngineHost.RegisterScene("Start", () => new GameObject("Preloader").AddComponent<Preloader>());
+            ScreenArt();
+            EngineHost.RegisterScene("Start", () => {
+                new GameObject("Preloader").AddComponent<Preloader>();
+                Common();
+            });
             SceneManager.LoadScene("Start");
             for (int i = 0; i < 100 && !AppStart.isInit; i++) {
                 EngineHost.RunFrames(1);
             }
             Assert.True(AppStart.isInit);
+        }
+
+        /// <summary>
+        /// Boot, a new game, and a zombie off the map whose hit dice are 10.
+        /// </summary>
+        internal static Character Zombie() {
+            Boot();
+            Player.CreateNewGame(0);
+            return new Character(21, new SubCharacter(DataRepo.characterCollection["zombie"]), 10);
         }
 
         internal static int Frames(float seconds) {
@@ -116,7 +130,10 @@ namespace Game.Tests {
         /// solid body and its trigger) hold, and those of a level's map and cameras.
         /// </summary>
         internal static void WorldArt() {
-            foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
+            foreach (var c in DataRepo.characterCollection) {
+                CharacterPrefab(c.Value.prefab);
+                PrefabArt(c.Value.bloodPrefab, ":ParticleSystem");
+            }
             foreach (var w in DataRepo.weaponCollection) {
                 WeaponPrefab(w.Value);
                 if (w.Value.shotPrefab == "") continue;
@@ -128,7 +145,7 @@ namespace Game.Tests {
                     p.AddComponent<CircleCollider2D>().radius = 0.02f;
                 });
             }
-            foreach (var i in DataRepo.itemCollection) PrefabArt(i.Value.floorPrefab, ":CircleCollider2D*@0.12");
+            foreach (var i in DataRepo.itemCollection) PrefabArt(i.Value.floorPrefab, ":CircleCollider2D*@0.12", "Icon:SpriteRenderer");
             foreach (var c in DataRepo.chestCollection) PrefabArt(c.Value.prefab, ":SpriteRenderer,BoxCollider2D@0.16", "ChestTrigger:BoxCollider2D*@0.24");
             foreach (var g in DataRepo.generationCollection) {
                 foreach (var m in g.Value.maps) {

@@ -125,6 +125,7 @@ namespace Game.Tests {
             Ui("prefab/ui/options/ControlSettings", "_BindKeyText:Text", "_DefaultButton:Image,Button", "_DefaultText:Text", "_ErrorText:Text", "_Lock", "_ControlContent:RectTransform", "_ControlList:RectTransform");
             Ui("prefab/ui/options/ButtonContainer", "_Key0:Image,Button", "_Key0Text:Text", "_ButtonText:Text");
             Ui("prefab/ui/GamepadInfo");
+            Ui("prefab/ui/FloatingText", "Text:Text");
             foreach (var info in new[] { "ShopInfo", "ShopInfo1", "ShopInfo2" }) Ui("prefab/ui/shop/" + info, "_Name:Text", "_Description:Text", "_DPS:Text", "_Price:Text");
             foreach (var bubble in new[] { "SpeechBubble", "SpeechBubble1", "SpeechBubble2" }) Ui("prefab/ui/shop/" + bubble, "_Text:Text");
             Ui("prefab/ui/progress/ProgressUI", "_Container", "_ProgressGirl:RectTransform");
@@ -153,7 +154,6 @@ namespace Game.Tests {
         /// </summary>
         internal static Map EnterLevel(out CharacterView player) {
             Scenes();
-            ScreenArt();
             SectionSwitcher.Switch(Section.GamePlay, true);
             player = null;
             for (int i = 0; i < 600 && player == null; i++) {

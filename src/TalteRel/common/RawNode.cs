@@ -85,39 +85,38 @@ namespace TalteRel.common {
             return value;
         }
 
-        public string GetString(string key, string defaultValue = "") {
+        // The value under key converted to T, or defaultValue when the key is missing.
+        private T GetValue<T>(string key, T defaultValue) {
             var value = Get(key);
-            return value == null ? defaultValue : Convert.ToString(value, CultureInfo.InvariantCulture);
+            return value == null ? defaultValue : (T) Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+        }
+
+        public string GetString(string key, string defaultValue = "") {
+            return GetValue(key, defaultValue);
         }
 
         public int GetInt(string key, int defaultValue = 0) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToInt32(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         public long GetLong(string key, long defaultValue = 0) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToInt64(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         public uint GetUInt(string key, uint defaultValue = 0) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         public float GetFloat(string key, float defaultValue = 0f) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToSingle(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         public double GetDouble(string key, double defaultValue = 0) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         public bool GetBool(string key, bool defaultValue = false) {
-            var value = Get(key);
-            return value == null ? defaultValue : Convert.ToBoolean(value, CultureInfo.InvariantCulture);
+            return GetValue(key, defaultValue);
         }
 
         private T[] GetArray<T>(string key, Func<object, T> convert) {

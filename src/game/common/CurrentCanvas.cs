@@ -2,8 +2,7 @@ using UnityEngine;
 
 namespace Assets.game.common {
     /// <summary>
-    /// The UI canvas of the open scene: its object named "Canvas", made when the scene has none.
-    /// The object is kept once found, so it is still reached while hidden (Find skips inactive
+    /// The UI canvas of the open scene: its object named "Canvas". The object is kept once found, so it is still reached while hidden (Find skips inactive
     /// objects); after a scene change the old one reads as null and the new scene's is looked up.
     /// </summary>
     public static class CurrentCanvas {
@@ -11,7 +10,6 @@ namespace Assets.game.common {
 
         public static GameObject Canvas() {
             if (canvas == null) canvas = GameObject.Find("Canvas");
-            if (canvas == null) canvas = new GameObject("Canvas", typeof(RectTransform), typeof(UnityEngine.Canvas));
             return canvas;
         }
 

@@ -4,13 +4,16 @@ using TalteRel.common;
 using TalteRel.common.future;
 using UnityEngine;
 
-namespace Assets.game.common.audio {
+namespace Assets.game.common.audio
+{
     /// <summary>
     /// A group of named audio sources under one GameObject. Each source belongs to a volume layer
     /// (0 sounds, 1 music) whose volume is shared by every player.
     /// </summary>
-    public class AudioPlayer {
-        public class Source {
+    public class AudioPlayer
+    {
+        public class Source
+        {
             public AudioSource source;
             public int layer;
             public IFuture future;
@@ -29,9 +32,11 @@ namespace Assets.game.common.audio {
 
         public GameObject sourceGroup { get; private set; }
 
-        public AudioPlayer(string name, Transform parent = null) {
+        public AudioPlayer(string name, Transform parent = null)
+        {
             sourceGroup = new GameObject(name);
-            if (parent != null) {
+            if (parent != null)
+            {
                 sourceGroup.transform.SetParent(parent, false);
             }
             players.Add(this);
@@ -40,34 +45,41 @@ namespace Assets.game.common.audio {
         /// <summary>
         /// The layer's volume, or 0 while the layer is muted. A layer never set plays at full volume.
         /// </summary>
-        public static float GetVolume(int layer) {
+        public static float GetVolume(int layer)
+        {
             if (muted.Contains(layer)) return 0;
             float volume;
             return volumes.TryGetValue(layer, out volume) ? volume : 1;
         }
 
-        public static void SetVolume(int layer, float volume) {
+        public static void SetVolume(int layer, float volume)
+        {
             volumes[layer] = volume;
             ApplyVolume(layer);
         }
 
-        public static void Mute(int layer, bool mute) {
+        public static void Mute(int layer, bool mute)
+        {
             if (mute) muted.Add(layer);
             else muted.Remove(layer);
             ApplyVolume(layer);
         }
 
-        private static void ApplyVolume(int layer) {
+        private static void ApplyVolume(int layer)
+        {
             float volume = GetVolume(layer);
-            foreach (var player in players) {
-                foreach (var s in player.sources.Values) {
+            foreach (var player in players)
+            {
+                foreach (var s in player.sources.Values)
+                {
                     if (s.layer == layer && s.source != null) s.source.volume = volume;
                 }
             }
             GEvent.Call(SET_VOLUME, new Tuple<int, float>(layer, volume));
         }
 
-        public AudioSource AddNewSimpleSource(string id, int layer = 0) {
+        public AudioSource AddNewSimpleSource(string id, int layer = 0)
+        {
             var go = new GameObject(id);
             go.transform.SetParent(sourceGroup.transform, false);
             var source = go.AddComponent<AudioSource>();
@@ -76,21 +88,25 @@ namespace Assets.game.common.audio {
             return source;
         }
 
-        public Source GetSource(string id) {
+        public Source GetSource(string id)
+        {
             return sources[id];
         }
 
         /// <summary>
         /// The id of a source that is not playing, or null when all are busy.
         /// </summary>
-        public string GetFreeSource() {
-            foreach (var pair in sources) {
+        public string GetFreeSource()
+        {
+            foreach (var pair in sources)
+            {
                 if (!IsBusy(pair.Value)) return pair.Key;
             }
             return null;
         }
 
-        private static bool IsBusy(Source s) {
+        private static bool IsBusy(Source s)
+        {
             return s.future != null && !s.future.isDone && !s.future.isCancelled;
         }
 
@@ -98,10 +114,13 @@ namespace Assets.game.common.audio {
         /// Plays the clip on the source; the future completes when a non-looping clip ends. With
         /// interrupt a sound still playing there is stopped, without it the new clip is skipped.
         /// </summary>
-        public IFuture Play(string id, AudioClip clip, bool interrupt = true) {
+        public IFuture Play(string id, AudioClip clip, bool interrupt = true)
+        {
             var s = sources[id];
-            if (IsBusy(s)) {
-                if (!interrupt) {
+            if (IsBusy(s))
+            {
+                if (!interrupt)
+                {
                     var skipped = new AudioFuture(null, clip);
                     skipped.Run();
                     return skipped;
@@ -112,8 +131,10 @@ namespace Assets.game.common.audio {
             return s.future;
         }
 
-        public void Drop() {
-            foreach (var s in sources.Values) {
+        public void Drop()
+        {
+            foreach (var s in sources.Values)
+            {
                 if (s.future != null) s.future.Cancel();
             }
             sources.Clear();

@@ -16,7 +16,7 @@ namespace Assets.game.component.destroy
 
         void Update()
         {
-            if (particles == null || !particles.IsAlive(true))
+            if (!particles.IsAlive(true))
             {
                 CallDestroy();
                 if (!pooled) Destroy(gameObject);

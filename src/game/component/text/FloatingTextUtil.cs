@@ -23,10 +23,8 @@ namespace Assets.game.component.text {
             var go = Object.Instantiate(ResCache.objects.Load(PREFAB));
             go.transform.SetParent(CurrentCanvas.CanvasRect(), false);
             var label = go.GetComponentInChildren<Text>();
-            if (label != null) {
-                label.text = text;
-                label.color = color;
-            }
+            label.text = text;
+            label.color = color;
             var floating = go.AddComponent<FloatingText>();
             floating.target = parent;
             floating.position = position;

@@ -17,7 +17,6 @@ namespace Assets.game.hub.ui {
         public override void Create() {
             base.Create();
             CreateElementsMap("_");
-            Play();
         }
 
         public void SetNameText(string textId) {

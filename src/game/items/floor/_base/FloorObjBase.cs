@@ -87,9 +87,8 @@ namespace Assets.game.items.floor._base {
             go.layer = Layers.DROPPED_ITEM;
             go.AddComponent<FloorObjectPointer>().pointer = this;
             SpriteUtil.SetLayerAndOrder(go, SpriteUtil.LAYER_OBJECT, SpriteUtil.GetYOrder(destination.y));
-            var icon = go.transform.Find("Icon");
-            if (icon != null && !string.IsNullOrEmpty(itemData.floorIcon)) {
-                icon.GetComponent<SpriteRenderer>().sprite = SpriteAtlasCache.GetSprite(itemData.floorIcon);
+            if (!string.IsNullOrEmpty(itemData.floorIcon)) {
+                go.transform.Find("Icon").GetComponent<SpriteRenderer>().sprite = SpriteAtlasCache.GetSprite(itemData.floorIcon);
             }
 
             if (noDropAnimation) {
