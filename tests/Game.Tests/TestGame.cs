@@ -54,16 +54,22 @@ namespace Game.Tests {
         /// <summary>
         /// In a launch of its own (Launch.Fresh): a fresh machine, the copy marked owned by the
         /// test's own call, and the boot run from the Start scene's Preloader until AppStart is done.
+        /// The Start scene holds the menu and the other scenes are registered when menus is true;
+        /// else it holds only the Preloader and what every scene holds.
         /// </summary>
-        internal static void Boot(string dir = null) {
+        internal static void Boot(string dir = null, bool menus = false) {
             Assert.True(Launch.inLaunch);
             Machine(dir ?? NewDir());
             SteamStandIn.SetOwned(true);
             ScreenArt();
-            EngineHost.RegisterScene("Start", () => {
-                new GameObject("Preloader").AddComponent<Preloader>();
-                Common();
-            });
+            if (menus) {
+                Scenes();
+            } else {
+                EngineHost.RegisterScene("Start", () => {
+                    new GameObject("Preloader").AddComponent<Preloader>();
+                    Common();
+                });
+            }
             SceneManager.LoadScene("Start");
             for (int i = 0; i < 100 && !AppStart.isInit; i++) {
                 EngineHost.RunFrames(1);

@@ -12,9 +12,7 @@ using Assets.game.section.gameplay;
 using Assets.game.section.perks;
 using Assets.game.section.start;
 using Assets.preloader;
-using Steamworks;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -83,9 +81,9 @@ namespace Game.Tests {
             });
         }
 
+        // The screens' prefabs: the named children and parts each screen looks up.
         internal static void ScreenArt() {
             PrefabArt("prefab/ui/Disclaimer", "_DisclaimerText:Text");
-
             PrefabArt("prefab/ui/Difficulty", "_Root");
             PrefabArt("prefab/ui/DifficultyElement", ":Image", "_ButtonImage:Image,Button", "_Joystick", "_ImageBorder", "_DifficultyName:Text", "_DifficultyDescription:Text");
             Ui("prefab/ui/LoadingSplash", "_PB/Candle", "_Demons/Demon", "_Loading:Text");
@@ -166,21 +164,11 @@ namespace Game.Tests {
         }
 
         /// <summary>
-        /// A first launch of the program in a launch of its own: the copy marked owned by the
-        /// test's own call, the Start scene loaded as the host loads it, frames run until the
-        /// boot is done; then the world's prefabs.
+        /// A first launch of the program, its Start scene as the host loads it, then the world's
+        /// prefabs.
         /// </summary>
         internal static void Play(string dir) {
-            Assert.True(Launch.inLaunch);
-            Machine(dir);
-            SteamStandIn.SetOwned(true);
-            Scenes();
-            ScreenArt();
-            SceneManager.LoadScene("Start");
-            for (int i = 0; i < 100 && !AppStart.isInit; i++) {
-                EngineHost.RunFrames(1);
-            }
-            Assert.True(AppStart.isInit);
+            Boot(dir, true);
             WorldArt();
         }
     }

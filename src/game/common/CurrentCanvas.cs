@@ -2,8 +2,9 @@ using UnityEngine;
 
 namespace Assets.game.common {
     /// <summary>
-    /// The UI canvas of the open scene: its object named "Canvas". The object is kept once found, so it is still reached while hidden (Find skips inactive
-    /// objects); after a scene change the old one reads as null and the new scene's is looked up.
+    /// The UI canvas of the open scene: its object named "Canvas". The object is kept once found,
+    /// so it is still reached while hidden (Find skips inactive objects); after a scene change the
+    /// old one reads as null and the new scene's is looked up.
     /// </summary>
     public static class CurrentCanvas {
         private static GameObject canvas;
