@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.game;
+using Assets.game.character;
 using Assets.game.character.model;
 using Assets.game.character.subCharacter;
 using Assets.game.character.subCharacter.character;
 using Assets.game.component.pointer;
 using Assets.game.items.floor._base;
 using Assets.game.description;
+using Assets.game.description.character;
 using Assets.game.description.effect;
 using Assets.game.description.shooting.weapon;
 using Assets.game.description.skills;
@@ -96,11 +99,13 @@ namespace Game.Tests {
             for (int i = 0; chest == null && i < 100; i++) DropManager.DropNear(zombie.GetPosition());
             Assert.NotNull(chest);
 
-            // The player, hurt and short of ammo, steps on the chest, opens it and takes what falls out.
+            // The player steps on the chest (what the rolls left there, potions and power-ups, taken
+            // and run out) and, hurt and short of ammo, opens it and takes what falls out.
+            StepOn(player, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
+            Player.character.effects.RemoveAllTemporary();
             Player.character.subCharacter.health.Injure(1, "physical");
             Player.character.weapons.current.SetAmmo(1);
             int playerHealth = Player.character.subCharacter.health.healthAmount;
-            StepOn(player, Array.Find(Object.FindObjectsOfType<ChestPointer>(), p => p.pointer == chest).gameObject);
             item = null;
             ((PlayableSubCharacterView) player.subCharacterView).PickUp();
             Assert.NotNull(item);
@@ -204,28 +209,104 @@ namespace Game.Tests {
             Assert.Equal(20, health.GetMaxHealth());
         }
 
+        // Every record of the data built by its factory as the game builds it, and used once: each
+        // character gets its view and controller, and its AI takes steps; each skill is used by the
+        // character that holds it; each effect is applied (as a hit applies it) and runs out; each
+        // weapon fires; each explosion, floor item and surface is made.
         [Fact]
-        public void EachSkillIsUsedWhenItsCanUseAllowsItAndDoesItsEffect() {
+        public void EveryRecordIsBuiltByItsFactoryAndUsed() {
             if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
-            PlayerView();
+            var player = PlayerView();
             SkillStatesService.Attach();
             try {
-                var character = Player.character;
-                character.mana = character.GetManaLimit();
-                var skills = new List<SkillBase>();
-                foreach (var data in DataRepo.skillCollection) skills.Add(SkillFactory.Build(character.subCharacter, data.Value));
-                var refused = skills.FindAll(skill => !skill.CanUse());
-                Assert.NotEmpty(refused);
-                foreach (var skill in refused) Assert.False(skill.Use());
-
-                foreach (var skill in skills) {
-                    if (!refused.Contains(skill)) Used(skill);
+                var caster = new CommonCharacterData(Player.character.subCharacter);
+                // The player and a zombie outlive the fights around them (a boss's death takes every
+                // enemy with it: a new zombie then).
+                CharacterView Survivor(CharacterView view) {
+                    EffectUtil.ApplyConstant(view.character, caster, "resist", "walk", 0, "resist_type", "any", "power", 1f);
+                    return view;
                 }
-                // What the others did (a bomb laid) lets the refused ones go.
-                foreach (var skill in refused) Used(skill);
-                Assert.Equal(0, SkillStatesService.bombsCount);
+                Survivor(player);
+                var zombie = Survivor(SpawnUtil.Spawn("zombie", 21, new Vector2(0.6f, 0)));
+                var held = new HashSet<string>();
+                foreach (var data in DataRepo.characterCollection) {
+                    var c = data.Value;
+                    var view = CharacterManager.Add(new Character(c.usable || c.follower ? 20 : 21, new SubCharacter(c)));
+                    view.SetPosition(new Vector2(0.4f, 0.2f));
+                    Assert.Equal(c.controller.GetString("type", "") == "", view.controller is Assets.game.character.controller.ai.AIEmpty);
+                    EngineHost.RunFrames(Frames(0.5f));
+                    // Its skills, as its keys or its AI use them; a second weapon, as if picked up.
+                    var character = view.character;
+                    character.useMana = c.usable;
+                    character.mana = character.GetManaLimit();
+                    character.weapons.AddItem(new Weapon(DataRepo.weaponCollection["pistol"]));
+                    var skills = character.subCharacter.skills.collection;
+                    var refused = skills.FindAll(skill => !skill.CanUse());
+                    foreach (var skill in refused) Assert.False(skill.Use());
+                    foreach (var skill in skills) {
+                        if (!refused.Contains(skill)) Used(skill);
+                    }
+                    // What the others did (a bomb laid, spiders summoned) lets the refused ones go.
+                    foreach (var skill in refused) Used(skill);
+                    foreach (var skill in skills) held.Add(skill.skillData.id);
+                    EngineHost.RunFrames(Frames(0.5f));
+                    foreach (var other in CharacterManager.collection.FindAll(v => v != player && v != zombie)) other.character.subCharacter.health.Kill();
+                    EngineHost.RunFrames(Frames(0.2f));
+                }
+                Assert.All(DataRepo.skillCollection, s => Assert.Contains(s.Key, held));
+
+                // Each effect on a character that has it from a skill or as its own, else on the
+                // player or, when it harms, on the zombie.
+                var holders = new Dictionary<string, CharacterData>();
+                foreach (var c in DataRepo.characterCollection) {
+                    foreach (var e in c.Value.skills.SelectMany(skill => skill.effectDatas).Concat(c.Value.passiveEffects)) holders[e.id] = c.Value;
+                }
+                foreach (var data in DataRepo.effectCollection) {
+                    var e = data.Value;
+                    if (zombie.character.subCharacter.health.died) zombie = Survivor(SpawnUtil.Spawn("zombie", 21, new Vector2(0.6f, 0)));
+                    var target = holders.TryGetValue(e.id, out var holder) ? CharacterManager.Add(new Character(holder.usable || holder.follower ? 20 : 21, new SubCharacter(holder))).character
+                        : e.positive ? Player.character : zombie.character;
+                    EffectUtil.Apply(target, caster, e, 1, "_distanceFromStartPoint", 1f, "direction", Vector2.right);
+                    if (e.inflictionType == "constant") {
+                        Assert.True(target.effects.FindSameEffect(e.type, e.addType, e.inflictionType) != null, data.Key);
+                        EngineHost.RunFrames(Frames(e.tickTime + 0.1f));
+                        EffectUtil.Remove(target, e);
+                    }
+                    EngineHost.RunFrames(Frames(e.ticksCount * e.tickTime + 0.1f));
+                    Assert.True(target.effects.FindSameEffect(e.type, e.addType, e.inflictionType) == null, data.Key);
+                    if (holder != null) target.subCharacter.health.Kill();
+                }
+
+                foreach (var data in DataRepo.weaponCollection) {
+                    var weapon = new Weapon(data.Value);
+                    int shots = 0;
+                    weapon.onShot += (w, ammo) => shots++;
+                    Player.character.weapons.AddItem(weapon);
+                    Player.character.weapons.Equip(weapon);
+                    player.subCharacterView.WeaponKeyDown(zombie.GetPosition());
+                    for (int i = 0; i < Frames(data.Value.fireRate + 0.1f); i++) {
+                        player.subCharacterView.WeaponUpdate();
+                        EngineHost.RunFrames(1);
+                    }
+                    player.subCharacterView.WeaponKeyUp();
+                    Assert.True(shots > 0, data.Key);
+                    EngineHost.RunFrames(Frames(1f));
+                    Player.character.weapons.DestroyItem(weapon);
+                }
+
+                foreach (var data in DataRepo.explosionCollection) ExplosionFactory.Build(new Vector2(0.5f, 0.5f), data.Value, caster, 10).Explode();
+                foreach (var data in DataRepo.surfaceCollection) DroppableObjectManager.Add(DynamicSurfaceFactory.Build(new Vector2(0.5f, 0.5f), data.Value, caster));
+                foreach (var data in DataRepo.itemCollection) {
+                    // Soul stones are the drop's own objects, not the factory's.
+                    if (data.Value.itemType == "soul_stone") continue;
+                    var item = FloorObjFactory.Build(data.Value, Vector2.zero, Vector2.zero);
+                    item.Initialize();
+                    item.Pickup(Player.character);
+                    item.Drop();
+                }
+                EngineHost.RunFrames(Frames(1f));
                 Assert.Empty(EngineHost.exceptions);
             } finally {
                 // As the level ends.
@@ -272,19 +353,19 @@ namespace Game.Tests {
         }
 
         // A skill is refused without the mana it costs; in use it costs its mana, puts its effects on
-        // the user and cools down.
+        // the user (or those near it) and cools down.
         private static void Used(SkillBase skill) {
-            var character = Player.character;
+            var character = skill.character.parent;
             int mana = character.mana;
-            Assert.True(skill.CanUse());
-            if (skill.skillData.cost > 0) {
+            Assert.True(skill.CanUse(), skill.skillData.id);
+            if (skill.skillData.cost > 0 && character.useMana) {
                 character.mana = skill.skillData.cost - 1;
                 Assert.False(skill.Use());
                 character.mana = mana;
             }
-            Assert.True(skill.Use());
-            Assert.Equal(mana - skill.skillData.cost, character.mana);
-            foreach (var effect in skill.skillData.effectDatas) Assert.NotNull(character.effects.FindEffectsByType(effect.type));
+            Assert.True(skill.Use(), skill.skillData.id);
+            Assert.Equal(character.useMana ? mana - skill.skillData.cost : mana, character.mana);
+            foreach (var effect in skill.skillData.effectDatas) Assert.True(CharacterManager.collection.Exists(v => v.character.effects.FindEffectsByType(effect.type) != null), effect.id);
             Assert.True(skill.cooldown > 0);
             Assert.False(skill.Use());
         }

@@ -50,18 +50,26 @@ namespace Game.Tests {
         }
 
         // Plays the level the gameplay section built: into each main room, its monsters killed,
-        // then through the exit or the hub portal with the use key.
+        // then, where a champion comes once the rooms are clear, the champion, then through the
+        // exit or the hub portal with the use key.
         private static void PlayLevel(bool toHub = false) {
             var map = Level();
             var player = CharacterManager.GetView(Player.character);
-            foreach (var room in map.rooms.Where(r => r.main)) {
-                player.SetPosition(Middle(room));
-                Run(3.2f);
+            void KillEnemies() {
                 foreach (var monster in CharacterManager.collection.Where(v => v.character.layer == Layers.ENEMY_COLLIDER).ToList()) {
                     monster.character.subCharacter.health.Kill();
                 }
             }
+            foreach (var room in map.rooms.Where(r => r.main)) {
+                player.SetPosition(Middle(room));
+                Run(3.2f);
+                KillEnemies();
+            }
             Run(3.5f);
+            for (int i = 0; i < 15 && map.portalObj == null; i++) {
+                Run(1f);
+                KillEnemies();
+            }
             StepOn(player, toHub ? map.portalHubObj : map.portalObj);
             Press(KeyCode.E);
             Run(2f);

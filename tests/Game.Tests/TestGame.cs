@@ -96,18 +96,28 @@ namespace Game.Tests {
         }
 
         // A character: its hit collider and body, a solid collider at its feet that walls stop,
-        // and its view.
+        // its view with the points its weapons and skills use, and the animator its kind reads (a
+        // "Robot" prefab's RobotCustomAnimator, else the plain one).
         internal static void CharacterPrefab(string path) {
             EngineHost.RegisterPrefab(path, p => {
                 Art(p, ":CapsuleCollider2D@0.12,Rigidbody2D,Seeker", "WallCollider:BoxCollider2D@0.08", "View/Body:SpriteRenderer,Animator",
-                    "View/Weapon", "View/Hand0:SpriteRenderer", "View/Hand1:SpriteRenderer");
-                Child(p, "View/Body").AddComponent<CustomAnimator>().transitions = new List<Transition>();
+                    "View/Weapon", "View/Hand0:SpriteRenderer", "View/Hand1:SpriteRenderer", "View/Shadow:SpriteRenderer", "View/SkillSphere:CircleCollider2D*@0.4",
+                    "View/WeaponPoint0", "View/WeaponPoint1", "View/SuccubusSummon", "View/SuccubusCharge");
+                for (int i = 0; i < 8; i++) Art(p, "View/FirePoint" + i, "View/Body/StoneSkin" + i + "+0");
+                var kind = PartType(path.Substring(path.LastIndexOf('/') + 1) + "CustomAnimator", typeof(CustomAnimator));
+                var animator = Child(p, "View/Body").AddComponent(kind);
+                // Its clips, by the names the skills and attacks ask the length of.
+                var clips = new RuntimeAnimatorController();
+                typeof(RuntimeAnimatorController).GetProperty("animationClips").SetValue(clips, Array.ConvertAll(new[] { "skill_on", "skill_off", "attack_0", "attack_1", "attack_2", "attack_3" }, n => new AnimationClip { name = n }));
+                Child(p, "View/Body").GetComponent<Animator>().runtimeAnimatorController = clips;
+                var transitions = kind.GetField("transitions");
+                transitions.SetValue(animator, Activator.CreateInstance(transitions.FieldType));
             });
         }
 
         // A melee weapon strikes with its trigger collider.
         internal static void WeaponPrefab(WeaponData weapon) {
-            PrefabArt(weapon.prefab, weapon.handType.StartsWith("melee") ? ":BoxCollider2D*@0.16" : "", "Image:SpriteRenderer", "Image/Hand0", "Image/Hand1", "Image/Fire", "Image/Shot");
+            PrefabArt(weapon.prefab, weapon.handType.StartsWith("range") ? "" : ":BoxCollider2D*@0.16", weapon.handType.Contains("chain") ? "Image:SpriteRenderer,Animator" : "Image:SpriteRenderer", "Image/Hand0", "Image/Hand1", "Image/Fire", "Image/Shot");
         }
 
         /// <summary>
@@ -119,6 +129,7 @@ namespace Game.Tests {
             foreach (var c in DataRepo.characterCollection) CharacterPrefab(c.Value.prefab);
             foreach (var w in DataRepo.weaponCollection) {
                 WeaponPrefab(w.Value);
+                PrefabArt(w.Value.swingPrefab, ":SpriteRenderer,BoxCollider2D*@0.16");
                 if (w.Value.shotPrefab == "") continue;
                 EngineHost.RegisterPrefab(w.Value.shotPrefab, p => p.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(w.Value.shotPrefab));
             }
@@ -141,6 +152,10 @@ namespace Game.Tests {
                 }
             }
             foreach (var e in DataRepo.elixirDataCollection) PrefabArt(e.Value.prefab, ":SpriteRenderer");
+            foreach (var s in DataRepo.surfaceCollection) PrefabArt(s.Value.prefab, ":SurfaceEffect", "P0:SpriteRenderer");
+            // The skills' shields and the charge bar over a character.
+            for (int i = 0; i < 8; i++) PrefabArt("prefab/characterSkill/Shield" + i, "S:SpriteRenderer");
+            EngineHost.RegisterPrefab("prefab/ui/ChargePB", p => Child(p, "_ProgressBar").AddComponent<UnityEngine.UI.Image>());
             foreach (var item in new[] { "map/consumables/elixir/Selected", "shop/SpecialEmptyItem", "shop/SpecialWeaponItem", "shop/SpecialMaskItem" }) PrefabArt("prefab/" + item, ":SpriteRenderer");
             PrefabArt("prefab/service/AStar", ":AstarPath");
             PrefabArt("prefab/service/PointLight", ":Light");
@@ -202,8 +217,8 @@ namespace Game.Tests {
 
         private static readonly Dictionary<string, Type> partTypes = new Dictionary<string, Type>();
 
-        // A component type of the engine or the game by its class name.
-        private static Type PartType(string name) {
+        // A component type of the engine or the game by its class name (or the fallback).
+        private static Type PartType(string name, Type fallback = null) {
             if (partTypes.Count == 0) {
                 foreach (var assembly in new[] { typeof(GameObject).Assembly, typeof(GameGlobal).Assembly, typeof(AstarPath).Assembly }) {
                     foreach (var type in assembly.GetTypes()) {
@@ -211,7 +226,7 @@ namespace Game.Tests {
                     }
                 }
             }
-            return partTypes[name];
+            return partTypes.TryGetValue(name, out var found) ? found : fallback ?? partTypes[name];
         }
 
         /// <summary>
