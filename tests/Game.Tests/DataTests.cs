@@ -54,6 +54,39 @@ namespace Game.Tests {
                 }
             }
 
+            // Every id a record names, at any depth, is a record of its kind; every text id has its
+            // three languages and every sound id a clip.
+            var kinds = new Dictionary<string, string> {
+                ["weapon"] = "weapons", ["special_weapon"] = "weapons", ["weapons"] = "weapons", ["ammo"] = "ammo", ["surface"] = "surfaces",
+                ["explosion"] = "explosion", ["explode"] = "explosion", ["summon"] = "characters", ["summon_monster"] = "characters",
+                ["summon_monster2"] = "characters", ["creatures"] = "characters", ["monster"] = "characters", ["character"] = "characters",
+                ["champions"] = "characters", ["champion_each_level_list"] = "characters", ["skills"] = "skills", ["effect"] = "effects",
+                ["effects"] = "effects", ["passive_effects"] = "effects", ["hit_effect"] = "effects", ["item"] = "items", ["chest"] = "chest",
+                ["chests"] = "chest", ["pedestals"] = "pedestal", ["wheels"] = "wheel", ["map"] = "generation/default/maps", ["speech"] = "speech",
+            };
+            for (int i = 1; i <= 6; i++) kinds["weapon" + i] = "weapons";
+            var texts = new[] { "text_name_id", "text_description_id", "name_id", "description_id", "link_text", "text_id" };
+            var sounds = new[] { "select_sound", "damage_sound", "steps_sound", "pains_sound", "deaths_sound", "random_sound", "reload", "shot_empty", "pick_up_sound", "sound_explosion", "open_chest", "create_chest", "open_pedestal", "create_pedestal" };
+            void Walk(string section, object value, string key) {
+                var strings = value is string one ? one.Split(',', '|') : value is List<object> list && list.TrueForAll(o => o is string) ? list.ConvertAll(o => (string) o).ToArray() : new string[0];
+                if (value is Dictionary<string, object> node) {
+                    if (key != null && kinds.TryGetValue(key, out var owner) && section == "generation") strings = node.Keys.ToArray();
+                    else foreach (var child in node) Walk(section, child.Value, child.Key);
+                }
+                if (value is List<object> items) foreach (var child in items) Walk(section, child, null);
+                foreach (var id in strings) {
+                    if (key == null || id == "") continue;
+                    if (kinds.TryGetValue(key, out var kind)) {
+                        Assert.True(new RawNode(data[kind.Split('/')[0]].dictionary).GetNode(kind.Contains('/') ? kind.Substring(kind.IndexOf('/') + 1) + "/" + id : id, '/').IsInit(), section + ": " + key + " " + id);
+                    }
+                    if (texts.Contains(key)) Assert.Equal(3, data["languages"].GetNode(id, '/').dictionary.Count);
+                    if (sounds.Contains(key)) Assert.True(data["audio"].CheckKey(id), id);
+                }
+            }
+            foreach (var section in new[] { "characters", "skills", "effects", "weapons", "ammo", "explosion", "surfaces", "items", "perks", "elixir", "spawnpoints", "generation", "progress", "pedestal", "drop", "chest", "wheel" }) {
+                Walk(section, data[section].dictionary, null);
+            }
+
             var girl = DataRepo.characterCollection["girl"];
             Assert.Equal("pistol", girl.defaultWeapon.id);
             Assert.Equal("pistol_bullet", girl.defaultWeapon.ammo.id);

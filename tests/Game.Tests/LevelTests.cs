@@ -109,6 +109,29 @@ namespace Game.Tests {
             Assert.Empty(EngineHost.exceptions);
         }
 
+        // A new game's second level sends a champion once its room is clear; its last level
+        // holds the difficulty's boss in its room.
+        [Theory]
+        [InlineData(1, "champion")]
+        [InlineData(2, "boss")]
+        public void TheSecondLevelSendsAChampionAndTheLastHoldsTheBoss(int progress, string kind) {
+            if (Launch.Fresh(this, new object[] { progress, kind })) return;
+            BootLevel();
+            Player.progress = progress;
+            var map = EnterLevel(out var player);
+            player.SetPosition(Middle(map.rooms.Single(r => r.main && r.lockedAfterEnter)));
+            EngineHost.RunFrames(Frames(3.2f));
+            bool Met() => CharacterManager.collection.Any(v => kind == "boss" ? v.character.subCharacter.characterData.boss : v.character.subCharacter.characterData.champion);
+            for (int i = 0; i < 10 && !Met(); i++) {
+                foreach (var monster in CharacterManager.collection.Where(v => v.character.layer == 21).ToList()) monster.character.subCharacter.health.Kill();
+                EngineHost.RunFrames(Frames(1f));
+            }
+            Assert.True(Met());
+            if (kind == "boss") Assert.Single(CharacterManager.GetAllWithId("sukub_rokurokubi"));
+            EngineHost.RunFrames(Frames(1f));
+            Assert.Empty(EngineHost.exceptions);
+        }
+
         [Fact]
         public void TheGeneratedWheelIsDrawnAndThePlayersUseKeyAppliesItsEffectAndRemovesIt() {
             if (Launch.Fresh(this)) return;
