@@ -49,10 +49,12 @@ namespace Game.Tests {
             return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
         }
 
-        // Plays the level the gameplay section built: into each main room, its monsters killed,
-        // then, where a champion comes once the rooms are clear, the champion, then through the
-        // exit or the hub portal with the use key.
+        // Plays the level the gameplay section built: its speech skipped, into each main room,
+        // its monsters killed, then, where a champion comes once the rooms are clear, the
+        // champion, then through the exit or the hub portal with the use key (and the speech the
+        // hub opens with skipped).
         private static void PlayLevel(bool toHub = false) {
+            SkipSpeech();
             var map = Level();
             var player = CharacterManager.GetView(Player.character);
             void KillEnemies() {
@@ -73,6 +75,7 @@ namespace Game.Tests {
             StepOn(player, toHub ? map.portalHubObj : map.portalObj);
             Press(KeyCode.E);
             Run(2f);
+            SkipSpeech();
         }
 
         // The player clicks the first perk offered and waits for the pick to play out.

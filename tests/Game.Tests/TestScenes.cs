@@ -162,7 +162,18 @@ namespace Game.Tests {
             }
             EngineHost.RunFrames(Frames(0.2f));
             Assert.NotNull(player);
+            SkipSpeech();
             return Level();
+        }
+
+        // The player skips the speech a level or the hub opens with, if it has one, and has the
+        // control back 0.1 s later.
+        internal static void SkipSpeech() {
+            foreach (var skip in Object.FindObjectsOfType<Button>()) {
+                if (skip.name != "_SkipButton" || !skip.isActiveAndEnabled) continue;
+                skip.onClick.Invoke();
+                EngineHost.RunFrames(Frames(0.2f));
+            }
         }
 
         /// <summary>
