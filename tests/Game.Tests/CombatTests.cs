@@ -316,15 +316,12 @@ namespace Game.Tests {
             }
         }
 
-        // The shipped skill data holds none of these two kinds: a weapon skill and the shield skill.
+        // What a weapon skill and the shield skill do, beyond being used: the shot of the skill's
+        // own weapon, and the shield on the ally bullets' layer for its duration.
         [Fact]
         public void WeaponSkillFiresItsOwnWeaponAndShieldSkillPutsAShieldForItsDuration() {
             if (Launch.Fresh(this)) return;
             BootArena();
-            for (int i = 0; i < 8; i++) {
-                EngineHost.RegisterPrefab("prefab/characterSkill/Shield" + i, p => Child(p, "S").AddComponent<SpriteRenderer>());
-            }
-            EngineHost.RegisterPrefab("prefab/ui/ChargePB", p => Child(p, "_ProgressBar").AddComponent<UnityEngine.UI.Image>());
             Player.CreateNewGame(0);
             PlayerView();
             var girl = Player.character.subCharacter;
