@@ -47,18 +47,44 @@ namespace Game.Tests {
                 }
             }
 
-            // Sound ids resolve to clip paths through the "audio" section.
-            foreach (var character in DataRepo.characterCollection.Where(c => c.Value.selectSound != "")) {
-                Assert.True(data["audio"].CheckKey(character.Value.selectSound), character.Key);
-            }
             foreach (var weapon in DataRepo.weaponCollection) {
                 Assert.True(DataRepo.ammoCollection.Exist(weapon.Value.ammo.id), weapon.Key);
                 foreach (var effect in weapon.Value.hitEffects) {
                     Assert.True(effect.init, effect.id);
                 }
-                foreach (var sound in weapon.Value.randomSound) {
-                    Assert.True(data["audio"].CheckKey(sound), sound);
+            }
+
+            // Every id a record names, at any depth, is a record of its kind; every text id has its
+            // three languages and every sound id a clip.
+            var kinds = new Dictionary<string, string> {
+                ["weapon"] = "weapons", ["special_weapon"] = "weapons", ["weapons"] = "weapons", ["ammo"] = "ammo", ["surface"] = "surfaces",
+                ["explosion"] = "explosion", ["explode"] = "explosion", ["summon"] = "characters", ["summon_monster"] = "characters",
+                ["summon_monster2"] = "characters", ["creatures"] = "characters", ["monster"] = "characters", ["character"] = "characters",
+                ["champions"] = "characters", ["champion_each_level_list"] = "characters", ["skills"] = "skills", ["effect"] = "effects",
+                ["effects"] = "effects", ["passive_effects"] = "effects", ["hit_effect"] = "effects", ["item"] = "items", ["chest"] = "chest",
+                ["chests"] = "chest", ["pedestals"] = "pedestal", ["wheels"] = "wheel", ["map"] = "generation/default/maps", ["speech"] = "speech",
+            };
+            for (int i = 1; i <= 6; i++) kinds["weapon" + i] = "weapons";
+            var texts = new[] { "text_name_id", "text_description_id", "name_id", "description_id", "link_text", "text_id" };
+            var sounds = new[] { "select_sound", "damage_sound", "steps_sound", "pains_sound", "deaths_sound", "random_sound", "reload", "shot_empty", "pick_up_sound", "sound_explosion", "open_chest", "create_chest", "open_pedestal", "create_pedestal" };
+            void Walk(string section, object value, string key) {
+                var strings = value is string one ? one.Split(',', '|') : value is List<object> list && list.TrueForAll(o => o is string) ? list.ConvertAll(o => (string) o).ToArray() : new string[0];
+                if (value is Dictionary<string, object> node) {
+                    if (key != null && kinds.TryGetValue(key, out var owner) && section == "generation") strings = node.Keys.ToArray();
+                    else foreach (var child in node) Walk(section, child.Value, child.Key);
                 }
+                if (value is List<object> items) foreach (var child in items) Walk(section, child, null);
+                foreach (var id in strings) {
+                    if (key == null || id == "") continue;
+                    if (kinds.TryGetValue(key, out var kind)) {
+                        Assert.True(new RawNode(data[kind.Split('/')[0]].dictionary).GetNode(kind.Contains('/') ? kind.Substring(kind.IndexOf('/') + 1) + "/" + id : id, '/').IsInit(), section + ": " + key + " " + id);
+                    }
+                    if (texts.Contains(key)) Assert.Equal(3, data["languages"].GetNode(id, '/').dictionary.Count);
+                    if (sounds.Contains(key)) Assert.True(data["audio"].CheckKey(id), id);
+                }
+            }
+            foreach (var section in new[] { "characters", "skills", "effects", "weapons", "ammo", "explosion", "surfaces", "items", "perks", "elixir", "spawnpoints", "generation", "progress", "pedestal", "drop", "chest", "wheel" }) {
+                Walk(section, data[section].dictionary, null);
             }
 
             // Every level of every difficulty names its map, rooms and their tile sets.
@@ -75,9 +101,6 @@ namespace Game.Tests {
                         }
                     }
                 }
-            }
-            foreach (var monster in DataRepo.spawnPointCollection.SelectMany(p => p.Value.difficulty).SelectMany(d => d.Value.spawnMonsters)) {
-                Assert.True(DataRepo.characterCollection.Exist(monster.Value.monster.id), monster.Key);
             }
 
             foreach (var category in DataRepo.dropCollection) {
