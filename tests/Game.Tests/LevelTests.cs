@@ -31,11 +31,6 @@ namespace Game.Tests {
             Player.CreateNewGame(0);
         }
 
-        private static Vector2 Middle(Room room) {
-            var tile = SpriteUtil.GetTileSize();
-            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
-        }
-
         private static bool Locked(Room room) {
             var door = room.attachedRooms.SelectMany(r => r.GetTaggedObjects("door")).First();
             return door.transform.Find("Gate1/Inner/OnClose").gameObject.activeSelf;

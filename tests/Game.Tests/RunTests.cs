@@ -31,22 +31,12 @@ namespace Game.Tests {
             Run(0.05f);
         }
 
-        // Clicks the shown button of that name, as the player does.
-        private static void Click(string name) {
-            Object.FindObjectsOfType<Button>().Single(b => b.name == name && b.isActiveAndEnabled).onClick.Invoke();
-        }
-
         // Logo, video and disclaimer of a first launch, then the menu.
         private static void ToTheMenu() {
             Run(5.5f);
             Press(KeyCode.Space);
             Run(8.5f);
             Assert.IsType<StartSection>(SectionBase.current);
-        }
-
-        private static Vector2 Middle(Assets.game.map.Room room) {
-            var tile = Assets.game.util.SpriteUtil.GetTileSize();
-            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
         }
 
         // Plays the level the gameplay section built: its speech skipped, into each main room,

@@ -10,7 +10,6 @@ using Assets.preloader;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestGame;
 
@@ -104,13 +103,6 @@ namespace Game.Tests {
             Assert.Equal(data.Length, BitConverter.ToInt32(ReadCloud("SAVE_SIZE"), 0));
         }
 
-        private static Button WindowButton(string name) {
-            foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>()) {
-                if (button.name == name && button.gameObject.activeInHierarchy) return button;
-            }
-            return null;
-        }
-
         [Theory]
         [InlineData("_Yes")]
         [InlineData("_No")]
@@ -128,7 +120,7 @@ namespace Game.Tests {
             Assert.Equal(1, ModalWindowsManager.winCount);
             // The window shows after 0.2 s.
             EngineHost.RunFrames(Frames(0.3f));
-            WindowButton(answer).onClick.Invoke();
+            Click(answer);
 
             string winner = answer == "_Yes" ? cloud : local;
             Assert.Equal(winner, PlayerPrefs.GetString("SAVE"));

@@ -141,6 +141,17 @@ namespace Game.Tests {
             PrefabArt(path, new[] { ":RectTransform" }.Concat(parts).ToArray());
         }
 
+        // Clicks the shown button of that name, as the player does.
+        internal static void Click(string name) {
+            Object.FindObjectsOfType<Button>().Single(b => b.name == name && b.isActiveAndEnabled).onClick.Invoke();
+        }
+
+        // The middle of a room of the level, in world units.
+        internal static Vector2 Middle(Room room) {
+            var tile = Assets.game.util.SpriteUtil.GetTileSize();
+            return new Vector2((room.x + room.width / 2) * tile, -(room.y + room.height / 2) * tile);
+        }
+
         // The level the gameplay section plays.
         internal static Map Level() {
             return (Map) typeof(GamePlaySection).GetField("map", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SectionBase.current);
