@@ -4,7 +4,9 @@
 // colliders whose bounds overlap, where one of them is on a body, the two are on different bodies, their layers
 // collide and the pair is not ignored: OnTriggerEnter2D/Stay2D/Exit2D when one is a trigger, else
 // OnCollisionEnter2D/Exit2D (no exit for a destroyed collider). A body's move that would take one of its solid colliders into another solid collider
-// is not made; the two touch. No solver beyond that.
+// is not made; the two touch. A body in Continuous detection mode sweeps its move in parts no longer than its
+// smallest collider, makes the contacts it meets on the way and stops at its first new one, so a fast shot does not
+// pass through. No solver beyond that.
 using System;
 using System.Collections.Generic;
 
@@ -98,13 +100,14 @@ namespace UnityEngine {
 			return new Contact { a = a, b = b, point = new Vector2((left + right) / 2f, (bottom + top) / 2f), normal = normal };
 		}
 
-		// The contacts of the body's solid colliders with solid colliders of other bodies or of none.
-		private static List<Contact> SolidContacts(Rigidbody2D body, List<Collider2D> live, Rigidbody2D[] owners) {
+		// The contacts of the body's colliders with colliders of other bodies or of none: solid with solid only, or
+		// with triggers too.
+		private static List<Contact> Contacts(Rigidbody2D body, List<Collider2D> live, Rigidbody2D[] owners, bool solidOnly) {
 			List<Contact> result = new List<Contact>();
 			for (int i = 0; i < live.Count; i++) {
-				if (live[i].isTrigger || !ReferenceEquals(owners[i], body)) continue;
+				if (live[i].isTrigger && solidOnly || !ReferenceEquals(owners[i], body)) continue;
 				for (int j = 0; j < live.Count; j++) {
-					if (live[j].isTrigger || ReferenceEquals(owners[j], body)) continue;
+					if (live[j].isTrigger && solidOnly || ReferenceEquals(owners[j], body)) continue;
 					Contact c = Touch(live[i], live[j]);
 					if (c != null) result.Add(c);
 				}
@@ -120,16 +123,31 @@ namespace UnityEngine {
 			foreach (Rigidbody2D body in bodies.ToArray()) {
 				Vector2 v = body.velocity;
 				if (!body.gameObject.activeInHierarchy || (v.x == 0f && v.y == 0f)) continue;
-				List<Contact> before = SolidContacts(body, live, owners);
-				Vector3 from = body.transform.position;
-				body.transform.position = from + (Vector3)(v * dt);
-				bool blocked = false;
-				foreach (Contact c in SolidContacts(body, live, owners)) {
-					if (before.Exists(o => o.a == c.a && o.b == c.b)) continue;
-					blocked = true;
-					now[Key(c.a, c.b)] = c;
+				bool sweep = body.collisionDetectionMode == CollisionDetectionMode2D.Continuous;
+				List<Contact> before = Contacts(body, live, owners, !sweep);
+				if (sweep) before.ForEach(c => now[Key(c.a, c.b)] = c);
+				Vector3 from = body.transform.position, move = v * dt;
+				int parts = 1;
+				if (sweep) {
+					float smallest = float.MaxValue;
+					for (int i = 0; i < live.Count; i++) {
+						if (ReferenceEquals(owners[i], body)) smallest = Math.Min(smallest, Math.Min(live[i].bounds.size.x, live[i].bounds.size.y));
+					}
+					if (smallest > 0f && smallest < float.MaxValue) parts = Math.Max(1, (int)Math.Ceiling(move.magnitude / smallest));
 				}
-				if (blocked) body.transform.position = from;
+				for (int part = 1; part <= parts; part++) {
+					Vector3 at = body.transform.position;
+					body.transform.position = from + move * part / parts;
+					bool blocked = false, touched = false;
+					foreach (Contact c in Contacts(body, live, owners, !sweep)) {
+						if (before.Exists(o => o.a == c.a && o.b == c.b)) continue;
+						blocked |= !c.trigger;
+						touched = true;
+						now[Key(c.a, c.b)] = c;
+					}
+					if (blocked) body.transform.position = at;
+					if (touched) break;
+				}
 			}
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {

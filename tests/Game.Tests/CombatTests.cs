@@ -244,10 +244,11 @@ namespace Game.Tests {
                 }
                 Assert.All(DataRepo.skillCollection, s => Assert.Contains(s.Key, held));
 
-                // Each effect on a character that has it from a skill or as its own, else on the
-                // player or, when it harms, on the zombie.
+                // Each effect on a character that has it from a skill or as its own (one whose AI
+                // does not use that skill again, where there is one), else on the player or, when it
+                // harms, on the zombie.
                 var holders = new Dictionary<string, CharacterData>();
-                foreach (var c in DataRepo.characterCollection) {
+                foreach (var c in DataRepo.characterCollection.OrderBy(c => c.Value.controller.GetString("type", "") == "")) {
                     foreach (var e in c.Value.skills.SelectMany(skill => skill.effectDatas).Concat(c.Value.passiveEffects)) holders[e.id] = c.Value;
                 }
                 foreach (var data in DataRepo.effectCollection) {

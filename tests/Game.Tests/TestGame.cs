@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Assets.game;
@@ -126,13 +127,36 @@ namespace Game.Tests {
                 for (int i = 0; i < 8; i++) Art(p, "View/FirePoint" + i, "View/Body/StoneSkin" + i + "+0");
                 var kind = PartType(path.Substring(path.LastIndexOf('/') + 1) + "CustomAnimator", typeof(CustomAnimator));
                 var animator = Child(p, "View/Body").AddComponent(kind);
-                // Its clips, by the names the skills and attacks ask the length of.
+                // Its clips, by the names the skills and attacks ask the length of, and its clip table.
                 var clips = new RuntimeAnimatorController();
-                typeof(RuntimeAnimatorController).GetProperty("animationClips").SetValue(clips, Array.ConvertAll(new[] { "skill_on", "skill_off", "attack_0", "attack_1", "attack_2", "attack_3" }, n => new AnimationClip { name = n }));
+                typeof(RuntimeAnimatorController).GetProperty("animationClips").SetValue(clips, Array.ConvertAll(new[] { "idle", "run", "hit", "skill_on", "skill_off", "attack_0", "attack_1", "attack_2", "attack_3" }, n => new AnimationClip { name = n }));
                 Child(p, "View/Body").GetComponent<Animator>().runtimeAnimatorController = clips;
                 var transitions = kind.GetField("transitions");
-                transitions.SetValue(animator, Activator.CreateInstance(transitions.FieldType));
+                transitions.SetValue(animator, Transitions(transitions.FieldType));
             });
+        }
+
+        // The clip of a row: that of its first flag set among these, else idle.
+        private static readonly (string flag, string clip)[] flagClips = {
+            ("hit", "hit"), ("attackIn", "attack_0"), ("attack", "attack_1"), ("attackOut", "attack_2"), ("skillOn", "skill_on"), ("skillOff", "skill_off"), ("skill", "attack_3"), ("run", "run")
+        };
+
+        // A clip table: a row for each combination of the flags of its kind of row, in each of the four directions.
+        private static IList Transitions(Type tableType) {
+            var table = (IList) Activator.CreateInstance(tableType);
+            var row = tableType.GetGenericArguments()[0];
+            var flags = Array.FindAll(row.GetFields(), f => f.FieldType == typeof(bool));
+            for (int set = 0; set < 1 << flags.Length; set++) {
+                for (int direction = 0; direction < 4; direction++) {
+                    var t = (Assets.game.component.animation.Transition) Activator.CreateInstance(row);
+                    t.direction = direction;
+                    for (int i = 0; i < flags.Length; i++) flags[i].SetValue(t, (set >> i & 1) == 1);
+                    var first = Array.Find(flagClips, c => Array.Exists(flags, f => f.Name == c.flag && (bool) f.GetValue(t)));
+                    t.clipName = first.clip ?? "idle";
+                    table.Add(t);
+                }
+            }
+            return table;
         }
 
         // A melee weapon strikes with its trigger collider.

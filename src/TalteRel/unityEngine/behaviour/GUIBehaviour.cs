@@ -40,12 +40,13 @@ namespace TalteRel.unityEngine.behaviour {
 		}
 
 		/// <summary>
-		/// Instantiates the template or prefab under parent, then initializes.
+		/// Instantiates the template or prefab under parent, named as it, then initializes.
 		/// </summary>
 		public virtual void Create() {
 			if (gameObject == null) {
 				GameObject source = template != null ? template : Resources.Load<GameObject>(prefabPath);
 				SetGameObject(Object.Instantiate(source, parent, false));
+				gameObject.name = source.name;
 			}
 
 			Initialize();
