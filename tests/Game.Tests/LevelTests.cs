@@ -85,10 +85,7 @@ namespace Game.Tests {
             Assert.True(player.GetPosition().x > from.x + 0.1f);
             var health = zombies[0].character.subCharacter.health;
             int full = health.healthAmount;
-            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(zombies[0].GetPosition()));
-            EngineHost.SetMouseButton(0, true);
-            EngineHost.RunFrames(Frames(0.3f));
-            EngineHost.SetMouseButton(0, false);
+            Shoot(zombies[0]);
             Assert.True(health.healthAmount < full);
 
             zombies[0].character.subCharacter.health.Kill();
@@ -101,6 +98,12 @@ namespace Game.Tests {
             EngineHost.RunFrames(Frames(3.5f));
             Assert.NotNull(map.portalObj);
             Assert.NotNull(map.portalHubObj);
+
+            // The corridor's trap burns the player in front of it.
+            int before = Player.character.subCharacter.health.healthAmount;
+            player.SetPosition(trap.GetPosition() + new Vector2(0.3f, 0));
+            EngineHost.RunFrames(Frames(8f));
+            Assert.True(Player.character.subCharacter.health.healthAmount < before);
             Assert.Empty(EngineHost.exceptions);
         }
 
@@ -122,9 +125,30 @@ namespace Game.Tests {
                 EngineHost.RunFrames(Frames(1f));
             }
             Assert.True(Met());
-            if (kind == "boss") Assert.Single(CharacterManager.GetAllWithId("sukub_rokurokubi"));
+            if (kind == "boss") {
+                // The boss acts on the player a unit away, and a pistol shot from half a unit hurts it.
+                var boss = Assert.Single(CharacterManager.GetAllWithId("sukub_rokurokubi"));
+                int health = Player.character.subCharacter.health.healthAmount;
+                player.SetPosition(boss.GetPosition() - new Vector2(1f, 0));
+                EngineHost.RunFrames(Frames(8f));
+                Assert.True(Player.character.subCharacter.health.healthAmount < health);
+                var bossHealth = boss.character.subCharacter.health;
+                int full = bossHealth.healthAmount;
+                player.SetPosition(boss.GetPosition() - new Vector2(0.5f, 0));
+                EngineHost.RunFrames(1);
+                Shoot(boss);
+                Assert.True(bossHealth.healthAmount < full);
+            }
             EngineHost.RunFrames(Frames(1f));
             Assert.Empty(EngineHost.exceptions);
+        }
+
+        // A click on the character under the cursor, and the shot's flight.
+        private static void Shoot(CharacterView target) {
+            EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(target.GetPosition()));
+            EngineHost.SetMouseButton(0, true);
+            EngineHost.RunFrames(Frames(0.3f));
+            EngineHost.SetMouseButton(0, false);
         }
 
         [Fact]
