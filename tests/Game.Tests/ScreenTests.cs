@@ -1,8 +1,11 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Runtime.Loader;
 using Assets.game;
 using Assets.game.items.floor;
 using Assets.game.items.floor._base;
+using Assets.game.manager;
 using Assets.game.manager.inputManager;
 using Assets.game.section;
 using UnityEngine;
@@ -69,40 +72,57 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void ConsoleCodesTypedInTheHudAreApplied() {
+        public void TheConsoleOpensInALevelWithReturnAndAppliesWhatIsTyped() {
             if (Launch.Fresh(this)) return;
-            TestGame.BootArena();
-            Player.CreateNewGame(0);
-            TestGame.PlayerView();
-            int souls = Player.hub.soulStones;
-            var hud = new GameObject("HUD2");
-            var field = new GameObject("Cheat").AddComponent<InputField>();
-            field.transform.SetParent(hud.transform);
-            FloorObjBase dropped = null;
-            Action<object> onDrop = o => dropped = (FloorObjBase) o;
-            GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
+            // The console is there only while this file lies beside the data.
+            string cheat = Path.Combine(TestGame.RepoRoot(), "_data", "cheat.666");
+            File.WriteAllText(cheat, "");
+            try {
+                TestGame.BootWorld();
+                Player.CreateNewGame(0);
+                var map = TestGame.EnterLevel(out var player);
+                int souls = Player.hub.soulStones;
+                FloorObjBase dropped = null;
+                GEvent.Attach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, o => dropped = (FloorObjBase) o);
 
-            TypeInConsole(hud, field, "Greed100");
-            Assert.Equal(souls + 100, Player.hub.soulStones);
-            Assert.False(field.gameObject.activeSelf);
+                TypeInConsole("Greed500");
+                Assert.Equal(souls + 500, Player.hub.soulStones);
+                Assert.False(GameObject.Find("HUD2").transform.Find("Cheat").gameObject.activeSelf);
 
-            // An item id drops that item by the player.
-            TypeInConsole(hud, field, "pistol");
-            GEvent.Detach(GEventCaterories.ADD_FLOOROBJ_MINIMAP, onDrop);
-            Assert.Equal("pistol", Assert.IsType<WeaponFloorObj>(dropped).weapon.weaponData.id);
-            Assert.True(Vector2.Distance(dropped.destination, Vector2.zero) < 0.2f);
-            Assert.Empty(EngineHost.exceptions);
+                // An item id drops that item by the player.
+                TypeInConsole("pistol");
+                Assert.Equal("pistol", Assert.IsType<WeaponFloorObj>(dropped).weapon.weaponData.id);
+                Assert.True(Vector2.Distance(dropped.destination, player.GetPosition()) < 0.2f);
+
+                TypeInConsole("iddqd");
+                Assert.NotNull(Player.character.effects.FindSameEffect("resist", "iddqd", "constant"));
+
+                // In the room, once its monsters come, every one of them dies.
+                player.SetPosition(TestGame.Middle(map.rooms.Single(r => r.roomData.id == "room_1")));
+                EngineHost.RunFrames(TestGame.Frames(3.2f));
+                var monsters = CharacterManager.GetAllWithId("zombie").ToList();
+                Assert.NotEmpty(monsters);
+                TypeInConsole("killemall");
+                Assert.All(monsters, m => Assert.True(m.character.subCharacter.health.died));
+                Assert.Empty(EngineHost.exceptions);
+            } finally {
+                File.Delete(cheat);
+            }
         }
 
-        // Opens the console, types the text and confirms it with Return, as the player does.
-        private static void TypeInConsole(GameObject hud, InputField field, string text) {
-            new Cheat(hud);
-            // The console reads input only after 0.2 s.
-            EngineHost.RunFrames(TestGame.Frames(0.3f));
-            field.text = text;
+        private static void PressReturn() {
             EngineHost.SetKey(KeyCode.Return, true);
             EngineHost.RunFrames(1);
             EngineHost.SetKey(KeyCode.Return, false);
+        }
+
+        // Return opens the console; the text is typed and confirmed with Return, as the player does.
+        private static void TypeInConsole(string text) {
+            PressReturn();
+            // The console reads input only after 0.2 s.
+            EngineHost.RunFrames(TestGame.Frames(0.3f));
+            GameObject.Find("HUD2").transform.Find("Cheat").GetComponent<InputField>().text = text;
+            PressReturn();
             EngineHost.RunFrames(TestGame.Frames(0.2f));
         }
     }
