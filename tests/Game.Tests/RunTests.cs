@@ -174,11 +174,11 @@ namespace Game.Tests {
             Assert.Empty(EngineHost.exceptions);
         }
 
-        // A launch that leaves a save of a run at difficulty 1 before its second level.
-        private void SaveARun(string dir) {
+        // A launch that leaves a save of a run at difficulty 1 before that level.
+        private void SaveARun(string dir, int progress) {
             Boot(dir);
             Player.CreateNewGame(1);
-            Player.progress = 1;
+            Player.progress = progress;
             Player.Save(false);
         }
 
@@ -199,8 +199,39 @@ namespace Game.Tests {
         [Fact]
         public void ContinueOnTheNextLaunchPlaysTheSavedRun() {
             var dir = NewDir();
-            Launch.Run(this, nameof(SaveARun), dir);
+            Launch.Run(this, nameof(SaveARun), dir, 1);
             Launch.Run(this, nameof(ContinueTheRun), dir);
+        }
+
+        // The next launch continues the run; the monsters of its level kill the player, the
+        // game-over screen shows, and a key loads the save at the same level.
+        private void DieAndLoadTheSave(string dir) {
+            Play(dir);
+            ToTheMenu();
+            Click("_Resume");
+            Run(2f);
+            SkipSpeech();
+            var player = CharacterManager.GetView(Player.character);
+            player.SetPosition(Middle(Level().rooms.First(r => r.main && r.lockedAfterEnter)));
+            // The monsters hit at their fire rate, which TimeValue counts in real time.
+            for (int i = 0; i < 300 && !Player.character.subCharacter.health.died; i++) Run(1f);
+            Assert.True(Player.character.subCharacter.health.died);
+            Run(2.5f);
+            Assert.True(GameObject.Find("GameOver").activeInHierarchy);
+            Press(KeyCode.Space);
+            Run(2f);
+            Assert.Null(GameObject.Find("GameOver"));
+            Assert.Equal(0, Player.progress);
+            Assert.False(Player.character.subCharacter.health.died);
+            Assert.NotNull(CharacterManager.GetView(Player.character));
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        [Fact]
+        public void DeathInALevelShowsTheGameOverAndAKeyLoadsTheSave() {
+            var dir = NewDir();
+            Launch.Run(this, nameof(SaveARun), dir, 0);
+            Launch.Run(this, nameof(DieAndLoadTheSave), dir);
         }
 
         [Fact]

@@ -98,6 +98,7 @@ namespace Game.Tests {
             Ui("prefab/ui/hud/Weapon", "_Container", "_IconWeapon:Image", "_IconWeaponStroke:Image", "_border:Image", "_TextAmmoCount:Text");
             Ui("prefab/ui/hud/Effect", ":Image", "_Cooldown:Text");
             Ui("prefab/ui/Tooltip", "_Text:Text", "_Title:Text");
+            Ui("prefab/ui/GameOver", ":Image", "_Image:Image", "_GameOverText:Text", "_PressKeyText:Text", "_RoadmapText:Text");
             Ui("prefab/ui/Speech", "_SkipButton:Image,Button", "_Icon:Image", "_Name:Text", "_Skip:Text", "_Text:Text");
             foreach (var bar in new[] { "OverheatPB", "ChargePB", "ReloadPB" }) Ui("prefab/ui/" + bar, "_ProgressBar:Image", "_ReloadDot:RectTransform");
             Ui("prefab/window/modal/ModalWindowInjection");
