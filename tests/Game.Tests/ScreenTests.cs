@@ -4,6 +4,9 @@ using System.Linq;
 using System.Runtime.Loader;
 using Assets.game;
 using Assets.game.items.floor;
+using Assets.game.character.model;
+using Assets.game.common.locale;
+using Assets.game.description;
 using Assets.game.items.floor._base;
 using Assets.game.manager;
 using Assets.game.manager.inputManager;
@@ -108,6 +111,42 @@ namespace Game.Tests {
             } finally {
                 File.Delete(cheat);
             }
+        }
+
+        [Fact]
+        public void TheInventoryKeyOpensTheInventoryInALevelItsTabsShowWeaponMasksAndPerksAndEscapeClosesIt() {
+            if (Launch.Fresh(this)) return;
+            TestGame.BootWorld();
+            Player.CreateNewGame(0);
+            TestGame.EnterLevel(out _);
+            // A second mask, as a pedestal gives it, and a perk, as the perk screen gives it.
+            var mask = DataRepo.characterCollection["girl1"];
+            Player.character.subCharacters.AddItem(new SubCharacter(mask));
+            Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
+
+            Press(KeyCode.I);
+            Assert.Equal(0, Time.timeScale);
+            Text Shown(string name) => UnityEngine.Object.FindObjectsOfType<Text>().SingleOrDefault(t => t.name == name);
+            Assert.Equal(Locale.GetString(mask.textNameId), Shown("_MaskName").text);
+            TestGame.Click("_ButtonWeapon");
+            var pistol = DataRepo.weaponCollection["pistol"];
+            Assert.Equal(Locale.GetString(pistol.textNameId), Shown("_WeaponName").text);
+            Assert.Contains((pistol.dps * Player.character.GetBaseDamage()).ToString("F1"), Shown("_WeaponDPS").text);
+            TestGame.Click("_ButtonStore");
+            Assert.Equal(Locale.GetString(DataRepo.perkDataCollection["perk_regeneration"].linkText), Shown("_PerkText").text);
+            Assert.Null(Shown("_NoPerk"));
+
+            Press(KeyCode.Escape);
+            Assert.Equal(1, Time.timeScale);
+            Assert.Null(GameObject.Find("Inventory"));
+            Assert.Empty(EngineHost.exceptions);
+        }
+
+        private static void Press(KeyCode key) {
+            EngineHost.SetKey(key, true);
+            EngineHost.RunFrames(1);
+            EngineHost.SetKey(key, false);
+            EngineHost.RunFrames(2);
         }
 
         private static void PressReturn() {

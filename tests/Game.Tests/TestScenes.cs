@@ -99,6 +99,15 @@ namespace Game.Tests {
             Ui("prefab/ui/hud/Effect", ":Image", "_Cooldown:Text");
             Ui("prefab/ui/Tooltip", "_Text:Text", "_Title:Text");
             Ui("prefab/ui/GameOver", ":Image", "_Image:Image", "_GameOverText:Text", "_PressKeyText:Text", "_RoadmapText:Text");
+            // The inventory: its tabs, the lists they fill, the texts of the item shown.
+            Ui("prefab/ui/inventory/Inventory", "_ButtonMasks:Image,Button", "_ButtonWeapon:Image,Button", "_ButtonStore:Image,Button", "_ExitButton:Image,Button",
+                "_DropButton:Image,Button", "_TextBtnMasks:Text", "_TextBtnWeapon:Text", "_TextBtnStore:Text", "_Joystick", "_ScrollViewUndergound",
+                "_WeaponContainer", "_InventoryWeaponsList:RectTransform", "_WeaponScrollView/_WeaponContent:RectTransform", "_WeaponName:Text", "_WeaponDPS:Text",
+                "_WeaponDescription:Text,ContentSizeFitter", "_SBWeapon:Scrollbar", "_MaskContainer", "_InventoryMaskList:RectTransform", "_MaskScrollView",
+                "_MaskContent:RectTransform", "_SkillList:RectTransform", "_MaskName:Text", "_MaskText:Text", "_NoMask:Text", "_SBMask:Scrollbar",
+                "_PerkContainer", "_InventoryPerkList:RectTransform", "_PerkText:Text", "_NoPerk:Text");
+            foreach (var item in new[] { "WeaponItem", "MaskItem" }) Ui("prefab/ui/inventory/" + item, "_Background:Image,Button", "_ItemIcon:Image", "_ItemIconEmpty", "_ItemSelect");
+            foreach (var item in new[] { "PassiveSkillItem", "ActiveSkillItem" }) Ui("prefab/ui/inventory/" + item, "_Button:Image,Button", "_Image:Image", "_Text:Text");
             Ui("prefab/ui/Speech", "_SkipButton:Image,Button", "_Icon:Image", "_Name:Text", "_Skip:Text", "_Text:Text");
             foreach (var bar in new[] { "OverheatPB", "ChargePB", "ReloadPB" }) Ui("prefab/ui/" + bar, "_ProgressBar:Image", "_ReloadDot:RectTransform");
             Ui("prefab/window/modal/ModalWindowInjection");
