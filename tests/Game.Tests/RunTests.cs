@@ -24,13 +24,6 @@ namespace Game.Tests {
             EngineHost.RunFrames(Frames(seconds));
         }
 
-        private static void Press(KeyCode key) {
-            EngineHost.SetKey(key, true);
-            Run(0.05f);
-            EngineHost.SetKey(key, false);
-            Run(0.05f);
-        }
-
         // Logo, video and disclaimer of a first launch, then the menu.
         private static void ToTheMenu() {
             Run(5.5f);

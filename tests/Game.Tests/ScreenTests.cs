@@ -124,7 +124,7 @@ namespace Game.Tests {
             Player.character.subCharacters.AddItem(new SubCharacter(mask));
             Player.character.AddAndApplyPerk(DataRepo.perkDataCollection["perk_regeneration"]);
 
-            Press(KeyCode.I);
+            TestGame.Press(KeyCode.I);
             Assert.Equal(0, Time.timeScale);
             Text Shown(string name) => UnityEngine.Object.FindObjectsOfType<Text>().SingleOrDefault(t => t.name == name);
             Assert.Equal(Locale.GetString(mask.textNameId), Shown("_MaskName").text);
@@ -136,32 +136,19 @@ namespace Game.Tests {
             Assert.Equal(Locale.GetString(DataRepo.perkDataCollection["perk_regeneration"].linkText), Shown("_PerkText").text);
             Assert.Null(Shown("_NoPerk"));
 
-            Press(KeyCode.Escape);
+            TestGame.Press(KeyCode.Escape);
             Assert.Equal(1, Time.timeScale);
             Assert.Null(GameObject.Find("Inventory"));
             Assert.Empty(EngineHost.exceptions);
         }
 
-        private static void Press(KeyCode key) {
-            EngineHost.SetKey(key, true);
-            EngineHost.RunFrames(1);
-            EngineHost.SetKey(key, false);
-            EngineHost.RunFrames(2);
-        }
-
-        private static void PressReturn() {
-            EngineHost.SetKey(KeyCode.Return, true);
-            EngineHost.RunFrames(1);
-            EngineHost.SetKey(KeyCode.Return, false);
-        }
-
         // Return opens the console; the text is typed and confirmed with Return, as the player does.
         private static void TypeInConsole(string text) {
-            PressReturn();
+            TestGame.Press(KeyCode.Return);
             // The console reads input only after 0.2 s.
             EngineHost.RunFrames(TestGame.Frames(0.3f));
             GameObject.Find("HUD2").transform.Find("Cheat").GetComponent<InputField>().text = text;
-            PressReturn();
+            TestGame.Press(KeyCode.Return);
             EngineHost.RunFrames(TestGame.Frames(0.2f));
         }
     }

@@ -256,6 +256,14 @@ namespace Game.Tests {
             return view;
         }
 
+        // The player presses the key and lets it go.
+        internal static void Press(KeyCode key) {
+            EngineHost.SetKey(key, true);
+            EngineHost.RunFrames(Frames(0.05f));
+            EngineHost.SetKey(key, false);
+            EngineHost.RunFrames(Frames(0.05f));
+        }
+
         // The character steps onto the object: its physics contacts come with the next fixed steps.
         internal static void StepOn(CharacterView who, GameObject what) {
             who.SetPosition(what.transform.position);
