@@ -55,7 +55,7 @@ namespace TalteRel.common.byteBuf {
         }
 
         public byte ReadByte() {
-            return bytes[offset];
+            return bytes[offset++];
         }
 
         /// <summary>
