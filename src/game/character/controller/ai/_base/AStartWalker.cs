@@ -107,7 +107,7 @@ namespace Assets.game.character.controller.ai._base
         /// </summary>
         public void CancelCurrentPath()
         {
-            if (current != null)
+            if (current != null || blocked)
             {
                 seeker.CancelCurrentPathRequest();
             }
