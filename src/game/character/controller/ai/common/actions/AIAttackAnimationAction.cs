@@ -129,6 +129,7 @@ namespace Assets.game.character.controller.ai.common.actions
         {
             if (dropped)
                 return;
+            StopFire();
             if (coroutine != null)
                 coroutine.Cancel();
             base.Drop();
