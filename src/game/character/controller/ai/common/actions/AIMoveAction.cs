@@ -55,6 +55,13 @@ namespace Assets.game.character.controller.ai.common.actions
         private void WalkerOnPathDestinationReached(Path path)
         {
             isDone = true;
+            RemoveWalkerHandlers();
+        }
+
+        private void RemoveWalkerHandlers()
+        {
+            data.walker.pathCalculate -= WalkerOnPathCalculate;
+            data.walker.pathDestinationReached -= WalkerOnPathDestinationReached;
         }
 
         private void WalkerOnPathCalculate(Path path)
@@ -103,6 +110,8 @@ namespace Assets.game.character.controller.ai.common.actions
                 else
                     lastPosition = data.self.GetPosition();
             }
+            if (isDone)
+                RemoveWalkerHandlers();
         }
 
         protected bool IsValidDestinationPoint()
@@ -119,6 +128,7 @@ namespace Assets.game.character.controller.ai.common.actions
             isDone = true;
             data.self.subCharacterView.customAnimator.run = false;
             data.walker.CancelCurrentPath();
+            RemoveWalkerHandlers();
         }
 
         public override void OnEnableControl()
@@ -131,6 +141,7 @@ namespace Assets.game.character.controller.ai.common.actions
             if (dropped)
                 return;
             data.self.subCharacterView.customAnimator.run = false;
+            RemoveWalkerHandlers();
             base.Drop();
         }
     }
