@@ -293,10 +293,10 @@ namespace Assets.game.character.controller.player
 
             // Skill releases run even when skill control is blocked, so a skill held before the
             // block can still end.
-            if (InputManager.CheckControlUp("skill 1") || InputManager.CheckJoystickControl("skill 1", Keys.KeyAttackUp, 0.8f, 0.2f, 0.2f))
+            if (InputManager.CheckControlUp("skill 1") || InputManager.CheckJoystickControl("skill 2", Keys.KeyAttackUp, 0.8f, 0.2f, 0.2f))
                 SkillUp(1);
 
-            if (InputManager.CheckControlUp("skill 2") || InputManager.CheckJoystickControl("skill 2", Keys.KeyAttackUp, 0.8f, 0.2f, 0.2f))
+            if (InputManager.CheckControlUp("skill 2") || InputManager.CheckJoystickControl("skill 1", Keys.KeyAttackUp, 0.8f, 0.2f, 0.2f))
                 SkillUp(0);
         }
 
