@@ -284,6 +284,17 @@ namespace Assets.game.character.model
 			}
 			else if (inflictionType == "temporary")
 			{
+				if (effectData != null && effectData.temporaryStack)
+				{
+					effectBase.ticksCount += ticksCount;
+					if (onEffectStackAction != null)
+					{
+						onEffectStackAction.Invoke(character, effectBase, ticksCount);
+					}
+
+					return;
+				}
+
 				effectBase.ticksCount = ticksCount;
 				if (onEffectTimeUpdateAction != null)
 				{
