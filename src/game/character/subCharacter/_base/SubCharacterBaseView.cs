@@ -336,8 +336,7 @@ namespace Assets.game.character.subCharacter._base {
 
         /// <summary>
         /// Unhooks and drops the previous weapon view before building the new one, so shot events
-        /// never reach a dropped view; a null weapon leaves weaponView pointing at the dropped
-        /// view.
+        /// never reach a dropped view; a null weapon clears weaponView.
         /// </summary>
         public void UpdateWeapon(Weapon current) {
             float oldAngle = -1;
@@ -350,6 +349,7 @@ namespace Assets.game.character.subCharacter._base {
             }
 
             if (current == null) {
+                weaponView = null;
                 return;
             }
 
