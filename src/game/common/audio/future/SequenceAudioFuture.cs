@@ -54,7 +54,7 @@ namespace Assets.game.common.audio.future
             // Cancelling the sequence also cancels the coroutine, so no later clip starts.
             if (isCancelled)
             {
-                coroutine.Cancel();
+                coroutine?.Cancel();
             }
         }
     }
