@@ -21,6 +21,7 @@ namespace Assets.game.component.destroy
             if (counter >= length)
             {
 
+                counter = 0f;
                 CallDestroy();
                 // Pooled objects are released by CallDestroy, not destroyed.
                 if (!pooled) Destroy(gameObject);
