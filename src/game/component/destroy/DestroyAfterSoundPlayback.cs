@@ -12,6 +12,8 @@ namespace Assets.game.component.destroy
     {
         public AudioClip clip;
         AudioSource audioSource;
+        bool released;
+        bool replay;
 
         void Start()
         {
@@ -33,11 +35,23 @@ namespace Assets.game.component.destroy
         }
 
         /// <summary>
+        /// A pooled object taken again after release listens for volume changes and plays on its next frame.
+        /// </summary>
+        void OnEnable()
+        {
+            if (!released) return;
+            released = false;
+            GEvent.Attach(AudioPlayer.SET_VOLUME, OnSetVolume);
+            replay = true;
+        }
+
+        /// <summary>
         /// Stops listening for volume changes before the object goes away.
         /// </summary>
         protected override void CallDestroy()
         {
             GEvent.Detach(AudioPlayer.SET_VOLUME, OnSetVolume);
+            released = true;
             base.CallDestroy();
         }
 
@@ -56,6 +70,12 @@ namespace Assets.game.component.destroy
 
         void Update()
         {
+            if (replay)
+            {
+                replay = false;
+                Start();
+                return;
+            }
             // Also true when no clip is set, so such an object is removed on its first frame.
             if (!audioSource.isPlaying)
             {
