@@ -15,6 +15,7 @@ namespace Assets.game.component.destroy
             counter += Time.deltaTime;
             if (counter >= time)
             {
+                counter = 0f;
                 CallDestroy();
                 if (!pooled) Destroy(gameObject);
             }
