@@ -51,9 +51,9 @@ namespace Assets.game.future {
                 // Each graphic gets its own copy of its material, so recolouring it leaves other
                 // graphics that share the original material unchanged.
                 graphic.material = new Material(graphic.material);
-                // The start alpha is `from` if it was set, otherwise the material's current alpha
-                // at the moment the run starts.
-                graphicsAlphaPairs.Add(new KeyValuePair<Graphic, float>(graphic, from >= 0 ? from : graphic.material.color.a));
+                // The stored alpha is `from` if both from and to were set, otherwise the material's
+                // current alpha at the moment the run starts.
+                graphicsAlphaPairs.Add(new KeyValuePair<Graphic, float>(graphic, from >= 0 && to >= 0 ? from : graphic.material.color.a));
             }
 
             LoopOn(Loops.UPDATE, OnUpdate);
@@ -64,7 +64,7 @@ namespace Assets.game.future {
         {
             if (to < 0) {
                 foreach (var graphicPair in graphicsAlphaPairs) {
-                    var nextAlpha = Mathf.Lerp(from, graphicPair.Value, t);
+                    var nextAlpha = Mathf.Lerp(from >= 0 ? from : graphicPair.Value, graphicPair.Value, t);
 
                     graphicPair.Key.material.color = new Color(
                         graphicPair.Key.material.color.r,
