@@ -127,7 +127,7 @@ namespace Assets.game.hub.model
                 {
                     // Hub-only weapons can drop only once they are unlocked; other items of the
                     // rolled type and quality always qualify.
-                    if (keyValuePair.Value.itemType != "weapon" || (keyValuePair.Value.itemType == "weapon" && !keyValuePair.Value.hub) || (keyValuePair.Value.itemType == "weapon" && keyValuePair.Value.hub && openWeapons.Contains(keyValuePair.Key)))
+                    if (keyValuePair.Value.itemType != "weapon" || (keyValuePair.Value.itemType == "weapon" && !keyValuePair.Value.hub) || (keyValuePair.Value.itemType == "weapon" && keyValuePair.Value.hub && openWeapons.Contains(keyValuePair.Value.weaponId)))
                     {
                         itemList.Add(new KeyValuePair<ItemData, int>(keyValuePair.Value, 1));
                     }
