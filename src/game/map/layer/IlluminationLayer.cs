@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Assets.game.component.light;
 using Assets.game.description.map;
 using Assets.game.util;
@@ -123,7 +124,7 @@ namespace Assets.game.map.layer
 							// Scale is written as "x;y;z" and needs all three parts, or indexing
 							// fails.
 							var parts = scale.Split(';');
-							quad.transform.localScale = new Vector3(float.Parse(parts[0]), float.Parse(parts[1]), float.Parse(parts[2]));
+							quad.transform.localScale = new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
 						}
 
 						quad.transform.SetParent(layerGroup.transform);
@@ -163,7 +164,7 @@ namespace Assets.game.map.layer
 								// Rotation is written as "x;y;z" Euler degrees and only spot
 								// lights read it; point lights keep zero rotation.
 								var p = sRot.Split(';');
-								rotation = new Vector3(float.Parse(p[0]), float.Parse(p[1]), float.Parse(p[2]));
+								rotation = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 							}
 
 							tileSetData.TryGetProp(pureSprNum, "cookie", out string cookie);
