@@ -60,13 +60,10 @@ namespace Assets.game.map.layer
 			var points = new Vector2[obj.polyline.Count];
 			for (var i = 0; i < obj.polyline.Count; i++)
 			{
-				// The points already include the block offset, and the transform adds it a second
-				// time below.
-				var blockOffsetX = sprSizeX * layerData.x;
-				x = blockOffsetX + obj.polyline[i].x / ppu;
+				// The points are relative to the object; the transform below adds the block offset.
+				x = obj.polyline[i].x / ppu;
 
-				var blockOffsetY = sprSizeY * layerData.y;
-				y = blockOffsetY - obj.polyline[i].y / ppu;
+				y = -obj.polyline[i].y / ppu;
 
 				points[i] = new Vector2(x, y);
 			}
