@@ -496,7 +496,7 @@ namespace Assets.game.section.gameplay.ui.hud {
 
             OnEquipSubCharacter(mainCharacter.subCharacter);
 
-            OnEquipWeapon(mainCharacter.subCharacter.parent.weapons.GetCurrentOrSpecial());
+            OnEquipWeapon(mainCharacter.weapons.current);
 
             UpdateEffects();
 
