@@ -48,9 +48,9 @@ internal class SaveDialogUI: GUIBehaviour {
 		RectTransform rect = go.transform.Find( "Image" ).GetComponent<RectTransform>();
 		// Under 3 slots each slot gets 150 units of width, otherwise 100, plus one slot's worth of
 		// padding. For example, 2 slots give 450 and 4 slots give 500.
-		if( SaveManager.maxSavesCount < 3 ) {
+		if( SaveManager.maxSavesCount >= 0 && SaveManager.maxSavesCount < 3 ) {
 			rect.sizeDelta = new Vector2( ( SaveManager.maxSavesCount + 1 ) * 150, rect.sizeDelta.y );
-		} else {
+		} else if( SaveManager.maxSavesCount >= 3 ) {
 			rect.sizeDelta = new Vector2( ( SaveManager.maxSavesCount + 1 ) * 100, rect.sizeDelta.y );
 		}
 		LoopOn( Loops.UPDATE, OnUpdate );
