@@ -33,9 +33,7 @@ namespace Assets.game.shooting.move
             cachedComponents.rigidbody2D.freezeRotation = true;
             bounceTime = node.GetFloat("bounce_time", 0);
             mover = new GameObject("mover");
-            bouncesCount = node.GetInt("bounces_count", 0);
-            // This overrides the configured bounce count, so bounces_count has no effect.
-            bouncesCount = 5;
+            bouncesCount = node.GetInt("bounces_count", 5);
             mover.transform.position = ammo.main.transform.position;
             // Complete turns true after life_time, independent of the bounces.
             Timer.Create(node.GetFloat("life_time", 0), () => complete = true, this, true);
