@@ -29,16 +29,16 @@ namespace Assets.game.shooting.move
             factorARnd = node.GetFloat("factorARnd", 0);
             radiusRnd = node.GetFloat("radiusRnd", 0);
 
-            // Randomizes around the configured value. As written the result always ends up lower:
-            // factorA 5 with factorARnd 2 gives a value between 2 and 4.
+            // Randomizes around the configured value:
+            // factorA 5 with factorARnd 2 gives a value between 4 and 6.
             if (factorARnd > 0)
             {
-                factorA -= ((factorARnd / 2f) + Random.Range(0f, factorARnd));
+                factorA += Random.Range(0f, factorARnd) - (factorARnd / 2f);
             }
 
             if (radiusRnd > 0)
             {
-                radius -= (radiusRnd / 2f) + Random.Range(0f, radiusRnd);
+                radius += Random.Range(0f, radiusRnd) - (radiusRnd / 2f);
             }
 
             if (node.GetBool("invert", false))
