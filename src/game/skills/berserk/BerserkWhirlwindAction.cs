@@ -118,7 +118,7 @@ namespace Assets.game.skills.berserk
 			if (Hit(c.gameObject.layer))
 			{
 				enemyPointer.pointer.character.subCharacter.health.Injure(
-					(int) (weaponData.damage * enemyPointer.pointer.character.GetBaseDamage()),
+					(int) (weaponData.damage * character.character.GetBaseDamage()),
 					weaponData.damageType, false);
 			}
 		}
