@@ -32,8 +32,8 @@ namespace Assets.game.type {
 		/// The value writes speedup with no underscore, unlike the constant name.
 		/// </summary>
 		public const string FAST_FAKE_SPEED_UP = "fast_fake_speedup";
-		public const string FAST_FAKE_MOD_DAMAGE = "fast_fake_modify_distance";
-		public const string FAST_FAKE_MOD_DISTANCE = "fast_fake_modify_damage";
+		public const string FAST_FAKE_MOD_DAMAGE = "fast_fake_modify_damage";
+		public const string FAST_FAKE_MOD_DISTANCE = "fast_fake_modify_distance";
 		public const string BERSERK_FAKE = "berserk_fake";
 		public const string NINJA_SPIRIT = "ninja_spirit";
 		public const string GET_OVER_HERE = "get_over_here";
