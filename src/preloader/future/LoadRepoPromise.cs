@@ -63,7 +63,7 @@ namespace Assets.preloader.future {
 				);
 			}
 			
-			while (executor.taskCount > 1) {
+			while (executor.taskCount > 0) {
 				Thread.Sleep(10);
 			}
 
