@@ -311,7 +311,7 @@ namespace Game.Tests {
             if (Launch.Fresh(this)) return;
             BootArena();
             Player.CreateNewGame(0);
-            PlayerView();
+            var player = PlayerView();
             var girl = Player.character.subCharacter;
 
             var weaponSkill = SkillFactory.Build(girl, Skill("swat_weapon", "{'weapon': 'pistol', 'cooldown': 1}"));
@@ -327,6 +327,18 @@ namespace Game.Tests {
             Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
             EngineHost.RunFrames(Frames(1.5f));
             Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.gameObject.name == "S" && r.gameObject.layer == Layers.ALLY_BULLET_COLLIDER);
+
+            // The whirlwind's blade circles a tile around a point a tile above its wielder and hurts
+            // by the wielder's base damage.
+            var tile = SpriteUtil.GetTileSize();
+            var zombie = SpawnUtil.Spawn("zombie", 21, player.GetPosition() + new Vector2(tile, tile));
+            Player.character.SetBaseDamage(zombie.character.GetBaseDamage() + 5);
+            int lost = 0;
+            zombie.character.onChangeHealth += (c, before, after, type, isCritical) => lost = lost == 0 ? before - after : lost;
+            Player.character.mana = Player.character.GetManaLimit();
+            Assert.True(SkillFactory.Build(girl, DataRepo.skillCollection["berserk_whirlwind"]).Use());
+            EngineHost.RunFrames(Frames(0.3f));
+            Assert.Equal((int) (DataRepo.weaponCollection["zombie_hands"].damage * Player.character.GetBaseDamage()), lost);
             Assert.Empty(EngineHost.exceptions);
             AmmoManager.Clear();
         }
