@@ -161,6 +161,28 @@ namespace Game.Tests {
             Assert.Equal(left - 4, health.healthAmount);
         }
 
+        // The fat mask's stoneskin lasts while its gamepad button is held and ends when it is let go.
+        [Fact]
+        public void AHeldSkillLastsWhileItsGamepadButtonIsHeld() {
+            if (Launch.Fresh(this)) return;
+            BootArena();
+            Player.CreateNewGame(0);
+            Player.character.subCharacters.AddItem(new SubCharacter(DataRepo.characterCollection["fat"]));
+            PlayerView();
+            Press(KeyCode.Alpha1);
+            Player.character.mana = Player.character.GetManaLimit();
+            var stoneskin = DataRepo.effectCollection["fat_stoneskin"];
+            // A first press of a gamepad button turns the controls over to the gamepad.
+            Press(KeyCode.JoystickButton4);
+            EngineHost.SetKey(KeyCode.JoystickButton4, true);
+            EngineHost.RunFrames(Frames(0.3f));
+            Assert.NotNull(Player.character.effects.FindSameEffect(stoneskin.type, stoneskin.addType, stoneskin.inflictionType));
+            EngineHost.SetKey(KeyCode.JoystickButton4, false);
+            EngineHost.RunFrames(Frames(0.1f));
+            Assert.Null(Player.character.effects.FindSameEffect(stoneskin.type, stoneskin.addType, stoneskin.inflictionType));
+            Assert.Empty(EngineHost.exceptions);
+        }
+
         [Fact]
         public void StunTakesControlUntilItRunsOut() {
             if (Launch.Fresh(this)) return;
