@@ -54,7 +54,7 @@ namespace Assets.game
             SetDifficulty();
             SaveManager.Delete();
 
-            character = new Character(20)
+            character = new Character(Layers.ALLY_COLLIDER)
             {
                 main = true,
                 useMana = true
@@ -141,7 +141,7 @@ namespace Assets.game
             // The previous character's effects are removed before a new character replaces it.
             CleanPlayer();
 
-            character = new Character(20)
+            character = new Character(Layers.ALLY_COLLIDER)
             {
                 main = true,
                 useMana = true

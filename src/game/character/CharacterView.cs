@@ -128,7 +128,7 @@ namespace Assets.game.character {
 			subCharacterView.mainObj.AddComponent<CharacterPointer>().pointer = this;
 			subCharacterView.mainObj.layer = character.layer;
 			// Body collider layer is 14 for faction layer 20 and 13 for any other.
-			subCharacterView.bodyColliderObj.layer = character.layer != 20 ? 13 : 14;
+			subCharacterView.bodyColliderObj.layer = character.layer != Layers.ALLY_COLLIDER ? Layers.BODY_ENEMY_COLLIDER : Layers.BODY_ALLY_COLLIDER;
 			subCharacterView.SetPosition(lastPosition);
 			subCharacterView.ShowMark(true);
 			surfaceWalkerBehaviour.UpdateCharacter();
@@ -148,7 +148,7 @@ namespace Assets.game.character {
 
 			// Layer 21 always gets a freshly built AI controller, replacing the old one; for layer
 			// 20 only non-main characters get one, and only if none exists.
-			if (character.layer == 21) {
+			if (character.layer == Layers.ENEMY_COLLIDER) {
 				if (controller!=null) {
 					controller.Drop();
 				}
@@ -157,7 +157,7 @@ namespace Assets.game.character {
 			}
 
 			if (!character.main) {
-				if (character.layer == 20) {
+				if (character.layer == Layers.ALLY_COLLIDER) {
 					if (controller == null) {
 						controller = AIFactory.Build(this);
 					}
@@ -221,7 +221,7 @@ namespace Assets.game.character {
 			if (last.characterData.boss) {
 				AIUtils.KillAllEnemy();
 				foreach (var a in new List<AmmoBase>(AmmoManager.collection)) {
-					if (a.main.layer == 28||(a.main.layer == 30)) {
+					if (a.main.layer == Layers.BULLET||(a.main.layer == Layers.ENEMY_BULLET)) {
 						a.Drop();
 					}
 				}

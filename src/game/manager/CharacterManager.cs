@@ -74,7 +74,7 @@ namespace Assets.game.manager {
         private static void OnDeath(SubCharacter subCharacter, string dType) {
             onDeath?.Invoke(subCharacter);
             
-            if (subCharacter.parent.layer == 21) {
+            if (subCharacter.parent.layer == Layers.ENEMY_COLLIDER) {
                 onEnemyDeath?.Invoke(subCharacter);
             }
         }
@@ -90,7 +90,7 @@ namespace Assets.game.manager {
             var containsMonsters = false;
             
             foreach (var pair in collection) {
-                if (pair.character.layer == 21 && !pair.character.subCharacter.characterData.construct) {
+                if (pair.character.layer == Layers.ENEMY_COLLIDER && !pair.character.subCharacter.characterData.construct) {
                     containsMonsters = true;
                     break;
                 }

@@ -150,7 +150,7 @@ namespace Assets.game.manager
                 Timer.Create(3f,
                     delegate ()
                     {
-                        CharacterView view = SpawnUtil.Spawn(mobData, 21, worldPos);
+                        CharacterView view = SpawnUtil.Spawn(mobData, Layers.ENEMY_COLLIDER, worldPos);
                         view.character.onDeath += Death;
                         view.SetPosition(worldPos);
                         spawnedInWave.Add(view);

@@ -96,7 +96,7 @@ namespace Assets.game.map
 			
 			Timer.Create(4, () =>
 			{
-				SpawnUtil.Spawn(champion, 21, spawnPoint).onDrop += item =>
+				SpawnUtil.Spawn(champion, Layers.ENEMY_COLLIDER, spawnPoint).onDrop += item =>
 				{
 					
 					var portals = FindNearSpawnPoint(CharacterManager.GetView(Player.character));
@@ -270,7 +270,7 @@ namespace Assets.game.map
 			{
 				// Layer 18 marks the exit portal and layer 19 the hub portal; these are the values
 				// that only player-facing portals get.
-				portalObj.layer = 18;
+				portalObj.layer = Layers.PORTAL;
 				GlobalAudioPlayer.Play(AudioClipHelper.RepoFind("Ancient_Game_Dungeon_Unlock_1"));
 			}
 
@@ -285,7 +285,7 @@ namespace Assets.game.map
 			portalHubObj.transform.SetParent(mapGroup.transform);
 			if (forPlayer)
 			{
-				portalHubObj.layer = 19;
+				portalHubObj.layer = Layers.PORTAL_HUB;
 				GlobalAudioPlayer.Play(AudioClipHelper.RepoFind("Ancient_Game_Dungeon_Unlock_1"));
 			}
 
@@ -358,7 +358,7 @@ namespace Assets.game.map
 			// Room y grows downward while world y grows upward, hence the negated y terms; the
 			// half-sprite offsets line the grid up with tile centres.
 			graph.center = new Vector3((minX * sprSizeX + maxX * sprSizeX) / 2 - sprSizeX / 2, (-minY * sprSizeY - maxY * sprSizeY) / 2 + sprSizeY / 2);
-			graph.collision.mask = 1 << 23;
+			graph.collision.mask = 1 << Layers.WALL_COLLIDER;
 			graph.collision.diameter = mapData.astarCollisionDiameter;
 			AstarPath.active.Scan();
 			astar.showUnwalkableNodes = false;
@@ -420,7 +420,7 @@ namespace Assets.game.map
 					var index = Random.Range(0, area.points.Count);
 					var v2 = area.points[index];
 					var pos = room.roomGroup.transform.position.ToV2() + new Vector2(v2.x * room.sprSizeX, -v2.y * room.sprSizeY);
-					list.Add(SpawnUtil.Spawn(item.Value, 21, pos));
+					list.Add(SpawnUtil.Spawn(item.Value, Layers.ENEMY_COLLIDER, pos));
 				}
 			}
 
@@ -431,7 +431,7 @@ namespace Assets.game.map
 		{
 			foreach (var item in room.traps)
 			{
-				var character = new Character(21, new SubCharacter(DataRepo.characterCollection[item.Value.character], false), 0);
+				var character = new Character(Layers.ENEMY_COLLIDER, new SubCharacter(DataRepo.characterCollection[item.Value.character], false), 0);
 				var view = CharacterManager.Add(character);
 				if (view.controller != null)
 				{

@@ -136,10 +136,10 @@ namespace Assets.game.map
                     case "wallmap":
                         // The last argument differs between walls (23) and bullet blockers (22);
                         // WheelObj also sets solid colliders to 23.
-                        layers.Add(new PolyLayer(layerData, sprSizeX, sprSizeY, 23));
+                        layers.Add(new PolyLayer(layerData, sprSizeX, sprSizeY, Layers.WALL_COLLIDER));
                         break;
                     case "bulletmap":
-                        layers.Add(new PolyLayer(layerData, sprSizeX, sprSizeY, 22));
+                        layers.Add(new PolyLayer(layerData, sprSizeX, sprSizeY, Layers.BULLET_COLLIDER));
                         break;
                     case "surface":
                         layers.Add(new SurfaceEffectLayer(layerData, roomData.tileSetStructs, sprSizeX, sprSizeY));

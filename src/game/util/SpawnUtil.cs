@@ -20,7 +20,7 @@ namespace Assets.game.util {
         public static CharacterView Spawn(CharacterData data, int layer, Vector2 position) {
             // The character wraps a single sub-character. It is registered with CharacterManager
             // first, and the returned view is then positioned.
-            var char0 = new Character(21, new SubCharacter(data, false), 0);
+            var char0 = new Character(Layers.ENEMY_COLLIDER, new SubCharacter(data, false), 0);
             CharacterView character = CharacterManager.Add(char0);
             character.SetPosition(position);
             return character;
@@ -31,7 +31,7 @@ namespace Assets.game.util {
         /// AddItem rather than the constructor.
         /// </summary>
         public static Character SpawnModel(CharacterData data, int layer) {
-            var character = new Character(21, null, 0);
+            var character = new Character(Layers.ENEMY_COLLIDER, null, 0);
             character.subCharacters.AddItem(new SubCharacter(data, false), -1);
             return character;
         }

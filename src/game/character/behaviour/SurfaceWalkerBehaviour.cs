@@ -32,7 +32,7 @@ namespace Assets.game.character.behaviour {
 				var go = surfaceViewGO.gameObject;
 				collisionTransit = go.AddComponent<CollisionTransit>();
 				// Surface collider goes on layer 25; only colliders on layer 31 count as surfaces.
-				go.layer = 25;
+				go.layer = Layers.SURFACE_WALKER;
 				collisionTransit.onTriggerEnter2D = OnTriggerEnter2D;
 				collisionTransit.onTriggerExit2D = OnTriggerExit2D;
 			}
@@ -40,7 +40,7 @@ namespace Assets.game.character.behaviour {
 		}
 
 		private void OnTriggerExit2D(GameObject go, Collider2D collider) {
-			if (collider.gameObject.layer == 31) {
+			if (collider.gameObject.layer == Layers.SURFACE) {
 				if (currentSurfaces.ContainsKey(collider)) {
 					currentSurfaces[collider].Drop();
 					currentSurfaces.Remove(collider);
@@ -65,7 +65,7 @@ namespace Assets.game.character.behaviour {
 				return;
 			}
 
-			if (collider.gameObject.layer == 31) {
+			if (collider.gameObject.layer == Layers.SURFACE) {
 				SurfaceEffect sf = collider.GetComponent<SurfaceEffect>();
 				// Applies the surface's effects every 0.1 seconds until exit drops the timer.
 				var timer = Timer.Create(0.1f, OnEffectTick, sf, this, false);

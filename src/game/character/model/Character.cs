@@ -384,7 +384,7 @@ namespace Assets.game.character.model
 			}
 
 			// Non-boss members on layer 21 also take the modifier of the hub's current elixir.
-			if (subCharacter.characterData.boss == false && layer == 21)
+			if (subCharacter.characterData.boss == false && layer == Layers.ENEMY_COLLIDER)
 			{
 				float num3 = Player.hub.currentElixir.elixirData.modifyEnemyBaseDamage;
 				num2 += num3;

@@ -66,7 +66,7 @@ namespace Assets.game.character.model {
         public int GetMaxHealth() {
             int diceSize = character.parent.GetHitDice();
 
-            if (!character.characterData.boss && character.parent.layer == 21) {
+            if (!character.characterData.boss && character.parent.layer == Layers.ENEMY_COLLIDER) {
                 float value = 0;
                 if (Player.character.effects.effectValues.ContainsKey("perk_decrease_enemy_health")) {
                     value = -(float) Player.character.effects.effectValues["perk_decrease_enemy_health"];

@@ -24,7 +24,7 @@ namespace Assets.game.effect.surface
 			// Kept inactive while it is configured and activated only after setup.
 			this.obj = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>(surfaceData.prefab));
 			this.obj.SetActive(false);
-			this.obj.layer = 31;
+			this.obj.layer = Layers.SURFACE;
 			SpriteUtil.SetLayerAndOrder(this.obj.transform.Find("P0"), SpriteUtil.LAYER_OBJECT, SpriteUtil.GetYOrder(position.y), false);
 			// The prefab needs a child P0 with a SpriteRenderer and a SurfaceEffect on the root.
 			// P0 fades in over 0.5 s.

@@ -45,13 +45,13 @@ namespace Assets.game.map.chest {
             if (collider2d != null) {
                 // Only non-trigger colliders are moved to layer 23. Trigger colliders keep the
                 // prefab's layer.
-                if (!collider2d.isTrigger) go.layer = 23;
+                if (!collider2d.isTrigger) go.layer = Layers.WALL_COLLIDER;
             }
             var child = go.transform.Find("BulletCollider");
-            if (child != null) child.gameObject.layer = 22;
+            if (child != null) child.gameObject.layer = Layers.BULLET_COLLIDER;
             var collider2 = go.transform.Find("ChestTrigger");
             if (collider2 != null) {
-                collider2.gameObject.layer = 17;
+                collider2.gameObject.layer = Layers.CHEST;
                 var pointer = collider2.gameObject.AddComponent<ChestPointer>();
                 pointer.pointer = this;
             }

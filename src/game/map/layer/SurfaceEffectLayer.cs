@@ -37,7 +37,7 @@ namespace Assets.game.map.layer
 
 					var trigger = Object.Instantiate<GameObject>(surfaceTriggerTmpl);
 					// Fixed physics layer 31 for surface triggers.
-					trigger.layer = 31;
+					trigger.layer = Layers.SURFACE;
 					trigger.transform.SetParent(layerGroup.transform);
 					trigger.transform.localPosition = new Vector3(GetX(x), GetY(y), -1.0f);
 

@@ -133,14 +133,14 @@ namespace Assets.game.map.layer
 			// Solid colliders go on layer 23; triggers keep the prefab's own layer.
 			if (colider != null && !colider.isTrigger)
 			{
-				gameObject.layer = 23;
+				gameObject.layer = Layers.WALL_COLLIDER;
 			}
 
 			var bulletCollider = gameObject.transform.Find("BulletCollider");
 			if (bulletCollider != null)
 			{
 				// A child named "BulletCollider" is moved to layer 22.
-				bulletCollider.gameObject.layer = 22;
+				bulletCollider.gameObject.layer = Layers.BULLET_COLLIDER;
 			}
 
 			return gameObject;

@@ -45,7 +45,7 @@ namespace Assets.game.map.pedestal
 			{
 				if (!col.isTrigger)
 				{
-					go.layer = 23;
+					go.layer = Layers.WALL_COLLIDER;
 				}
 			}
 
@@ -54,7 +54,7 @@ namespace Assets.game.map.pedestal
 			{
 				// The child trigger gets layer 16 and a PedestalPointer that links back to this
 				// object for interaction.
-				trigger.gameObject.layer = 16;
+				trigger.gameObject.layer = Layers.PEDESTAL;
 				var pedestalPointer = trigger.gameObject.AddComponent<component.pointer.PedestalPointer>();
 				pedestalPointer.pointer = this;
 			}

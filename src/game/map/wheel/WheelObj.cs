@@ -46,7 +46,7 @@ namespace Assets.game.map.wheel
             {
                 // Only a solid collider gets layer 23, the wall layer used for wallmap shapes;
                 // trigger colliders keep the prefab's layer.
-                go.layer = 23;
+                go.layer = Layers.WALL_COLLIDER;
             }
             
             var trigger = go.transform.Find("Trigger");
@@ -54,7 +54,7 @@ namespace Assets.game.map.wheel
             {
                 // The child "Trigger" gets layer 9 and a pointer back to this wheel so it can be
                 // found for interaction.
-                trigger.gameObject.layer = 9;
+                trigger.gameObject.layer = Layers.WHEEL;
                 var ptr = trigger.gameObject.AddComponent<WheelPointer>();
                 ptr.pointer = this;
             }

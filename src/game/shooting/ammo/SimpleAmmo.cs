@@ -92,7 +92,7 @@ namespace Assets.game.shooting.ammo
                     // so surfaces do not stack.
                     if (RandomUtil.Check(probability) &&
                         Physics2D.OverlapCircleAll(main.transform.position, 0.16f,
-                            1 << 23).Length == 0)
+                            1 << Layers.WALL_COLLIDER).Length == 0)
                     {
                         var dpsItem = DynamicSurfaceFactory.Build(main.transform.position, ammoData.surfaceData,
                             commonCharacterData);
@@ -291,9 +291,9 @@ namespace Assets.game.shooting.ammo
         {
             // Only layers 22, 26 and 27 count as walls here; characters are handled through
             // HitCharacter.
-            if (c.collider.gameObject.layer == 22 ||
-                c.collider.gameObject.layer == 27 ||
-                c.collider.gameObject.layer == 26)
+            if (c.collider.gameObject.layer == Layers.BULLET_COLLIDER ||
+                c.collider.gameObject.layer == Layers.ALLY_BULLET_COLLIDER ||
+                c.collider.gameObject.layer == Layers.ENEMY_BULLET_COLLIDER)
                 HitWall(go, c);
         }
 

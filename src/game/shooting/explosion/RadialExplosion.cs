@@ -33,7 +33,7 @@ namespace Assets.game.shooting.explosion
 
             // Owner layer 20 becomes 0 for the scattered shots, which changes their collision
             // layer in AmmoBase.
-            if (copyCommonCharacterData.layer == 20)
+            if (copyCommonCharacterData.layer == Layers.ALLY_COLLIDER)
                 copyCommonCharacterData.layer = 0;
 
             copyCommonCharacterData.globalPassiveEffects.Clear();

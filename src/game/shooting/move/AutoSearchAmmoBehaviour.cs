@@ -44,17 +44,17 @@ namespace Assets.game.shooting.move
             var ownerLayer = ammo.ownerLayer;
             int[] layers;
             // Layers 20 and 21 target each other; any other owner layer searches both.
-            if (ownerLayer == 20)
+            if (ownerLayer == Layers.ALLY_COLLIDER)
             {
-                layers = new[] { 21 };
+                layers = new[] { Layers.ENEMY_COLLIDER };
             }
-            else if (ownerLayer == 21)
+            else if (ownerLayer == Layers.ENEMY_COLLIDER)
             {
-                layers = new[] { 20 };
+                layers = new[] { Layers.ALLY_COLLIDER };
             }
             else
             {
-                layers = new[] { 20, 21 };
+                layers = new[] { Layers.ALLY_COLLIDER, Layers.ENEMY_COLLIDER };
             }
             target = AIUtils.GetNearWithHealth(ammo.main.transform.position, searchRange, layers);
             if (target != null)

@@ -41,10 +41,10 @@ namespace Assets.game.shooting.weapon {
             var layer = weapon.parent.parent.layer;
             // Owner layer 20 maps the weapon to layer 29 and owner layer 21 to layer 30; any other
             // owner layer keeps the prefab's layer.
-            if (layer == 20) {
-                main.layer = 29;
-            } else if (layer == 21) {
-                    main.layer = 30;
+            if (layer == Layers.ALLY_COLLIDER) {
+                main.layer = Layers.ALLY_BULLET;
+            } else if (layer == Layers.ENEMY_COLLIDER) {
+                    main.layer = Layers.ENEMY_BULLET;
             }
             // The collider starts disabled so nothing is hit until the weapon fires.
             main.GetComponent<Collider2D>().enabled = false;
@@ -72,7 +72,7 @@ namespace Assets.game.shooting.weapon {
         }
 
         bool Hit(int layer) {
-            return layer == 21 || layer == 20;
+            return layer == Layers.ENEMY_COLLIDER || layer == Layers.ALLY_COLLIDER;
         }
 
         /// <summary>

@@ -56,10 +56,10 @@ namespace Assets.game.shooting.weapon {
             main.GetComponent<Collider2D>().enabled = false;
             
             var layer = weapon.parent.parent.layer;
-            if (layer == 20) {
-                main.layer = 29;
-            } else if (layer == 21) {
-                    main.layer = 30;
+            if (layer == Layers.ALLY_COLLIDER) {
+                main.layer = Layers.ALLY_BULLET;
+            } else if (layer == Layers.ENEMY_COLLIDER) {
+                    main.layer = Layers.ENEMY_BULLET;
             }
 
             audioPlayer.Play(
@@ -89,7 +89,7 @@ namespace Assets.game.shooting.weapon {
         }
 
         bool Hit(int layer) {
-            return layer == 21 || layer == 20;
+            return layer == Layers.ENEMY_COLLIDER || layer == Layers.ALLY_COLLIDER;
         }
 
         void HitEmeny(GameObject go, Collider2D c) {
@@ -165,19 +165,19 @@ namespace Assets.game.shooting.weapon {
         /// to layer 29; others destroy them.
         /// </summary>
         void OnSwingBulletCollision(GameObject gameObject, Collider2D c, Vector2 normal) {
-            if (c.gameObject.layer == 30) {
+            if (c.gameObject.layer == Layers.ENEMY_BULLET) {
                 var pointer = c.gameObject.GetComponent<AmmoPointer>();
                 if (pointer != null) {
                     if (!pointer.pointer.dropped) {
                         if (weapon.weaponData.reflectAmmo) {
-                            bool inEnemyBullet = c.gameObject.layer == 30;
+                            bool inEnemyBullet = c.gameObject.layer == Layers.ENEMY_BULLET;
                             // isReflected keeps a bullet from being turned back more than once.
                             bool notReflected = !pointer.pointer.ammoBehaviour.isReflected;
                             if (inEnemyBullet) {
                                 if (notReflected) {
                                     GEvent.Call(AchievementID.KNIGHT_REFLECT);
                                     pointer.pointer.ammoBehaviour.isReflected = true;
-                                    c.gameObject.layer = 29;
+                                    c.gameObject.layer = Layers.ALLY_BULLET;
                                     pointer.pointer.ammoBehaviour.Refrect(normal);
                                 }
                             }
@@ -200,11 +200,11 @@ namespace Assets.game.shooting.weapon {
             // Three copies on layer 29 at +60, 0 and -60 degrees stand in for the hidden real
             // weapon during the sweep.
             mainCopy1 = UnityEngine.Object.Instantiate(main);
-            mainCopy1.layer = 29;
+            mainCopy1.layer = Layers.ALLY_BULLET;
             mainCopy2 = UnityEngine.Object.Instantiate(main);
-            mainCopy2.layer = 29;
+            mainCopy2.layer = Layers.ALLY_BULLET;
             mainCopy3 = UnityEngine.Object.Instantiate(main);
-            mainCopy3.layer = 29;
+            mainCopy3.layer = Layers.ALLY_BULLET;
             mainCopy1.AddComponent<CollisionTransit>().onTriggerEnter2D = HitEmeny;
             mainCopy2.AddComponent<CollisionTransit>().onTriggerEnter2D = HitEmeny;
             mainCopy3.AddComponent<CollisionTransit>().onTriggerEnter2D = HitEmeny;

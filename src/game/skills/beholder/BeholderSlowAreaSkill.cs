@@ -23,7 +23,7 @@ namespace Assets.game.skills.beholder
         {
             var view = manager.CharacterManager.GetView(character.parent);
             EffectUtil.Apply(character.parent, caster: new CommonCharacterData(character), effectData: skillData.effectDatas[0]);
-            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(view.GetPosition(), 1.6f, layers: new[] { 21 } ))
+            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(view.GetPosition(), 1.6f, layers: new[] { Layers.ENEMY_COLLIDER } ))
             {
                 EffectUtil.Apply(other.character, caster: new CommonCharacterData(character), effectData: skillData.effectDatas[1]);
             }

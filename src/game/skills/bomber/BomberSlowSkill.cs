@@ -21,7 +21,7 @@ namespace Assets.game.skills.bomber
         public override void OnUse()
         {
             CharacterView characterView = manager.CharacterManager.GetView(character.parent);
-            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(characterView.GetPosition(), 5f, new[] { 21 } ))
+            foreach (CharacterView other in AIUtils.GetAllNearWithHealth(characterView.GetPosition(), 5f, new[] { Layers.ENEMY_COLLIDER } ))
             {
                 foreach (var effectData in skillData.effectDatas)
                 {

@@ -47,7 +47,7 @@ namespace Assets.game.skills.spiderGirl
             for (int i = 0; i < skillData.summonCount; ++i )
             {
                 var clone = manager.CharacterManager.Add(
-                    new Character(20, new SubCharacter(skillData.characterData), character.parent.GetHitDice()));
+                    new Character(Layers.ALLY_COLLIDER, new SubCharacter(skillData.characterData), character.parent.GetHitDice()));
                 // Spiders get a third of the hero's base damage, e.g. 30 gives 10.
                 clone.character.SetBaseDamage(character.parent.GetBaseDamage() / 3);
                 ((AIControllerBase)clone.controller).SetOwner(charView);

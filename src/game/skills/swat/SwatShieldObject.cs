@@ -35,7 +35,7 @@ namespace Assets.game.skills.swat {
             var sprites = go.transform.Find("S");
             // Sorting order comes from the final world y, so the position must be set first.
             SpriteUtil.SetLayerAndOrder(sprites, SpriteUtil.LAYER_OBJECT, SpriteUtil.GetYOrder(go.transform.position.y));
-            sprites.gameObject.layer = 27;
+            sprites.gameObject.layer = Layers.ALLY_BULLET_COLLIDER;
             progressBar = new GameObjectProgressBar("prefab/ui/ChargePB", CurrentCanvas.CanvasRect(), go);
             progressBar.Create();
             LoopOn(TalteRel.unityEngine.loop.Loops.UPDATE, Update);

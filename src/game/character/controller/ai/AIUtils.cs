@@ -144,7 +144,7 @@ namespace Assets.game.character.controller.ai
             Vector2 targetPosition = target.GetPosition() + target.subCharacterView.collider.offset;
             Vector2 selfPosition = self.GetPosition() + self.subCharacterView.collider.offset;
             Vector2 dir = targetPosition - selfPosition;
-            int layerMask = 1 << 22 | 1 << targetLayerMask;
+            int layerMask = 1 << Layers.BULLET_COLLIDER | 1 << targetLayerMask;
             RaycastHit2D hit = Physics2D.Raycast(selfPosition, dir, range, layerMask);
 
             return hit.collider != null && hit.transform.gameObject.layer == targetLayerMask;

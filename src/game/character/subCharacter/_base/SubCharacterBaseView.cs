@@ -92,7 +92,7 @@ namespace Assets.game.character.subCharacter._base {
             t = mainObj.transform.Find("WallCollider");
             if (t != null) {
                 // Puts the wall collider on its own physics layer.
-                t.gameObject.layer = 24;
+                t.gameObject.layer = Layers.WALL_WALKER;
             }
 
             
@@ -166,12 +166,12 @@ namespace Assets.game.character.subCharacter._base {
 
             // Each side is hit only by its opposing layer of ammo, while layer 28 ammo hits
             // everyone.
-            if (this.subCharacter.parent.layer == 21 && collider2D.gameObject.layer == 29
-                || collider2D.gameObject.layer == 28) {
+            if (this.subCharacter.parent.layer == Layers.ENEMY_COLLIDER && collider2D.gameObject.layer == Layers.ALLY_BULLET
+                || collider2D.gameObject.layer == Layers.BULLET) {
                 ammoPointer.pointer.HitCharacter(this);
             }
-            else if (this.subCharacter.parent.layer == 20 && collider2D.gameObject.layer == 30
-           || collider2D.gameObject.layer == 28) {
+            else if (this.subCharacter.parent.layer == Layers.ALLY_COLLIDER && collider2D.gameObject.layer == Layers.ENEMY_BULLET
+           || collider2D.gameObject.layer == Layers.BULLET) {
                 ammoPointer.pointer.HitCharacter(this);
             }
         }
@@ -184,7 +184,7 @@ namespace Assets.game.character.subCharacter._base {
                 }
                 else {
                     // The mark is only ever shown on layer 20 characters.
-                    obj.gameObject.SetActive(this.subCharacter.parent.layer == 20);
+                    obj.gameObject.SetActive(this.subCharacter.parent.layer == Layers.ALLY_COLLIDER);
                 }
             }
         }

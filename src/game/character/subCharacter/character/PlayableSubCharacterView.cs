@@ -41,7 +41,7 @@ namespace Assets.game.character.subCharacter.character
             // Passing false keeps the local transform, so the collider offset below is measured
             // from mainObj.
             dropCollider.transform.SetParent(mainObj.transform, false);
-            dropCollider.layer = 12;
+            dropCollider.layer = Layers.DROP_COLLIDER;
             var collider = dropCollider.AddComponent<CircleCollider2D>();
             collider.radius = 0.17f;
             collider.offset = Vector2.up * 0.116f;
@@ -59,35 +59,35 @@ namespace Assets.game.character.subCharacter.character
         /// </summary>
         private void OnTriggerExit2D(GameObject go, Collider2D testCollider)
         {
-            if (testCollider.gameObject.layer == 17)
+            if (testCollider.gameObject.layer == Layers.CHEST)
             {
                 var pointer = testCollider.GetComponent<ChestPointer>();
                 chests.Remove(pointer.pointer);
             }
 
-            if (testCollider.gameObject.layer == 16)
+            if (testCollider.gameObject.layer == Layers.PEDESTAL)
             {
                 var pointer = testCollider.GetComponent<PedestalPointer>();
                 pedestals.Remove(pointer.pointer);
             }
 
-            if (testCollider.gameObject.layer == 9)
+            if (testCollider.gameObject.layer == Layers.WHEEL)
             {
                 var pointer = testCollider.GetComponent<WheelPointer>();
                 wheels.Remove(pointer.pointer);
             }
 
-            if (testCollider.gameObject.layer == 18)
+            if (testCollider.gameObject.layer == Layers.PORTAL)
             {
                 usePortal = false;
             }
 
-            if (testCollider.gameObject.layer == 19)
+            if (testCollider.gameObject.layer == Layers.PORTAL_HUB)
             {
                 useHubPortal = false;
             }
 
-            if (testCollider.gameObject.layer == 10)
+            if (testCollider.gameObject.layer == Layers.DROPPED_ITEM)
             {
                 var pointer = testCollider.GetComponent<FloorObjectPointer>();
                 if (pointer != null)
@@ -251,7 +251,7 @@ namespace Assets.game.character.subCharacter.character
 
         private void OnTriggerEnter2D(GameObject go, Collider2D testCollider)
         {
-            if (testCollider.gameObject.layer == 17)
+            if (testCollider.gameObject.layer == Layers.CHEST)
             {
                 var pointer = testCollider.GetComponent<ChestPointer>();
                 if (pointer.pointer != null)
@@ -263,7 +263,7 @@ namespace Assets.game.character.subCharacter.character
                 }
             }
 
-            if (testCollider.gameObject.layer == 16)
+            if (testCollider.gameObject.layer == Layers.PEDESTAL)
             {
                 var pointer = testCollider.GetComponent<PedestalPointer>();
                 if (pointer.pointer != null)
@@ -275,7 +275,7 @@ namespace Assets.game.character.subCharacter.character
                 }
             }
 
-            if (testCollider.gameObject.layer == 9)
+            if (testCollider.gameObject.layer == Layers.WHEEL)
             {
                 var pointer = testCollider.GetComponent<WheelPointer>();
                 if (pointer.pointer != null)
@@ -287,17 +287,17 @@ namespace Assets.game.character.subCharacter.character
                 }
             }
 
-            if (testCollider.gameObject.layer == 18)
+            if (testCollider.gameObject.layer == Layers.PORTAL)
             {
                 usePortal = true;
             }
 
-            if (testCollider.gameObject.layer == 19)
+            if (testCollider.gameObject.layer == Layers.PORTAL_HUB)
             {
                 useHubPortal = true;
             }
 
-            if (testCollider.gameObject.layer == 10)
+            if (testCollider.gameObject.layer == Layers.DROPPED_ITEM)
             {
                 var pointer = testCollider.GetComponent<FloorObjectPointer>();
                 if (pointer != null)

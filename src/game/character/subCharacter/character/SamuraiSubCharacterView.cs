@@ -28,7 +28,7 @@ namespace Assets.game.character.subCharacter.character
 
             skillSphere = mainObj.transform.Find("View/SkillSphere").gameObject;
             collisionTransit = skillSphere.AddComponent<CollisionTransit>();
-            skillSphere.layer = 15;
+            skillSphere.layer = Layers.RICHOCHET_COLLIDER;
             skillSphere.SetActive(false);
             sphereRadius = skillSphere.GetComponent<CircleCollider2D>().radius;
         }

@@ -44,7 +44,7 @@ namespace Assets.game.effect.behaviour.character {
 			// Resets speed once on cancel using the remaining maximum; with no sources left this
 			// is 1, full speed.
 			foreach (var item in AmmoManager.collection) {
-				if (item.main.layer == 30) {
+				if (item.main.layer == Layers.ENEMY_BULLET) {
 					// The clamp keeps the speed factor from going negative: a power of 1.3 gives
 					// 0, not -0.3.
 					item.ammoBehaviour.speedFactor = Mathf.Max (0f, (1f - maxPower));
@@ -54,7 +54,7 @@ namespace Assets.game.effect.behaviour.character {
 
 		protected override void OnTick () {
             foreach (var item in AmmoManager.collection) {
-                if (item.main.layer == 30) {
+                if (item.main.layer == Layers.ENEMY_BULLET) {
                     item.ammoBehaviour.speedFactor = Mathf.Max(0f, (1f - maxPower));
                 }
             }

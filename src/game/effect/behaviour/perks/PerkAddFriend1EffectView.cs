@@ -20,7 +20,7 @@ namespace Assets.game.effect.behaviour.perks {
         }
 
         private void Create(Vector2 pos) {
-            summon = CharacterManager.Add(new Character(20,
+            summon = CharacterManager.Add(new Character(Layers.ALLY_COLLIDER,
                 new SubCharacter(DataRepo.characterCollection["friend1_crossbow"], false),
                 characterView.character.GetHitDice() * 2));
             summon.character.SetBaseDamage(characterView.character.GetBaseDamage() / 3);

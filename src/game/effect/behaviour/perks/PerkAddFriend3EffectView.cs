@@ -22,7 +22,7 @@ namespace Assets.game.effect.behaviour.perks {
 		void Create(Vector2 pos) {
 			// The summon gets four times the owner's hit dice (5 becomes 20) and a third of its
 			// base damage.
-			summon = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["friend3_melee"], false), characterView.character.GetHitDice() * 4));
+			summon = CharacterManager.Add(new Character(Layers.ALLY_COLLIDER, new SubCharacter(DataRepo.characterCollection["friend3_melee"], false), characterView.character.GetHitDice() * 4));
 			summon.character.SetBaseDamage(characterView.character.GetBaseDamage() / 3);
 			((AIControllerBase) summon.controller).SetOwner(characterView, false);
 			var positions = AIUtils.GetPositionsAround(pos, 1);

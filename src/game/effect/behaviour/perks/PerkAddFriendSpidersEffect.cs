@@ -72,7 +72,7 @@ namespace Assets.game.effect.behaviour.perks
             {
                 // Layer 20 is the layer used for allies elsewhere in these files; the spider
                 // inherits the owner's hit dice.
-                var summon = CharacterManager.Add(new Character(20, new SubCharacter(DataRepo.characterCollection["spider_companion_perk"], false), characterView.character.GetHitDice()));
+                var summon = CharacterManager.Add(new Character(Layers.ALLY_COLLIDER, new SubCharacter(DataRepo.characterCollection["spider_companion_perk"], false), characterView.character.GetHitDice()));
                 // Integer division when GetBaseDamage is an int, so an owner damage of 10 gives
                 // each spider 3.
                 summon.character.SetBaseDamage(characterView.character.GetBaseDamage() / 3);

@@ -66,7 +66,7 @@ namespace Assets.game.effect.behaviour.perks
         protected override void OnTick(EffectBase obj)
         {
             // Layer 21 targets enemies; only the single nearest one with health is struck.
-            var player = AIUtils.GetFirstNearWithHealth(characterView.GetPosition(), range, new [] { 21 });
+            var player = AIUtils.GetFirstNearWithHealth(characterView.GetPosition(), range, new [] { Layers.ENEMY_COLLIDER });
             if (player != null)
             {
                 // The spawned FX object is never destroyed here, so it must clean itself up.

@@ -53,13 +53,13 @@ namespace Assets.game.effect.behaviour.temporary
             effectData = DataRepo.effectCollection[effect.additionParams["effect"].ToString()];
             distance = Convert.ToSingle(effect.additionParams["distance"]);
             // Layers 20 and 21 are the two factions; the aura always targets the other one.
-            if (characterView.character.layer == 20)
+            if (characterView.character.layer == Layers.ALLY_COLLIDER)
             {
-                targetLayer = 21;
+                targetLayer = Layers.ENEMY_COLLIDER;
             }
             else
             {
-                targetLayer = 20;
+                targetLayer = Layers.ALLY_COLLIDER;
             }
         }
 

@@ -64,11 +64,11 @@ namespace Assets.game.shooting.ammo._base
 
             // The collision layer follows the owner layer: 20 gives 29, 21 gives 30, anything else
             // 28.
-            main.layer = 28;
-            if (ownerLayer == 20)
-                main.layer = 29;
-            else if (ownerLayer == 21)
-                main.layer = 30;
+            main.layer = Layers.BULLET;
+            if (ownerLayer == Layers.ALLY_COLLIDER)
+                main.layer = Layers.ALLY_BULLET;
+            else if (ownerLayer == Layers.ENEMY_COLLIDER)
+                main.layer = Layers.ENEMY_BULLET;
         }
 
         public GameObject main { get; private set; }

@@ -32,7 +32,7 @@ namespace Assets.game.effect.behaviour.character.heckIce
         {
             // Targets layer 20 unless the carrier is on layer 20 itself, in which case it targets
             // layer 21.
-            var layers = effect.target.layer != 20 ? new[] {20} : new[] {21};
+            var layers = effect.target.layer != Layers.ALLY_COLLIDER ? new[] {Layers.ALLY_COLLIDER} : new[] {Layers.ENEMY_COLLIDER};
             var targets = AIUtils.GetAllNearWithHealth(characterView.GetPosition(), range, layers);
             
             foreach (var characterView in targets)

@@ -45,7 +45,7 @@ namespace Assets.game.effect.behaviour.character.necro
             // The minion goes on layer 20 with twice the caster's hit dice and a third of its base
             // damage.
             var summon = CharacterManager.Add(
-                new Character(20, new SubCharacter(DataRepo.characterCollection[RandomUtil.GetRndElement(summonIds)]),
+                new Character(Layers.ALLY_COLLIDER, new SubCharacter(DataRepo.characterCollection[RandomUtil.GetRndElement(summonIds)]),
                     characterView.character.GetHitDice() * 2));
             summon.character.SetBaseDamage(characterView.character.GetBaseDamage() / 3);
             ((AIControllerBase) summon.controller).SetOwner(characterView, true);

@@ -27,17 +27,17 @@ namespace Assets.game.character.controller.ai.common.actions
         protected void Search()
         {
             int[] tags;
-			// Layer 20 looks only at layer 21 and layer 21 only at 20. Any other layer looks at
-			// both.
+			// The ally layer looks only at the enemy layer and the enemy layer only at the ally
+			// layer. Any other layer looks at both.
 			switch (data.self.character.layer) {
-			case 20:
-                    tags = new[]{21};
+			case Layers.ALLY_COLLIDER:
+                    tags = new[]{Layers.ENEMY_COLLIDER};
 					break;
-			case 21:
-                    tags = new[] {20};
+			case Layers.ENEMY_COLLIDER:
+                    tags = new[] {Layers.ALLY_COLLIDER};
 					break;
 				default:
-                    tags = new[] {20, 21};
+                    tags = new[] {Layers.ALLY_COLLIDER, Layers.ENEMY_COLLIDER};
 					break;
             }
 

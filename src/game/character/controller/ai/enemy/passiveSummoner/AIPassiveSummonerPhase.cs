@@ -38,7 +38,7 @@ namespace Assets.game.character.controller.ai.enemy.passiveSummoner
         {
             var monster = DataRepo.characterCollection[rawData.summonedMonster];
             // Summons are built from the monster config with 21 as the first constructor value.
-            var character = new Character(21, new SubCharacter(monster, false));
+            var character = new Character(Layers.ENEMY_COLLIDER, new SubCharacter(monster, false));
             var summon = CharacterManager.Add(character);
             // Summons deal one third of the summoner's base damage; with integer base damage 10
             // they get 3.
