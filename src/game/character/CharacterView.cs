@@ -99,7 +99,7 @@ namespace Assets.game.character {
 				// The form-change particle is placed at the old view's position, so this runs
 				// before that view is dropped below.
 				GameObject ChangeOfForm = Resources.Load<GameObject>("prefab/particle/ChangeOfForm");
-				GameObject am = (GameObject)Object.Instantiate(ChangeOfForm);
+				GameObject am = Object.Instantiate(ChangeOfForm);
 				am.name = ChangeOfForm.name;
 				am.transform.position = subCharacterView.GetPosition() +
 				                        ChangeOfForm.transform.position;

@@ -7,13 +7,10 @@ using UnityEngine;
 namespace Assets.game.factory {
     public static class DynamicSurfaceFactory {
         /// <summary>
-        /// All surfaces currently build SimpleDynamicSurface; the id read into type has no effect
-        /// on the result.
+        /// All surfaces currently build SimpleDynamicSurface, whatever their id.
         /// </summary>
         public static DynamicSurfaceBase Build(Vector2 position, SurfaceData surfaceData, CommonCharacterData commonCharacterData) {
-            var type = surfaceData.id;
-            DynamicSurfaceBase obj = new SimpleDynamicSurface(position, surfaceData, commonCharacterData);
-            return obj;
+            return new SimpleDynamicSurface(position, surfaceData, commonCharacterData);
         }
     }
 }

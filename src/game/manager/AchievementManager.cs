@@ -24,8 +24,7 @@ namespace Assets.game.manager {
         static RawNode GetNode(string id) {
             var store = PlayerPrefs.GetString("ACHIEVEMENT_" + id, "{}");
 
-            var node = new RawNode(JSON.Instance.Parse(store));
-            return node;
+            return new RawNode(JSON.Instance.Parse(store));
         }
         
         /// <summary>

@@ -35,15 +35,13 @@ namespace Assets.game.map.layer
 		public float GetX(int x)
 		{
 			// Columns advance in +x; for example, with sprSizeX 0.32, x=5 gives 1.6.
-			var x1 = sprSizeX * x ;
-			return x1;
+			return sprSizeX * x;
 		}
 
 		public float GetY(int y)
 		{
 			// Rows grow downward, so y is negated; with sprSizeY 0.32, y=2 gives -0.64.
-			var y1 = sprSizeY * -y;
-			return y1;
+			return sprSizeY * -y;
 		}
 
 		protected void ClearObjects()

@@ -24,7 +24,7 @@ namespace Assets.game.effect.behaviour.perks {
                 new SubCharacter(DataRepo.characterCollection["friend2_flame"], false),
                 characterView.character.GetHitDice() * 2));
             summon.character.SetBaseDamage(characterView.character.GetBaseDamage() / 3);
-            ((AIControllerBase)(object)summon.controller).SetOwner(characterView, false);
+            ((AIControllerBase)summon.controller).SetOwner(characterView, false);
 
             List<Vector2> positionsAround = AIUtils.GetPositionsAround(pos,1f);
             if (positionsAround.Count > 0) {
