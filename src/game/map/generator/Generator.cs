@@ -282,195 +282,192 @@ namespace Assets.game.map.generator
 
         public Map Generate()
         {
-            var num = RandomUtil.Range(data.roomsCount, true);
+            var roomsCount = RandomUtil.Range(data.roomsCount, true);
             if (Player.hub.currentElixir.elixirData.modifyRoomCount > 0 && !data.hasBoss)
-                num += Player.hub.currentElixir.elixirData.modifyRoomCount;
+                roomsCount += Player.hub.currentElixir.elixirData.modifyRoomCount;
 
             hardRooms = RandomUtil.Range(data.roomsHardCount, true);
             mediumRooms = RandomUtil.Range(data.roomsMediumCount, true);
-            var roomContainer = CreateRoom(data.center[UnityEngine.Random.Range(0, data.center.Count)]);
+            var center = CreateRoom(data.center[UnityEngine.Random.Range(0, data.center.Count)]);
             // The center room keeps exactly one random door open, so the level grows from a single
             // exit unless it has no doors at all.
-            BlockAllDoorDirection(roomContainer);
-            if (roomContainer.blockedDoorDirections.Count > 0)
-                roomContainer.blockedDoorDirections.RemoveAt(
-                    UnityEngine.Random.Range(0, roomContainer.blockedDoorDirections.Count));
+            BlockAllDoorDirection(center);
+            if (center.blockedDoorDirections.Count > 0)
+                center.blockedDoorDirections.RemoveAt(
+                    UnityEngine.Random.Range(0, center.blockedDoorDirections.Count));
 
-            items.Add(roomContainer);
-            roomContainer.room.main = true;
+            items.Add(center);
+            center.room.main = true;
             // Each pass tries to attach one corridor and one room; a pass that finds no fit adds
             // nothing, so the level can have fewer rooms than num.
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < roomsCount; i++)
             {
                 var roomsWithFreeDoors = GetRoomsWithFreeDoors();
-                var flag = false;
-                while (!flag && roomsWithFreeDoors.Count > 0)
+                var done = false;
+                while (!done && roomsWithFreeDoors.Count > 0)
                 {
-                    var roomContainer2 = roomsWithFreeDoors[0];
+                    var parent = roomsWithFreeDoors[0];
                     // Every room other than the center that gets a new neighbor takes the map's
                     // lockRooms setting.
-                    if (roomContainer2 != roomContainer) roomContainer2.room.lockedAfterEnter = data.lockRooms;
-                    roomsWithFreeDoors.Remove(roomContainer2);
-                    var freeDoorDirection = GetFreeDoorDirection(roomContainer2);
+                    if (parent != center) parent.room.lockedAfterEnter = data.lockRooms;
+                    roomsWithFreeDoors.Remove(parent);
+                    var freeDoorDirection = GetFreeDoorDirection(parent);
                     Shuffle(freeDoorDirection);
                     using (var enumerator = freeDoorDirection.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
-                            var text = enumerator.Current;
-                            var list = new List<GenerationItemData>();
-                            foreach (var current in data.corridors[text].items
-                            ) list.Add(current.Value);
+                            var direction = enumerator.Current;
+                            var corridorItems = new List<GenerationItemData>();
+                            foreach (var corridorEntry in data.corridors[direction].items
+                            ) corridorItems.Add(corridorEntry.Value);
                             
                             // Up to three corridor picks are tried per door before moving to the
                             // next door.
                             for (var j = 0; j < 3; j++)
                             {
-                                var generationItemData = SelectRandomItem(list, false);
-                                var roomContainer3 = CreateRoom(generationItemData);
-                                Debug.Log(roomContainer3.room.roomData.id);
-                                Connect(roomContainer3, roomContainer2, text);
+                                var corridorItem = SelectRandomItem(corridorItems, false);
+                                var corridor = CreateRoom(corridorItem);
+                                Debug.Log(corridor.room.roomData.id);
+                                Connect(corridor, parent, direction);
                                 // The position is computed from the door match, then moved one
                                 // tile outward so the corridor does not overlap its parent.
-                                ModifyPositionByDirection(roomContainer3, text);
-                                if (!CheckIntersection(roomContainer3))
+                                ModifyPositionByDirection(corridor, direction);
+                                if (!CheckIntersection(corridor))
                                 {
                                     // Removing the door that faces the parent leaves the
                                     // corridor's far door at index 0; a corridor with a single
                                     // door would make that index fail.
-                                    roomContainer3.freeDoorDirections.Remove(InvertDirection(text));
-                                    var list2 = new List<GenerationItemData>();
-                                    var text2 = roomContainer3.freeDoorDirections[0];
-                                    var text3 = InvertDirection(text2);
+                                    corridor.freeDoorDirections.Remove(InvertDirection(direction));
+                                    var roomItems = new List<GenerationItemData>();
+                                    var farDirection = corridor.freeDoorDirections[0];
+                                    var facingDirection = InvertDirection(farDirection);
                                     // Builds a container for every map item only to read its
                                     // doors; this keeps the rooms that have a door facing the
                                     // corridor's far end.
-                                    foreach (var current2 in data.items)
-                                        if (CreateRoom(current2.Value).freeDoorDirections.Contains(text3))
-                                            list2.Add(current2.Value);
+                                    foreach (var mapItem in data.items)
+                                        if (CreateRoom(mapItem.Value).freeDoorDirections.Contains(facingDirection))
+                                            roomItems.Add(mapItem.Value);
                                     
-                                    var generationItemData2 = SelectRandomItem(list2, true);
-                                    var roomContainer4 = CreateRoom(generationItemData2);
-                                    roomContainer4.room.lockedAfterEnter = data.lockRooms;
-                                    Connect(roomContainer4, roomContainer3, text2);
-                                    ModifyPositionByDirection(roomContainer4, text2);
+                                    var roomItem = SelectRandomItem(roomItems, true);
+                                    var attached = CreateRoom(roomItem);
+                                    attached.room.lockedAfterEnter = data.lockRooms;
+                                    Connect(attached, corridor, farDirection);
+                                    ModifyPositionByDirection(attached, farDirection);
                                     // The corridor is added before the room test so
                                     // CheckIntersection also rejects a room that overlaps its own
                                     // corridor; it is removed again when the room does not fit.
-                                    items.Add(roomContainer3);
-                                    if (!CheckIntersection(roomContainer4))
+                                    items.Add(corridor);
+                                    if (!CheckIntersection(attached))
                                     {
                                         // Entry pieces are found by the corridor's entry prefix
                                         // plus a direction, one at each end, and drawn with the
                                         // layer of its entryType.
-                                        var room = new Room(DataRepo.roomCollection[
-                                            generationItemData.entry + text]);
-                                        room.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData.entryType));
-                                        var room2 =
+                                        var entryRoom = new Room(DataRepo.roomCollection[
+                                            corridorItem.entry + direction]);
+                                        entryRoom.AddIgnoredLayersNames(GetIgnoredLayers(corridorItem.entryType));
+                                        var farEntryRoom =
                                             new Room(DataRepo.roomCollection[
-                                                generationItemData.entry + text3]);
-                                        room2.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData.entryType));
+                                                corridorItem.entry + facingDirection]);
+                                        farEntryRoom.AddIgnoredLayersNames(GetIgnoredLayers(corridorItem.entryType));
                                         
-                                        var tmp = new RoomContainer()
+                                        var entry = new RoomContainer()
                                         {
-                                            room = room
+                                            room = entryRoom
                                         };
-                                        var roomContainer5 = tmp;
                                         
-                                        tmp = new RoomContainer()
+                                        var farEntry = new RoomContainer()
                                         {
-                                            room = room2
+                                            room = farEntryRoom
                                         };
-                                        var roomContainer6 = tmp;
                                         
-                                        Connect(roomContainer5, roomContainer2, text);
-                                        Connect(roomContainer6, roomContainer4, text3);
-                                        roomContainer4.freeDoorDirections.Remove(text3);
-                                        roomContainer2.freeDoorDirections.Remove(text);
+                                        Connect(entry, parent, direction);
+                                        Connect(farEntry, attached, facingDirection);
+                                        attached.freeDoorDirections.Remove(facingDirection);
+                                        parent.freeDoorDirections.Remove(direction);
                                         // After a room is attached its parent's doors are all
                                         // blocked; past the fourth pass there is a 20% chance one
                                         // is reopened, making a branch.
-                                        BlockAllDoorDirection(roomContainer2);
-                                        if (RandomUtil.Check(0.2f) && roomContainer2.blockedDoorDirections.Count > 0 && i>3 && roomContainer2.blockedDoorDirections.Count > 0)
-                                            roomContainer2.blockedDoorDirections.RemoveAt(
-                                                UnityEngine.Random.Range(0, roomContainer2.blockedDoorDirections.Count));
+                                        BlockAllDoorDirection(parent);
+                                        if (RandomUtil.Check(0.2f) && parent.blockedDoorDirections.Count > 0 && i>3 && parent.blockedDoorDirections.Count > 0)
+                                            parent.blockedDoorDirections.RemoveAt(
+                                                UnityEngine.Random.Range(0, parent.blockedDoorDirections.Count));
 
                                         // The corridor's doors are now used at both ends, so it
                                         // must get no dead ends later.
-                                        roomContainer3.freeDoorDirections.Clear();
-                                        items.Add(roomContainer4);
-                                        roomContainer4.room.main = true;
-                                        UseRoom(generationItemData2);
-                                        items.Add(roomContainer5);
-                                        items.Add(roomContainer6);
-                                        roomContainer5.room.entry = true;
-                                        roomContainer6.room.entry = true;
-                                        roomContainer5.room.disableForMiniMap = true;
-                                        roomContainer6.room.disableForMiniMap = true;
-                                        roomContainer2.room.attachedRooms.Add(roomContainer5.room);
-                                        roomContainer4.room.attachedRooms.Add(roomContainer6.room);
-                                        flag = true;
+                                        corridor.freeDoorDirections.Clear();
+                                        items.Add(attached);
+                                        attached.room.main = true;
+                                        UseRoom(roomItem);
+                                        items.Add(entry);
+                                        items.Add(farEntry);
+                                        entry.room.entry = true;
+                                        farEntry.room.entry = true;
+                                        entry.room.disableForMiniMap = true;
+                                        farEntry.room.disableForMiniMap = true;
+                                        parent.room.attachedRooms.Add(entry.room);
+                                        attached.room.attachedRooms.Add(farEntry.room);
+                                        done = true;
                                         break;
                                     }
 
-                                    items.Remove(roomContainer3);
+                                    items.Remove(corridor);
                                 }
                             }
 
-                            if (flag) break;
+                            if (done) break;
                         }
                     }
                 }
             }
 
-            var obj = new Map(data)
+            var map = new Map(data)
             {
                 spawnPointlDifficulty = spawnPointlDifficulty
             };
 
-            // Every door still in freeDoorDirections after growth, blocked or not, is capped with
+            // Every door still in freeDoorDirections after growth, blocked or not, is piece with
             // a dead end piece joined straight to its door.
-            foreach (var current3 in items)
+            foreach (var container in items)
             {
-                current3.room.x = current3.x;
-                current3.room.y = current3.y;
-                var list3 = new List<RoomContainer>();
-                foreach (var text4 in current3.freeDoorDirections)
+                container.room.x = container.x;
+                container.room.y = container.y;
+                var deadEnds = new List<RoomContainer>();
+                foreach (var doorDirection in container.freeDoorDirections)
                 {
-                    var list4 = new List<GenerationItemData>();
-                    foreach (var current4 in data.deadlocks[text4].items
-                    ) list4.Add(current4.Value);
+                    var deadEndItems = new List<GenerationItemData>();
+                    foreach (var deadEndEntry in data.deadlocks[doorDirection].items
+                    ) deadEndItems.Add(deadEndEntry.Value);
                     
-                    var generationItemData3 = SelectRandomItem(list4, false);
-                    var level = new Room(DataRepo.roomCollection[generationItemData3.id]);
-                    level.AddIgnoredLayersNames(GetIgnoredLayers(generationItemData3.entryType));
-                    var tmp2 = new RoomContainer()
+                    var deadEndItem = SelectRandomItem(deadEndItems, false);
+                    var deadEndRoom = new Room(DataRepo.roomCollection[deadEndItem.id]);
+                    deadEndRoom.AddIgnoredLayersNames(GetIgnoredLayers(deadEndItem.entryType));
+                    var deadEnd = new RoomContainer()
                     {
-                        room = level
+                        room = deadEndRoom
                     };
-                    var roomContainer7 = tmp2;
-                    Connect(roomContainer7, current3, text4);
-                    list3.Add(roomContainer7);
+                    Connect(deadEnd, container, doorDirection);
+                    deadEnds.Add(deadEnd);
                 }
 
-                obj.AddRoom(current3.room);
-                foreach (var current5 in list3)
+                map.AddRoom(container.room);
+                foreach (var piece in deadEnds)
                 {
-                    current5.room.x = current5.x;
-                    current5.room.y = current5.y;
-                    current5.room.entry = true;
-                    current3.room.attachedRooms.Add(current5.room);
-                    obj.AddRoom(current5.room);
+                    piece.room.x = piece.x;
+                    piece.room.y = piece.y;
+                    piece.room.entry = true;
+                    container.room.attachedRooms.Add(piece.room);
+                    map.AddRoom(piece.room);
                 }
             }
 
             SpawnChests();
             SpawnPedestals();
             SpawnWheels();
-            SpawnMonsters(obj);
-            SpawnTraps(obj);
+            SpawnMonsters(map);
+            SpawnTraps(map);
 
-            return obj;
+            return map;
         }
 
         /// <summary>
@@ -481,12 +478,12 @@ namespace Assets.game.map.generator
         {
             if (tmpHardRooms > 0)
             {
-                tmpHardRooms = --tmpHardRooms;
+                tmpHardRooms--;
                 return "2";
             }
 
             if (tmpMediumRooms <= 0) return "0";
-            tmpMediumRooms = --tmpMediumRooms;
+            tmpMediumRooms--;
             return "1";
         }
 
