@@ -37,12 +37,12 @@ namespace Assets.game.manager {
                 var existFile = platform.CurrentPlatform.platform.storage.FileExist("SAVE_MAX_DIFFICULTY");
                 existFile.Sync();
                 if (existFile.exist) {
-                    var greadFile1 = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_MAX_DIFFICULTY", 4);
-                    greadFile1.Sync();
+                    var difficultyFile = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_MAX_DIFFICULTY", 4);
+                    difficultyFile.Sync();
                     // A stored value that is not exactly 4 bytes is ignored, so the client value
                     // wins and overwrites it.
-                    if (greadFile1.readSize == 4) {
-                        maxDifficulty = BitConverter.ToInt32(greadFile1.data, 0);
+                    if (difficultyFile.readSize == 4) {
+                        maxDifficulty = BitConverter.ToInt32(difficultyFile.data, 0);
                         if (clientDifficulty > maxDifficulty) maxDifficulty = clientDifficulty;
                     }
                 }
@@ -63,10 +63,10 @@ namespace Assets.game.manager {
                 // is one char but two bytes.
                 var bytes = new byte[Encoding.UTF8.GetByteCount(json)];
                 Encoding.UTF8.GetBytes(json, 0, json.Length, bytes, 0);
-                var wfile1 = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_SIZE", BitConverter.GetBytes(bytes.Length));
-                wfile1.Sync();
-                var wfile2 = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_0", bytes);
-                wfile2.Sync();
+                var sizeFile = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_SIZE", BitConverter.GetBytes(bytes.Length));
+                sizeFile.Sync();
+                var dataFile = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_0", bytes);
+                dataFile.Sync();
             }
             PlayerPrefs.SetString("SAVE", json);
         }
@@ -78,10 +78,10 @@ namespace Assets.game.manager {
             if (platform.CurrentPlatform.platform != null) {
                 var bytes = new byte[Encoding.UTF8.GetByteCount(json)];
                 Encoding.UTF8.GetBytes(json, 0, json.Length, bytes, 0);
-                var wfile1 = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_SIZE_HUB", BitConverter.GetBytes(bytes.Length));
-                wfile1.Sync();
-                var wfile2 = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_HUB", bytes);
-                wfile2.Sync();
+                var sizeFile = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_SIZE_HUB", BitConverter.GetBytes(bytes.Length));
+                sizeFile.Sync();
+                var dataFile = platform.CurrentPlatform.platform.storage.WriteFile("SAVE_HUB", bytes);
+                dataFile.Sync();
             }
         }
 
@@ -100,13 +100,13 @@ namespace Assets.game.manager {
                 var existFile = platform.CurrentPlatform.platform.storage.FileExist("SAVE_HUB");
                 existFile.Sync();
                 if (existFile.exist) {
-                    var greadFile1 = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_SIZE_HUB", 4);
-                    greadFile1.Sync();
-                    if (greadFile1.readSize == 4) {
-                        var length = BitConverter.ToInt32(greadFile1.data, 0);
-                        var greadFile2 = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_HUB", length);
-                        greadFile2.Sync();
-                        return Encoding.UTF8.GetString(greadFile2.data);
+                    var sizeFile = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_SIZE_HUB", 4);
+                    sizeFile.Sync();
+                    if (sizeFile.readSize == 4) {
+                        var length = BitConverter.ToInt32(sizeFile.data, 0);
+                        var dataFile = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_HUB", length);
+                        dataFile.Sync();
+                        return Encoding.UTF8.GetString(dataFile.data);
                     }
                 }
             }
@@ -139,13 +139,13 @@ namespace Assets.game.manager {
                 var existFile = platform.CurrentPlatform.platform.storage.FileExist("SAVE_0");
                 existFile.Sync();
                 if (existFile.exist) {
-                    var greadFile1 = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_SIZE", 4);
-                    greadFile1.Sync();
-                    if (greadFile1.readSize == 4) {
-                        var length = BitConverter.ToInt32(greadFile1.data, 0);
-                        var greadFile2 = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_0", length);
-                        greadFile2.Sync();
-                        return Encoding.UTF8.GetString(greadFile2.data);
+                    var sizeFile = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_SIZE", 4);
+                    sizeFile.Sync();
+                    if (sizeFile.readSize == 4) {
+                        var length = BitConverter.ToInt32(sizeFile.data, 0);
+                        var dataFile = platform.CurrentPlatform.platform.storage.ReadFile("SAVE_0", length);
+                        dataFile.Sync();
+                        return Encoding.UTF8.GetString(dataFile.data);
                     }
                 }
             }
