@@ -195,7 +195,7 @@ namespace Assets.game.section.gameplay
             
             playerOnMap.Drop();
 
-            GlobalMusicPlayer1.Stop();
+            GlobalRandomMusicPlayer.Stop();
             SkillStatesService.Detach();
             uiRoot.Drop();
             cameraController.Drop();
@@ -224,7 +224,7 @@ namespace Assets.game.section.gameplay
             string passCount = Player.gameDifficulty.ToString();
             string levelId = Player.progress.ToString();
             FutureUtils.Coroutine<string, string>(MapStartCoroutine, passCount, levelId).Run();
-            GlobalMusicPlayer1.Start();
+            GlobalRandomMusicPlayer.Start();
         }
 
         void HubStart()
@@ -238,7 +238,7 @@ namespace Assets.game.section.gameplay
                 // coroutine completes.
                 hubView = new HubView(Player.hub, mainCharacterView, map);
             });
-            GlobalMusicPlayer1.StartHub();
+            GlobalRandomMusicPlayer.StartHub();
         }
 
         IEnumerator<IFuture> MapStartCoroutine(string passCount, string levelId)

@@ -7,13 +7,13 @@ using Assets.game.util;
 using UnityEngine;
 
 namespace Assets.game.audio {
-	static class GlobalMusicPlayer1 {
+	static class GlobalRandomMusicPlayer {
 	
 		private static AudioPlayer audioPlayer;
 		private static FutureQueue queue;
 		private static LoadResourcesAsyncFuture<AudioClip> loadFuture;
 
-		static GlobalMusicPlayer1() {
+		static GlobalRandomMusicPlayer() {
 			musicList = new List<string>();
 			musicList.Add("audio/music/Battle_Worn");
 			musicList.Add("audio/music/Heavy_Rider");
