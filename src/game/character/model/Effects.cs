@@ -224,9 +224,9 @@ namespace Assets.game.character.model
 			EffectBase effectBase = FindSameEffect(type, addType, inflictionType);
 			if (effectBase == null)
 			{
-				EffectBase effectBase2 = EffectFactory.Build(character, caster, type, addType, additionParams, inflictionType, tickTime);
-				effectBase2.effectData = effectData;
-				if (effectBase2.CanApply())
+				EffectBase newEffect = EffectFactory.Build(character, caster, type, addType, additionParams, inflictionType, tickTime);
+				newEffect.effectData = effectData;
+				if (newEffect.CanApply())
 				{
 					// Instant effects are announced, applied and dropped without being stored. No
 					// drop handler is attached, so no remove event is raised.
@@ -234,48 +234,48 @@ namespace Assets.game.character.model
 					{
 						if (onAddEffectAction != null)
 						{
-							onAddEffectAction.Invoke(character, effectBase2);
+							onAddEffectAction.Invoke(character, newEffect);
 						}
 
-						effectBase2.Apply();
-						effectBase2.Drop();
+						newEffect.Apply();
+						newEffect.Drop();
 						return;
 					}
 
-					collection.Add(effectBase2);
+					collection.Add(newEffect);
 					if (onAddEffectAction != null)
 					{
-						onAddEffectAction.Invoke(character, effectBase2);
+						onAddEffectAction.Invoke(character, newEffect);
 					}
 
-					effectBase2.onDrop += EffectDrop;
+					newEffect.onDrop += EffectDrop;
 					if (inflictionType == "temporary")
 					{
 						// A new effect starts with its tick count from the constructor. Stacking
 						// effects add to it, and the others overwrite it.
 						if (effectData != null && effectData.temporaryStack)
 						{
-							effectBase2.ticksCount += ticksCount;
+							newEffect.ticksCount += ticksCount;
 						}
 						else
 						{
-							effectBase2.ticksCount = ticksCount;
+							newEffect.ticksCount = ticksCount;
 						}
 					}
 
-					effectBase2.Apply();
+					newEffect.Apply();
 					if (inflictionType == "temporary")
 					{
 						if (effectData != null && effectData.temporaryStack)
 						{
 							if (onEffectStackAction != null)
 							{
-								onEffectStackAction.Invoke(character, effectBase2, ticksCount);
+								onEffectStackAction.Invoke(character, newEffect, ticksCount);
 							}
 						}
 						else if (onEffectTimeUpdateAction != null)
 						{
-							onEffectTimeUpdateAction.Invoke(character, effectBase2, ticksCount);
+							onEffectTimeUpdateAction.Invoke(character, newEffect, ticksCount);
 						}
 					}
 
