@@ -108,14 +108,14 @@ namespace Assets.game.map.generator
         private List<RoomContainer> GetRoomsWithFreeDoors(string doorDirection = null)
         {
             var result = new List<RoomContainer>();
-            foreach (var current in items)
+            foreach (var container in items)
                 if (doorDirection == null)
                 {
-                    if (current.freeDoorDirections.Count > 0) result.Add(current);
+                    if (container.freeDoorDirections.Count > 0) result.Add(container);
                 }
                 else
                 {
-                    if (current.freeDoorDirections.Contains(doorDirection)) result.Add(current);
+                    if (container.freeDoorDirections.Contains(doorDirection)) result.Add(container);
                 }
 
             return result;
@@ -166,15 +166,15 @@ namespace Assets.game.map.generator
             // If every candidate is filtered out (or the list is empty), the default room is
             // returned without checking its own maxCount.
             if (resultList.Count == 0) return data.items[data.defaultRoom];
-            var num2 = UnityEngine.Random.Range(0, count);
-            var num4 = 0;
+            var roll = UnityEngine.Random.Range(0, count);
+            var bandStart = 0;
             using (var enumerator = resultList.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
-                    var current2 = enumerator.Current;
-                    if (num2 >= num4 && num2 < num4 + current2.proportion) return current2;
-                    num4 += current2.proportion;
+                    var candidate = enumerator.Current;
+                    if (roll >= bandStart && roll < bandStart + candidate.proportion) return candidate;
+                    bandStart += candidate.proportion;
                 }
             }
 
@@ -188,10 +188,10 @@ namespace Assets.game.map.generator
             // Rects use the grid position and room size in tiles; Rect.Overlaps excludes shared
             // edges, so rooms may touch but not overlap.
             var rect = new Rect(roomContainer.x, roomContainer.y, roomContainer.room.width, roomContainer.room.height);
-            foreach (var current in items)
+            foreach (var placed in items)
             {
-                var rect2 = new Rect(current.x, current.y, current.room.width, current.room.height);
-                if (rect2.Overlaps(rect)) return true;
+                var placedRect = new Rect(placed.x, placed.y, placed.room.width, placed.room.height);
+                if (placedRect.Overlaps(rect)) return true;
             }
 
             return false;
@@ -244,12 +244,12 @@ namespace Assets.game.map.generator
         /// </summary>
         private void Connect(RoomContainer target, RoomContainer to, string direction)
         {
-            var direction2 = InvertDirection(direction);
+            var targetDirection = InvertDirection(direction);
             var doorXY = to.room.GetLocalDoorXY(direction);
             doorXY = new Vector2(doorXY.x + to.x, doorXY.y + to.y);
-            var doorXY2 = target.room.GetLocalDoorXY(direction2);
-            target.x = (int) (doorXY.x - doorXY2.x);
-            target.y = (int) (doorXY.y - doorXY2.y);
+            var targetDoorXY = target.room.GetLocalDoorXY(targetDirection);
+            target.x = (int) (doorXY.x - targetDoorXY.x);
+            target.y = (int) (doorXY.y - targetDoorXY.y);
         }
 
         /// <summary>
@@ -266,9 +266,9 @@ namespace Assets.game.map.generator
 
         private List<string> GetFreeDoorDirection(RoomContainer roomContainer)
         {
-            var list = new List<string>(roomContainer.freeDoorDirections);
-            foreach (var current in roomContainer.blockedDoorDirections) list.Remove(current);
-            return list;
+            var free = new List<string>(roomContainer.freeDoorDirections);
+            foreach (var blocked in roomContainer.blockedDoorDirections) free.Remove(blocked);
+            return free;
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace Assets.game.map.generator
             items.Add(center);
             center.room.main = true;
             // Each pass tries to attach one corridor and one room; a pass that finds no fit adds
-            // nothing, so the level can have fewer rooms than num.
+            // nothing, so the level can have fewer rooms than roomsCount.
             for (var i = 0; i < roomsCount; i++)
             {
                 var roomsWithFreeDoors = GetRoomsWithFreeDoors();
@@ -495,68 +495,68 @@ namespace Assets.game.map.generator
             generatedChests.Add(RandomUtil.Proportion(data.chestsGenerationData));
             var rndChest = RandomUtil.Check(data.additionChestProbability + Player.additionChestProbability);
             if (rndChest) generatedChests.Add(RandomUtil.Proportion(data.chestsGenerationData));
-            var list = new List<ChestLayer>();
-            foreach (var current in items)
+            var chestLayers = new List<ChestLayer>();
+            foreach (var container in items)
             {
-                var list2 = current.room.FindLayers<ChestLayer>();
+                var found = container.room.FindLayers<ChestLayer>();
                 // Each room may hold at most one chest layer; more throws and aborts generation.
-                if (list2.Count > 1) throw new Exception("more than one chest layer");
-                if (list2.Count > 0) list.Add(list2[0]);
+                if (found.Count > 1) throw new Exception("more than one chest layer");
+                if (found.Count > 0) chestLayers.Add(found[0]);
             }
 
-            foreach (var current2 in generatedChests)
+            foreach (var chestId in generatedChests)
             {
-                if (list.Count == 0) break;
-                var index = UnityEngine.Random.Range(0, list.Count);
-                var currentLayer = list[index];
-                list.RemoveAt(index);
-                currentLayer.chestId = current2;
+                if (chestLayers.Count == 0) break;
+                var index = UnityEngine.Random.Range(0, chestLayers.Count);
+                var currentLayer = chestLayers[index];
+                chestLayers.RemoveAt(index);
+                currentLayer.chestId = chestId;
             }
         }
 
         private void SpawnWheels()
         {
-            var list = new List<WheelLayer>();
-            foreach (var current in items)
+            var wheelLayers = new List<WheelLayer>();
+            foreach (var container in items)
             {
-                var list2 = current.room.FindLayers<WheelLayer>();
-                if (list2.Count > 1) throw new Exception("more than one wheel layer");
-                if (list2.Count == 1 && !list2[0].notUsed) list.Add(list2[0]);
+                var found = container.room.FindLayers<WheelLayer>();
+                if (found.Count > 1) throw new Exception("more than one wheel layer");
+                if (found.Count == 1 && !found[0].notUsed) wheelLayers.Add(found[0]);
             }
 
-            if (list.Count == 0) return;
+            if (wheelLayers.Count == 0) return;
             var source = new List<KeyValuePair<string, int>>(data.wheelGenerationData);
             var id = RandomUtil.Proportion(source);
-            list[UnityEngine.Random.Range(0, list.Count)].wheelId = id;
+            wheelLayers[UnityEngine.Random.Range(0, wheelLayers.Count)].wheelId = id;
         }
 
         private void SpawnPedestals()
         {
             if (data.pedestalsGenerationData.Count <= 0) return;
-            var list = new List<KeyValuePair<string, int>>(data.pedestalsGenerationData);
+            var pedestals = new List<KeyValuePair<string, int>>(data.pedestalsGenerationData);
             // Pedestals whose character the player already has as a sub-character are left out of
             // the first pick. The optional second pick uses the full list, so it can repeat one.
             foreach (var subCharacter in Player.character.subCharacters.collection)
-            for (var i = 0; i < list.Count; i++)
+            for (var i = 0; i < pedestals.Count; i++)
             {
-                var keyValuePair = list[i];
+                var keyValuePair = pedestals[i];
                 if (subCharacter.characterData.id == DataRepo.pedestalCollection[keyValuePair.Key].character)
                 {
-                    list.RemoveAt(i);
+                    pedestals.RemoveAt(i);
                     i--;
                 }
             }
 
             // If every pedestal was filtered out, this pick draws from an empty list.
-            generatedPedestals.Add(RandomUtil.Proportion(list));
+            generatedPedestals.Add(RandomUtil.Proportion(pedestals));
             var rndPedestal = RandomUtil.Check(data.additionPedestalProbability + Player.additionPedestalProbability);
             if (rndPedestal) generatedPedestals.Add(RandomUtil.Proportion(data.pedestalsGenerationData));
-            var list2 = new List<PedestalLayer>();
-            foreach (var current in items)
+            var pedestalLayers = new List<PedestalLayer>();
+            foreach (var container in items)
             {
-                var list3 = current.room.FindLayers<PedestalLayer>();
-                if (list3.Count > 1) throw new Exception("more than one pedeastal layer");
-                if (list3.Count > 0) list2.Add(list3[0]);
+                var found = container.room.FindLayers<PedestalLayer>();
+                if (found.Count > 1) throw new Exception("more than one pedeastal layer");
+                if (found.Count > 0) pedestalLayers.Add(found[0]);
             }
 
             // Elixir overrides are applied after the rolls and replace every pick; onlyMask runs
@@ -569,13 +569,13 @@ namespace Assets.game.map.generator
                 for (var k = 0; k < generatedPedestals.Count; k++)
                     generatedPedestals[k] = Player.hub.currentElixir.elixirData.onlyMask;
 
-            foreach (var current2 in generatedPedestals)
+            foreach (var pedestalId in generatedPedestals)
             {
-                if (list2.Count == 0) break;
-                var index = UnityEngine.Random.Range(0, list2.Count);
-                var currentLayer = list2[index];
-                list2.RemoveAt(index);
-                currentLayer.pedestalId = current2;
+                if (pedestalLayers.Count == 0) break;
+                var index = UnityEngine.Random.Range(0, pedestalLayers.Count);
+                var currentLayer = pedestalLayers[index];
+                pedestalLayers.RemoveAt(index);
+                currentLayer.pedestalId = pedestalId;
             }
         }
 
@@ -583,29 +583,29 @@ namespace Assets.game.map.generator
         {
             tmpMediumRooms = mediumRooms;
             tmpHardRooms = hardRooms;
-            foreach (var current in map.rooms)
+            foreach (var room in map.rooms)
             {
                 // The center room gets no traps unless it is the only placed room.
-                if (data.center.Contains(current.roomData.id) && items.Count > 1) continue;
+                if (data.center.Contains(room.roomData.id) && items.Count > 1) continue;
                 // Main rooms only take the trap layer matching their rolled difficulty; other
                 // rooms take every trap layer.
-                if (current.main)
+                if (room.main)
                 {
                     var difficulty = GetDifficulty();
-                    foreach (var current2 in current.FindLayers<TrapLayer>())
+                    foreach (var layer in room.FindLayers<TrapLayer>())
                     {
-                        if (current2.difficulty != difficulty) continue;
-                        foreach (var current3 in current2.traps)
-                            current.traps.Add(
-                                new KeyValuePair<Vector2, TrapProperties>(current3.value1, current3.value2));
+                        if (layer.difficulty != difficulty) continue;
+                        foreach (var trap in layer.traps)
+                            room.traps.Add(
+                                new KeyValuePair<Vector2, TrapProperties>(trap.value1, trap.value2));
                     }
                 }
                 else
                 {
-                    foreach (var current4 in current.FindLayers<TrapLayer>())
-                    foreach (var current5 in current4.traps)
-                        current.traps.Add(
-                            new KeyValuePair<Vector2, TrapProperties>(current5.value1, current5.value2));
+                    foreach (var layer in room.FindLayers<TrapLayer>())
+                    foreach (var trap in layer.traps)
+                        room.traps.Add(
+                            new KeyValuePair<Vector2, TrapProperties>(trap.value1, trap.value2));
                 }
             }
         }
@@ -614,39 +614,39 @@ namespace Assets.game.map.generator
         {
             tmpMediumRooms = mediumRooms;
             tmpHardRooms = hardRooms;
-            foreach (var current in map.rooms)
+            foreach (var room in map.rooms)
             {
                 // Only main rooms spawn monsters, and the center room spawns them only when it is
                 // the only room placed. Rooms reached first in map order take the hard difficulty.
-                if (!current.main || data.center.Contains(current.roomData.id) && items.Count > 1) continue;
+                if (!room.main || data.center.Contains(room.roomData.id) && items.Count > 1) continue;
                 var difficulty = GetDifficulty();
-                foreach (var current2 in current.FindLayers<SpawnPointLayer>())
+                foreach (var layer in room.FindLayers<SpawnPointLayer>())
                 {
-                    if (current2.difficulty != difficulty) continue;
-                    foreach (var current3 in current2.GetSpawnAreas())
+                    if (layer.difficulty != difficulty) continue;
+                    foreach (var area in layer.GetSpawnAreas())
                     {
-                        var spawnMonsters = DataRepo.spawnPointCollection[current3.id]
+                        var spawnMonsters = DataRepo.spawnPointCollection[area.id]
                             .difficulty[spawnPointlDifficulty].spawnMonsters;
 
-                        var list = new List<KeyValuePair<SpawnMonsterData, int>>();
-                        foreach (var current4 in spawnMonsters
-                        ) list.Add(
-                            new KeyValuePair<SpawnMonsterData, int>(current4.Value, current4.Value.proportion));
+                        var weights = new List<KeyValuePair<SpawnMonsterData, int>>();
+                        foreach (var monster in spawnMonsters
+                        ) weights.Add(
+                            new KeyValuePair<SpawnMonsterData, int>(monster.Value, monster.Value.proportion));
 
-                        if (list.Count == 0)
-                            throw new Exception("room error: " + current.roomData.id + " ,area id: " +
-                                                current3.id + ", difficulty: " + difficulty +
+                        if (weights.Count == 0)
+                            throw new Exception("room error: " + room.roomData.id + " ,area id: " +
+                                                area.id + ", difficulty: " + difficulty +
                                                 ", spawnPointDifficulty: " + spawnPointlDifficulty);
-                        var random = RandomUtil.Proportion(list);
+                        var picked = RandomUtil.Proportion(weights);
                         // One map entry per monster of the picked amount; the spawn point within
                         // the area is chosen elsewhere.
-                        for (var j = 0; j < random.amount; j++)
+                        for (var j = 0; j < picked.amount; j++)
                         {
-                            if (current3.points.Count == 0)
-                                throw new Exception("area.points.Count == 0, room: " + current.roomData.id);
-                            current.monsters.Add(
-                                new KeyValuePair<SpawnPointLayer.SpawnPointArea, CharacterData>(current3,
-                                    random.monster));
+                            if (area.points.Count == 0)
+                                throw new Exception("area.points.Count == 0, room: " + room.roomData.id);
+                            room.monsters.Add(
+                                new KeyValuePair<SpawnPointLayer.SpawnPointArea, CharacterData>(area,
+                                    picked.monster));
                         }
                     }
                 }
