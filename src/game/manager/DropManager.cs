@@ -173,19 +173,13 @@ namespace Assets.game.manager
                         {
                             continue;
                         }
-                        KeyValuePair<DropItemData, int> pair2 = items[j];
-                        ItemData itemData = pair2.Key.itemData;
+                        ItemData itemData = pair.Key.itemData;
 
                         if (itemData.id == "invulnerability" ||
                             itemData.id == "invisibility" ||
                             itemData.id == "double_damage")
                         {
-                            List<KeyValuePair<DropItemData, int>> keyValuePairs = items;
-                            int index2 = j;
-                            KeyValuePair<DropItemData, int> pair1 = items[j];
-                            DropItemData key = pair1.Key;
-                            KeyValuePair<DropItemData, int> pair22 = items[j];
-                            keyValuePairs[index2] = new KeyValuePair<DropItemData, int>(key, pair22.Value + fore);
+                            items[j] = new KeyValuePair<DropItemData, int>(pair.Key, pair.Value + fore);
                         }
                     }
                 }

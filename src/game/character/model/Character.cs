@@ -375,22 +375,20 @@ namespace Assets.game.character.model
 			// Fractions from effects and from the elixir are summed before scaling. Example: base
 			// 20 with 0.5 and -0.25 gives 25. A total below -1 would go negative, so it is clamped
 			// to 0.
-			int num = startBaseDamage + additionBaseDamage;
-			float num2 = 0f;
+			int baseDamage = startBaseDamage + additionBaseDamage;
+			float modifier = 0f;
 			if (effects.effectValues.ContainsKey("modify_base_damage"))
 			{
-				float num3 = (float)effects.effectValues["modify_base_damage"];
-				num2 += num3;
+				modifier += (float)effects.effectValues["modify_base_damage"];
 			}
 
-			// Non-boss members on layer 21 also take the modifier of the hub's current elixir.
+			// Non-boss members on the enemy layer also take the modifier of the hub's current elixir.
 			if (subCharacter.characterData.boss == false && layer == Layers.ENEMY_COLLIDER)
 			{
-				float num3 = Player.hub.currentElixir.elixirData.modifyEnemyBaseDamage;
-				num2 += num3;
+				modifier += Player.hub.currentElixir.elixirData.modifyEnemyBaseDamage;
 			}
 
-			return Math.Max((int)(num + num * num2), 0);
+			return Math.Max((int)(baseDamage + baseDamage * modifier), 0);
 		}
 
 		public void SetBaseDamage(int baseDamage)

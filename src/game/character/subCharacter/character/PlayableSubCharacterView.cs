@@ -125,48 +125,48 @@ namespace Assets.game.character.subCharacter.character
         /// </summary>
         public void PickUp()
         {
-            bool used = false;
+            bool usedChest = false;
             // Iterating a copy keeps the loop valid if the list changes while Open runs.
             foreach (var chest in new List<ChestObj>(chests))
             {
                 chest.Open();
-                used = true;
+                usedChest = true;
             }
 
             // The list is cleared even though the colliders still overlap, so a used chest is
             // offered again only after it re-enters the trigger.
             chests.Clear();
-            if (used)
+            if (usedChest)
             {
                 ShowE();
                 return;
             }
 
             {
-                bool used2 = false;
+                bool usedPedestal = false;
                 foreach (var pedestal in new List<PedestalObj>(pedestals))
                 {
                     pedestal.Use(subCharacter.parent);
-                    used2 = true;
+                    usedPedestal = true;
                 }
 
                 pedestals.Clear();
-                if (used2)
+                if (usedPedestal)
                 {
                     ShowE();
                     return;
                 }
 
                 {
-                    bool used3 = false;
-                    foreach (var pedestal in new List<WheelObj>(wheels))
+                    bool usedWheel = false;
+                    foreach (var wheel in new List<WheelObj>(wheels))
                     {
-                        pedestal.Use(subCharacter.parent);
-                        used3 = true;
+                        wheel.Use(subCharacter.parent);
+                        usedWheel = true;
                     }
 
                     wheels.Clear();
-                    if (used3)
+                    if (usedWheel)
                     {
                         ShowE();
                         return;

@@ -16,33 +16,27 @@ namespace Assets.game.description.map.tileSet {
 			tileCount = node.GetInt("tilecount", 0);
 			image = node.GetString("image", string.Empty);
 			foreach (var itemProp in node.GetNode("tilepropertytypes", '/').GetUnsortedCollection()) {
-				var key = itemProp.Key;
+				var tileId = itemProp.Key;
 				// Each outer key gets its own inner dictionary; a repeated tile id makes Add
 				// throw.
-				tilePropTypes.Add(key, new Dictionary<string, string>());
-				foreach (var item in itemProp.Value.GetUnsortedCollection()) {
-					var key2 = item.Key;
-					var str = item.Value.ToString();
-					tilePropTypes[key].Add(key2, str);
+				tilePropTypes.Add(tileId, new Dictionary<string, string>());
+				foreach (var prop in itemProp.Value.GetUnsortedCollection()) {
+					tilePropTypes[tileId].Add(prop.Key, prop.Value.ToString());
 				}
 			}
 			foreach (var itemType in node.GetNode("tiles", '/').GetUnsortedCollection()) {
-				var key3 = itemType.Key;
-				tileTypes.Add(key3, new Dictionary<string, string>());
-				foreach (var item2 in itemType.Value.GetUnsortedCollection()) {
-					var key4 = item2.Key;
-					var str2 = item2.Value.ToString();
-					tileTypes[key3].Add(key4, str2);
+				var tileId = itemType.Key;
+				tileTypes.Add(tileId, new Dictionary<string, string>());
+				foreach (var prop in itemType.Value.GetUnsortedCollection()) {
+					tileTypes[tileId].Add(prop.Key, prop.Value.ToString());
 				}
 			}
 			// Values are kept raw and converted only when read.
-			foreach (var item3 in node.GetNode("tileproperties", '/').GetUnsortedCollection()) {
-				var key5 = item3.Key;
-				tileProps.Add(key5, new Dictionary<string, object>());
-				foreach (var item4 in item3.Value.GetUnsortedCollection()) {
-					var key6 = item4.Key;
-					var raw = item4.Value.GetRawData();
-					tileProps[key5].Add(key6, raw);
+			foreach (var itemProps in node.GetNode("tileproperties", '/').GetUnsortedCollection()) {
+				var tileId = itemProps.Key;
+				tileProps.Add(tileId, new Dictionary<string, object>());
+				foreach (var prop in itemProps.Value.GetUnsortedCollection()) {
+					tileProps[tileId].Add(prop.Key, prop.Value.GetRawData());
 				}
 			}
 		}
