@@ -317,24 +317,24 @@ namespace Assets.game.character.model
 			// The modifier is a fraction added on top of the base. Example: base 10 with
 			// modify_hit_dice 0.5 gives 15; with -1 it gives 0. The result is truncated toward
 			// zero.
-			int num = startHitDice + additionHitDice;
+			int hitDice = startHitDice + additionHitDice;
 			if (effects.effectValues.ContainsKey("modify_hit_dice"))
 			{
-				float num2 = (float)effects.effectValues["modify_hit_dice"];
-				return (int)(num + num * num2);
+				float modifier = (float)effects.effectValues["modify_hit_dice"];
+				return (int)(hitDice + hitDice * modifier);
 			}
 
-			return num;
+			return hitDice;
 		}
 
 		public int GetManaLimit()
 		{
 			if (effects.effectValues.ContainsKey("perk_modify_mana_limit"))
 			{
-				float num = (float)effects.effectValues["perk_modify_mana_limit"];
+				float modifier = (float)effects.effectValues["perk_modify_mana_limit"];
 				// Same fractional scaling as hit dice, applied to the current sub-character's
 				// limit, so the limit changes when the squad member changes.
-				return (int)(subCharacter.characterData.manaLimit + subCharacter.characterData.manaLimit * num);
+				return (int)(subCharacter.characterData.manaLimit + subCharacter.characterData.manaLimit * modifier);
 			}
 			else
 			{
@@ -344,16 +344,16 @@ namespace Assets.game.character.model
 
 		public void AddMana(int amount)
 		{
-			int num = mana;
-			float num2 = 0f;
+			int oldMana = mana;
+			float modifier = 0f;
 			if (effects.effectValues.ContainsKey("perk_more_rage"))
 			{
 				// perk_more_rage scales both gains and losses. Example: amount 10 with 0.2 adds
 				// 12; amount -10 removes 12.
-				num2 = Convert.ToSingle(effects.effectValues["perk_more_rage"]);
+				modifier = Convert.ToSingle(effects.effectValues["perk_more_rage"]);
 			}
 
-			mana += amount + (int)(amount * num2);
+			mana += amount + (int)(amount * modifier);
 			// Clamp to the limit first, then to zero, so the result is always within 0..limit when
 			// the limit is not negative.
 			mana = Math.Min(mana, GetManaLimit());
@@ -366,7 +366,7 @@ namespace Assets.game.character.model
 			{
 				// Fired even when the value did not change, which is how AddMana(0) on equip
 				// pushes the current value to the interface.
-				changeManaAction(num, mana);
+				changeManaAction(oldMana, mana);
 			}
 		}
 

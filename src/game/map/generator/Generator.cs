@@ -48,10 +48,7 @@ namespace Assets.game.map.generator
         {
             if (useAmount.ContainsKey(room))
             {
-                var tmp = useAmount;
-                var amounts = tmp;
-                var key = room;
-                tmp[room] = amounts[key] + 1;
+                useAmount[room]++;
             }
             else
             {

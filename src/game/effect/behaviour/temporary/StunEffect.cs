@@ -29,8 +29,7 @@ namespace Assets.game.effect.behaviour.temporary
 			// stun before any of the other conditions are looked at.
 			if (this.effectValues.ContainsKey("stun_resist"))
 			{
-				float num = (float)this.effectValues["stun_resist"];
-				if (RandomUtil.Check(num))
+				if (RandomUtil.Check((float)this.effectValues["stun_resist"]))
 				{
 					return false;
 				}
