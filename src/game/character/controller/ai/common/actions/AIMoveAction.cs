@@ -55,13 +55,6 @@ namespace Assets.game.character.controller.ai.common.actions
         private void WalkerOnPathDestinationReached(Path path)
         {
             isDone = true;
-            RemoveWalkerHandlers();
-        }
-
-        private void RemoveWalkerHandlers()
-        {
-            data.walker.pathCalculate -= WalkerOnPathCalculate;
-            data.walker.pathDestinationReached -= WalkerOnPathDestinationReached;
         }
 
         private void WalkerOnPathCalculate(Path path)
@@ -110,8 +103,6 @@ namespace Assets.game.character.controller.ai.common.actions
                 else
                     lastPosition = data.self.GetPosition();
             }
-            if (isDone)
-                RemoveWalkerHandlers();
         }
 
         protected bool IsValidDestinationPoint()
@@ -128,7 +119,6 @@ namespace Assets.game.character.controller.ai.common.actions
             isDone = true;
             data.self.subCharacterView.customAnimator.run = false;
             data.walker.CancelCurrentPath();
-            RemoveWalkerHandlers();
         }
 
         public override void OnEnableControl()
@@ -141,7 +131,9 @@ namespace Assets.game.character.controller.ai.common.actions
             if (dropped)
                 return;
             data.self.subCharacterView.customAnimator.run = false;
-            RemoveWalkerHandlers();
+            // The walker is shared by the character's actions, so a dropped one lets go of it.
+            data.walker.pathCalculate -= WalkerOnPathCalculate;
+            data.walker.pathDestinationReached -= WalkerOnPathDestinationReached;
             base.Drop();
         }
     }
