@@ -13,7 +13,6 @@ namespace Assets.game.component.destroy
         public AudioClip clip;
         AudioSource audioSource;
         bool released;
-        bool replay;
 
         void Start()
         {
@@ -35,14 +34,15 @@ namespace Assets.game.component.destroy
         }
 
         /// <summary>
-        /// A pooled object taken again after release listens for volume changes and plays on its next frame.
+        /// A pooled object taken again after release listens for volume changes and plays again, as
+        /// Start runs only once.
         /// </summary>
         void OnEnable()
         {
             if (!released) return;
             released = false;
             GEvent.Attach(AudioPlayer.SET_VOLUME, OnSetVolume);
-            replay = true;
+            Start();
         }
 
         /// <summary>
@@ -70,12 +70,6 @@ namespace Assets.game.component.destroy
 
         void Update()
         {
-            if (replay)
-            {
-                replay = false;
-                Start();
-                return;
-            }
             // Also true when no clip is set, so such an object is removed on its first frame.
             if (!audioSource.isPlaying)
             {
