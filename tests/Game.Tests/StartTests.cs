@@ -4,7 +4,9 @@ using System.Linq;
 using System.Text;
 using Assets.game;
 using Assets.game.achievement._base;
+using Assets.game.character.model;
 using Assets.game.common.locale;
+using Assets.game.description;
 using Assets.game.manager;
 using Assets.preloader;
 using Steamworks;
@@ -141,7 +143,7 @@ namespace Game.Tests {
             Assert.Equal(cloud, PlayerPrefs.GetString("SAVE"));
         }
 
-        // A run in which the robot eats the pistol twice and decor is destroyed three times.
+        // A run in which a mask is lost, the robot eats the pistol twice and decor is destroyed three times.
         private void MeetAchievements(string dir) {
             Launch(dir);
             int completions = 0;
@@ -151,6 +153,11 @@ namespace Game.Tests {
                 if (p.m_rgchAchievementName == AchievementID.ROBOT_EAT_PISTOL) stored++;
             });
 
+            // A mask lost in a level on difficulty 0 fails the run without a lost mask.
+            Player.CreateNewGame(0);
+            AchievementManager.Attach();
+            Player.character.subCharacters.AddItem(new SubCharacter(DataRepo.characterCollection["fat"]));
+            Player.character.subCharacter.health.Injure(1000, "physical");
             GEvent.Call(AchievementID.ROBOT_EAT_PISTOL, "colt1911");
             GEvent.Call(AchievementID.ROBOT_EAT_PISTOL, "colt1911");
             // Decor destroyed three times: progress only.
@@ -173,6 +180,13 @@ namespace Game.Tests {
         private void ReadProgress(string dir) {
             Launch(dir);
             Assert.Equal(3, ((System.Collections.IDictionary) Achievement(AchievementID.DESTROY_DECOR).Serialize())["counter"]);
+            // The saved failure holds until a new run on its difficulty enters its first level.
+            var noMaskLost = Achievement(AchievementID.PASS_GAME_WITHOUT_MASK_LOSE_0);
+            Assert.Equal(true, ((System.Collections.IDictionary) noMaskLost.Serialize())["fail"]);
+            Player.CreateNewGame(0);
+            AchievementManager.Attach();
+            Player.character.CallStartLevel();
+            Assert.Equal(false, ((System.Collections.IDictionary) noMaskLost.Serialize())["fail"]);
         }
 
         [Fact]

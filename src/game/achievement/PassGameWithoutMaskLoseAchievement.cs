@@ -31,10 +31,6 @@ namespace Assets.game.achievement
 
         public override void Attach()
         {
-            // A saved failure skips subscribing entirely, so a new run cannot clear it until the
-            // next Attach.
-            if (fail)
-                return;
             character = Player.character;
             character.onLoseSubCharacter += CharacterOnLose;
             character.onEnterLevel += CharacterOnEnterLevel;
@@ -67,7 +63,7 @@ namespace Assets.game.achievement
 
         public override void Detach()
         {
-            // Character is null when Attach returned early, so nothing was subscribed.
+            // Character is null before Attach and after a Detach, so nothing is subscribed then.
             if (character != null)
             {
                 character.onLoseSubCharacter -= CharacterOnLose;
