@@ -192,7 +192,9 @@ namespace Game.Tests {
             EnterLevel(out var player);
             var start = player.GetPosition();
 
-            // A zombie spawned as the level spawns monsters, and a friend as the perk adds one.
+            // A zombie spawned as the level spawns monsters, its config with an on-hit effect, and a
+            // friend as the perk adds one.
+            DataRepo.characterCollection["zombie"].controller.dictionary["effect"] = "slow";
             var zombie = SpawnUtil.Spawn("zombie", 21, start + new Vector2(1.6f, 0));
             var enemyAI = Assert.IsType<AIMoveAndHitController>(zombie.controller);
             var allyAI = Assert.IsType<AIMoveAndHitAllyController>(Friend("friend3_melee", player).controller);
@@ -209,10 +211,13 @@ namespace Game.Tests {
             Assert.True(Vector2.Distance(path.vectorPath[path.vectorPath.Count - 1], start) < 0.5f);
             Assert.True(Vector2.Distance(zombie.GetPosition(), start) < before - 0.3f);
 
-            // There it hits the player.
+            // There it hits the player and slows them.
             int health = Player.character.subCharacter.health.healthAmount;
-            EngineHost.RunFrames(Frames(4f));
+            for (int i = 0; i < Frames(4f) && Player.character.subCharacter.health.healthAmount == health; i++) {
+                EngineHost.RunFrames(1);
+            }
             Assert.True(Player.character.subCharacter.health.healthAmount < health);
+            Assert.Single(Player.character.effects.FindEffectsByType("modify_speed"));
             Assert.Empty(EngineHost.exceptions);
         }
 

@@ -60,7 +60,7 @@ namespace Assets.game.character.controller.ai.enemy.moveAndHit
                 // Attack time is float.MaxValue, so the attack action stays active until it ends
                 // for its own reasons.
                 attackAction = new AIMeleeAttackAction(data, float.MaxValue, rawData.damageType, rawData.damage,
-                    rawData.attackCooldown, null);
+                    rawData.attackCooldown, rawData.effect);
                 AddAction(attackAction);
             }
 
