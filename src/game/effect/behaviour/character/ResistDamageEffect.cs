@@ -87,9 +87,14 @@ namespace Assets.game.effect.behaviour.character {
 
 		/// <summary>
 		/// Combined value is strongest penalty plus strongest bonus, e.g. entries 0.3, 0.5, -0.2
-		/// give -0.2 + 0.5 = 0.3; an empty table gives 0.
+		/// give -0.2 + 0.5 = 0.3; an empty table removes the value.
 		/// </summary>
 		void Calc() {
+			if (this.resistTypeDict.Count == 0) {
+				effectValues.Remove("resist_" + this.resistType + "_value");
+				return;
+			}
+
 			effectValues["resist_" + this.resistType + "_value"] = GetMin() + GetMax();
 		}
 
