@@ -14,19 +14,6 @@ using UnityEngine;
 
 namespace Assets.game.common.ui.settings
 {
-    /// <summary>
-    /// Sections of the options menu; Main is the root button list and every other section returns
-    /// to it.
-    /// </summary>
-    enum Options
-    {
-        Main,
-        Control,
-        Video,
-        Audio,
-        Gameplay
-    }
-
     public class OptionsUI : GUIBehaviour
     {
         private MyButton restartBtn;
